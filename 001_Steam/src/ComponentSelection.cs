@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker attribute for component selection fields.
+/// </summary>
+public class ComponentSelection : PropertyAttribute
+{
+  
+}

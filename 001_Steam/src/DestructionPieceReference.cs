@@ -1,0 +1,11 @@
+using Quantum;
+using UnityEngine;
+
+[LocalComponent(EntityTypes.Local)]
+public class DestructionPieceReference : MonoBehaviour {
+  /// <summary>
+  /// Filter supplies the mesh and Renderer draws it.
+  /// </summary>
+  public MeshFilter Filter;
+  public MeshRenderer Renderer;
+}

@@ -1,0 +1,14 @@
+using DG.Tweening;
+using Quantum;
+using Spine;
+using Spine.Unity;
+using UnityEngine;
+
+/// <summary>
+/// Local view for a bullet ripple entity.
+/// </summary>
+[LocalComponent(entityTypes: EntityTypes.BulletRipple, persistent:true)]
+public class LocalBulletRipple
+{
+  public MeshRenderer Renderer;
+}

@@ -1,0 +1,17 @@
+using Quantum;
+
+/// <summary>
+/// Starts as enabled, so the first state that differs from it is applied.
+/// </summary>
+[LocalComponent(componentTypes:ComponentTypes.RespawnableAmmunition, persistent: true)]
+public class LocalRespawnableAmmunition
+{
+  public AmmunitionReference Reference;
+  
+  public bool EnabledApplyed;
+
+  public void Reset()
+  {
+    EnabledApplyed = true;
+  }
+}

@@ -1,0 +1,12 @@
+using Quantum;
+using UnityEngine;
+
+/// <summary>
+/// Local audio source for a sound effect entity.
+/// </summary>
+[LocalComponent(entityTypes:EntityTypes.SoundEffect, persistent: true)]
+public class LocalSoundEffect
+{
+  public AudioSource Source;
+  public float DefaultPitch;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder.
+/// </summary>
+public class PhysicVelocityTest : MonoBehaviour
+{
+  void Start()
+  {
+    
+  }
+
+  void Update()
+  {
+    
+  }
+}

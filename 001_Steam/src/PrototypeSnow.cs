@@ -1,0 +1,9 @@
+using Quantum.Retimed.Util;
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder.
+/// </summary>
+public class PrototypeSnow : MonoBehaviour
+{
+}

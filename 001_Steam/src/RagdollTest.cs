@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder.
+/// </summary>
+public class RagdollTest : MonoBehaviour
+{
+  void Start()
+  {
+    
+  }
+}

@@ -1,0 +1,13 @@
+namespace Quantum
+{
+	public enum BannerState
+	{
+		Hidden,
+		EnterPipe,
+		NotEnoughPlayers,
+		EveryTeamNeedsPlayers,
+		ChooseCharacter,
+		JumpToPlay,
+		GameStarts,
+	}
+}

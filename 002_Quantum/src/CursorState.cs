@@ -1,0 +1,9 @@
+namespace Quantum
+{
+	public enum CursorState
+	{
+		Hover,
+		Press,
+		Click,
+	}
+}

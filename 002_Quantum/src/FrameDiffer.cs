@@ -1,0 +1,64 @@
+using System;
+using System.Text;
+using System.Reflection;
+using System.Collections.Generic;
+using Photon.Deterministic;
+
+namespace Quantum {
+    public static class FrameDiffer {
+        /// <summary>
+        /// Holds the instance fields of a type, both public and non-public, so the dump shows its
+        /// full stored state.
+        /// </summary>
+        class ReflectType {
+            public FieldInfo[] Fields;
+
+            public static ReflectType Create(Type t) {
+                
+                // Primitives, enums and the fixed-point math types are leaves. They print through
+                // ToString and are not expanded field by field.
+                if (t.IsPrimitive || t.IsEnum || primitiveTypes.Contains(t)) {
+                    return null;
+                }
+
+                ReflectType result;
+                // Reflection runs once per type, and later calls reuse the cached field list.
+                if (!lookup.TryGetValue(t, out result)) {
+                    result = new ReflectType();
+                    result.Fields = t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    lookup.Add(t, result);
+                }
+                return result;
+            }
+
+            static Dictionary<Type, ReflectType> lookup = new Dictionary<Type, ReflectType>();
+            static HashSet<Type> primitiveTypes = new HashSet<Type>() { typeof(FP), typeof(FPVector2), typeof(FPVector3), typeof(FPQuaternion) };
+        }
+
+        /// <summary>
+        /// Writes one line per value, indented two spaces for each nesting level. Leaves show
+        /// "name: value", and composites show only the name, followed by their fields.
+        /// </summary>
+        static void Calculate(StringBuilder sb, string name, object value, int depth) {
+            var rt = ReflectType.Create(value.GetType());
+            if (rt == null) {
+                sb.AppendLine(new string(' ', depth * 2) + name + ": " + value.ToString());
+            }
+            else {
+                sb.AppendLine(new string(' ', depth * 2) + name);
+
+                foreach (var f in rt.Fields) {
+                    Calculate(sb, f.Name, f.GetValue(value), depth + 1);
+                }
+            }
+        }
+
+        public static string Dump(string name, object value) {
+            // Starts with room for 1024*1024 characters, so large frame dumps grow the buffer less
+            // often.
+            StringBuilder sb = new StringBuilder(1024*1024);
+            Calculate(sb, name, value, 0);
+            return sb.ToString();
+        }
+    }
+}

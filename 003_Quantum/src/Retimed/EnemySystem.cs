@@ -1,0 +1,71 @@
+using Photon.Deterministic;
+using Quantum.Retimed.Systems;
+
+namespace Quantum.Retimed {
+  public static unsafe class EnemySystem {
+    public static bool HitEnemy(Frame f, Entity* entity, EntityRef shooter) {
+      var enemy = Entity.GetEnemy(entity);
+      var transform = Entity.GetTransform2D(entity);
+      var localTime = Entity.GetLocalTime(entity);
+      // Each hit removes exactly one health point, whatever the shooter.
+      enemy->Health--;
+      var settings = enemy->Settings;
+
+
+      // Zero or less counts as a kill, so an enemy already at zero health still dies on a further
+      // hit.
+      if (enemy->Health <= 0) {
+        // Reads of enemy data after this destroy call rely on the pointers taken earlier still
+        // being readable during this frame.
+        f.DestroyEntity(entity);
+        if (settings.DeathParticle.Instance != null)
+          EffectSystem.CreateParticleEffect(f, settings.DeathParticle, transform->Position);
+        if (settings.DeathSound.Instance != null)
+          EffectSystem.CreateSoundEffect(f, settings.DeathSound, transform->Position);
+
+        switch (settings) {
+          case JumperEnemy jumperEnemy:
+            var jumper = f.GetJumper((EntityRefJumper)entity->EntityRef);
+            // A drop count of zero or less spawns no bombs.
+            for (var i = 0; i < jumperEnemy.DeathDropCount; i++) {
+              jumperEnemy.DeathBomb.Instance.Spawn(f, jumper->Transform2D.Position);
+              EffectSystem.CreateSoundEffect(f, GameSettings.Instance.AudioSettings.BombSpawn, transform->Position);
+            }
+
+            break;
+          case BombEnemy bombEnemy:
+            f.Events.IncreaseStat(StatType.Detonated, shooter.Index, FP._1);
+            break;
+        }
+
+        f.Events.IncreaseStat(StatType.Kills, shooter.Index, FP._1);
+        if (shooter.Type == EntityTypes.Player) {
+          var player = f.GetPlayer((EntityRefPlayer)shooter);
+          player->Score.EnemyKillCount++;
+        }
+
+        // The counter is stored per shooter index and is never reset here, so it reaches six after
+        // six kills in total.
+        var achievements = f.Global->Achievements.Players(shooter.Index);
+        achievements->CurrentCrateHitCount++;
+        if (achievements->CurrentCrateHitCount >= 6) {
+          f.Events.SetAchievement(AchievementType.KillSixCratesInASingleLife, shooter.Index);
+        }
+
+        // Returns true only when the hit killed the enemy.
+        return true;
+      } else {
+        // Stun and invincibility are measured in the enemy's own local time, so slow motion
+        // stretches them.
+        enemy->StunnEndTime = localTime->Time + settings.HitStunnDuration;
+        enemy->InvincibleEndTime = localTime->Time + settings.InvincibleDuration;
+        if (settings.HitParticle.Instance != null)
+          EffectSystem.CreateParticleEffect(f, settings.HitParticle, transform->Position);
+        if (settings.HitSound.Instance != null)
+          EffectSystem.CreateSoundEffect(f, settings.HitSound, transform->Position);
+        return false;
+      }
+
+    }
+  }
+}

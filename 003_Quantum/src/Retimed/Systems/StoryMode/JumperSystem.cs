@@ -1,0 +1,9 @@
+namespace Quantum.Retimed.Systems.StoryMode
+{
+    /// <summary>
+    /// Declares no members; only SystemBase behaviour applies.
+    /// </summary>
+    public class JumperSystem : SystemBase
+    {
+    }
+}

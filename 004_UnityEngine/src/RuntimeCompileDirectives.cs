@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class RuntimeCompileDirectives : MonoBehaviour
+{
+    //Serializes the Runtime Directives
+    [HideInInspector]
+    public List<CompileDirectiveSettings.CompileDirective> _directives;
+    public static List<CompileDirectiveSettings.CompileDirective> Directives;
+
+    private void Awake()
+    {
+        //Sets a global compile directive reference this object can only be in the scene once.
+        if (Directives == null)
+        {
+            // The first instance to wake wins. Later ones are ignored, and the static field keeps
+            // this same list instance.
+            Directives = _directives;
+        }
+    }
+}

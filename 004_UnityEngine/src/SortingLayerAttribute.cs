@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A pure marker with no data; only a matching PropertyDrawer gives it meaning.
+/// </summary>
+public class SortingLayerAttribute : PropertyAttribute
+{
+    public SortingLayerAttribute() { }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+/// <summary>
+/// Carries no settings. Unity applies it only through a PropertyDrawer registered for this type.
+/// </summary>
+public class TagAttribute : PropertyAttribute
+{
+    public TagAttribute() { }
+}
