@@ -148,4 +148,102 @@ namespace Quantum {
     public static implicit operator BulletSettingLink(string guid) { return new BulletSettingLink() { Guid = guid }; }
     public static implicit operator BulletSettingLink(BulletSetting asset) { return new BulletSettingLink() { Guid = asset?.Guid }; }
   }
+
+  [System.Serializable]
+  [AssetLink(typeof(Map))]
+  public struct MapLink {
+    public System.String Guid;
+    public Map Instance { get { return DB.FindAsset<Map>(Guid); } }
+    public static implicit operator Map(MapLink value) { return DB.FindAsset<Map>(value.Guid); }
+    public static implicit operator MapLink(string guid) { return new MapLink() { Guid = guid }; }
+    public static implicit operator MapLink(Map asset) { return new MapLink() { Guid = asset?.Guid }; }
+  }
+
+  [System.Serializable]
+  [AssetLink(typeof(SimulationConfig))]
+  public struct SimulationConfigLink {
+    public System.String Guid;
+    public SimulationConfig Instance { get { return DB.FindAsset<SimulationConfig>(Guid); } }
+    public static implicit operator SimulationConfig(SimulationConfigLink value) { return DB.FindAsset<SimulationConfig>(value.Guid); }
+    public static implicit operator SimulationConfigLink(string guid) { return new SimulationConfigLink() { Guid = guid }; }
+    public static implicit operator SimulationConfigLink(SimulationConfig asset) { return new SimulationConfigLink() { Guid = asset?.Guid }; }
+  }
+
+  [System.Serializable]
+  [AssetLink(typeof(PhysicsMaterial))]
+  public struct PhysicsMaterialLink {
+    public System.String Guid;
+    public PhysicsMaterial Instance { get { return DB.FindAsset<PhysicsMaterial>(Guid); } }
+    public static implicit operator PhysicsMaterial(PhysicsMaterialLink value) { return DB.FindAsset<PhysicsMaterial>(value.Guid); }
+    public static implicit operator PhysicsMaterialLink(string guid) { return new PhysicsMaterialLink() { Guid = guid }; }
+    public static implicit operator PhysicsMaterialLink(PhysicsMaterial asset) { return new PhysicsMaterialLink() { Guid = asset?.Guid }; }
+  }
+
+  [System.Serializable]
+  [AssetLink(typeof(BombEnemy))]
+  public struct BombEnemyLink {
+    public System.String Guid;
+    public BombEnemy Instance { get { return DB.FindAsset<BombEnemy>(Guid); } }
+    public static implicit operator BombEnemy(BombEnemyLink value) { return DB.FindAsset<BombEnemy>(value.Guid); }
+    public static implicit operator BombEnemyLink(string guid) { return new BombEnemyLink() { Guid = guid }; }
+    public static implicit operator BombEnemyLink(BombEnemy asset) { return new BombEnemyLink() { Guid = asset?.Guid }; }
+  }
+
+  /// <summary>
+  /// Reference to an asset by its DB Id, for use inside frame state (no managed fields).
+  /// </summary>
+  [System.Serializable]
+  public struct AssetRefMap {
+    public System.Int32 Id;
+    public Map Asset { get { return DB.FindAsset<Map>(Id); } set { Id = value == null ? 0 : value.Id; } }
+  }
+
+  [System.Serializable]
+  public struct AssetRefSoundEffect {
+    public System.Int32 Id;
+    public SoundEffect Instance { get { return DB.FindAsset<SoundEffect>(Id); } }
+    public static implicit operator AssetRefSoundEffect(SoundEffect asset) { return new AssetRefSoundEffect() { Id = asset == null ? 0 : asset.Id }; }
+  }
+
+  [System.Serializable]
+  public struct AssetRefParticleEffect {
+    public System.Int32 Id;
+    public ParticleEffect Instance { get { return DB.FindAsset<ParticleEffect>(Id); } }
+    public static implicit operator AssetRefParticleEffect(ParticleEffect asset) { return new AssetRefParticleEffect() { Id = asset == null ? 0 : asset.Id }; }
+  }
+
+  [System.Serializable]
+  public struct AssetRefDecoilEffect {
+    public System.Int32 Id;
+    public DecoilEffect Instance { get { return DB.FindAsset<DecoilEffect>(Id); } }
+    public static implicit operator AssetRefDecoilEffect(DecoilEffect asset) { return new AssetRefDecoilEffect() { Id = asset == null ? 0 : asset.Id }; }
+  }
+
+  [System.Serializable]
+  public struct AssetRefEnemySettings {
+    public System.Int32 Id;
+    public EnemySettings Instance { get { return DB.FindAsset<EnemySettings>(Id); } }
+    public static implicit operator AssetRefEnemySettings(EnemySettings asset) { return new AssetRefEnemySettings() { Id = asset == null ? 0 : asset.Id }; }
+  }
+
+  [System.Serializable]
+  public struct AssetRefEnemyShootSettings {
+    public System.Int32 Id;
+    public EnemyShootSettings Instance { get { return DB.FindAsset<EnemyShootSettings>(Id); } }
+    public static implicit operator AssetRefEnemyShootSettings(EnemyShootSettings asset) { return new AssetRefEnemyShootSettings() { Id = asset == null ? 0 : asset.Id }; }
+  }
+
+  [System.Serializable]
+  public struct AssetRefBulletSetting {
+    public System.Int32 Id;
+    public BulletSetting Instance { get { return DB.FindAsset<BulletSetting>(Id); } }
+    public static implicit operator AssetRefBulletSetting(BulletSetting asset) { return new AssetRefBulletSetting() { Id = asset == null ? 0 : asset.Id }; }
+  }
+
+  [System.Serializable]
+  public struct AssetRefRaycastMovementSettings {
+    public System.Int32 Id;
+    public RaycastMovementSettings Instance { get { return DB.FindAsset<RaycastMovementSettings>(Id); } }
+    public static implicit operator AssetRefRaycastMovementSettings(RaycastMovementSettings asset) { return new AssetRefRaycastMovementSettings() { Id = asset == null ? 0 : asset.Id }; }
+  }
 }

@@ -22,6 +22,7 @@ namespace Quantum {
         EnemySpawner = 16,
         SpecialLevelCollider = 17,
         MovingPlatform = 18,
-        MovingPlatformCollider = 19
+        MovingPlatformCollider = 19,
+        None = 20
     }
 }

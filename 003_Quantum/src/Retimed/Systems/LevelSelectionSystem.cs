@@ -17,7 +17,7 @@ namespace Quantum.Retimed.Systems {
 		}
 
 		public unsafe void OnPress(Frame f, int index) {
-			f.Global->LevelSelection.Cursor = CursorState.Confirm;
+			f.Global->LevelSelection.Cursor = CursorState.Click;
 		}
 		
 		public static bool IsLevelActive(Frame f, int index) {

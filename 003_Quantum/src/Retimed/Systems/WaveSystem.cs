@@ -12,7 +12,7 @@ namespace Quantum.Retimed.Systems
         /// </summary>
         public override unsafe void OnInit(Frame f)
         {
-            if (f.RuntimeConfig.RoundSettings.RoundMode == Assets.RoundMode.Adventure &&
+            if (f.RuntimeConfig.RoundSettings.RoundMode == Assets.RoundMode.Story &&
                 !f.RuntimeConfig.RoundSettings.CharacterSelection)
                 f.Global->ActiveWave.PhaseIndex = -1;
             else

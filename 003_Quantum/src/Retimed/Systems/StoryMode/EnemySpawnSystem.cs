@@ -1,5 +1,5 @@
 using Photon.Deterministic;
-using Quantum.Retimed.Assets.Phase;
+using static Quantum.Retimed.Assets.Phase;
 using MSLib.Linq;
 
 namespace Quantum.Retimed.Systems.StoryMode

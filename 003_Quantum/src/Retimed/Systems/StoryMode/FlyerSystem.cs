@@ -25,7 +25,7 @@ namespace Quantum.Retimed.Systems.StoryMode
             while (playerIterator.Next())
             {
                 Player* player = playerIterator.Current;
-                if (player->PlayerDeath.State != DeathState.None)
+                if (player->PlayerDeath.State != DeathState.Alive)
                     continue;
 
                 FP distance = FPVector2.Distance(center, player->Transform2D.Position);
