@@ -1,0 +1,348 @@
+// Stands in for Unity's rendering, particles, animation and audio components (UnityEngine.Camera, Renderer family,
+// Material, Shader, Mesh, Sprite, Texture2D, RenderTexture, GL, GUI, Gizmos, Canvas, ParticleSystem, Animator,
+// Animation, AudioSource, SortingLayer): plain holders of their values; nothing is drawn or played.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public static Camera main => FindObjectOfType<Camera>();
+        public float orthographicSize = 5, aspect = 16f / 9f, fieldOfView = 60;
+        public bool orthographic = true;
+        public Rect rect = new Rect(0, 0, 1, 1);
+        public Color backgroundColor;
+        public RenderTexture targetTexture;
+        public int cullingMask = -1;
+        public void Render() { }
+        public Vector3 ScreenToWorldPoint(Vector3 p) => p;
+        public Vector3 WorldToScreenPoint(Vector3 p) => p;
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingLayerID, sortingOrder;
+        public string sortingLayerName;
+        public Material sharedMaterial { get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null; set => sharedMaterials = new[] { value }; }
+        public Material[] sharedMaterials = new Material[0];
+        public Material material
+        {
+            get
+            {
+                if (sharedMaterial != null && !owned) { sharedMaterial = new Material(sharedMaterial); owned = true; }
+                return sharedMaterial;
+            }
+            set => sharedMaterial = value;
+        }
+        bool owned;
+        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+        public Bounds bounds;
+        public bool isVisible = true;
+        public void SetPropertyBlock(MaterialPropertyBlock block) { }
+        public void GetPropertyBlock(MaterialPropertyBlock block) { }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer
+    {
+        readonly Dictionary<int, float> weights = new Dictionary<int, float>();
+        public Mesh sharedMesh;
+        public void SetBlendShapeWeight(int index, float value) => weights[index] = value;
+        public float GetBlendShapeWeight(int index) => weights.TryGetValue(index, out var v) ? v : 0;
+    }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+    public class LineRenderer : Renderer
+    {
+        public float widthMultiplier = 1, startWidth, endWidth;
+        public Color startColor, endColor;
+        public int positionCount;
+        public bool useWorldSpace = true;
+        readonly List<Vector3> positions = new List<Vector3>();
+        public void SetPosition(int index, Vector3 p) { while (positions.Count <= index) positions.Add(default); positions[index] = p; }
+        public Vector3 GetPosition(int index) => index < positions.Count ? positions[index] : default;
+    }
+    public class TrailRenderer : Renderer
+    {
+        public float time, widthMultiplier = 1;
+        public void Clear() { }
+    }
+    public class SpriteMask : Renderer { public Sprite sprite; }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+        public static int PropertyToID(string name) => name.GetHashCode();
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        public Shader shader;
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            values = new Dictionary<string, object>(source.values);
+        }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture;
+        public int renderQueue;
+        public bool HasProperty(string name) => values.ContainsKey(name);
+        public void SetFloat(string name, float v) => values[name] = v;
+        public void SetFloat(int id, float v) => values[id.ToString()] = v;
+        public float GetFloat(string name) => values.TryGetValue(name, out var v) ? (float)v : 0;
+        public void SetColor(string name, Color c) => values[name] = c;
+        public void SetColor(int id, Color c) => values[id.ToString()] = c;
+        public Color GetColor(string name) => values.TryGetValue(name, out var v) ? (Color)v : Color.white;
+        public void SetVector(string name, Vector4 v) => values[name] = v;
+        public void SetTexture(string name, Texture t) => values[name] = t;
+    }
+
+    public class MaterialPropertyBlock
+    {
+        readonly Dictionary<int, object> values = new Dictionary<int, object>();
+        public void SetFloat(int id, float v) => values[id] = v;
+        public void SetFloat(string name, float v) => values[Shader.PropertyToID(name)] = v;
+        public void SetColor(int id, Color c) => values[id] = c;
+        public void SetVector(int id, Vector4 v) => values[id] = v;
+        public float GetFloat(int id) => values.TryGetValue(id, out var v) ? (float)v : 0;
+        public void Clear() => values.Clear();
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
+        public int[] triangles = new int[0];
+        public Vector2[] uv = new Vector2[0];
+        public Color32[] colors32 = new Color32[0];
+        public Vector4[] tangents = new Vector4[0];
+        public int subMeshCount = 1;
+        public int vertexCount => vertices.Length;
+        public Bounds bounds;
+        public void GetVertices(List<Vector3> l) { l.Clear(); l.AddRange(vertices); }
+        public void GetNormals(List<Vector3> l) { l.Clear(); l.AddRange(normals); }
+        public void GetTriangles(List<int> l, int submesh) { l.Clear(); l.AddRange(triangles); }
+        public void GetColors(List<Color32> l) { l.Clear(); l.AddRange(colors32); }
+        public void GetTangents(List<Vector4> l) { l.Clear(); l.AddRange(tangents); }
+        public void GetUVs(int channel, List<Vector2> l) { l.Clear(); l.AddRange(uv); }
+        public void SetVertices(List<Vector3> l) => vertices = l.ToArray();
+        public void SetNormals(List<Vector3> l) => normals = l.ToArray();
+        public void SetTriangles(List<int> l, int submesh) => triangles = l.ToArray();
+        public void SetColors(List<Color32> l) => colors32 = l.ToArray();
+        public void SetTangents(List<Vector4> l) => tangents = l.ToArray();
+        public void SetUVs(int channel, List<Vector2> l) => uv = l.ToArray();
+        public int[] GetTriangles(int submesh) => triangles;
+        public void RecalculateBounds() { }
+        public void Clear() { vertices = normals = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors32 = new Color32[0]; tangents = new Vector4[0]; }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh;
+        bool owned;
+        public Mesh mesh
+        {
+            get
+            {
+                if (sharedMesh != null && !owned) { sharedMesh = (Mesh)Instantiate(sharedMesh); owned = true; }
+                return sharedMesh;
+            }
+            set { sharedMesh = value; owned = true; }
+        }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
+        public bool Resize(int w, int h) { width = w; height = h; return true; }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active;
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public void Release() { }
+    }
+
+    public static class ImageConversion
+    {
+        // No pixels are rendered here: the encoders give an empty image of the texture's size.
+        public static byte[] EncodeToPNG(this Texture2D tex) => new byte[0];
+        public static byte[] EncodeToJPG(this Texture2D tex, int quality) => new byte[0];
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect;
+        public float pixelsPerUnit = 100;
+        public Texture2D texture;
+        public Vector2 pivot;
+        public Bounds bounds;
+    }
+
+    public static class GL { public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { } }
+    public static class GUI { public static void Label(Rect position, string text) { } }
+    public static class Gizmos
+    {
+        public static Color color;
+        public static Matrix4x4 matrix = Matrix4x4.identity;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawRay(Vector3 from, Vector3 direction) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+    }
+
+    public struct SortingLayer
+    {
+        public int id;
+        public string name;
+        public static int NameToID(string name) => 0;
+        public static SortingLayer[] layers => new[] { new SortingLayer { name = "Default" } };
+    }
+
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public class Canvas : Behaviour
+    {
+        public Camera worldCamera;
+        public RenderMode renderMode;
+        public float scaleFactor = 1;
+        public int sortingOrder;
+    }
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1;
+        public bool interactable = true, blocksRaycasts = true;
+    }
+
+    public enum ParticleSystemCustomData { Custom1, Custom2 }
+    public class ParticleSystem : Component
+    {
+        public struct Particle
+        {
+            public Vector3 position, velocity;
+            public float remainingLifetime, startLifetime;
+            public Color32 startColor;
+        }
+        public struct MinMaxGradient
+        {
+            public Gradient gradient;
+            public Color color;
+        }
+        public struct MainModule
+        {
+            internal ParticleSystem system;
+            public int maxParticles { get => system.maxParticles; set => system.maxParticles = value; }
+            public MinMaxGradient startColor { get => system.startColor; set => system.startColor = value; }
+            public float simulationSpeed { get => system.simulationSpeed; set => system.simulationSpeed = value; }
+        }
+        public struct ColorOverLifetimeModule
+        {
+            internal ParticleSystem system;
+            public MinMaxGradient color { get => system.lifetimeColor; set => system.lifetimeColor = value; }
+            public bool enabled;
+        }
+        int maxParticles = 1000;
+        float simulationSpeed = 1;
+        MinMaxGradient startColor, lifetimeColor = new MinMaxGradient { gradient = new Gradient() };
+        Particle[] particles = new Particle[0];
+        readonly List<Vector4>[] custom = { new List<Vector4>(), new List<Vector4>() };
+        public MainModule main => new MainModule { system = this };
+        public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule { system = this };
+        public bool isPlaying { get; private set; }
+        public int particleCount => particles.Length;
+        public void Play() => isPlaying = true;
+        public void Play(bool withChildren) => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void Clear() => particles = new Particle[0];
+        public void Emit(int count) { }
+        public int GetParticles(Particle[] target) { var n = Math.Min(target.Length, particles.Length); Array.Copy(particles, target, n); return n; }
+        public void SetParticles(Particle[] source, int size) { particles = new Particle[size]; Array.Copy(source, particles, size); }
+        public int GetCustomParticleData(List<Vector4> data, ParticleSystemCustomData stream) { data.Clear(); data.AddRange(custom[(int)stream]); while (data.Count < particles.Length) data.Add(default); return data.Count; }
+        public void SetCustomParticleData(List<Vector4> data, ParticleSystemCustomData stream) { custom[(int)stream].Clear(); custom[(int)stream].AddRange(data); }
+    }
+
+    public struct GradientColorKey
+    {
+        public Color color;
+        public float time;
+        public GradientColorKey(Color col, float time) { color = col; this.time = time; }
+    }
+    [Serializable]
+    public class Gradient
+    {
+        public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0) };
+    }
+
+    public class Animator : Behaviour
+    {
+        public readonly List<string> Triggers = new List<string>();
+        public void SetTrigger(string name) => Triggers.Add(name);
+        public void ResetTrigger(string name) => Triggers.Remove(name);
+        public void SetBool(string name, bool value) { }
+        public void Play(string state) { }
+        public float speed = 1;
+    }
+
+    public class AnimationClip : Object { public float length; }
+    public class AnimationState
+    {
+        public float time, speed = 1;
+        public string name;
+    }
+    public class Animation : Behaviour, IEnumerable
+    {
+        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        public AnimationClip clip;
+        public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState { name = name };
+        public bool Play() => true;
+        public IEnumerator GetEnumerator() => states.Values.GetEnumerator();
+    }
+
+    public class AudioClip : Object { public float length; }
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1, pitch = 1, time;
+        public bool loop, playOnAwake;
+        public Audio.AudioMixerGroup outputAudioMixerGroup;
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void Pause() => isPlaying = false;
+        public void UnPause() => isPlaying = true;
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object { public AudioMixer audioMixer; }
+    public class AudioMixer : Object
+    {
+        readonly Dictionary<string, float> values = new Dictionary<string, float>();
+        public bool SetFloat(string name, float value) { values[name] = value; return true; }
+        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
+    }
+}
