@@ -8,6 +8,8 @@ public class CompileDirectiveOnly : MonoBehaviour
     [ValueDropdown("GetCompileDirectives")]
     public string[] CompileDirectives;
 
+    public static string[] GetCompileDirectives() => RuntimeCompileDirectives.GetNames();
+
     public void Awake()
     {
         if (ShouldBeRemoved())

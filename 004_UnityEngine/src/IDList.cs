@@ -45,7 +45,7 @@ public class IDList<T> {
   public void Add(T item, int ID) {
     if (Count >= Items.Length) {
       ArrayUtil.EnlargeArray(ref Items,     Items.Length + 1);
-      ArrayUtil.EnlargeArray(ref IndexToID, Items.Length + 1);
+      ArrayUtil.EnlargeArray(ref IndexToID, Items.Length);
     }
 
     // Dictionary.Add throws on a duplicate ID before any array is written, so a rejected Add

@@ -4,6 +4,7 @@ using MSLib.Linq;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Photon.Deterministic;
+using Quantum;
 
 /// <summary>
 /// Stateless 2D geometry helpers used by the game. Float overloads work in Unity space, and one
@@ -48,6 +49,8 @@ public static class Physics2DUtil {
         ProjectAndAssignMinAndMaxValues(box1[i], checkAxis, axisSqr, ref minAxis1, ref maxAxis1);
         ProjectAndAssignMinAndMaxValues(box2[i], checkAxis, axisSqr, ref minAxis2, ref maxAxis2);
       }
+      if (maxAxis1 < minAxis2 || maxAxis2 < minAxis1)
+        return false;
     }
     return true;
   }
@@ -568,7 +571,7 @@ public static class Physics2DUtil {
   }
 
   // This is a grayhamsway implementation, works but not correct.
-  public static Vector2[] GetConvexHull(Vector2[] points) {
+  public static Vector2[] GetConvexHull(this Vector2[] points) {
     Vector2[] hull;
     var indexes = new List<int>();
 
@@ -621,7 +624,7 @@ public static class Physics2DUtil {
   // Classic Rotating Caliper implementation, O(n^2)
   // The hull has to be clockwise
   // This relies on the hull we are calculating on to be clockwise
-  public static Physics2DUtil.Rectangle GetSmallestEnclosingRectangle(Vector2[] hull) {
+  public static Physics2DUtil.Rectangle GetSmallestEnclosingRectangle(this Vector2[] hull) {
     var enclosingRect = new Physics2DUtil.Rectangle(new Vector2(float.MaxValue, float.MaxValue), Vector2.zero, 0);
     bool success = false;
     

@@ -29,7 +29,7 @@ public static class RandomUtil {
     int value = Random.Range(min, max - excludeCount);
     int indexInArray = 0;
     for (int i = 0; i < excludeCount; i++) {
-      if (exclude[i] <= value) {
+      if (exclude[i] <= value + indexInArray) {
         indexInArray++;
       }
     }

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 public static class ResolutionUtil {
-  public static int IndexOfClosestResolution(Resolution[] resolutions, int width, int height) {
-    // Some random very high number
+  public static int IndexOfClosestResolution(this Resolution[] resolutions, int width, int height) {
     int index = -1;
     float closestMagnitude = float.MaxValue;
     

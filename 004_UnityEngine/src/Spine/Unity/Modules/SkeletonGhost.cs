@@ -126,7 +126,7 @@ namespace Spine.Unity.Modules {
 
                 var sharedMaterials = meshRenderer.sharedMaterials;
                 if(sharedMaterials[0] == null) {
-                    return true;
+                    return false;
                 }
                 ghostMaterials = new Material[sharedMaterials.Length];
                 for (int i = 0; i < ghostMaterials.Length; i++) {
