@@ -1,6 +1,6 @@
 using Photon.Deterministic;
 
-namespace Quantum.Zenlevel.Util {
+namespace Quantum.Retimed.Util {
   public static class FPMathUtil {
     public static readonly FP                    _0_48 = FP._0_50 - FP._0_02;
     public static readonly FP                   _0_235 = 235 * FP.EN3;
@@ -175,7 +175,7 @@ namespace Quantum.Zenlevel.Util {
       return value;
     }
 
-    public static FP Distance(FP a, FP b) {
+    public static FP Distance(this FP a, FP b) {
       return a > b ? a - b : b - a;
     }
 

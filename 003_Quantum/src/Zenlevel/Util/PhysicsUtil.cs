@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Photon.Deterministic;
 using Quantum.Core;
 
-namespace Quantum.Zenlevel.Util {
+namespace Quantum.Retimed.Util {
     public static partial class PhysicsUtil {
         public static void Add(this DynamicHits hits, DynamicHits additional) {
             for (int index = 0; index < additional.Count; index++) {
