@@ -1,6 +1,7 @@
 using Quantum;
 using UnityEngine;
 using Xunit;
+using Assert = Xunit.Assert;
 
 namespace Tests.Lib
 {
