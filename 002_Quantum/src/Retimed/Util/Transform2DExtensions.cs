@@ -10,21 +10,21 @@ namespace Quantum.Retimed.Util
         /// skips the rotate call when there is no rotation.
         /// </summary>
         public static FPVector2 TransformPoint(this Transform2D transform, FPVector2 point) {
-            if (transform.Rotation != 0) point = FPMathUtil.Rotate(point, transform.Rotation);
+            if (transform.Rotation != 0) point = FPMathUtil.RadRotate(point, transform.Rotation);
             point += transform.Position;
             return point;
         }
         public static FPVector2 InverseTransformPoint(this Transform2D transform, FPVector2 point) {
             point -= transform.Position;
-            if (transform.Rotation != 0) point = FPMathUtil.Rotate(point, -transform.Rotation);
+            if (transform.Rotation != 0) point = FPMathUtil.RadRotate(point, -transform.Rotation);
             return point;
         }
         public static FPVector2 TransformDirection(this Transform2D transform, FPVector2 direction) {
-            if (transform.Rotation != 0) direction = FPMathUtil.Rotate(direction, transform.Rotation);
+            if (transform.Rotation != 0) direction = FPMathUtil.RadRotate(direction, transform.Rotation);
             return direction;
         }
         public static FPVector2 InverseTransformDirection(this Transform2D transform, FPVector2 direction) {
-            if (transform.Rotation != 0) direction = FPMathUtil.Rotate(direction, -transform.Rotation);
+            if (transform.Rotation != 0) direction = FPMathUtil.RadRotate(direction, -transform.Rotation);
             return direction;
         }
         /// <summary>

@@ -439,7 +439,7 @@ namespace Quantum.Retimed.Util {
     public static FP Move(FP start, FP end, FP maxDistance) {
       FP difference = end - start;
       if (difference == 0) return end;
-      FP actualDistance  = maxDistance < difference ? maxDistance : difference;
+      FP actualDistance  = maxDistance < FPMath.Abs(difference) ? (difference > 0 ? maxDistance : -maxDistance) : difference;
       return start + actualDistance;
     }
 
