@@ -13,7 +13,8 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name;
+        string nameValue;
+        public virtual string name { get => nameValue; set => nameValue = value; }
         public HideFlags hideFlags;
         internal bool destroyed;
 
@@ -201,7 +202,6 @@ namespace UnityEngine
             if (type == typeof(RectTransform) && !(transform is RectTransform)) { ReplaceTransform(new RectTransform()); return transform; }
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             var c = (Component)Activator.CreateInstance(type, true);
-            c.name = name;
             Attach(c);
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var req in new[] { r.m_Type0, r.m_Type1 })
@@ -296,6 +296,7 @@ namespace UnityEngine
     {
         internal GameObject gameObjectValue;
         public GameObject gameObject => gameObjectValue;
+        public override string name { get => gameObjectValue?.name; set { if (gameObjectValue != null) gameObjectValue.name = value; } }
         public Transform transform => gameObjectValue?.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.tag == t;

@@ -98,6 +98,7 @@ namespace UnityEngine
             }
             if (type.IsAbstract) return null;
             var obj = (Object)Activator.CreateInstance(type, true);
+            obj.name = (string)o["name"];
             Populate(o, obj);
             if (obj is ScriptableObject) { Object.SendMessageTo(obj, "Awake"); Object.SendMessageTo(obj, "OnEnable"); }
             return obj;
@@ -143,7 +144,7 @@ namespace UnityEngine
                 var members = new List<MemberInfo>();
                 for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized && !f.IsInitOnly)
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
                             members.Add(f);
                 return members;
             }

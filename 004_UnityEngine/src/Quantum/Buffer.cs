@@ -248,7 +248,7 @@ namespace Quantum
 
         public void WriteBytes(System.IO.Stream stream, int length)
         {
-            stream.Read(Data, Index, length);
+            stream.ReadExactly(Data, Index, length);
             Index += length;
             Length = Index;
         }
