@@ -207,30 +207,26 @@ namespace Quantum {
   }
 
 
+
   /// <summary>
-  /// Typed reference to a Player. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
+  /// A typed reference; converting from an EntityRef of another kind gives one that matches
+  /// nothing. The iterator stops at the slots whose flags, masked, are exactly Active.
   /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefPlayer {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefPlayer value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Player };
-    }
-
-    public static explicit operator EntityRefPlayer(EntityRef value) {
-      if (value._type != EntityTypes.Player) return default(EntityRefPlayer);
-      return new EntityRefPlayer { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefPlayer value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Player }; }
+    public static explicit operator EntityRefPlayer(EntityRef value) { return value._type != EntityTypes.Player ? default(EntityRefPlayer) : new EntityRefPlayer { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct Player {
     public const Int32 MAX_COUNT = 5;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public Quantum.Core.DynamicBody DynamicBody;
     public LocalTime LocalTime;
@@ -250,61 +246,37 @@ namespace Quantum {
     public PlayerFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 5 Player slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct PlayerIterator {
     Player* _first;
     Player* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public PlayerIterator(Player* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public PlayerIterator(Player* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public Player* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < Player.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a Bullet. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefBullet {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefBullet value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Bullet };
-    }
-
-    public static explicit operator EntityRefBullet(EntityRef value) {
-      if (value._type != EntityTypes.Bullet) return default(EntityRefBullet);
-      return new EntityRefBullet { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefBullet value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Bullet }; }
+    public static explicit operator EntityRefBullet(EntityRef value) { return value._type != EntityTypes.Bullet ? default(EntityRefBullet) : new EntityRefBullet { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct Bullet {
     public const Int32 MAX_COUNT = 50;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public LocalTime LocalTime;
     public BulletComponent BulletComponent;
@@ -313,539 +285,323 @@ namespace Quantum {
     public Teleportable Teleportable;
   }
 
-  /// <summary>
-  /// Walks all 50 Bullet slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct BulletIterator {
     Bullet* _first;
     Bullet* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public BulletIterator(Bullet* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public BulletIterator(Bullet* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public Bullet* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < Bullet.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a Teleporter. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefTeleporter {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefTeleporter value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Teleporter };
-    }
-
-    public static explicit operator EntityRefTeleporter(EntityRef value) {
-      if (value._type != EntityTypes.Teleporter) return default(EntityRefTeleporter);
-      return new EntityRefTeleporter { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefTeleporter value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Teleporter }; }
+    public static explicit operator EntityRefTeleporter(EntityRef value) { return value._type != EntityTypes.Teleporter ? default(EntityRefTeleporter) : new EntityRefTeleporter { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct Teleporter {
     public const Int32 MAX_COUNT = 2;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public TeleporterFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 2 Teleporter slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct TeleporterIterator {
     Teleporter* _first;
     Teleporter* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public TeleporterIterator(Teleporter* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public TeleporterIterator(Teleporter* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public Teleporter* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < Teleporter.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a AmmunitionCrate. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefAmmunitionCrate {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefAmmunitionCrate value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.AmmunitionCrate };
-    }
-
-    public static explicit operator EntityRefAmmunitionCrate(EntityRef value) {
-      if (value._type != EntityTypes.AmmunitionCrate) return default(EntityRefAmmunitionCrate);
-      return new EntityRefAmmunitionCrate { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefAmmunitionCrate value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.AmmunitionCrate }; }
+    public static explicit operator EntityRefAmmunitionCrate(EntityRef value) { return value._type != EntityTypes.AmmunitionCrate ? default(EntityRefAmmunitionCrate) : new EntityRefAmmunitionCrate { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct AmmunitionCrate {
     public const Int32 MAX_COUNT = 4;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public RespawnableAmmunition RespawnableAmmunition;
   }
 
-  /// <summary>
-  /// Walks all 4 AmmunitionCrate slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct AmmunitionCrateIterator {
     AmmunitionCrate* _first;
     AmmunitionCrate* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public AmmunitionCrateIterator(AmmunitionCrate* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public AmmunitionCrateIterator(AmmunitionCrate* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public AmmunitionCrate* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < AmmunitionCrate.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a DestructionPiece. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefDestructionPiece {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefDestructionPiece value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.DestructionPiece };
-    }
-
-    public static explicit operator EntityRefDestructionPiece(EntityRef value) {
-      if (value._type != EntityTypes.DestructionPiece) return default(EntityRefDestructionPiece);
-      return new EntityRefDestructionPiece { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefDestructionPiece value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.DestructionPiece }; }
+    public static explicit operator EntityRefDestructionPiece(EntityRef value) { return value._type != EntityTypes.DestructionPiece ? default(EntityRefDestructionPiece) : new EntityRefDestructionPiece { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct DestructionPiece {
     public const Int32 MAX_COUNT = 56;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public LocalTime LocalTime;
     public Destruction Destruction;
     public DestructionPieceFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 56 DestructionPiece slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct DestructionPieceIterator {
     DestructionPiece* _first;
     DestructionPiece* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public DestructionPieceIterator(DestructionPiece* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public DestructionPieceIterator(DestructionPiece* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public DestructionPiece* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < DestructionPiece.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a PlayerHitboxPart. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefPlayerHitboxPart {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefPlayerHitboxPart value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.PlayerHitboxPart };
-    }
-
-    public static explicit operator EntityRefPlayerHitboxPart(EntityRef value) {
-      if (value._type != EntityTypes.PlayerHitboxPart) return default(EntityRefPlayerHitboxPart);
-      return new EntityRefPlayerHitboxPart { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefPlayerHitboxPart value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.PlayerHitboxPart }; }
+    public static explicit operator EntityRefPlayerHitboxPart(EntityRef value) { return value._type != EntityTypes.PlayerHitboxPart ? default(EntityRefPlayerHitboxPart) : new EntityRefPlayerHitboxPart { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct PlayerHitboxPart {
     public const Int32 MAX_COUNT = 56;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public PlayerHitboxPartFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 56 PlayerHitboxPart slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct PlayerHitboxPartIterator {
     PlayerHitboxPart* _first;
     PlayerHitboxPart* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public PlayerHitboxPartIterator(PlayerHitboxPart* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public PlayerHitboxPartIterator(PlayerHitboxPart* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public PlayerHitboxPart* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < PlayerHitboxPart.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a BulletRipple. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefBulletRipple {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefBulletRipple value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.BulletRipple };
-    }
-
-    public static explicit operator EntityRefBulletRipple(EntityRef value) {
-      if (value._type != EntityTypes.BulletRipple) return default(EntityRefBulletRipple);
-      return new EntityRefBulletRipple { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefBulletRipple value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.BulletRipple }; }
+    public static explicit operator EntityRefBulletRipple(EntityRef value) { return value._type != EntityTypes.BulletRipple ? default(EntityRefBulletRipple) : new EntityRefBulletRipple { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct BulletRipple {
     public const Int32 MAX_COUNT = 50;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public BulletRippleFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 50 BulletRipple slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct BulletRippleIterator {
     BulletRipple* _first;
     BulletRipple* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public BulletRippleIterator(BulletRipple* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public BulletRippleIterator(BulletRipple* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public BulletRipple* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < BulletRipple.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a SlowmotionSoundEffect. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefSlowmotionSoundEffect {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefSlowmotionSoundEffect value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.SlowmotionSoundEffect };
-    }
-
-    public static explicit operator EntityRefSlowmotionSoundEffect(EntityRef value) {
-      if (value._type != EntityTypes.SlowmotionSoundEffect) return default(EntityRefSlowmotionSoundEffect);
-      return new EntityRefSlowmotionSoundEffect { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefSlowmotionSoundEffect value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.SlowmotionSoundEffect }; }
+    public static explicit operator EntityRefSlowmotionSoundEffect(EntityRef value) { return value._type != EntityTypes.SlowmotionSoundEffect ? default(EntityRefSlowmotionSoundEffect) : new EntityRefSlowmotionSoundEffect { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct SlowmotionSoundEffect {
     public const Int32 MAX_COUNT = 120;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public LocalTime LocalTime;
     public LifeSpan LifeSpan;
     public SlowmotionSoundEffectFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 120 SlowmotionSoundEffect slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct SlowmotionSoundEffectIterator {
     SlowmotionSoundEffect* _first;
     SlowmotionSoundEffect* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public SlowmotionSoundEffectIterator(SlowmotionSoundEffect* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public SlowmotionSoundEffectIterator(SlowmotionSoundEffect* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public SlowmotionSoundEffect* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < SlowmotionSoundEffect.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a SlowmotionParticleEffect. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefSlowmotionParticleEffect {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefSlowmotionParticleEffect value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.SlowmotionParticleEffect };
-    }
-
-    public static explicit operator EntityRefSlowmotionParticleEffect(EntityRef value) {
-      if (value._type != EntityTypes.SlowmotionParticleEffect) return default(EntityRefSlowmotionParticleEffect);
-      return new EntityRefSlowmotionParticleEffect { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefSlowmotionParticleEffect value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.SlowmotionParticleEffect }; }
+    public static explicit operator EntityRefSlowmotionParticleEffect(EntityRef value) { return value._type != EntityTypes.SlowmotionParticleEffect ? default(EntityRefSlowmotionParticleEffect) : new EntityRefSlowmotionParticleEffect { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct SlowmotionParticleEffect {
     public const Int32 MAX_COUNT = 60;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public LocalTime LocalTime;
     public LifeSpan LifeSpan;
     public SlowmotionParticleEffectFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 60 SlowmotionParticleEffect slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct SlowmotionParticleEffectIterator {
     SlowmotionParticleEffect* _first;
     SlowmotionParticleEffect* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public SlowmotionParticleEffectIterator(SlowmotionParticleEffect* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public SlowmotionParticleEffectIterator(SlowmotionParticleEffect* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public SlowmotionParticleEffect* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < SlowmotionParticleEffect.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a Decoil. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefDecoil {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefDecoil value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Decoil };
-    }
-
-    public static explicit operator EntityRefDecoil(EntityRef value) {
-      if (value._type != EntityTypes.Decoil) return default(EntityRefDecoil);
-      return new EntityRefDecoil { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefDecoil value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Decoil }; }
+    public static explicit operator EntityRefDecoil(EntityRef value) { return value._type != EntityTypes.Decoil ? default(EntityRefDecoil) : new EntityRefDecoil { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct Decoil {
     public const Int32 MAX_COUNT = 25;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public LocalTime LocalTime;
     public LifeSpan LifeSpan;
     public DecoilFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 25 Decoil slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct DecoilIterator {
     Decoil* _first;
     Decoil* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public DecoilIterator(Decoil* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public DecoilIterator(Decoil* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public Decoil* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < Decoil.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a Icicle. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefIcicle {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefIcicle value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Icicle };
-    }
-
-    public static explicit operator EntityRefIcicle(EntityRef value) {
-      if (value._type != EntityTypes.Icicle) return default(EntityRefIcicle);
-      return new EntityRefIcicle { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefIcicle value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Icicle }; }
+    public static explicit operator EntityRefIcicle(EntityRef value) { return value._type != EntityTypes.Icicle ? default(EntityRefIcicle) : new EntityRefIcicle { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct Icicle {
     public const Int32 MAX_COUNT = 27;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public Quantum.Core.DynamicBody DynamicBody;
     public DynamicWall DynamicWall;
@@ -855,61 +611,37 @@ namespace Quantum {
     public IcicleFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 27 Icicle slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct IcicleIterator {
     Icicle* _first;
     Icicle* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public IcicleIterator(Icicle* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public IcicleIterator(Icicle* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public Icicle* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < Icicle.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a Flyer. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefFlyer {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefFlyer value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Flyer };
-    }
-
-    public static explicit operator EntityRefFlyer(EntityRef value) {
-      if (value._type != EntityTypes.Flyer) return default(EntityRefFlyer);
-      return new EntityRefFlyer { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefFlyer value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Flyer }; }
+    public static explicit operator EntityRefFlyer(EntityRef value) { return value._type != EntityTypes.Flyer ? default(EntityRefFlyer) : new EntityRefFlyer { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct Flyer {
     public const Int32 MAX_COUNT = 10;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public LocalTime LocalTime;
     public Enemy Enemy;
@@ -918,61 +650,37 @@ namespace Quantum {
     public DangerTrigger DangerTrigger;
   }
 
-  /// <summary>
-  /// Walks all 10 Flyer slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct FlyerIterator {
     Flyer* _first;
     Flyer* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public FlyerIterator(Flyer* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public FlyerIterator(Flyer* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public Flyer* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < Flyer.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a Jumper. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefJumper {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefJumper value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Jumper };
-    }
-
-    public static explicit operator EntityRefJumper(EntityRef value) {
-      if (value._type != EntityTypes.Jumper) return default(EntityRefJumper);
-      return new EntityRefJumper { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefJumper value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Jumper }; }
+    public static explicit operator EntityRefJumper(EntityRef value) { return value._type != EntityTypes.Jumper ? default(EntityRefJumper) : new EntityRefJumper { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct Jumper {
     public const Int32 MAX_COUNT = 10;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public LocalTime LocalTime;
     public Enemy Enemy;
@@ -981,61 +689,37 @@ namespace Quantum {
     public DangerTrigger DangerTrigger;
   }
 
-  /// <summary>
-  /// Walks all 10 Jumper slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct JumperIterator {
     Jumper* _first;
     Jumper* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public JumperIterator(Jumper* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public JumperIterator(Jumper* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public Jumper* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < Jumper.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a Bomb. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefBomb {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefBomb value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Bomb };
-    }
-
-    public static explicit operator EntityRefBomb(EntityRef value) {
-      if (value._type != EntityTypes.Bomb) return default(EntityRefBomb);
-      return new EntityRefBomb { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefBomb value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Bomb }; }
+    public static explicit operator EntityRefBomb(EntityRef value) { return value._type != EntityTypes.Bomb ? default(EntityRefBomb) : new EntityRefBomb { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct Bomb {
     public const Int32 MAX_COUNT = 20;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public Quantum.Core.DynamicBody DynamicBody;
     public LocalTime LocalTime;
@@ -1046,61 +730,37 @@ namespace Quantum {
     public BombFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 20 Bomb slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct BombIterator {
     Bomb* _first;
     Bomb* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public BombIterator(Bomb* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public BombIterator(Bomb* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public Bomb* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < Bomb.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a Walker. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefWalker {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefWalker value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Walker };
-    }
-
-    public static explicit operator EntityRefWalker(EntityRef value) {
-      if (value._type != EntityTypes.Walker) return default(EntityRefWalker);
-      return new EntityRefWalker { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefWalker value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.Walker }; }
+    public static explicit operator EntityRefWalker(EntityRef value) { return value._type != EntityTypes.Walker ? default(EntityRefWalker) : new EntityRefWalker { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct Walker {
     public const Int32 MAX_COUNT = 10;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public LocalTime LocalTime;
     public Enemy Enemy;
@@ -1110,61 +770,37 @@ namespace Quantum {
     public WalkerFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 10 Walker slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct WalkerIterator {
     Walker* _first;
     Walker* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public WalkerIterator(Walker* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public WalkerIterator(Walker* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public Walker* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < Walker.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a EnemySpawner. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefEnemySpawner {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefEnemySpawner value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.EnemySpawner };
-    }
-
-    public static explicit operator EntityRefEnemySpawner(EntityRef value) {
-      if (value._type != EntityTypes.EnemySpawner) return default(EntityRefEnemySpawner);
-      return new EntityRefEnemySpawner { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefEnemySpawner value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.EnemySpawner }; }
+    public static explicit operator EntityRefEnemySpawner(EntityRef value) { return value._type != EntityTypes.EnemySpawner ? default(EntityRefEnemySpawner) : new EntityRefEnemySpawner { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct EnemySpawner {
     public const Int32 MAX_COUNT = 9;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public LocalTime LocalTime;
     public TeamID TeamID;
@@ -1175,211 +811,124 @@ namespace Quantum {
     public EnemySpawnerFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 9 EnemySpawner slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct EnemySpawnerIterator {
     EnemySpawner* _first;
     EnemySpawner* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public EnemySpawnerIterator(EnemySpawner* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public EnemySpawnerIterator(EnemySpawner* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public EnemySpawner* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < EnemySpawner.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a SpecialLevelCollider. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefSpecialLevelCollider {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefSpecialLevelCollider value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.SpecialLevelCollider };
-    }
-
-    public static explicit operator EntityRefSpecialLevelCollider(EntityRef value) {
-      if (value._type != EntityTypes.SpecialLevelCollider) return default(EntityRefSpecialLevelCollider);
-      return new EntityRefSpecialLevelCollider { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefSpecialLevelCollider value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.SpecialLevelCollider }; }
+    public static explicit operator EntityRefSpecialLevelCollider(EntityRef value) { return value._type != EntityTypes.SpecialLevelCollider ? default(EntityRefSpecialLevelCollider) : new EntityRefSpecialLevelCollider { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct SpecialLevelCollider {
     public const Int32 MAX_COUNT = 4;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public Quantum.Core.DynamicBody DynamicBody;
     public DynamicWall DynamicWall;
   }
 
-  /// <summary>
-  /// Walks all 4 SpecialLevelCollider slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct SpecialLevelColliderIterator {
     SpecialLevelCollider* _first;
     SpecialLevelCollider* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public SpecialLevelColliderIterator(SpecialLevelCollider* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public SpecialLevelColliderIterator(SpecialLevelCollider* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public SpecialLevelCollider* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < SpecialLevelCollider.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a MovingPlatform. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefMovingPlatform {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefMovingPlatform value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.MovingPlatform };
-    }
-
-    public static explicit operator EntityRefMovingPlatform(EntityRef value) {
-      if (value._type != EntityTypes.MovingPlatform) return default(EntityRefMovingPlatform);
-      return new EntityRefMovingPlatform { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefMovingPlatform value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.MovingPlatform }; }
+    public static explicit operator EntityRefMovingPlatform(EntityRef value) { return value._type != EntityTypes.MovingPlatform ? default(EntityRefMovingPlatform) : new EntityRefMovingPlatform { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct MovingPlatform {
     public const Int32 MAX_COUNT = 5;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public MovingPlatformFields Fields;
   }
 
-  /// <summary>
-  /// Walks all 5 MovingPlatform slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct MovingPlatformIterator {
     MovingPlatform* _first;
     MovingPlatform* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public MovingPlatformIterator(MovingPlatform* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public MovingPlatformIterator(MovingPlatform* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public MovingPlatform* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < MovingPlatform.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;
     }
   }
 
-  /// <summary>
-  /// Typed reference to a MovingPlatformCollider. Converting from an EntityRef of another kind gives a reference
-  /// that matches nothing.
-  /// </summary>
   [Serializable]
   [StructLayout(LayoutKind.Sequential)]
   public struct EntityRefMovingPlatformCollider {
     internal Int32 _index;
     internal Int32 _version;
-
-    public static implicit operator EntityRef(EntityRefMovingPlatformCollider value) {
-      return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.MovingPlatformCollider };
-    }
-
-    public static explicit operator EntityRefMovingPlatformCollider(EntityRef value) {
-      if (value._type != EntityTypes.MovingPlatformCollider) return default(EntityRefMovingPlatformCollider);
-      return new EntityRefMovingPlatformCollider { _index = value._index, _version = value._version };
-    }
+    public static implicit operator EntityRef(EntityRefMovingPlatformCollider value) { return new EntityRef { _index = value._index, _version = value._version, _type = EntityTypes.MovingPlatformCollider }; }
+    public static explicit operator EntityRefMovingPlatformCollider(EntityRef value) { return value._type != EntityTypes.MovingPlatformCollider ? default(EntityRefMovingPlatformCollider) : new EntityRefMovingPlatformCollider { _index = value._index, _version = value._version }; }
   }
 
   [StructLayout(LayoutKind.Sequential)]
   public unsafe struct MovingPlatformCollider {
     public const Int32 MAX_COUNT = 10;
     internal Entity _entity;
+    public EntityRef EntityRef { get { return _entity._ref; } }
+    public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
     public Quantum.Core.DynamicBody DynamicBody;
     public DynamicWall DynamicWall;
     public TransformParent TransformParent;
   }
 
-  /// <summary>
-  /// Walks all 10 MovingPlatformCollider slots and stops at those whose flags, masked, are exactly Active.
-  /// </summary>
   public unsafe struct MovingPlatformColliderIterator {
     MovingPlatformCollider* _first;
     MovingPlatformCollider* _current;
     EntityFlags _mask;
     Int32 _index;
-
-    public MovingPlatformColliderIterator(MovingPlatformCollider* first, EntityFlags mask) {
-      _first = first;
-      _current = null;
-      _mask = mask;
-      _index = -1;
-    }
-
+    public MovingPlatformColliderIterator(MovingPlatformCollider* first, EntityFlags mask) { _first = first; _current = null; _mask = mask; _index = -1; }
     public MovingPlatformCollider* Current { get { return _current; } }
-
     public Boolean Next() {
       while (++_index < MovingPlatformCollider.MAX_COUNT) {
-        var ptr = _first + _index;
-        if ((ptr->_entity._flags & _mask) == EntityFlags.Active) {
-          _current = ptr;
-          return true;
-        }
+        if ((_first[_index]._entity._flags & _mask) == EntityFlags.Active) { _current = _first + _index; return true; }
       }
       _current = null;
       return false;

@@ -95,7 +95,7 @@ namespace Quantum
         /// Construct a new bounding box from the bounding box of a unity 2d collider.
         /// </summary>
         /// <param name="collider"></param>
-        public Bounds2D(Collider2D collider)
+        public Bounds2D(UnityEngine.Collider2D collider)
         {
             // Uses the collider's world-space bounds, with z dropped.
             var bounds = collider.bounds;

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using Photon.Deterministic;
+using Quantum;
+using Quantum.Core;
+using Xunit;
+using Assert = Xunit.Assert;
+
+public unsafe class FrameTests {
+  [Fact]
+  public void AnEntityIsFoundUntilItIsDestroyedAndItsSlotIsThenReused() {
+    var f = Simulation.Create();
+    var spawner = f.CreateEnemySpawner();
+    spawner->LocalTime.Reset();
+    var entityRef = (EntityRefEnemySpawner)spawner->EntityRef;
+
+    Assert.True(f.GetEnemySpawner(entityRef) == spawner);
+    var all = f.GetAllEnemySpawners();
+    Assert.True(all.Next() && all.Current == spawner && !all.Next());
+    using (var times = f.GetAllLocalTimes()) Assert.True(times.Count == 1 && times[0].LocalTime == &spawner->LocalTime);
+
+    f.DestroyEnemySpawner(spawner);
+    Assert.True(f.GetEnemySpawner(entityRef) == null);
+    Assert.False(f.GetAllEnemySpawners().Next());
+    f.PostSimulateCleanup();
+
+    var again = f.CreateEnemySpawner();
+    Assert.True(again == spawner);
+    Assert.True(f.GetEnemySpawner(entityRef) == null);
+    Assert.NotEqual((EntityRef)entityRef, again->EntityRef);
+  }
+
+  [Fact]
+  public void FramesRunTheSystemsAndADroppedBombLandsOnTheFloor() {
+    var f = Simulation.Create();
+    var calculated = new List<ulong>();
+    System.Action<EventOnFrameCalculated> onCalculated = e => calculated.Add(e.EventID);
+    EventOnFrameCalculated.OnRaised += onCalculated;
+    var bomb = f.CreateBomb();
+    bomb->Transform2D.Position = new FPVector2(0, 5);
+    bomb->DynamicBody.InitDynamic(new DynamicShapeConfig { ColliderType = DynamicShapeType.Circle, CircleRadius = FP._0_50 });
+    try {
+      Simulation.Step(f, 120);
+    } finally {
+      EventOnFrameCalculated.OnRaised -= onCalculated;
+    }
+
+    Assert.Equal(120, calculated.Count);
+    Assert.Equal(119UL, calculated[119]);
+    Assert.InRange(bomb->Transform2D.Position.Y.AsFloat, 0.45f, 0.55f);
+    Assert.Equal(0, bomb->Transform2D.Position.X.RawValue);
+  }
+
+  [Theory]
+  [InlineData(false)]
+  [InlineData(true)]
+  public void AFrameSerialisedAndReadBackHasTheSameChecksum(bool crossPlatform) {
+    var config = Simulation.Level();
+    var f = Simulation.Create(config, crossPlatform);
+    var spawner = f.CreateEnemySpawner();
+    spawner->Transform2D.Position = new FPVector2(3, 4);
+    spawner->LocalTime.Reset();
+    Simulation.Step(f, 10);
+
+    var copy = Simulation.Create(config, crossPlatform);
+    Assert.NotEqual(f.CalculateChecksum(), copy.CalculateChecksum());
+    copy.Deserialize(f.Serialize());
+
+    Assert.Equal(f.CalculateChecksum(), copy.CalculateChecksum());
+    var read = copy.GetAllEnemySpawners();
+    Assert.True(read.Next());
+    Assert.Equal(new FPVector2(3, 4), read.Current->Transform2D.Position);
+  }
+}
