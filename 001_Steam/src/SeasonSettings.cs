@@ -88,7 +88,7 @@ public static class SeasonSettings
   public static readonly SeasonSetting[] Seasons =
   {
     new SeasonSetting() {Season = Season.Christmas, Range = new DateRange(1, 12, 6, 1)},
-    new SeasonSetting() {Season = Season.Fasching, Range = new DateRange(23, 1, 6, 2)},
+    new SeasonSetting() {Season = Season.Lunar, Range = new DateRange(23, 1, 6, 2)},
   };
 
   public static readonly Season CurrentSeason;

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace DepricatedRetimed.References
+{
+  /// <summary>
+  /// A team's backdrop on the end screen.
+  /// </summary>
+  public class EndScreenTeamBackground : MonoBehaviour
+  {
+  }
+}

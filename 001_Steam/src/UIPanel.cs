@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Groups the elements of one screen.
+/// </summary>
+public class UIPanel : MonoBehaviour
+{
+}

@@ -1,0 +1,4 @@
+public class UIToggle : UIElement
+{
+  public bool Value;
+}
