@@ -1,4 +1,5 @@
 using System;
+using Quantum;
 using UnityEngine;
 using Sirenix.OdinInspector;
 

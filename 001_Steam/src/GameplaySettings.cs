@@ -1,5 +1,6 @@
 using UnityEngine;
 using Quantum.Retimed.Util;
+using Quantum;
 
 public class GameplaySettings : MonoBehaviour, IState
 {

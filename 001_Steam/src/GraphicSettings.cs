@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
+using Quantum;
 
 /// <summary>
 /// Edits write straight into UserSettings; they are applied only by ApplySettings and otherwise

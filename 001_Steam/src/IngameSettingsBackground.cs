@@ -1,6 +1,7 @@
 using Sirenix.OdinInspector;
 using SoftMasking;
 using UnityEngine;
+using Quantum;
 
 /// <summary>
 /// Shared backdrop for any state listed in ActiveStates; hiding waits for the close animation.

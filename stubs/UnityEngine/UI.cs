@@ -1,4 +1,4 @@
-// Stands in for Unity's uGUI package (UnityEngine.UI: Graphic, Image, Text, RawImage): widgets that hold their values; nothing is drawn.
+// Stands in for Unity's uGUI package (UnityEngine.UI: Graphic, Image, Text, RawImage, LayoutElement): widgets that hold their values; nothing is drawn.
 using System;
 
 namespace UnityEngine.UI
@@ -35,5 +35,10 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public int fontSize = 14;
+    }
+
+    public class LayoutElement : Behaviour
+    {
+        public float minWidth;
     }
 }
