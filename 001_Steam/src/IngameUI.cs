@@ -191,20 +191,20 @@ public class IngameUI : MonoBehaviour
 		// None.
 		if (!Game.Current.MainState.HasState(EGameState.QuickPlay))
 		{
-			if (rightAction == EndScreenAction.CreateLobby || rightAction == EndScreenAction.FindParty)
+			if (rightAction == EndScreenAction.CreateLobby || rightAction == EndScreenAction.Search)
 			{
 				rightAction = EndScreenAction.None;
 			}
 
-			if (leftAction == EndScreenAction.CreateLobby || leftAction == EndScreenAction.FindParty)
+			if (leftAction == EndScreenAction.CreateLobby || leftAction == EndScreenAction.Search)
 			{
 				leftAction = EndScreenAction.None;
 			}
 		}
 
-		// Watch hides its button like None, but the term is still looked up and comes back empty.
-		EndRoundLeftButton.gameObject.SetActive(leftAction != EndScreenAction.None && leftAction != EndScreenAction.Watch);
-		EndRoundRightButton.gameObject.SetActive(rightAction != EndScreenAction.None && rightAction != EndScreenAction.Watch);
+		// AutoContinue hides its button like None, but the term is still looked up and comes back empty.
+		EndRoundLeftButton.gameObject.SetActive(leftAction != EndScreenAction.None && leftAction != EndScreenAction.AutoContinue);
+		EndRoundRightButton.gameObject.SetActive(rightAction != EndScreenAction.None && rightAction != EndScreenAction.AutoContinue);
 
 		EndRoundLeftText.Term = GetTranslationTherm(leftAction);
 		EndRoundRightText.Term = GetTranslationTherm(rightAction);
@@ -214,7 +214,7 @@ public class IngameUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unlisted actions, including None and Watch, yield an empty term.
+	/// Unlisted actions, including None and AutoContinue, yield an empty term.
 	/// </summary>
 	public static string GetTranslationTherm(EndScreenAction action)
 	{
@@ -226,15 +226,15 @@ public class IngameUI : MonoBehaviour
 				return("Menu/MainMenu");
 			case EndScreenAction.CreateLobby:
 			// Creating a lobby and returning to one share the same label.
-			case EndScreenAction.Lobby:
+			case EndScreenAction.PrivateLobby:
 				return("Menu/Lobby");
 			case EndScreenAction.LevelSelection:
 				return("Menu/LevelSelection");
 			case EndScreenAction.NewRound:
 				return("Menu/NewRound");
-			case EndScreenAction.FindParty:
+			case EndScreenAction.Search:
 				return("Menu/Search");
-			case EndScreenAction.RestartLevel:
+			case EndScreenAction.Reload:
 				return("Menu/TryAgain");
 		}
 		return("");

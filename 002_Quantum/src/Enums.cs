@@ -39,6 +39,7 @@ namespace Quantum {
 
     IngameHowToPlay = 25,
     LevelSelectionPause = 26,
+    QuickPlay = 27,
   }
 
   /// <summary>

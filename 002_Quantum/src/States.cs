@@ -144,6 +144,7 @@ namespace Quantum {
     NewRound,
     NewSearch,
     Search,
-    Reload
+    Reload,
+    CreateLobby = 10
   }
 }
