@@ -74,9 +74,10 @@ namespace UnityEngine
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out var m) ? m : o;
-                case Array a when depth < 2 && !a.GetType().GetElementType().IsPrimitive:
+                case Array a when depth < 2:
                     var arr = (Array)a.Clone();
-                    for (int i = 0; i < arr.Length; i++) arr.SetValue(RemapValue(arr.GetValue(i), map, depth + 1), i);
+                    if (!a.GetType().GetElementType().IsPrimitive)
+                        for (int i = 0; i < arr.Length; i++) arr.SetValue(RemapValue(arr.GetValue(i), map, depth + 1), i);
                     return arr;
                 case IList l when depth < 2 && v.GetType().IsGenericType:
                     var list = (IList)Activator.CreateInstance(v.GetType());
@@ -84,9 +85,9 @@ namespace UnityEngine
                     return list;
             }
             var type = v.GetType();
-            if (depth < 2 && !type.IsPrimitive && !type.IsEnum && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Object).Assembly)
+            if (depth < 2 && !type.IsPrimitive && !type.IsEnum && !(v is Delegate) && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Object).Assembly)
             {
-                var copy = type.IsValueType ? v : Activator.CreateInstance(type, true);
+                var copy = type.IsValueType ? v : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     f.SetValue(copy, RemapValue(f.GetValue(v), map, depth + 1));
                 return copy;

@@ -27,7 +27,7 @@ namespace UnityEngine
         public int sortingLayerID, sortingOrder;
         public string sortingLayerName;
         public Material sharedMaterial { get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null; set => sharedMaterials = new[] { value }; }
-        public Material[] sharedMaterials = new Material[0];
+        public Material[] sharedMaterials = new Material[1];
         public Material material
         {
             get
