@@ -1,0 +1,52 @@
+using System;
+using Quantum.Retimed.Assets;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.View
+{
+  /// <summary>
+  /// UserSettings and Screen are static, so every test that touches them runs in this one
+  /// collection.
+  /// </summary>
+  [CollectionDefinition("UserSettings", DisableParallelization = true)]
+  public class UserSettingsCollection { }
+
+  [Collection("UserSettings")]
+  public class ViewSettingsTests
+  {
+    [Fact]
+    public void SeasonOfDateInsideRange()
+    {
+      var lunar = Array.Find(SeasonSettings.Seasons, s => s.Season == Season.Lunar).Range;
+      var christmas = Array.Find(SeasonSettings.Seasons, s => s.Season == Season.Christmas).Range;
+
+      Assert.True(lunar.IsInRange(new SeasonSettings.Date(1, 2)));
+      Assert.False(lunar.IsInRange(new SeasonSettings.Date(7, 2)));
+      // Christmas runs over the new year.
+      Assert.True(christmas.IsInRange(new SeasonSettings.Date(24, 12)));
+      Assert.True(christmas.IsInRange(new SeasonSettings.Date(6, 1)));
+      Assert.False(christmas.IsInRange(new SeasonSettings.Date(7, 1)));
+    }
+
+    [Fact]
+    public void CameraIsLetterboxedTo16By9AndScalesTheUI()
+    {
+      int width = Screen.width, height = Screen.height;
+      Screen.SetResolution(800, 600, false);
+      var camera = new GameObject("camera").AddComponent<Camera>();
+      camera.gameObject.AddComponent<CameraAspectRatio>();
+      Assert.Equal(0.75f, camera.rect.height, 3);
+      Assert.Equal(0.125f, camera.rect.y, 3);
+      Assert.Equal(1f, OwnCanvasScaler.GlobalScaleFactor, 3);
+
+      Screen.SetResolution(2400, 900, false);
+      camera = new GameObject("camera").AddComponent<Camera>();
+      camera.gameObject.AddComponent<CameraAspectRatio>();
+      Assert.Equal(2f / 3f, camera.rect.width, 3);
+      Assert.Equal(1f / 6f, camera.rect.x, 3);
+      Assert.Equal(2f, OwnCanvasScaler.GlobalScaleFactor, 3);
+      Screen.SetResolution(width, height, false);
+    }
+  }
+}
