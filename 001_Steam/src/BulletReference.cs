@@ -12,7 +12,7 @@ public class BulletReference : MonoBehaviour {
   public SpriteRenderer Renderer;
   public LineRenderer[] LineRenderers;
   public CircleCollider2D Collider;
-  public Collider2D NearMissCollider;
+  public UnityEngine.Collider2D NearMissCollider;
 
   public ParticleSystem RippleEffect;
 

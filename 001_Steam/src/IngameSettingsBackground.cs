@@ -9,7 +9,7 @@ using Quantum;
 public class IngameSettingsBackground : MonoBehaviour, IState
 {
     public RectTransform Background;
-    public Animator BackgroundAnimation;
+    public UnityEngine.Animator BackgroundAnimation;
     public SoftMask[] PauseMasks;
     [ListDrawerSettings(DraggableItems = false)]
     public EGameState[] ActiveStates;
