@@ -201,7 +201,7 @@ namespace Quantum.Core {
 
     /// <summary>
     /// Returns one hit per collider the shape overlaps; Normal points from the collider towards
-    /// the shape (the way out) and Point is the collider's closest point.
+    /// the shape (the way out) and Point is the deepest point of the shape inside the collider.
     /// </summary>
     public DynamicHits OverlapShape(FPVector2 position, FP rotation, DynamicShapeConfig shape, Int32 layerMask, OverlapOptions options) {
       var hits = DynamicHits.Alloc();
@@ -211,7 +211,7 @@ namespace Quantum.Core {
           if ((layerMask & (1 << c.Layer)) == 0) continue;
           if (Penetration(position, rotation, shape.ColliderType, shape.BoxExtents, shape.CircleRadius,
                           c.Position, c.Rotation, c.ShapeType, c.BoxExtents, c.CircleRadius, out var n, out var depth)) {
-            hits.Add(new DynamicHit { Point = position - n * depth, Normal = n, StaticData = GetStaticData(i) });
+            hits.Add(new DynamicHit { Point = ContactPoint(position, rotation, shape.ColliderType, shape.BoxExtents, shape.CircleRadius, n), Normal = n, StaticData = GetStaticData(i) });
           }
         }
       }
@@ -221,11 +221,21 @@ namespace Quantum.Core {
           if (!body->Enabled || (layerMask & (1 << body->Layer)) == 0) continue;
           if (Penetration(position, rotation, shape.ColliderType, shape.BoxExtents, shape.CircleRadius,
                           b.Transform->Position, b.Transform->Rotation, body->Shape.Type, body->Shape.Box.Extents, body->Shape.Circle.Radius, out var n, out var depth)) {
-            hits.Add(new DynamicHit { Entity = b.Entity, Point = position - n * depth, Normal = n });
+            hits.Add(new DynamicHit { Entity = b.Entity, Point = ContactPoint(position, rotation, shape.ColliderType, shape.BoxExtents, shape.CircleRadius, n), Normal = n });
           }
         }
       }
       return hits;
+    }
+
+    /// <summary>The point of a shape furthest against the normal (its deepest point in a contact).</summary>
+    public static FPVector2 ContactPoint(FPVector2 position, FP rotation, DynamicShapeType type, FPVector2 extents, FP radius, FPVector2 normal) {
+      if (type == DynamicShapeType.Circle) return position - normal * radius;
+      var x = Rotate(new FPVector2(1, 0), rotation);
+      var y = Rotate(new FPVector2(0, 1), rotation);
+      var sx = FPVector2.Dot(x, normal) > 0 ? extents.X : -extents.X;
+      var sy = FPVector2.Dot(y, normal) > 0 ? extents.Y : -extents.Y;
+      return position - x * sx - y * sy;
     }
 
     static FPVector2 Rotate(FPVector2 v, FP radians) {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Photon.Deterministic;
 using Quantum;
 using Quantum.Core;
+using Quantum.Retimed.Systems;
 using Xunit;
 using Assert = Xunit.Assert;
 
@@ -69,5 +70,20 @@ public unsafe class FrameTests {
     var read = copy.GetAllEnemySpawners();
     Assert.True(read.Next());
     Assert.Equal(new FPVector2(3, 4), read.Current->Transform2D.Position);
+  }
+
+  [Fact]
+  public void InputEncodedByTheViewReachesThePlayersLocalInput() {
+    var f = Simulation.Create();
+    var sent = new UsableInput { Jump = true, Fire = true, MoveDirection = -1, AimingAboveThreshold = true, AimingAngle = FP._0_50, NavigateUp = true, Confirm = true, MouseIndex = 3 };
+    f.SetPlayerInput(2, new Input { GameData = sent.EncodeGameData(), UIData = sent.EncodeUIData() });
+
+    var local = f.Global->LocalInputs(2);
+    InputSystem.ApplyInput(local, UsableInput.Decode(*f.GetPlayerInput(2)), 10);
+
+    Assert.True(local->Jump.WasPressed && local->Fire.IsDown && !local->Dash.IsDown && local->NavigateUp.IsDown && local->Confirm.IsDown && !local->Abort.IsDown);
+    Assert.Equal(-1, local->LastValidMoveDirection);
+    Assert.Equal(FP._0_50, local->AimingAngle);
+    Assert.Equal(3, local->MouseIndex);
   }
 }

@@ -63,7 +63,7 @@ namespace Quantum.Core {
           Entity = entity,
           StaticData = f.Scene.GetStaticData(c),
           ContactNormal = normal,
-          ContactPoint = transform->Position - normal * depth,
+          ContactPoint = DynamicScene.ContactPoint(transform->Position, transform->Rotation, body->Shape.Type, body->Shape.Box.Extents, body->Shape.Circle.Radius, normal),
           Penetration = depth
         };
         f.Signals.OnStaticContact(info, trigger);
