@@ -1,6 +1,7 @@
 using Sirenix.OdinInspector;
 using SoftMasking;
 using UnityEngine;
+using Quantum;
 
 /// <summary>
 /// Shared backdrop for any state listed in ActiveStates; hiding waits for the close animation.
@@ -8,7 +9,7 @@ using UnityEngine;
 public class IngameSettingsBackground : MonoBehaviour, IState
 {
     public RectTransform Background;
-    public Animator BackgroundAnimation;
+    public UnityEngine.Animator BackgroundAnimation;
     public SoftMask[] PauseMasks;
     [ListDrawerSettings(DraggableItems = false)]
     public EGameState[] ActiveStates;

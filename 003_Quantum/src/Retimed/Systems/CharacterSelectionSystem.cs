@@ -1,3 +1,4 @@
+using System;
 using Photon.Deterministic;
 using Photon.Deterministic.Protocol;
 using Quantum.Retimed;
@@ -52,7 +53,10 @@ namespace Quantum.Retimed.Systems {
 									continue;
 								free->State = CharacterSelectionState.PressToJoin;
 								free->PlayerID = playerIndex;
-								free->PlayerName = PlayerName.FromString(connected.PlayerName);
+								var name = connected.PlayerName ?? "";
+								free->PlayerName.NameLength = Math.Min(name.Length, Constants.MAX_NAME_LENGTH);
+								for (int c = 0; c < free->PlayerName.NameLength; c++)
+									free->PlayerName.Name[c] = name[c];
 								f.Events.OnCharacterSelectionConnected(r, playerIndex, free->PlayerName);
 								break;
 							}
@@ -173,7 +177,7 @@ namespace Quantum.Retimed.Systems {
 				}
 
 				if (pipe == PipeState.ButtonVisible && now - room->PipeStateTime >= _pipePromptImmunity &&
-				    f.Global->LocalInputs(room->PlayerID)->Jump.WasPressed(f.Number)) {
+				    f.Global->LocalInputs(room->PlayerID)->Jump.WasPressed) {
 					room->State = CharacterSelectionState.Ready;
 					EffectSystem.CreateSoundEffect(f, GameSettings.Instance.AudioSettings.PipeTravel);
 				}

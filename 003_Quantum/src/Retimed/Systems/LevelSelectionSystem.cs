@@ -33,8 +33,8 @@ namespace Quantum.Retimed.Systems {
 		/// <summary>
 		/// Navigate moves the cursor to the level's neighbour in that direction (Neighbours and
 		/// StoryModeNeighbours list right, left, up, down; -1 for none), skipping hidden levels.
-		/// Confirm presses the button under the cursor, or the one under the mouse; the press turns
-		/// into a click after HoverDelay, and the click does the button's action.
+		/// Confirm clicks the button under the cursor, or the one under the mouse; after HoverDelay
+		/// the click does the button's action.
 		/// </summary>
 		public override unsafe void Update(Frame f) {
 			var selection = &f.Global->LevelSelection;
@@ -43,29 +43,28 @@ namespace Quantum.Retimed.Systems {
 			if (now < selection->InputTime)
 				return;
 
-			if (selection->Cursor == CursorState.Press) {
+			if (selection->Cursor == CursorState.Click) {
 				if (now - selection->CursorTime >= GameSettings.Instance.UiSettings.LevelSelection.HoverDelay) {
-					selection->Cursor = CursorState.Click;
+					selection->Cursor = CursorState.Hover;
 					Click(f, selection->CursorIndex);
 				}
 				return;
 			}
-			selection->Cursor = CursorState.Hover;
 
 			var levels = GameSettings.Instance.LevelSettings.Levels;
 			for (int i = 0; i < f.Global->LocalInputsSize; i++) {
 				var input = f.Global->LocalInputs(i);
-				var direction = input->NavigateRight.WasPressed(f.Number) ? 0 : input->NavigateLeft.WasPressed(f.Number) ? 1 :
-				                input->NavigateUp.WasPressed(f.Number) ? 2 : input->NavigateDown.WasPressed(f.Number) ? 3 : -1;
+				var direction = input->NavigateRight.WasPressed ? 0 : input->NavigateLeft.WasPressed ? 1 :
+				                input->NavigateUp.WasPressed ? 2 : input->NavigateDown.WasPressed ? 3 : -1;
 
 				if (selection->DifficultySelection) {
 					// Right and left step through the story difficulties, confirm starts the level,
 					// abort goes back to the levels.
 					if (direction == 0 || direction == 1)
 						roundSettings.StoryModeDifficulty = Math.Clamp(roundSettings.StoryModeDifficulty + (direction == 0 ? 1 : -1), 0, Constants.STORY_MODE_DIFFICULTY_COUNT - 1);
-					else if (input->Confirm.WasPressed(f.Number))
+					else if (input->Confirm.WasPressed)
 						Finish(f, selection->CursorIndex);
-					else if (input->Abort.WasPressed(f.Number))
+					else if (input->Abort.WasPressed)
 						selection->DifficultySelection = false;
 					else
 						continue;
@@ -83,7 +82,7 @@ namespace Quantum.Retimed.Systems {
 						selection->CursorIndex = next;
 				}
 
-				if (input->Confirm.WasPressed(f.Number)) {
+				if (input->Confirm.WasPressed) {
 					var index = input->ControllerMode || input->MouseIndex < 0 || input->MouseIndex >= levels.Length ? selection->CursorIndex : input->MouseIndex;
 					var interaction = GetButtonInteraction(roundSettings, index);
 					if (interaction != ButtonInteraction.Disabled && interaction != ButtonInteraction.Locked) {
@@ -95,7 +94,7 @@ namespace Quantum.Retimed.Systems {
 		}
 
 		public unsafe void OnPress(Frame f, int index) {
-			f.Global->LevelSelection.Cursor = CursorState.Press;
+			f.Global->LevelSelection.Cursor = CursorState.Click;
 			f.Global->LevelSelection.CursorIndex = index;
 			f.Global->LevelSelection.CursorTime = f.Global->Time.Time;
 		}
