@@ -855,19 +855,19 @@ public class QuantumWorld
 
         switch (data.Type)
         {
-            case AchievementType.ShootedItsShotguns:
+            case AchievementType.SixShotsSixKills:
                 SteamWrapper.SetAchievement("6_SHOTS_6_KILLS");
                 break;
-            case AchievementType.YesIForgotTheGravity:
+            case AchievementType.StayAirborne_0:
                 SteamWrapper.SetAchievement("AIRBORN_0");
                 break;
-            case AchievementType.YesIDontNeedSuperDash:
+            case AchievementType.StayAirborne_1:
                 SteamWrapper.SetAchievement("AIRBORN_1");
                 break;
-            case AchievementType.WowThatTookLong:
+            case AchievementType.BeInSlowmotion:
                 SteamWrapper.SetAchievement("LONG_SLOWMOTION");
                 break;
-            case AchievementType.ThatsAnOldShotgun:
+            case AchievementType.OldBullet:
                 SteamWrapper.SetAchievement("OLD_BULLET");
                 break;
             default:

@@ -44,12 +44,12 @@ namespace Quantum.Retimed {
           player->Score.EnemyKillCount++;
         }
 
-        // The counter is stored per shooter index and is never reset here, so it reaches six after
-        // six kills in total.
+        // The counter is stored per shooter index; AchievementSystem resets it on a missed shot or
+        // a death, so it reaches six after six kills in a row.
         var achievements = f.Global->Achievements.Players(shooter.Index);
         achievements->CurrentCrateHitCount++;
         if (achievements->CurrentCrateHitCount >= 6) {
-          f.Events.SetAchievement(AchievementType.KillSixCratesInASingleLife, shooter.Index);
+          f.Events.SetAchievement(AchievementType.SixShotsSixKills, shooter.Index);
         }
 
         // Returns true only when the hit killed the enemy.

@@ -6,6 +6,25 @@ using Quantum.Retimed.Util;
 
 namespace Quantum.Retimed.Systems {
 	public class CameraSystem : SystemBase {
+		public override unsafe void OnInit(Frame f) {
+			// The camera starts where the level places it, easing with the default smoothness.
+			var movement = &f.Global->CameraMovement;
+			movement->CurrentPosition.CameraPosition = ((LevelData) f.Map.UserAsset.Instance).DefaultPosition;
+			movement->Smoothness.Vector = FPVector3.One * GameSettings.Instance.DefaultCameraSetting.Smoothness;
+		}
+		
+		/// <summary>
+		/// Follows the camera targets every frame (only the first one when FollowFirstPlayer is set);
+		/// a stationary camera stays where the level placed it. Slow motion does not slow the camera.
+		/// </summary>
+		public override unsafe void Update(Frame f) {
+			var settings = f.RuntimeConfig.RoundSettings;
+			
+			if (settings.StationaryCam) return;
+			
+			UpdateCameraPositionAndVelocity(f, &f.Global->CameraMovement, settings.FollowFirstPlayer, f.DeltaTime);
+		}
+		
 		public static unsafe void UpdateCameraPositionAndVelocity(
 			Frame f, 
 			CameraMovement* movement,
