@@ -14,6 +14,9 @@ namespace Quantum {
     public EffectRegion[] EffectRegions = new EffectRegion[0];
     public EnemySpawnPoint[] EnemySpawnPoints = new EnemySpawnPoint[0];
     public IciclePosition[] Icicles = new IciclePosition[0];
+    public MovingPlatformSettings[] MovingPlatforms = new MovingPlatformSettings[0];
+    /// <summary>Two portals for each teleporter, one pair after the other.</summary>
+    public Portal[] Portals = new Portal[0];
   }
 
   [Serializable]

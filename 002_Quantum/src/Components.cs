@@ -162,6 +162,11 @@ namespace Quantum {
     public Transform2D Transform;
     public FPBounds2D InnerCameraTarget;
     public FPBounds2D OuterCameraTarget;
+    /// <summary>Where the portal takes entities in, relative to its position.</summary>
+    public FPBounds2D Collider;
+    /// <summary>The portal rides the moving platform of that settings index.</summary>
+    public Boolean OnMovingPlatform;
+    public Int32 MovingPlatform;
   }
 
   // Components named by the generated filters and defaults; the systems that use them fill them in.
@@ -173,9 +178,14 @@ namespace Quantum {
   public struct RespawnableAmmunition { }
   public struct Destruction { }
   public struct LineSegment { }
-  public struct Teleportable { }
+  /// <summary>InPortal: inside a portal since the last teleport, so it is not sent back.</summary>
+  public struct Teleportable { public Boolean InPortal; }
   public struct EnemyTarget { }
-  public struct TransformParent { }
+  /// <summary>The child is placed at Offset in its parent's space.</summary>
+  public struct TransformParent {
+    public EntityRef Parent;
+    public Transform2D Offset;
+  }
 
   public struct PlayerFields {
     public PlayerRef PlayerRef;

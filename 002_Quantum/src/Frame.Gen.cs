@@ -606,6 +606,20 @@ namespace Quantum {
       return buffer;
     }
 
+    public Buffer<TeleportableFilter> GetAllTeleportables(Boolean excludeCulled = false) {
+      var buffer = Buffer<TeleportableFilter>.Alloc(55);
+      var flags = EntityFlags.Active | EntityFlags.DestroyPending | (excludeCulled ? EntityFlags.Culled : 0);
+      for (Int32 i = 0; i < Player.MAX_COUNT; ++i) {
+        var ptr = _entities->Player(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new TeleportableFilter { Entity = &ptr->_entity, Teleportable = &ptr->Teleportable });
+      }
+      for (Int32 i = 0; i < Bullet.MAX_COUNT; ++i) {
+        var ptr = _entities->Bullet(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new TeleportableFilter { Entity = &ptr->_entity, Teleportable = &ptr->Teleportable });
+      }
+      return buffer;
+    }
+
     public Buffer<DynamicBodyFilter> GetAllDynamicBodies(Boolean excludeCulled = false) {
       var buffer = Buffer<DynamicBodyFilter>.Alloc(66);
       var flags = EntityFlags.Active | EntityFlags.DestroyPending | (excludeCulled ? EntityFlags.Culled : 0);

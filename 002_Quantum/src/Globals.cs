@@ -97,6 +97,9 @@ namespace Quantum {
 
   public struct PlayerAchievementData {
     public Int32 CurrentCrateHitCount;
+    public FP AirborneStart;
+    public FP BulletStart;
+    public FP SlowmotionStart;
   }
 
   public unsafe struct AchievementData {

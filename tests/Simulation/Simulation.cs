@@ -14,7 +14,7 @@ using Quantum.Retimed.Systems.StoryMode;
 public static class Simulation {
   public static SystemBase[] Systems() => new SystemBase[] {
     new PhysicsSystemPre(), new InputSystem(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(),
-    new LevelSelectionSystem(), new BulletRippleSystem(), new DeathSystem(), new TransformSystem(),
+    new TeleporterSystem(), new LevelSelectionSystem(), new BulletRippleSystem(), new DeathSystem(), new TransformSystem(),
     new AmmunitionSystem(), new LifeSpanSystem(), new AchievementSystem(), new ChatSystem(), new FrameCalculated()
   };
 

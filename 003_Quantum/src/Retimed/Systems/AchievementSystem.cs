@@ -9,58 +9,6 @@ namespace Quantum.Retimed.Systems {
 		public const int OLD_BULLET_DURATION = 20;
 		public const int SLOWMOTION_DURATION = 20;
 		
-		public override unsafe void OnInit(Frame f) {
-			// No duration is running at the start.
-			for (int i = 0; i < Constants.MAX_PLAYER_COUNT; i++) {
-				var data = f.Global->Achievements.Players(i);
-				data->AirborneStart = FP.MaxValue;
-				data->BulletStart = FP.MaxValue;
-				data->SlowmotionStart = FP.MaxValue;
-			}
-		}
-		
-		/// <summary>
-		/// Measures for each player how long it stays in the air, keeps a bullet flying and stays in
-		/// slow motion, and raises the achievement when such a run ends long enough. A missed shot or
-		/// a death ends the run of kills counted for SixShotsSixKills.
-		/// </summary>
-		public override unsafe void Update(Frame f) {
-			var achievements = &f.Global->Achievements;
-			var players = f.GetAllPlayers();
-			
-			while (players.Next()) {
-				var player = players.Current;
-				var playerRef = player->Fields.PlayerRef;
-				var data = achievements->Players((int) playerRef);
-				var alive = PlayerSystem.IsActive(player);
-				
-				if (achievements->HasMissedAShot || !alive) data->CurrentCrateHitCount = 0;
-				
-				if (UpdateAndGetDuration(f, (int) playerRef, &data->AirborneStart, alive, player->PlayerMovement.Mode == MovementMode.Air, out var airborne)) {
-					if (airborne >= AIRBORN_0_DURAITION) f.Events.SetAchievement(AchievementType.StayAirborne_0, playerRef);
-					if (airborne >= AIRBORN_1_DURAITION) f.Events.SetAchievement(AchievementType.StayAirborne_1, playerRef);
-				}
-				
-				if (UpdateAndGetDuration(f, (int) playerRef, &data->BulletStart, alive, HasBullet(f, player->EntityRef), out var bullet) && bullet >= OLD_BULLET_DURATION)
-					f.Events.SetAchievement(AchievementType.OldBullet, playerRef);
-				
-				if (UpdateAndGetDuration(f, (int) playerRef, &data->SlowmotionStart, alive, player->SlowmotionCircle.IsActive, out var slowmotion) && slowmotion >= SLOWMOTION_DURATION)
-					f.Events.SetAchievement(AchievementType.BeInSlowmotion, playerRef);
-			}
-			
-			achievements->HasMissedAShot = false;
-		}
-		
-		static unsafe bool HasBullet(Frame f, EntityRef shooter) {
-			var bullets = f.GetAllBullets();
-			
-			while (bullets.Next()) {
-				if (bullets.Current->BulletComponent.ShooterID == shooter) return true;
-			}
-			
-			return false;
-		}
-		
 		
 		public static unsafe void SetMissedShotIfShooterIsPlayer(Frame f, EntityRef shooter) {
 			if (shooter.Type == EntityTypes.Player) 

@@ -57,13 +57,13 @@ namespace Quantum.Retimed.Systems {
 				
 				platform->Transform2D.Position += delta;
 				
-				using (var children = f.GetAllTransformParents()) {
-					for (var i = 0; i < children.Count; i++) {
-						var parent = children[i].TransformParent;
-						
-						if (parent->Parent == platform->EntityRef)
-							PlaceChild(Entity.GetTransform2D(children[i].Entity), platform->Transform2D, parent->Offset);
-					}
+				var colliders = f.GetAllMovingPlatformColliders();
+				
+				while (colliders.Next()) {
+					var collider = colliders.Current;
+					
+					if (collider->TransformParent.Parent == platform->EntityRef)
+						PlaceChild(&collider->Transform2D, platform->Transform2D, collider->TransformParent.Offset);
 				}
 				
 				var teleporters = f.GetAllTeleporters();
