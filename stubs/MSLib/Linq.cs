@@ -21,6 +21,20 @@ namespace MSLib.Linq
             foreach (var item in source)
                 if (count-- <= 0) yield return item;
         }
+        /// <summary>The one element the predicate accepts (given <paramref name="state"/>); throws unless exactly one does.</summary>
+        public static T Single<TState, T>(this T[] source, TState state, Func<TState, T, bool> predicate)
+        {
+            var found = false;
+            T result = default;
+            foreach (var item in source)
+            {
+                if (!predicate(state, item)) continue;
+                if (found) throw new InvalidOperationException("Sequence contains more than one matching element");
+                found = true;
+                result = item;
+            }
+            return found ? result : throw new InvalidOperationException("Sequence contains no matching element");
+        }
         public static T[] ToArray<T>(this IEnumerable<T> source) => new List<T>(source).ToArray();
         public static T Last<T>(this IList<T> source) => source.Count > 0 ? source[source.Count - 1] : throw new InvalidOperationException("Sequence contains no elements");
         public static T LastOrDefault<T>(this IList<T> source) => source.Count > 0 ? source[source.Count - 1] : default;
