@@ -11,7 +11,7 @@ namespace Quantum {
     internal EntityRef _Player;
     /// <summary>
     /// Synced events are raised by Quantum only once their frame is verified.
-    /// EventOnFrameCalculated and EventOnCharacterSelectionConnected return false instead.
+    /// EventOnFrameCalculated, EventOnCharacterSelectionConnected and EventPlaySoundEffect return false.
     /// </summary>
     protected sealed override bool Synced {
       get {

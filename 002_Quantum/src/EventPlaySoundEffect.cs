@@ -11,12 +11,11 @@ namespace Quantum {
     internal AssetRefSoundEffect _SoundEffect;
     internal FPVector2 _Position;
     /// <summary>
-    /// EventPlaySoundEffectSynced is marked synced too, so the two types differ only in Id and hash
-    /// seed.
+    /// The unsynced twin of EventPlaySoundEffectSynced: raised as soon as its frame is simulated.
     /// </summary>
     protected sealed override bool Synced {
       get {
-        return true;
+        return false;
       }
     }
     protected sealed override int Id {

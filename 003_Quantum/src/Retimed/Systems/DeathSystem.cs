@@ -7,6 +7,141 @@ using static Quantum.Retimed.Util.FPMathUtil;
 
 namespace Quantum.Retimed.Systems {
 	public class DeathSystem : SystemBase {
+		/// <summary>
+		/// Steps dead players through Dead, Respawn, Reasembly and Invincible back to Alive, each
+		/// state lasting its PlayerSettings duration (Respawn one frame).
+		/// </summary>
+		public override unsafe void Update(Frame f) {
+			var settings = GameSettings.Instance.PlayerSettings;
+			var time = f.Global->Time.Time;
+			var players = f.GetAllPlayers();
+			
+			while (players.Next()) {
+				var player = players.Current;
+				var death = &player->PlayerDeath;
+				
+				switch (death->State) {
+					case DeathState.Dead:
+						AdvanceDeathStateIfNecessary(death, settings.DeathRespawnDuration, time);
+						break;
+					case DeathState.Respawn:
+						Respawn(f, player);
+						AdvanceDeathStateIfNecessary(death, 0, time);
+						break;
+					case DeathState.Reasembly:
+						var progress = FPMath.Clamp01((time - death->LastStateChange) / settings.DeathReasemblyDuration);
+						var pieces = f.GetAllDestructionPieces();
+						var advanced = AdvanceDeathStateIfNecessary(death, settings.DeathReasemblyDuration, time);
+						
+						while (pieces.Next()) {
+							var piece = pieces.Current;
+							
+							if (piece->Fields.Parent != player->EntityRef) continue;
+							
+							// The pieces fly back onto the body and go once it stands whole.
+							if (advanced)
+								f.DestroyDestructionPiece(piece);
+							else
+								piece->Transform2D = Lerp(piece->Fields.StartPosition, piece->Fields.EndPosition, settings.ReasemblyEase.Evaluate(progress));
+						}
+						break;
+					case DeathState.Invincible:
+						// Invincible is the last state, so the step goes back to Alive.
+						if (AdvanceDeathStateIfNecessary(death, settings.DeathInvincibleDuration, time))
+							death->State = DeathState.Alive;
+						break;
+				}
+			}
+		}
+		
+		/// <summary>
+		/// Breaks the player into its death pieces, flung away from position and along angle, and
+		/// raises OnPlayerDied and the death and kill stats.
+		/// </summary>
+		public static unsafe void KillPlayer(Frame f, Player* player, EntityRef killer, FP angle, FPVector2 position, FP time) {
+			var settings = GameSettings.Instance.PlayerSettings;
+			var skin = GameSettings.Instance.CharacterSkinSettings[player->PlayerSkin.BaseSkinID];
+			var colliders = skin.AnimationSettings.GetDeathColliders(player->PlayerAnimation, player->PlayerSkin.SubSkinID);
+			var direction = DirectionFromRadAngle(angle);
+			
+			player->PlayerDeath.State = DeathState.Dead;
+			player->PlayerDeath.LastStateChange = time;
+			
+			for (var i = 0; i < colliders.Length && i < Constants.MAX_PIECE_COUNT; i++) {
+				var offset = new Transform2D { Position = colliders[i].Position, Rotation = colliders[i].Rotation };
+				
+				// Death colliders are stored facing right, like the bones.
+				if (player->PlayerAnimation.Direction) {
+					offset.Position = offset.Position.FlipX();
+					offset.Rotation = -offset.Rotation;
+				}
+				
+				var piece = f.CreateDestructionPiece();
+				piece->Transform2D.Position = player->Transform2D.Position + offset.Position;
+				piece->Transform2D.Rotation = offset.Rotation;
+				piece->Fields.RootOffset = offset;
+				piece->Fields.StartTime = time;
+				piece->Fields.Parent = (EntityRefPlayer) player->EntityRef;
+				piece->Fields.PieceID = i;
+				
+				piece->DynamicBody.InitDynamic(new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = colliders[i].Extends }, FP._1);
+				piece->DynamicBody.Layer = GameSettings.Instance.DeadPartLayer;
+				piece->DynamicBody.Velocity = (piece->Transform2D.Position - position).Normalized * settings.RadialDeathForce + direction * settings.DirectionDeathForce;
+				piece->DynamicBody.AngularVelocity = FPMath.Clamp(f.RNG->Next(-settings.AngularDeathForce, settings.AngularDeathForce), -settings.MaxAngularDeathRotation, settings.MaxAngularDeathRotation);
+			}
+			
+			EffectSystem.CreateSoundEffect(f, skin.DeathSound, player->Transform2D.Position);
+			EffectSystem.CreateParticleEffect(f, skin.DeathParticle, player->Transform2D.Position, angle);
+			
+			f.Events.OnPlayerDied(player->EntityRef);
+			f.Events.IncreaseStat(StatType.DeathCount, player->Fields.PlayerRef, FP._1);
+			
+			if (killer.Type == EntityTypes.Player && killer != player->EntityRef)
+				f.Events.IncreaseStat(StatType.KillCount, f.GetPlayer((EntityRefPlayer) killer)->Fields.PlayerRef, FP._1);
+		}
+		
+		/// <summary>
+		/// Puts the player on the spawn point farthest from the other living players and lets its
+		/// pieces start from where they lie towards their place on the body.
+		/// </summary>
+		private static unsafe void Respawn(Frame f, Player* player) {
+			var spawnPoints = ((LevelData) (AssetObject) f.Map.UserAsset).SpawnPoints;
+			var bestDistance = FP.MinValue;
+			
+			for (var i = 0; i < spawnPoints.Length; i++) {
+				var closest = FP.MaxValue;
+				var others = f.GetAllPlayers();
+				
+				while (others.Next()) {
+					if (others.Current == player || others.Current->PlayerDeath.State != DeathState.Alive) continue;
+					
+					closest = FPMath.Min(closest, (others.Current->Transform2D.Position - spawnPoints[i]).SqrMagnitude);
+				}
+				
+				if (closest <= bestDistance) continue;
+				
+				bestDistance = closest;
+				player->Transform2D.Position = spawnPoints[i];
+			}
+			
+			var pieces = f.GetAllDestructionPieces();
+			
+			while (pieces.Next()) {
+				var piece = pieces.Current;
+				
+				if (piece->Fields.Parent != player->EntityRef) continue;
+				
+				piece->DynamicBody.Enabled = false;
+				piece->Fields.StartPosition = piece->Transform2D;
+				piece->Fields.EndPosition = new Transform2D {
+					Position = player->Transform2D.Position + piece->Fields.RootOffset.Position,
+					Rotation = piece->Fields.RootOffset.Rotation
+				};
+			}
+			
+			EffectSystem.CreateSoundEffect(f, GameSettings.Instance.AudioSettings.PlayerRespawn, player->Transform2D.Position);
+		}
+		
 		private static unsafe bool AdvanceDeathStateIfNecessary(PlayerDeath* death, FP duration, FP currenTime) {
 			// Moves forward by exactly one duration, so the state timing does not drift, but only
 			// one state is advanced per call even when several have passed.

@@ -21,7 +21,7 @@ namespace Quantum.Retimed.Systems {
 						var player = players.Current;
 						
 						//Check that the player is alive and overlaps with the deathTrigger
-						if (player->PlayerDeath.State == DeathState.None && 
+						if (player->PlayerDeath.State == DeathState.Alive && 
 						    PhysicsUtil.ColliderOverlap(transform2D, deathTrigger->Trigger, player->Transform2D, player->PlayerHitbox.Trigger)) {
 							
 							var position2D = transform2D.Position;

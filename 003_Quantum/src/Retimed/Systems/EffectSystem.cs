@@ -4,6 +4,46 @@ using Quantum.Retimed.Util;
 
 namespace Quantum.Retimed.Systems {
 	public static partial class EffectSystem {
+		/// <summary>
+		/// Local time after which a sound or particle entity is removed; the view has played it by then.
+		/// </summary>
+		private static readonly FP EFFECT_LIFE_SPAN = 5;
+
+		/// <summary>
+		/// The view plays the sound when the entity appears. With a parent the sound follows it and
+		/// goes with it; a looping sound lives until it is destroyed.
+		/// </summary>
+		public static unsafe SlowmotionSoundEffect* CreateSoundEffect(Frame f, SoundEffectLink settings, FPVector2 position, EntityRef parent, bool loop) {
+			var sound = f.CreateSlowmotionSoundEffect();
+			sound->Transform2D.Position = position;
+			sound->Fields.SoundEffect = settings;
+			sound->TransformParent.Parent = parent;
+			sound->LocalTime.Reset();
+			sound->LifeSpan.EndTime = loop ? FP.MaxValue : EFFECT_LIFE_SPAN;
+			return sound;
+		}
+
+		public static unsafe SlowmotionParticleEffect* CreateParticleEffect(Frame f, ParticleEffectLink settings, FPVector2 position, FP angle = default) {
+			var particle = f.CreateSlowmotionParticleEffect();
+			particle->Transform2D.Position = position;
+			particle->Transform2D.Rotation = angle;
+			particle->Fields.ParticleEffect = settings;
+			particle->LocalTime.Reset();
+			particle->LifeSpan.EndTime = EFFECT_LIFE_SPAN;
+			return particle;
+		}
+
+		public static unsafe Decoil* CreateDecoilEffect(Frame f, DecoilEffectLink settings, FPVector2 position, FP angle) {
+			var animation = GameSettings.Instance.AnimationSettings;
+			var decoil = f.CreateDecoil();
+			decoil->Transform2D.Position = position;
+			decoil->Transform2D.Rotation = angle;
+			decoil->Fields.DecoilEffect = settings;
+			decoil->LocalTime.Reset();
+			decoil->LifeSpan.EndTime = animation.DecoilLifeTime + animation.DecoilFadeDuration;
+			return decoil;
+		}
+
 		public static void CreateSoundEffect(Frame f,SoundEffectLink settings) {
 			//we use a default far away position because an entity should be removed after some time after playing. This is just a safety since the system is frame dependent
 			CreateSoundEffect(f, settings, new FPVector2(1000, 1000));

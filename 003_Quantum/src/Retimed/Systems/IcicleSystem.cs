@@ -27,7 +27,8 @@ namespace Quantum.Retimed.Systems {
 				// Icicles start with their wall body disabled and their danger trigger off.
 				icicle->DynamicBody.Enabled = false;
 				icicle->DynamicBody.Layer = GameSettings.Instance.DynamicLevelLayer;
-				icicle->DynamicWall.Type = WallType.Wall | WallType.CeilingAndFloor;
+				// A plain solid wall on every side: no bounce, pass or climb flags.
+				icicle->DynamicWall.Type = 0;
 				icicle->DangerTrigger.Disabled = true;
 				icicle->DangerTrigger.Trigger = GameSettings.Instance.IcicleSettings.DangerTrigger;
 				icicle->LocalTime.Reset();

@@ -13,25 +13,63 @@ namespace Quantum.Zenlevel.Util {
         }
 
         /// <summary>
-        /// Returns true when no SolidClimb bits are set, so climbable means the absence of that
-        /// flag.
+        /// A dynamic wall (icicle, platform) gives its DynamicWall type; a static collider the
+        /// type of its LevelCollider asset. Anything else has no wall behaviour.
         /// </summary>
-        static bool IsClimbable(WallType type) => (type & WallType.SolidClimb) == 0;
+        public static unsafe WallType GetWallType(DynamicHit hit) {
+            return GetWallType(hit.Entity, hit.StaticData);
+        }
+
+        public static unsafe WallType GetWallType(FirstRayCastHit hit) {
+            return GetWallType(hit.Entity, hit.StaticData);
+        }
+
+        static unsafe WallType GetWallType(void* entity, StaticColliderData staticData) {
+            if (entity != null) {
+                var wall = Entity.GetDynamicWall((Entity*) entity);
+                return wall != null ? wall->Type : 0;
+            }
+
+            var levelCollider = staticData.Asset as LevelCollider;
+            return levelCollider != null ? levelCollider.WallType : 0;
+        }
+
+        /// <summary>
+        /// An icicle belonging to the given team.
+        /// </summary>
+        public static unsafe bool IsOwnIcicle(DynamicHit hit, int teamID) {
+            var entity = (Entity*) hit.Entity;
+            return entity != null && entity->Type == EntityTypes.Icicle && Entity.GetTeamIDOrMinusTwo(entity) == teamID;
+        }
+
+        /// <summary>
+        /// A player or one of its hitbox parts.
+        /// </summary>
+        public static unsafe bool IsPlayer(DynamicHit hit) {
+            var entity = (Entity*) hit.Entity;
+            return entity != null && (entity->Type == EntityTypes.Player || entity->Type == EntityTypes.PlayerHitboxPart);
+        }
+
+        /// <summary>
+        /// Returns true when the NonClimable flag is not set, so climbable means the absence of
+        /// that flag.
+        /// </summary>
+        static bool IsClimbable(WallType type) => (type & WallType.NonClimable) == 0;
 
         public static bool IsBounce(WallType type) => (type & WallType.Bounce) != 0;
 
-        public static bool IsPassing(WallType type) => (type & WallType.Passable) != 0;
+        public static bool IsPassing(WallType type) => (type & WallType.Pass) != 0;
         public static bool IsPassing(WallType type, bool isPiercing) {
-            bool result = (type & WallType.Passable) != 0;
-            // A piercing cast also passes any wall that lacks the Solid flag.
-            result |= isPiercing && (type & WallType.Solid) == 0;
+            bool result = (type & WallType.Pass) != 0;
+            // A piercing cast also passes any wall that is not a FinalWall.
+            result |= isPiercing && (type & WallType.FinalWall) == 0;
             return result;
         }
 
         public static bool IsClimbable(DynamicHit hit) {
             var type = GetWallType(hit);
 
-            return (type & WallType.SolidClimb) == 0;
+            return (type & WallType.NonClimable) == 0;
         }
 
         public static bool IsBounce(DynamicHit hit) {
@@ -43,21 +81,21 @@ namespace Quantum.Zenlevel.Util {
         public static bool IsPassing(DynamicHit hit) {
             var type = GetWallType(hit);
 
-            return (type & WallType.Passable) != 0;
+            return (type & WallType.Pass) != 0;
         }
 
         public static bool IsPassing(DynamicHit hit, bool isPiercing) {
             var type = GetWallType(hit);
 
-            bool result = (type & WallType.Passable) != 0;
-            result |= isPiercing && (type & WallType.Solid) == 0;
+            bool result = (type & WallType.Pass) != 0;
+            result |= isPiercing && (type & WallType.FinalWall) == 0;
             return result;
         }
 
         public static bool IsClimbable(FirstRayCastHit hit) {
             var type = GetWallType(hit);
 
-            return (type & WallType.SolidClimb) == 0;
+            return (type & WallType.NonClimable) == 0;
         }
 
         public static bool IsBounce(FirstRayCastHit hit) {
@@ -69,15 +107,15 @@ namespace Quantum.Zenlevel.Util {
         public static bool IsPassing(FirstRayCastHit hit) {
             var type = GetWallType(hit);
 
-            return (type & WallType.Passable) != 0;
+            return (type & WallType.Pass) != 0;
         }
 
 
         public static bool IsPassing(FirstRayCastHit hit, bool isPiercing) {
             var type = GetWallType(hit);
 
-            bool result = (type & WallType.Passable) != 0;
-            result |= isPiercing && (type & WallType.Solid) == 0;
+            bool result = (type & WallType.Pass) != 0;
+            result |= isPiercing && (type & WallType.FinalWall) == 0;
             return result;
         }
 
