@@ -1,7 +1,7 @@
 using Quantum;
 using UnityEngine;
 
-[LocalComponent(EntityTypes.Local)]
+[LocalComponent(EntityTypes.DestructionPiece)]
 public class DestructionPieceReference : MonoBehaviour {
   /// <summary>
   /// Filter supplies the mesh and Renderer draws it.
