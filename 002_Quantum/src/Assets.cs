@@ -5,7 +5,7 @@ namespace Quantum {
 
   /// <summary>
   /// The level a map's user asset points at: its effect regions, enemy spawn points, play area,
-  /// icicles and the camera's starting position.
+  /// icicles, player spawn points, ammunition crates and the camera's starting position.
   /// </summary>
   [Serializable]
   public class LevelData : AssetObject {
@@ -14,6 +14,8 @@ namespace Quantum {
     public EffectRegion[] EffectRegions = new EffectRegion[0];
     public EnemySpawnPoint[] EnemySpawnPoints = new EnemySpawnPoint[0];
     public IciclePosition[] Icicles = new IciclePosition[0];
+    public FPVector2[] SpawnPoints = new FPVector2[0];
+    public FPVector2[] AmmunitionCrates = new FPVector2[0];
   }
 
   [Serializable]
@@ -43,7 +45,9 @@ namespace Quantum {
   public class DecoilEffect : AssetObject { }
 
   [Serializable]
-  public class LevelCollider : AssetObject { }
+  public class LevelCollider : AssetObject {
+    public WallType WallType;
+  }
 
   [Serializable]
   public class RaycastMovementSettings : AssetObject { }
@@ -55,6 +59,7 @@ namespace Quantum {
     public SoundEffectLink LangingSound;
     public SoundEffectLink JumpSound;
     public SoundEffectLink BulletImpactBounceSound;
+    public SoundEffectLink BulletImpactDestroySound;
     public ParticleEffectLink FootStepEffect;
     public ParticleEffectLink LandingEffect;
     public ParticleEffectLink BulletImpactDestroyEffect;

@@ -69,15 +69,30 @@ namespace Quantum {
       FPVector2 _element0;
     }
 
+    [InlineArray(Constants.MAX_TRAILSEGMENT_INDICIES)]
+    public struct _SegmentIndiciesArray_ {
+      Int32 _element0;
+    }
+
     AssetRefBulletSetting _Settings;
     public EntityRef ShooterID;
+    public Int32 ColorID;
+    public FPVector2 Velocity;
+    public Int32 WallBounceLeft;
+    public FP RippleDistance;
     public Int32 PositionCount;
     _PositionsArray_ _Positions;
+    public Int32 SegmentIndexCount;
+    _SegmentIndiciesArray_ _SegmentIndicies;
 
     public BulletSetting Settings { get { return _Settings.Instance; } set { _Settings = value; } }
 
     public FPVector2* Positions(Int32 index) {
       return (FPVector2*)Unsafe.AsPointer(ref _Positions) + index;
+    }
+
+    public Int32* SegmentIndicies(Int32 index) {
+      return (Int32*)Unsafe.AsPointer(ref _SegmentIndicies) + index;
     }
   }
 
@@ -164,18 +179,37 @@ namespace Quantum {
     public FPBounds2D OuterCameraTarget;
   }
 
+  /// <summary>
+  /// The entity is destroyed once its local time (or the global time) reaches EndTime.
+  /// </summary>
+  public struct LifeSpan {
+    public FP EndTime;
+  }
+
+  public struct Shots {
+    public Int32 Count;
+  }
+
+  public struct RespawnableAmmunition {
+    public Boolean Enabled;
+    public FP RespawnTime;
+  }
+
+  public struct Destruction {
+    public FP AngularVelocity;
+  }
+
+  public struct TransformParent {
+    public EntityRef Parent;
+  }
+
   // Components named by the generated filters and defaults; the systems that use them fill them in.
-  public struct LifeSpan { }
   public struct PlayerMovement { }
   public struct PlayerCollisionState { }
   public struct RaycastMovement { }
-  public struct Shots { }
-  public struct RespawnableAmmunition { }
-  public struct Destruction { }
   public struct LineSegment { }
   public struct Teleportable { }
   public struct EnemyTarget { }
-  public struct TransformParent { }
 
   public struct PlayerFields {
     public PlayerRef PlayerRef;

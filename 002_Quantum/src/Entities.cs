@@ -97,6 +97,19 @@ namespace Quantum {
       return null;
     }
 
+    /// <summary>
+    /// Null when the entity is null or its kind has no DynamicWall.
+    /// </summary>
+    public static DynamicWall* GetDynamicWall(Entity* entity) {
+      if (entity == null) return null;
+      switch (entity->_ref._type) {
+        case EntityTypes.Icicle: return &((Icicle*)entity)->DynamicWall;
+        case EntityTypes.SpecialLevelCollider: return &((SpecialLevelCollider*)entity)->DynamicWall;
+        case EntityTypes.MovingPlatformCollider: return &((MovingPlatformCollider*)entity)->DynamicWall;
+      }
+      return null;
+    }
+
     public static Transform2D GetTransform2DOrDefault(Entity* entity) {
       var transform = GetTransform2D(entity);
       return transform == null ? default(Transform2D) : *transform;
@@ -386,6 +399,7 @@ namespace Quantum {
     public EntityRef EntityRef { get { return _entity._ref; } }
     public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
+    public Quantum.Core.DynamicBody DynamicBody;
     public LocalTime LocalTime;
     public Destruction Destruction;
     public DestructionPieceFields Fields;
@@ -494,6 +508,7 @@ namespace Quantum {
     public Transform2D Transform2D;
     public LocalTime LocalTime;
     public LifeSpan LifeSpan;
+    public TransformParent TransformParent;
     public SlowmotionSoundEffectFields Fields;
   }
 

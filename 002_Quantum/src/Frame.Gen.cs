@@ -596,6 +596,34 @@ namespace Quantum {
       return buffer;
     }
 
+    public Buffer<LifeSpanFilter> GetAllLifeSpans(Boolean excludeCulled = false) {
+      var buffer = Buffer<LifeSpanFilter>.Alloc(205);
+      var flags = EntityFlags.Active | EntityFlags.DestroyPending | (excludeCulled ? EntityFlags.Culled : 0);
+      for (Int32 i = 0; i < SlowmotionSoundEffect.MAX_COUNT; ++i) {
+        var ptr = _entities->SlowmotionSoundEffect(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new LifeSpanFilter { Entity = &ptr->_entity, LifeSpan = &ptr->LifeSpan });
+      }
+      for (Int32 i = 0; i < SlowmotionParticleEffect.MAX_COUNT; ++i) {
+        var ptr = _entities->SlowmotionParticleEffect(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new LifeSpanFilter { Entity = &ptr->_entity, LifeSpan = &ptr->LifeSpan });
+      }
+      for (Int32 i = 0; i < Decoil.MAX_COUNT; ++i) {
+        var ptr = _entities->Decoil(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new LifeSpanFilter { Entity = &ptr->_entity, LifeSpan = &ptr->LifeSpan });
+      }
+      return buffer;
+    }
+
+    public Buffer<TransformParentFilter> GetAllTransformParents(Boolean excludeCulled = false) {
+      var buffer = Buffer<TransformParentFilter>.Alloc(120);
+      var flags = EntityFlags.Active | EntityFlags.DestroyPending | (excludeCulled ? EntityFlags.Culled : 0);
+      for (Int32 i = 0; i < SlowmotionSoundEffect.MAX_COUNT; ++i) {
+        var ptr = _entities->SlowmotionSoundEffect(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new TransformParentFilter { Entity = &ptr->_entity, TransformParent = &ptr->TransformParent });
+      }
+      return buffer;
+    }
+
     public Buffer<SlowmotionCircleFilter> GetAllSlowmotionCircles(Boolean excludeCulled = false) {
       var buffer = Buffer<SlowmotionCircleFilter>.Alloc(5);
       var flags = EntityFlags.Active | EntityFlags.DestroyPending | (excludeCulled ? EntityFlags.Culled : 0);
@@ -607,10 +635,14 @@ namespace Quantum {
     }
 
     public Buffer<DynamicBodyFilter> GetAllDynamicBodies(Boolean excludeCulled = false) {
-      var buffer = Buffer<DynamicBodyFilter>.Alloc(66);
+      var buffer = Buffer<DynamicBodyFilter>.Alloc(122);
       var flags = EntityFlags.Active | EntityFlags.DestroyPending | (excludeCulled ? EntityFlags.Culled : 0);
       for (Int32 i = 0; i < Player.MAX_COUNT; ++i) {
         var ptr = _entities->Player(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new DynamicBodyFilter { Entity = &ptr->_entity, DynamicBody = &ptr->DynamicBody });
+      }
+      for (Int32 i = 0; i < DestructionPiece.MAX_COUNT; ++i) {
+        var ptr = _entities->DestructionPiece(i);
         if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new DynamicBodyFilter { Entity = &ptr->_entity, DynamicBody = &ptr->DynamicBody });
       }
       for (Int32 i = 0; i < Icicle.MAX_COUNT; ++i) {

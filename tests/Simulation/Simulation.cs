@@ -5,17 +5,21 @@ using Quantum.Core;
 using Quantum.Retimed.Assets;
 using Quantum.Retimed.Systems;
 using Quantum.Retimed.Systems.StoryMode;
+// 001 (Assembly-CSharp) has view twins of some settings in the global namespace.
+using Sim = Quantum.Retimed.Assets;
 
 /// <summary>
 /// Builds a Frame as the engine does (systems of SystemSetup that exist so far, in its order;
 /// OnInit; then each tick: player data, culling, enabled systems, cleanup, events) on a small level:
-/// a floor from x -10 to 10 with its top at y 0.
+/// a floor from x -10 to 10 with its top at y 0, and plain GameSettings the tests adjust.
 /// </summary>
 public static class Simulation {
   public static SystemBase[] Systems() => new SystemBase[] {
-    new PhysicsSystemPre(), new InputSystem(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(),
-    new LevelSelectionSystem(), new BulletRippleSystem(), new DeathSystem(), new TransformSystem(),
-    new AmmunitionSystem(), new LifeSpanSystem(), new AchievementSystem(), new ChatSystem(), new FrameCalculated()
+    new PhysicsSystemPre(), new InputSystem(), new TimeSystem_SetSlomotionCircles(), new TimeSystem_SetLocalTimeScales(),
+    new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new LevelSelectionSystem(),
+    new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(), new BulletDestroyTriggerSystem(),
+    new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new LifeSpanSystem(), new AchievementSystem(),
+    new ChatSystem(), new FrameCalculated()
   };
 
   public static RuntimeConfig Level() {
@@ -25,6 +29,26 @@ public static class Simulation {
     var map = new Map { Guid = "map", UserAsset = level, WorldSize = 100, StaticColliders2D = new[] { floor } };
     var config = new SimulationConfig { Guid = "config" };
     config.Physics.Gravity = new FPVector2(0, -10);
+    // Layers: level 0, player 1, enemy 2, dead parts 3. One skin whose death breaks it into two pieces.
+    var pieces = new[] { new Sim.CharacterAnimationSettings.DeathColliders { Collider = new[] {
+      new Sim.CharacterAnimationSettings.RotatedBox2D { Extends = new FPVector2(FP._0_20, FP._0_20), Position = new FPVector2(0, FP._0_50) },
+      new Sim.CharacterAnimationSettings.RotatedBox2D { Extends = new FPVector2(FP._0_20, FP._0_20), Position = new FPVector2(0, -FP._0_50) } } } };
+    var frame = new Sim.CharacterAnimationSettings.AnimationFrame { Bones = new Transform2DOffset[1], SubskinDeathColliders = pieces };
+    var animation = new Sim.CharacterAnimationSettings.AnimationData { Duration = 1, Speed = 1, Loop = true, Frames = new[] { frame, frame } };
+    GameSettings.Instance = new GameSettings {
+      LevelMask = 1, PlayerLayer = 1, PlayerMask = 2, EnemyLayer = 2, EnemyMask = 4, DeadPartLayer = 3,
+      PlayerSettings = new PlayerSettings {
+        MaxAmmunition = 3, DeathRespawnDuration = 1, DeathReasemblyDuration = 1, DeathInvincibleDuration = 1, RadialDeathForce = 2,
+        ReasemblyEase = new FPAnimationCurve(), DashSpeedOverTime = new FPAnimationCurve(), RepulsionStrength = new FPAnimationCurve()
+      },
+      CharacterSkinSettings = new[] { new CharacterSkinSetting {
+        HitboxBones = new[] { 0 },
+        AnimationSettings = new Sim.CharacterAnimationSettings { Animations = Enumerable.Repeat(animation, 13).ToArray() }
+      } },
+      AudioSettings = new Sim.SoundEffectSettings(), ParticleSettings = new ParticleEffectSettings(), AnimationSettings = new Sim.AnimationSettings(),
+      DefaultEffectRegion = new EffectRegion { Setting = new EffectRegionSetting() }, Modifier = new Sim.ModifierSetting(),
+      GeneralBulletSettings = new GeneralBulletSettings(), AmmunitionSettings = new Sim.AmmunitionSettings { AmmunitionRespawnDurations = new[] { 2 } }
+    };
     DB.Add(level);
     DB.Add(map);
     DB.Add(config);

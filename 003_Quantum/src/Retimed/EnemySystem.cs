@@ -34,11 +34,11 @@ namespace Quantum.Retimed {
 
             break;
           case BombEnemy bombEnemy:
-            f.Events.IncreaseStat(StatType.Detonated, shooter.Index, FP._1);
+            f.Events.IncreaseStat(StatType.DuckBombDestroyed, shooter.Index, FP._1);
             break;
         }
 
-        f.Events.IncreaseStat(StatType.Kills, shooter.Index, FP._1);
+        f.Events.IncreaseStat(StatType.EnemyKilled, shooter.Index, FP._1);
         if (shooter.Type == EntityTypes.Player) {
           var player = f.GetPlayer((EntityRefPlayer)shooter);
           player->Score.EnemyKillCount++;
@@ -49,7 +49,7 @@ namespace Quantum.Retimed {
         var achievements = f.Global->Achievements.Players(shooter.Index);
         achievements->CurrentCrateHitCount++;
         if (achievements->CurrentCrateHitCount >= 6) {
-          f.Events.SetAchievement(AchievementType.KillSixCratesInASingleLife, shooter.Index);
+          f.Events.SetAchievement(AchievementType.SixShotsSixKills, shooter.Index);
         }
 
         // Returns true only when the hit killed the enemy.

@@ -61,7 +61,7 @@ namespace Quantum.Retimed.Systems {
 		/// <summary>
 		/// RoundSettings.AmmunitionRespawnTime picks one of the configured durations (seconds).
 		/// </summary>
-		private static FP RespawnDuration(Frame f) {
+		private static unsafe FP RespawnDuration(Frame f) {
 			var durations = GameSettings.Instance.AmmunitionSettings.AmmunitionRespawnDurations;
 			var index = Math.Min(f.RuntimeConfig.RoundSettings.AmmunitionRespawnTime, durations.Length - 1);
 			

@@ -22,6 +22,14 @@ namespace Quantum.Retimed.Systems {
 				
 				switch (death->State) {
 					case DeathState.Dead:
+						var flying = f.GetAllDestructionPieces();
+						
+						// The physics step flies the pieces; they spin by their own angular velocity.
+						while (flying.Next()) {
+							if (flying.Current->Fields.Parent == player->EntityRef)
+								flying.Current->Transform2D.Rotation += flying.Current->Destruction.AngularVelocity * f.Global->Time.DeltaTime * flying.Current->LocalTime.Scale;
+						}
+						
 						AdvanceDeathStateIfNecessary(death, settings.DeathRespawnDuration, time);
 						break;
 					case DeathState.Respawn:
@@ -84,10 +92,12 @@ namespace Quantum.Retimed.Systems {
 				piece->Fields.Parent = (EntityRefPlayer) player->EntityRef;
 				piece->Fields.PieceID = i;
 				
-				piece->DynamicBody.InitDynamic(new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = colliders[i].Extends }, FP._1);
+				piece->LocalTime.Reset();
+				piece->DynamicBody.InitDynamic(new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = colliders[i].Extends });
 				piece->DynamicBody.Layer = GameSettings.Instance.DeadPartLayer;
+				piece->DynamicBody.Restitution = settings.DestructionPieceMaterial.Instance?.Restitution ?? 0;
 				piece->DynamicBody.Velocity = (piece->Transform2D.Position - position).Normalized * settings.RadialDeathForce + direction * settings.DirectionDeathForce;
-				piece->DynamicBody.AngularVelocity = FPMath.Clamp(f.RNG->Next(-settings.AngularDeathForce, settings.AngularDeathForce), -settings.MaxAngularDeathRotation, settings.MaxAngularDeathRotation);
+				piece->Destruction.AngularVelocity = FPMath.Clamp(f.RNG->Next(-settings.AngularDeathForce, settings.AngularDeathForce), -settings.MaxAngularDeathRotation, settings.MaxAngularDeathRotation);
 			}
 			
 			EffectSystem.CreateSoundEffect(f, skin.DeathSound, player->Transform2D.Position);

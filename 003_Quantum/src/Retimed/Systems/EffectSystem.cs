@@ -13,35 +13,32 @@ namespace Quantum.Retimed.Systems {
 		/// The view plays the sound when the entity appears. With a parent the sound follows it and
 		/// goes with it; a looping sound lives until it is destroyed.
 		/// </summary>
-		public static unsafe SlowmotionSoundEffect* CreateSoundEffect(Frame f, SoundEffectLink settings, FPVector2 position, EntityRef parent, bool loop) {
+		public static unsafe void CreateSoundEffect(Frame f, SoundEffectLink settings, FPVector2 position, EntityRef parent, bool loop) {
 			var sound = f.CreateSlowmotionSoundEffect();
 			sound->Transform2D.Position = position;
-			sound->Fields.SoundEffect = settings;
+			sound->Fields.SoundEffect = settings.Instance;
 			sound->TransformParent.Parent = parent;
 			sound->LocalTime.Reset();
 			sound->LifeSpan.EndTime = loop ? FP.MaxValue : EFFECT_LIFE_SPAN;
-			return sound;
 		}
 
-		public static unsafe SlowmotionParticleEffect* CreateParticleEffect(Frame f, ParticleEffectLink settings, FPVector2 position, FP angle = default) {
+		public static unsafe void CreateParticleEffect(Frame f, ParticleEffectLink settings, FPVector2 position, FP angle = default) {
 			var particle = f.CreateSlowmotionParticleEffect();
 			particle->Transform2D.Position = position;
 			particle->Transform2D.Rotation = angle;
-			particle->Fields.ParticleEffect = settings;
+			particle->Fields.ParticleEffect = settings.Instance;
 			particle->LocalTime.Reset();
 			particle->LifeSpan.EndTime = EFFECT_LIFE_SPAN;
-			return particle;
 		}
 
-		public static unsafe Decoil* CreateDecoilEffect(Frame f, DecoilEffectLink settings, FPVector2 position, FP angle) {
+		public static unsafe void CreateDecoilEffect(Frame f, DecoilEffectLink settings, FPVector2 position, FP angle) {
 			var animation = GameSettings.Instance.AnimationSettings;
 			var decoil = f.CreateDecoil();
 			decoil->Transform2D.Position = position;
 			decoil->Transform2D.Rotation = angle;
-			decoil->Fields.DecoilEffect = settings;
+			decoil->Fields.DecoilEffect = settings.Instance;
 			decoil->LocalTime.Reset();
 			decoil->LifeSpan.EndTime = animation.DecoilLifeTime + animation.DecoilFadeDuration;
-			return decoil;
 		}
 
 		public static void CreateSoundEffect(Frame f,SoundEffectLink settings) {
@@ -61,7 +58,7 @@ namespace Quantum.Retimed.Systems {
 		public static void CreateBulletImpactEffects(Frame f, FPVector2 position, FPVector2 normal) {
 			var angle = FPMathUtil.RadAngleFromDirection(normal);
 			
-			if (GetFirstNonNullEffectRegionValue(f, position, r => r.BulletImpactBounceSound.Instance, out SoundEffect sound))
+			if (GetFirstNonNullEffectRegionValue(f, position, r => r.BulletImpactDestroySound.Instance, out SoundEffect sound))
 				CreateSoundEffect(f, sound, position);
 			
 			if (GetFirstNonNullEffectRegionValue(f, position, r => r.BulletImpactDestroyEffect.Instance, out ParticleEffect effect))
