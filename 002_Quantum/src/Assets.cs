@@ -16,6 +16,9 @@ namespace Quantum {
     public IciclePosition[] Icicles = new IciclePosition[0];
     public FPVector2[] SpawnPoints = new FPVector2[0];
     public FPVector2[] AmmunitionCrates = new FPVector2[0];
+    public MovingPlatformSettings[] MovingPlatforms = new MovingPlatformSettings[0];
+    /// <summary>Two portals for each teleporter, one pair after the other.</summary>
+    public Portal[] Portals = new Portal[0];
   }
 
   [Serializable]

@@ -615,10 +615,14 @@ namespace Quantum {
     }
 
     public Buffer<TransformParentFilter> GetAllTransformParents(Boolean excludeCulled = false) {
-      var buffer = Buffer<TransformParentFilter>.Alloc(120);
+      var buffer = Buffer<TransformParentFilter>.Alloc(130);
       var flags = EntityFlags.Active | EntityFlags.DestroyPending | (excludeCulled ? EntityFlags.Culled : 0);
       for (Int32 i = 0; i < SlowmotionSoundEffect.MAX_COUNT; ++i) {
         var ptr = _entities->SlowmotionSoundEffect(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new TransformParentFilter { Entity = &ptr->_entity, TransformParent = &ptr->TransformParent });
+      }
+      for (Int32 i = 0; i < MovingPlatformCollider.MAX_COUNT; ++i) {
+        var ptr = _entities->MovingPlatformCollider(i);
         if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new TransformParentFilter { Entity = &ptr->_entity, TransformParent = &ptr->TransformParent });
       }
       return buffer;
@@ -630,6 +634,20 @@ namespace Quantum {
       for (Int32 i = 0; i < Player.MAX_COUNT; ++i) {
         var ptr = _entities->Player(i);
         if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new SlowmotionCircleFilter { Entity = &ptr->_entity, SlowmotionCircle = &ptr->SlowmotionCircle });
+      }
+      return buffer;
+    }
+
+    public Buffer<TeleportableFilter> GetAllTeleportables(Boolean excludeCulled = false) {
+      var buffer = Buffer<TeleportableFilter>.Alloc(55);
+      var flags = EntityFlags.Active | EntityFlags.DestroyPending | (excludeCulled ? EntityFlags.Culled : 0);
+      for (Int32 i = 0; i < Player.MAX_COUNT; ++i) {
+        var ptr = _entities->Player(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new TeleportableFilter { Entity = &ptr->_entity, Teleportable = &ptr->Teleportable });
+      }
+      for (Int32 i = 0; i < Bullet.MAX_COUNT; ++i) {
+        var ptr = _entities->Bullet(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new TeleportableFilter { Entity = &ptr->_entity, Teleportable = &ptr->Teleportable });
       }
       return buffer;
     }

@@ -16,10 +16,10 @@ using Sim = Quantum.Retimed.Assets;
 public static class Simulation {
   public static SystemBase[] Systems() => new SystemBase[] {
     new PhysicsSystemPre(), new InputSystem(), new TimeSystem_SetSlomotionCircles(), new TimeSystem_SetLocalTimeScales(),
-    new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new LevelSelectionSystem(),
-    new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(), new BulletDestroyTriggerSystem(),
-    new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new LifeSpanSystem(), new AchievementSystem(),
-    new ChatSystem(), new FrameCalculated()
+    new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new TeleporterSystem(),
+    new LevelSelectionSystem(), new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(),
+    new BulletDestroyTriggerSystem(), new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new LifeSpanSystem(),
+    new AchievementSystem(), new ChatSystem(), new FrameCalculated()
   };
 
   public static RuntimeConfig Level() {

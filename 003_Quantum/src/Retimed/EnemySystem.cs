@@ -44,8 +44,8 @@ namespace Quantum.Retimed {
           player->Score.EnemyKillCount++;
         }
 
-        // The counter is stored per shooter index and is never reset here, so it reaches six after
-        // six kills in total.
+        // The counter is stored per shooter index; AchievementSystem resets it on a missed shot or
+        // a death, so it reaches six after six kills in a row.
         var achievements = f.Global->Achievements.Players(shooter.Index);
         achievements->CurrentCrateHitCount++;
         if (achievements->CurrentCrateHitCount >= 6) {

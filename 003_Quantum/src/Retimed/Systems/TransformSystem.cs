@@ -1,7 +1,10 @@
+using Quantum.Retimed.Util;
+
 namespace Quantum.Retimed.Systems
 {
     /// <summary>
-    /// Keeps children on their parent's position; a child whose parent is gone goes with it.
+    /// Keeps children at their offset in their parent's space; a child whose parent is gone goes
+    /// with it.
     /// </summary>
     public class TransformSystem : SystemBase
     {
@@ -24,7 +27,10 @@ namespace Quantum.Retimed.Systems
                         continue;
                     }
                     
-                    Entity.GetTransform2D(child)->Position = Entity.GetTransform2DPositionOrDefault(parent);
+                    var parentTransform = Entity.GetTransform2DOrDefault(parent);
+                    var transform = Entity.GetTransform2D(child);
+                    transform->Position = parentTransform.TransformPoint(children[i].TransformParent->Offset.Position);
+                    transform->Rotation = parentTransform.TransformDirection(children[i].TransformParent->Offset.Rotation);
                 }
             }
         }
