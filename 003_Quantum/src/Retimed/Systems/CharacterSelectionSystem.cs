@@ -132,7 +132,7 @@ namespace Quantum.Retimed.Systems {
 			var state = joined == 0 || selected < joined ? SelectionState.Selection :
 			            enoughPlayers && teamsFilled ? SelectionState.Ready : SelectionState.PipeBlocked;
 
-			var now = f.Global->Time.Time;
+			var now = f.Global->Time.UnscaledTime;
 			if (state != selection->State) {
 				// The gates open the pipes when the selection gets ready and close them when it
 				// stops being ready.
@@ -165,7 +165,7 @@ namespace Quantum.Retimed.Systems {
 		/// </summary>
 		private unsafe void UpdatePipes(Frame f) {
 			var selection = &f.Global->CharacterSelection;
-			var now = f.Global->Time.Time;
+			var now = f.Global->Time.UnscaledTime;
 			for (int r = 0; r < f.RuntimeConfig.RoundSettings.MaxSlots; r++) {
 				var room = selection->Rooms(r);
 				var pipe = room->State < CharacterSelectionState.Selected ? PipeState.Disabled :

@@ -27,7 +27,7 @@ namespace Quantum.Retimed.Systems {
 			selection->Cursor = CursorState.Hover;
 			selection->CursorIndex = roundSettings.StoryMode ? GameSettings.Instance.LevelSettings.FirstStoryLevel : roundSettings.LevelIndex;
 			selection->DifficultySelection = false;
-			selection->InputTime = f.Global->Time.Time + GameSettings.Instance.UiSettings.LevelSelection.InputActivationDelay;
+			selection->InputTime = f.Global->Time.UnscaledTime + GameSettings.Instance.UiSettings.LevelSelection.InputActivationDelay;
 		}
 
 		/// <summary>
@@ -39,7 +39,7 @@ namespace Quantum.Retimed.Systems {
 		public override unsafe void Update(Frame f) {
 			var selection = &f.Global->LevelSelection;
 			var roundSettings = f.RuntimeConfig.RoundSettings;
-			var now = f.Global->Time.Time;
+			var now = f.Global->Time.UnscaledTime;
 			if (now < selection->InputTime)
 				return;
 
@@ -96,7 +96,7 @@ namespace Quantum.Retimed.Systems {
 		public unsafe void OnPress(Frame f, int index) {
 			f.Global->LevelSelection.Cursor = CursorState.Click;
 			f.Global->LevelSelection.CursorIndex = index;
-			f.Global->LevelSelection.CursorTime = f.Global->Time.Time;
+			f.Global->LevelSelection.CursorTime = f.Global->Time.UnscaledTime;
 		}
 
 		/// <summary>
@@ -126,7 +126,7 @@ namespace Quantum.Retimed.Systems {
 		private static unsafe void Click(Frame f, int index) {
 			var roundSettings = f.RuntimeConfig.RoundSettings;
 			var selection = &f.Global->LevelSelection;
-			var swapTime = f.Global->Time.Time + GameSettings.Instance.UiSettings.LevelSelection.SelectionSwapDelay;
+			var swapTime = f.Global->Time.UnscaledTime + GameSettings.Instance.UiSettings.LevelSelection.SelectionSwapDelay;
 			switch (GetButtonInteraction(roundSettings, index)) {
 				case ButtonInteraction.Ban:
 					roundSettings.BannedAndSelectedLevels[index] = -1;
