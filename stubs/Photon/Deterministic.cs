@@ -1,6 +1,6 @@
 // Stand-in for the Photon Quantum engine (Photon.Deterministic): the frame base, session config,
-// input flags, command base and tuple that the simulation code names. The local session that uses
-// them comes with the session issue.
+// input flags, command base, tick inputs, the game the session drives and tuple that the simulation
+// code names. The local session that uses them is in Session.cs.
 using System;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("quantum.code")]
@@ -23,18 +23,40 @@ namespace Photon.Deterministic {
     Command = 1 << 1,
   }
 
+  /// <summary>The game a session drives: it creates the frame and steps it with each tick's inputs.</summary>
   public interface IDeterministicGame {
+    void OnSessionStart(DeterministicSession session);
+    void OnGameStart();
+    /// <summary>A local player's input of the coming tick, as bytes, with its flags.</summary>
+    Tuple<Byte[], DeterministicInputFlags> OnLocalInput(Int32 player);
+    void OnSimulate(DeterministicTickInputSet inputs);
+    void OnUpdateDone();
+    void OnDestroy();
+  }
+
+  /// <summary>A network connection for online sessions; local sessions have none.</summary>
+  public interface ICommunicator {
   }
 
   public abstract class DeterministicCommand {
     public abstract void Serialize(BitStream stream);
   }
 
+  /// <summary>One player's part of a tick: input bytes, flags, and a command or player data.</summary>
+  [Serializable]
   public class DeterministicTickInput {
+    public Int32 Tick;
+    public Int32 PlayerIndex;
+    public Byte[] Data;
+    public DeterministicInputFlags Flags;
+    public DeterministicCommand Command;
+    public Byte[] Rpc;
     public Boolean Sent;
   }
 
+  [Serializable]
   public class DeterministicTickInputSet {
+    public Int32 Tick;
     public DeterministicTickInput[] Inputs;
   }
 
