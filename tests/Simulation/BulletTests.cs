@@ -10,12 +10,13 @@ using Assert = Xunit.Assert;
 /// Bullets flying right at 20 units a second along y 1 over the test level's floor.
 /// </summary>
 public unsafe class BulletTests {
-  static Bullet* Fire(Frame f, int team, int bounces = 0) {
+  static Bullet* Fire(Frame f, int team, int bounces = 0, int x = -3, int speed = 20) {
     var bullet = f.CreateBullet();
-    bullet->Transform2D.Position = new FPVector2(-3, 1);
+    bullet->Transform2D.Position = new FPVector2(x, 1);
     bullet->TeamID.ID = team;
+    bullet->BulletComponent.Settings = GameSettings.Instance.PlayerSettings.Bullet;
     bullet->LocalTime.Reset();
-    bullet->BulletComponent.Velocity = new FPVector2(20, 0);
+    bullet->BulletComponent.Velocity = new FPVector2(speed, 0);
     bullet->BulletComponent.WallBounceLeft = bounces;
     return bullet;
   }
@@ -86,5 +87,26 @@ public unsafe class BulletTests {
     Assert.Equal(expected != "destroy", alive);
     if (expected == "bounce") Assert.True(bullet->Transform2D.Position.X < 2 && bullet->BulletComponent.Velocity.X < 0);
     if (expected == "pass") Assert.True(bullet->Transform2D.Position.X > 4);
+  }
+
+  [Theory]
+  [InlineData(CollisionType.Destroy, 0)]
+  [InlineData(CollisionType.Bounce, 2)]
+  [InlineData(CollisionType.BounceOrDestroy, 1)]
+  public void BulletsMeetingHeadOnBounceOrAreDestroyedAsTheModifierSays(CollisionType collision, int left) {
+    var config = Simulation.Level();
+    GameSettings.Instance.Modifier.BulletBulletCollisionType = collision;
+    var f = Simulation.Create(config);
+    var first = Fire(f, 1, bounces: 1);
+    var second = Fire(f, 2, x: 3, speed: -20);
+
+    Simulation.Step(f, 15);
+
+    var bullets = f.GetAllBullets();
+    var count = 0;
+    while (bullets.Next()) count++;
+    Assert.Equal(left, count);
+    if (left > 0) Assert.True(first->BulletComponent.Velocity.X < 0 && first->Transform2D.Position.X < -1);
+    if (left > 1) Assert.True(second->BulletComponent.Velocity.X > 0);
   }
 }

@@ -35,10 +35,12 @@ public static class Simulation {
       new Sim.CharacterAnimationSettings.RotatedBox2D { Extends = new FPVector2(FP._0_20, FP._0_20), Position = new FPVector2(0, -FP._0_50) } } } };
     var frame = new Sim.CharacterAnimationSettings.AnimationFrame { Bones = new Transform2DOffset[1], SubskinDeathColliders = pieces };
     var animation = new Sim.CharacterAnimationSettings.AnimationData { Duration = 1, Speed = 1, Loop = true, Frames = new[] { frame, frame } };
+    var bullet = new BulletSetting { Guid = "bullet", ColliderRadius = FP._0_10 };
+    DB.Add(bullet);
     GameSettings.Instance = new GameSettings {
       LevelMask = 1, PlayerLayer = 1, PlayerMask = 2, EnemyLayer = 2, EnemyMask = 4, DeadPartLayer = 3,
       PlayerSettings = new PlayerSettings {
-        MaxAmmunition = 3, DeathRespawnDuration = 1, DeathReasemblyDuration = 1, DeathInvincibleDuration = 1, RadialDeathForce = 2,
+        Bullet = bullet, MaxAmmunition = 3, DeathRespawnDuration = 1, DeathReasemblyDuration = 1, DeathInvincibleDuration = 1, RadialDeathForce = 2,
         ReasemblyEase = new FPAnimationCurve(), DashSpeedOverTime = new FPAnimationCurve(), RepulsionStrength = new FPAnimationCurve()
       },
       CharacterSkinSettings = new[] { new CharacterSkinSetting {

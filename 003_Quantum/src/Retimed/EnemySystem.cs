@@ -25,10 +25,10 @@ namespace Quantum.Retimed {
 
         switch (settings) {
           case JumperEnemy jumperEnemy:
-            var jumper = f.GetJumper((EntityRefJumper)entity->EntityRef);
-            // A drop count of zero or less spawns no bombs.
+            // A drop count of zero or less spawns no bombs. The jumper is already destroyed, so its
+            // position is taken from the transform read before.
             for (var i = 0; i < jumperEnemy.DeathDropCount; i++) {
-              jumperEnemy.DeathBomb.Instance.Spawn(f, jumper->Transform2D.Position);
+              jumperEnemy.DeathBomb.Instance.Spawn(f, transform->Position);
               EffectSystem.CreateSoundEffect(f, GameSettings.Instance.AudioSettings.BombSpawn, transform->Position);
             }
 
@@ -38,11 +38,13 @@ namespace Quantum.Retimed {
             break;
         }
 
+        // Stats, score and achievements are kept per player, so other shooters get none.
+        if (shooter.Type != EntityTypes.Player)
+          return true;
+
         f.Events.IncreaseStat(StatType.EnemyKilled, shooter.Index, FP._1);
-        if (shooter.Type == EntityTypes.Player) {
-          var player = f.GetPlayer((EntityRefPlayer)shooter);
-          player->Score.EnemyKillCount++;
-        }
+        var player = f.GetPlayer((EntityRefPlayer)shooter);
+        player->Score.EnemyKillCount++;
 
         // The counter is stored per shooter index; AchievementSystem resets it on a missed shot or
         // a death, so it reaches six after six kills in a row.
