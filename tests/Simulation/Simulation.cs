@@ -18,7 +18,7 @@ public static class Simulation {
     new PhysicsSystemPre(), new InputSystem(), new TimeSystem_SetSlomotionCircles(), new TimeSystem_SetLocalTimeScales(),
     new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new TeleporterSystem(),
     new LevelSelectionSystem(), new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(),
-    new BulletDestroyTriggerSystem(), new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new LifeSpanSystem(),
+    new BulletDestroyTriggerSystem(), new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new CameraSystem(), new LifeSpanSystem(),
     new AchievementSystem(), new ChatSystem(), new FrameCalculated()
   };
 
@@ -49,7 +49,8 @@ public static class Simulation {
       } },
       AudioSettings = new Sim.SoundEffectSettings(), ParticleSettings = new ParticleEffectSettings(), AnimationSettings = new Sim.AnimationSettings(),
       DefaultEffectRegion = new EffectRegion { Setting = new EffectRegionSetting() }, Modifier = new Sim.ModifierSetting(),
-      GeneralBulletSettings = new GeneralBulletSettings(), AmmunitionSettings = new Sim.AmmunitionSettings { AmmunitionRespawnDurations = new[] { 2 } }
+      GeneralBulletSettings = new GeneralBulletSettings(), AmmunitionSettings = new Sim.AmmunitionSettings { AmmunitionRespawnDurations = new[] { 2 } },
+      DefaultCameraSetting = new Sim.CameraSetting()
     };
     DB.Add(level);
     DB.Add(map);

@@ -1,4 +1,5 @@
 using System.Text;
+using Photon.Deterministic;
 
 namespace Quantum.Retimed.Util {
     public static class DebugUtil {
@@ -20,6 +21,18 @@ namespace Quantum.Retimed.Util {
                 builder.Append(']');
             }
             return builder.ToString();
+        }
+
+        /// <summary>
+        /// Draws the bounds' outline with debug rays (seen only where the engine draws them).
+        /// </summary>
+        public static void DrawBounds(FPBounds2D bounds, ColorRGBA color) {
+            var min = bounds.Min;
+            var size = bounds.Size;
+            Draw.Ray(min, new FPVector2(size.X, 0), color);
+            Draw.Ray(min, new FPVector2(0, size.Y), color);
+            Draw.Ray(bounds.Max, new FPVector2(-size.X, 0), color);
+            Draw.Ray(bounds.Max, new FPVector2(0, -size.Y), color);
         }
     }
 }
