@@ -9,9 +9,10 @@ namespace Quantum.Retimed.Assets {
 
 
         /// <summary>
-        /// Defaults to 10 when the asset sets nothing; the other fields default to zero.
+        /// Defaults to 10 when the asset sets nothing, as DefaultSpeed to 20; the other fields default to zero.
         /// </summary>
         public FP MaxLifeTime = 10;
+        public FP DefaultSpeed = 20;
         public FP TrailAlpha;
         public FP TrailLength;
         public FP RippleDistance;

@@ -68,7 +68,7 @@ namespace Quantum.Retimed.Systems {
 		/// </summary>
 		public static FPVector2 GetSpawnPoint(Frame f, int index) {
 			var level = f.Map.UserAsset.Instance as LevelData;
-			var points = level.PlayerSpawnPoints;
+			var points = level.SpawnPoints;
 			return points[index % points.Length];
 		}
 

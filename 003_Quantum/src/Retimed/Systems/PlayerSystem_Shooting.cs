@@ -52,7 +52,9 @@ namespace Quantum.Retimed.Systems {
 			bullet->BulletComponent.Settings = settings;
 			bullet->BulletComponent.ShooterID = shooter->EntityRef;
 			bullet->BulletComponent.ColorID = shooter->PlayerSkin.ColorID;
-			bullet->BulletComponent.StartTime = f.Global->Time.Time;
+			bullet->BulletComponent.Velocity = FPMathUtil.DirectionFromRadAngle(angle) * GameSettings.Instance.GeneralBulletSettings.DefaultSpeed;
+			bullet->BulletComponent.WallBounceLeft = GameSettings.Instance.Modifier.BulletBounceCount;
+			bullet->LocalTime.Reset();
 			*bullet->BulletComponent.Positions(0) = start;
 			bullet->BulletComponent.PositionCount = 1;
 			return bullet;

@@ -49,7 +49,7 @@ namespace Quantum.Retimed.Systems {
 				animation->Current.FrameInterpolation = frame - animation->Current.StarFrameIndex;
 
 				// A step sounds on the first frame and on the middle frame of each run cycle.
-				if (type == CharacterAnimationType.Run && (int) (previousFrame * 2 / data.Frames.Length) != (int) (frame * 2 / data.Frames.Length))
+				if (type == CharacterAnimationType.Run && (previousFrame * 2 / data.Frames.Length).AsInt != (frame * 2 / data.Frames.Length).AsInt)
 					EffectSystem.CreatePlayerStepEffects(f, player->Transform2D.Position);
 			}
 		}
