@@ -6,7 +6,7 @@ using Quantum.Retimed.Commands;
 namespace Quantum.Retimed.Systems {
 	/// <summary>
 	/// Creates a player for each PlayerSpawnCommand and holds the helpers the other player systems
-	/// share. The player's position is the bottom centre of its shape.
+	/// share. The player's position is the centre of its shape.
 	/// </summary>
 	public class PlayerSystem : SystemBase {
 		public override unsafe void Update(Frame f) {
@@ -42,9 +42,10 @@ namespace Quantum.Retimed.Systems {
 			player->PlayerMovement.DashAvailable = true;
 			player->Shots.Count = settings.StartAmmunition;
 
-			// The shape's box stands on the position, so its centre is one half height above it.
+			// Bullets hit the shape's body, death triggers the hitbox of the same size.
+			player->DynamicBody.InitKinematic(settings.Shape);
+			player->DynamicBody.Layer = GameSettings.Instance.PlayerLayer;
 			player->PlayerHitbox.Trigger.Extends = settings.Shape.BoxExtents;
-			player->PlayerHitbox.Trigger.Offset = new FPVector2(0, settings.Shape.BoxExtents.Y);
 
 			InputSystem.GetLocalInputPointer(f, playerRef)->DeviceIndex = start.DeviceIndex;
 
@@ -99,8 +100,11 @@ namespace Quantum.Retimed.Systems {
 			return f.Global->Time.DeltaTime * player->LocalTime.Scale;
 		}
 
-		public static unsafe FPVector2 Center(Player* player) {
-			return player->Transform2D.Position + new FPVector2(0, GameSettings.Instance.PlayerSettings.Shape.BoxExtents.Y);
+		/// <summary>
+		/// Where the player's shape meets the ground, for step, jump and landing effects.
+		/// </summary>
+		public static unsafe FPVector2 Feet(Player* player) {
+			return player->Transform2D.Position - new FPVector2(0, GameSettings.Instance.PlayerSettings.Shape.BoxExtents.Y);
 		}
 	}
 }

@@ -16,14 +16,14 @@ namespace Quantum.Retimed.Systems {
 				var player = players.Current;
 				if (!PlayerSystem.IsActive(player)) continue;
 
-				var center = PlayerSystem.Center(player);
+				var center = player->Transform2D.Position;
 				var others = f.GetAllPlayers();
 
 				while (others.Next()) {
 					var other = others.Current;
 					if (other == player || !PlayerSystem.IsActive(other)) continue;
 
-					var otherCenter = PlayerSystem.Center(other);
+					var otherCenter = other->Transform2D.Position;
 					if (!PhysicsUtil.AABBOverlap(center, settings.RepulsionExtends, otherCenter, settings.RepulsionExtends)) continue;
 
 					var distance = center.X - otherCenter.X;

@@ -33,7 +33,7 @@ namespace Quantum.Retimed.Systems {
 
 				var angle = input.AimingAngle * FP.Deg2Rad;
 				var direction = FPMathUtil.DirectionFromRadAngle(angle);
-				var start = PlayerSystem.Center(player) + direction * settings.ShootStartDistance;
+				var start = player->Transform2D.Position + direction * settings.ShootStartDistance;
 
 				CreateBullet(f, player, settings.Bullet, start, angle);
 

@@ -128,7 +128,7 @@ namespace Quantum.Retimed.Systems {
 				movement->Mode = MovementMode.Air;
 				movement->DuckState = DuckState.None;
 				movement->JumpReleased = false;
-				EffectSystem.CreatePlayerJumpEffects(f, player->Transform2D.Position);
+				EffectSystem.CreatePlayerJumpEffects(f, PlayerSystem.Feet(player));
 			}
 
 			return velocity;
@@ -183,7 +183,7 @@ namespace Quantum.Retimed.Systems {
 				velocity.Y = settings.VerticalWallJumpSpeed;
 				movement->WallJumpTime = time;
 				movement->Mode = MovementMode.Air;
-				EffectSystem.CreatePlayerJumpEffects(f, player->Transform2D.Position);
+				EffectSystem.CreatePlayerJumpEffects(f, PlayerSystem.Feet(player));
 			} else if (movement->AirJumpCount < settings.MaxNumberOfAirJumps) {
 				velocity.Y = settings.AirJumpSpeed;
 				movement->AirJumpCount++;

@@ -6,8 +6,8 @@ namespace Quantum.Retimed.Systems {
 	/// <summary>
 	/// Moves each player by its velocity against the level, first sideways and then up or down, with
 	/// three rays along the leading side of its shape; a blocked axis loses its speed. Afterwards two
-	/// rays at LowerRayYOffset and UperRayYOffset, RayLength beyond each side, find a climbable wall
-	/// (both hit) or a ledge (only the lower one hits).
+	/// rays at LowerRayYOffset and UperRayYOffset above the feet, RayLength beyond each side, find a
+	/// climbable wall (both hit) or a ledge (only the lower one hits).
 	/// </summary>
 	public class PlayerSystem_UpdatePosition : SystemBase {
 		/// <summary>
@@ -54,14 +54,15 @@ namespace Quantum.Retimed.Systems {
 				}
 				origins = Offset(origins, new FPVector2(0, move.Y));
 
-				player->Transform2D.Position = origins.Bottom - new FPVector2(0, Skin);
+				player->Transform2D.Position = origins.Center;
 
+				var feet = origins.Bottom.Y - Skin;
 				for (int side = 1; side >= -1; side -= 2) {
 					var x = origins.Center.X + side * origins.HorizontalOffset;
 					var direction = new FPVector2(side, 0);
 					var distance = Skin + settings.RayLength;
-					var lower = f.FirstLevelRaycastHit(new FPVector2(x, player->Transform2D.Position.Y + settings.LowerRayYOffset), direction, distance, out _, teamID, true, true, false);
-					var upper = f.FirstLevelRaycastHit(new FPVector2(x, player->Transform2D.Position.Y + settings.UperRayYOffset), direction, distance, out _, teamID, true, true, false);
+					var lower = f.FirstLevelRaycastHit(new FPVector2(x, feet + settings.LowerRayYOffset), direction, distance, out _, teamID, true, true, false);
+					var upper = f.FirstLevelRaycastHit(new FPVector2(x, feet + settings.UperRayYOffset), direction, distance, out _, teamID, true, true, false);
 
 					if (lower && upper) contact.WallDirection = side;
 					else if (lower) contact.LedgeDirection = side;
@@ -91,14 +92,14 @@ namespace Quantum.Retimed.Systems {
 		}
 
 		/// <summary>
-		/// Origins on the shape standing on position, drawn in by Skin.
+		/// Origins on the shape around position, drawn in by Skin.
 		/// </summary>
 		static CharacterRaycastOrigins GetRaycastOrigins(FPVector2 position, FPVector2 extents) {
 			var origins = new CharacterRaycastOrigins();
 			origins.HorizontalOffset = extents.X - Skin;
 			origins.VerticalOffset = extents.Y - Skin;
-			origins.Center = position + new FPVector2(0, extents.Y);
-			origins.Bottom = position + new FPVector2(0, Skin);
+			origins.Center = position;
+			origins.Bottom = position - new FPVector2(0, origins.VerticalOffset);
 			origins.BottomLeft = origins.Bottom - new FPVector2(origins.HorizontalOffset, 0);
 			origins.BottomRight = origins.Bottom + new FPVector2(origins.HorizontalOffset, 0);
 			origins.Left = origins.Center - new FPVector2(origins.HorizontalOffset, 0);

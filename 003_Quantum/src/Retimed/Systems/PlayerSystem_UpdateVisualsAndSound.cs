@@ -25,7 +25,7 @@ namespace Quantum.Retimed.Systems {
 				var animations = PlayerSystem.GetSkin(player).AnimationSettings.Animations;
 
 				if (movement->Contact.LandingSpeed > 0)
-					EffectSystem.CreatePlayerLandEffects(f, player->Transform2D.Position);
+					EffectSystem.CreatePlayerLandEffects(f, PlayerSystem.Feet(player));
 
 				var type = GetAnimationType(player, animations);
 				if (type != animation->Current.Type) {
@@ -50,7 +50,7 @@ namespace Quantum.Retimed.Systems {
 
 				// A step sounds on the first frame and on the middle frame of each run cycle.
 				if (type == CharacterAnimationType.Run && (previousFrame * 2 / data.Frames.Length).AsInt != (frame * 2 / data.Frames.Length).AsInt)
-					EffectSystem.CreatePlayerStepEffects(f, player->Transform2D.Position);
+					EffectSystem.CreatePlayerStepEffects(f, PlayerSystem.Feet(player));
 			}
 		}
 
