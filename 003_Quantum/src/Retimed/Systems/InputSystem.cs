@@ -13,6 +13,16 @@ namespace Quantum.Retimed.Systems {
 			}
 		}
 		
+		/// <summary>
+		/// Each player's input of this tick is decoded (the inverse of UsableInput.EncodeGameData and
+		/// EncodeUIData) into its LocalInput.
+		/// </summary>
+		public override unsafe void Update(Frame f) {
+			for (int i = 0; i < f.PlayerCount && i < f.Global->LocalInputsSize; i++) {
+				ApplyInput(f.Global->LocalInputs(i), UsableInput.Decode(*f.GetPlayerInput(i)), f.Number);
+			}
+		}
+		
 		public static unsafe void ApplyInput(LocalInput* localInput, UsableInput input, int frameIndex) {
 			localInput->Jump.Update(frameIndex, input.Jump);
 			localInput->Fire.Update(frameIndex, input.Fire);

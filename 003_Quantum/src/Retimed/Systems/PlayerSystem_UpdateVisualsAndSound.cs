@@ -1,3 +1,4 @@
+using System;
 using Photon.Deterministic;
 using Quantum.Retimed.Assets;
 using Quantum.Retimed.Util;
@@ -44,8 +45,8 @@ namespace Quantum.Retimed.Systems {
 				var frame = FrameTime(data, animation->Time);
 				var lastFrame = data.Frames.Length - 1;
 
-				animation->Current.StarFrameIndex = FPMath.Min(frame.AsInt, lastFrame);
-				animation->Current.EndFrameIndex = FPMath.Min(animation->Current.StarFrameIndex + 1, lastFrame);
+				animation->Current.StarFrameIndex = Math.Min(frame.AsInt, lastFrame);
+				animation->Current.EndFrameIndex = Math.Min(animation->Current.StarFrameIndex + 1, lastFrame);
 				animation->Current.FrameInterpolation = frame - animation->Current.StarFrameIndex;
 
 				// A step sounds on the first frame and on the middle frame of each run cycle.
