@@ -13,7 +13,8 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name;
+        string nameValue;
+        public virtual string name { get => nameValue; set => nameValue = value; }
         public HideFlags hideFlags;
         internal bool destroyed;
 
@@ -73,9 +74,10 @@ namespace UnityEngine
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out var m) ? m : o;
-                case Array a when depth < 2 && !a.GetType().GetElementType().IsPrimitive:
+                case Array a when depth < 2:
                     var arr = (Array)a.Clone();
-                    for (int i = 0; i < arr.Length; i++) arr.SetValue(RemapValue(arr.GetValue(i), map, depth + 1), i);
+                    if (!a.GetType().GetElementType().IsPrimitive)
+                        for (int i = 0; i < arr.Length; i++) arr.SetValue(RemapValue(arr.GetValue(i), map, depth + 1), i);
                     return arr;
                 case IList l when depth < 2 && v.GetType().IsGenericType:
                     var list = (IList)Activator.CreateInstance(v.GetType());
@@ -83,9 +85,9 @@ namespace UnityEngine
                     return list;
             }
             var type = v.GetType();
-            if (depth < 2 && !type.IsPrimitive && !type.IsEnum && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Object).Assembly)
+            if (depth < 2 && !type.IsPrimitive && !type.IsEnum && !(v is Delegate) && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Object).Assembly)
             {
-                var copy = type.IsValueType ? v : Activator.CreateInstance(type, true);
+                var copy = type.IsValueType ? v : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     f.SetValue(copy, RemapValue(f.GetValue(v), map, depth + 1));
                 return copy;
@@ -201,7 +203,6 @@ namespace UnityEngine
             if (type == typeof(RectTransform) && !(transform is RectTransform)) { ReplaceTransform(new RectTransform()); return transform; }
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             var c = (Component)Activator.CreateInstance(type, true);
-            c.name = name;
             Attach(c);
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var req in new[] { r.m_Type0, r.m_Type1 })
@@ -296,6 +297,7 @@ namespace UnityEngine
     {
         internal GameObject gameObjectValue;
         public GameObject gameObject => gameObjectValue;
+        public override string name { get => gameObjectValue?.name; set { if (gameObjectValue != null) gameObjectValue.name = value; } }
         public Transform transform => gameObjectValue?.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.tag == t;
