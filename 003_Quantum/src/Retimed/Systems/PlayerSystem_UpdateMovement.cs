@@ -14,7 +14,11 @@ namespace Quantum.Retimed.Systems {
 
 			while (players.Next()) {
 				var player = players.Current;
-				if (!PlayerSystem.IsActive(player)) continue;
+				// A dead player comes back at rest.
+				if (!PlayerSystem.IsActive(player)) {
+					player->PlayerMovement.Velocity = FPVector2.Zero;
+					continue;
+				}
 
 				var input = InputSystem.GetLocalInput(f, player);
 				var movement = &player->PlayerMovement;

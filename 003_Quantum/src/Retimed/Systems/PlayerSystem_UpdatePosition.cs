@@ -69,6 +69,8 @@ namespace Quantum.Retimed.Systems {
 				}
 
 				movement->Contact = contact;
+				// The camera looks ahead along the player's way.
+				player->CameraTarget.Velocity = movement->Velocity;
 			}
 		}
 
