@@ -57,10 +57,12 @@ namespace Quantum {
     public FPBounds2D NormalBounds;
   }
 
-  public struct PlayerSkin {
+  public unsafe struct PlayerSkin {
     public Int32 BaseSkinID;
     public Int32 SubSkinID;
     public Int32 ColorID;
+    public fixed Char Name[Constants.MAX_NAME_LENGTH];
+    public Int32 NameLength;
   }
 
   public unsafe struct BulletComponent {
@@ -125,6 +127,8 @@ namespace Quantum {
     public AnimationState Previous;
     public FP MixPercentage;
     public Boolean Direction;
+    /// <summary>Seconds the current animation has played.</summary>
+    public FP Time;
   }
 
   public struct SlowmotionCircle {
@@ -191,8 +195,12 @@ namespace Quantum {
     public FP EndTime;
   }
 
+  /// <summary>
+  /// The player's ammunition and the local time of its next possible shot.
+  /// </summary>
   public struct Shots {
     public Int32 Count;
+    public FP NextShotTime;
   }
 
   public struct RespawnableAmmunition {
@@ -205,8 +213,6 @@ namespace Quantum {
   }
 
   // Components named by the generated filters and defaults; the systems that use them fill them in.
-  public struct PlayerMovement { }
-  public struct PlayerCollisionState { }
   public struct RaycastMovement { }
   public struct LineSegment { }
   /// <summary>InPortal: inside a portal since the last teleport, so it is not sent back.</summary>
@@ -216,6 +222,34 @@ namespace Quantum {
   public struct TransformParent {
     public EntityRef Parent;
     public Transform2D Offset;
+  }
+
+  /// <summary>
+  /// What the player touched after its last move: ground, a climbable wall or a ledge on a side
+  /// (1 right, -1 left), and the falling speed it landed with in this frame.
+  /// </summary>
+  public struct PlayerCollisionState {
+    public Boolean Grounded;
+    public Int32 WallDirection;
+    public Int32 LedgeDirection;
+    public FP LandingSpeed;
+  }
+
+  public struct PlayerMovement {
+    public FPVector2 Velocity;
+    public MovementMode Mode;
+    public DuckState DuckState;
+    public PlayerCollisionState Contact;
+    public Int32 AirJumpCount;
+    public Boolean DashAvailable;
+    public FP DashStartTime;
+    public FPVector2 DashDirection;
+    public Int32 SlideDirection;
+    public FP LastGroundSlideTime;
+    public FP WallJumpTime;
+    public Int32 LedgeDirection;
+    public FP LedgeJumpEndTime;
+    public Boolean JumpReleased;
   }
 
   public struct PlayerFields {

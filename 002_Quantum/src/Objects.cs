@@ -214,6 +214,10 @@ namespace Quantum {
 
   public struct PlayerHitboxPartFields {
     public Quantum.EntityRefPlayer Player;
+    /// <summary>
+    /// Index into the skin's HitboxBones.
+    /// </summary>
+    public Int32 Index;
   }
 
   /// <summary>

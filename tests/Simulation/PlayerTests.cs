@@ -6,6 +6,7 @@ using Quantum.Retimed.Assets;
 using Quantum.Retimed.Commands;
 using Xunit;
 using Assert = Xunit.Assert;
+using Sim = Quantum.Retimed.Assets;
 
 /// <summary>
 /// A player spawned by its command on the test level (floor top at y 0) with a wall whose face is
@@ -18,33 +19,23 @@ public unsafe class PlayerTests {
     var wall = new MapStaticCollider2D { ShapeType = DynamicShapeType.Box, Position = new FPVector2(4, 3), BoxExtents = new FPVector2(FP._0_50, 3) };
     map.StaticColliders2D = map.StaticColliders2D.Append(wall).ToArray();
     ((LevelData)map.UserAsset.Instance).SpawnPoints = new[] { new FPVector2(0, 3) };
-
-    var bullet = new BulletSetting { Guid = "bullet", ColliderRadius = FP._0_10 };
-    DB.Add(bullet);
-    var frame = new CharacterAnimationSettings.AnimationFrame { Bones = new Transform2DOffset[1] };
-    var animation = new CharacterAnimationSettings.AnimationData { Duration = 1, Speed = 1, Loop = true, Frames = new[] { frame, frame } };
-    GameSettings.Instance = new GameSettings {
-      LevelMask = 1, PlayerLayer = 1, PlayerMask = 2,
-      PlayerSettings = new PlayerSettings {
-        Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_50 - FP._0_10, 1) },
-        UperRayYOffset = FP._1 + FP._0_50, Gravity = 30, FallingGravity = 30, JumpSpeed = 12,
-        GroundMovementAcceleration = 60, GroundFriction = 10, AirMovmentAcceleration = 30, AirFriction = 5,
-        StartAmmunition = ammunition, MaxAmmunition = 3, ShotsPerSecond = 4, ShootStartDistance = 1, Bullet = bullet,
-        DashSpeedOverTime = new FPAnimationCurve(), RepulsionStrength = new FPAnimationCurve()
-      },
-      CharacterSkinSettings = new[] { new CharacterSkinSetting {
-        HitboxBones = new[] { 0 },
-        AnimationSettings = new CharacterAnimationSettings { Animations = Enumerable.Repeat(animation, 13).ToArray() }
-      } },
-      AudioSettings = new SoundEffectSettings(), ParticleSettings = new ParticleEffectSettings(), AnimationSettings = new AnimationSettings(),
-      DefaultEffectRegion = new EffectRegion { Setting = new EffectRegionSetting() },
-      Modifier = new ModifierSetting(), GeneralBulletSettings = new GeneralBulletSettings()
+    GameSettings.Instance.PlayerSettings = new Sim.PlayerSettings {
+      Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_50 - FP._0_10, 1) },
+      UperRayYOffset = FP._1 + FP._0_50, Gravity = 30, FallingGravity = 30, JumpSpeed = 12,
+      GroundMovementAcceleration = 60, GroundFriction = 10, AirMovmentAcceleration = 30, AirFriction = 5,
+      StartAmmunition = ammunition, MaxAmmunition = 3, ShotsPerSecond = 4, ShootStartDistance = 1,
+      Bullet = GameSettings.Instance.PlayerSettings.Bullet, DashSpeedOverTime = new FPAnimationCurve(), RepulsionStrength = new FPAnimationCurve()
     };
 
     var f = Simulation.Create(config);
     f.SetPlayerCommand(0, new PlayerSpawnCommand { Settings = new PlayerStartSetting { Name = "P1" } });
+    var spawned = 0;
+    System.Action<EventOnPlayerSpawned> onSpawned = e => spawned++;
+    EventOnPlayerSpawned.OnRaised += onSpawned;
     Simulation.Step(f);
+    EventOnPlayerSpawned.OnRaised -= onSpawned;
     f.ClearPlayerCommands();
+    Assert.Equal(1, spawned);
     return f;
   }
 
@@ -60,8 +51,8 @@ public unsafe class PlayerTests {
   public void ASpawnedPlayerFallsOntoTheFloorAndStandsOnIt() {
     var f = Spawn();
     var player = Run(f, 1);
-    Assert.Equal(3, player->Transform2D.Position.Y.AsFloat, 1);
-    Assert.Equal(1, f.GetAllPlayerHitboxParts().Next() ? 1 : 0);
+    Assert.Equal(3f, player->Transform2D.Position.Y.AsFloat, 1);
+    Assert.True(f.GetAllPlayerHitboxParts().Next());
 
     player = Run(f, 120);
     Assert.Equal(1f, player->Transform2D.Position.Y.AsFloat, 2);
@@ -74,10 +65,10 @@ public unsafe class PlayerTests {
   [Fact]
   public void MovingRightMovesThePlayerUntilTheWallStopsIt() {
     var f = Spawn();
-    var player = Run(f, 60);
     var right = new UsableInput { MoveDirection = 1 };
+    Run(f, 60);
 
-    player = Run(f, 10, right);
+    var player = Run(f, 10, right);
     Assert.True(player->Transform2D.Position.X > FP._0_10);
 
     player = Run(f, 120, right);
@@ -90,8 +81,8 @@ public unsafe class PlayerTests {
     var f = Spawn();
     Run(f, 60);
 
-    var player = Run(f, 1, new UsableInput { Jump = true });
     var highest = FP._0;
+    Player* player = null;
     for (var i = 0; i < 60; i++) {
       player = Run(f, 1, new UsableInput { Jump = true });
       highest = FPMath.Max(highest, player->Transform2D.Position.Y);
@@ -109,9 +100,9 @@ public unsafe class PlayerTests {
     var f = Spawn(ammunition);
     Run(f, 60);
 
-    var player = Run(f, 1, new UsableInput { Fire = true, AimingAboveThreshold = true });
+    Run(f, 1, new UsableInput { Fire = true });
     Run(f, 1);
-    player = Run(f, 1, new UsableInput { Fire = true, AimingAboveThreshold = true });
+    var player = Run(f, 1, new UsableInput { Fire = true });
 
     var all = f.GetAllBullets();
     var count = 0;

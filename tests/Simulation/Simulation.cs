@@ -17,7 +17,9 @@ public static class Simulation {
   public static SystemBase[] Systems() => new SystemBase[] {
     new PhysicsSystemPre(), new InputSystem(), new TimeSystem_SetSlomotionCircles(), new TimeSystem_SetLocalTimeScales(),
     new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new TeleporterSystem(),
-    new LevelSelectionSystem(), new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(),
+    new LevelSelectionSystem(), new PlayerSystem(), new PlayerSystem_UpdateMovement(), new PlayerSystem_Shooting(),
+    new PlayerSystem_ApplyAccelerations(), new PlayerSystem_UpdatePosition(), new PlayerSystem_UpdateVisualsAndSound(),
+    new PlayerSystem_ApplyHitboxPositions(), new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(),
     new BulletDestroyTriggerSystem(), new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new LifeSpanSystem(),
     new AchievementSystem(), new ChatSystem(), new FrameCalculated()
   };
