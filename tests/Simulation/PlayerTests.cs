@@ -93,6 +93,51 @@ public unsafe class PlayerTests {
     Assert.True(player->PlayerMovement.Contact.Grounded);
   }
 
+  [Fact]
+  public void AirJumpsAreLimitedAndADashGoesAtItsSpeedForItsDuration() {
+    var f = Spawn();
+    var settings = GameSettings.Instance.PlayerSettings;
+    settings.MaxNumberOfAirJumps = 1;
+    settings.AirJumpSpeed = 10;
+    settings.DashDuration = FP._0_20;
+    settings.DashSpeedMultiplier = 20;
+    settings.DashSpeedOverTime.Keys = new[] { new FPAnimationCurve.Keyframe { Value = 1 } };
+    Run(f, 60);
+
+    Run(f, 1, new UsableInput { Jump = true });
+    Run(f, 5);
+    Assert.Equal(10, Run(f, 1, new UsableInput { Jump = true })->PlayerMovement.Velocity.Y.AsInt);
+    Run(f, 1);
+    Assert.True(Run(f, 1, new UsableInput { Jump = true })->PlayerMovement.Velocity.Y < 10);
+
+    var player = Run(f, 1, new UsableInput { Dash = true, MoveAngleAboveThreshold = true, MoveAngle = 180 });
+    Assert.Equal(MovementMode.Dash, player->PlayerMovement.Mode);
+    Assert.Equal(-20f, player->PlayerMovement.Velocity.X.AsFloat, 1);
+    Run(f, 15);
+    Assert.NotEqual(MovementMode.Dash, player->PlayerMovement.Mode);
+  }
+
+  [Fact]
+  public void HoldingAgainstAWallSlowsTheFallAndAWallJumpPushesOff() {
+    var f = Spawn();
+    var settings = GameSettings.Instance.PlayerSettings;
+    settings.WallFriction = 20;
+    settings.HorizontalWallJumpSpeed = 8;
+    settings.VerticalWallJumpSpeed = 10;
+    var right = new UsableInput { MoveDirection = 1, Jump = true };
+    Run(f, 90, new UsableInput { MoveDirection = 1 });
+    Run(f, 1, right);
+
+    var player = Run(f, 40, right);
+    Assert.Equal(MovementMode.Wall, player->PlayerMovement.Mode);
+    Assert.InRange(player->PlayerMovement.Velocity.Y.AsFloat, -2f, 0f);
+
+    Run(f, 1, new UsableInput { MoveDirection = 1 });
+    player = Run(f, 1, right);
+    Assert.Equal(-8f, player->PlayerMovement.Velocity.X.AsFloat, 0);
+    Assert.True(player->PlayerMovement.Velocity.Y > 9);
+  }
+
   [Theory]
   [InlineData(1, 1, 0)]
   [InlineData(0, 0, 0)]
