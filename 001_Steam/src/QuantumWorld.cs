@@ -401,7 +401,7 @@ public class QuantumWorld
                 {
                     var scoreDisplays = LocalComponents.ScoreDisplays.Displays;
                     var teamID = playerData->TeamID.ID;
-                    if (Settings.TeamMode == TeamMode.Teams)
+                    if (Settings.TeamMode == TeamMode.Team)
                     {
                         // In team mode only two score displays exist, team 0 and team 1, created
                         // by the first spawn; later spawns add heads to the team's display.
@@ -998,7 +998,7 @@ public class QuantumWorld
                 LocalComponents.MouseCursor.MouseMovementSinceLastInput += new Vector2(UnityEngine.Input.GetAxis("mouse x"), UnityEngine.Input.GetAxis("mouse y"));
             }
 
-            if (Game.Current.MainState.State == EGameState.Play && Settings.LevelMode == LevelMode.Local && f != null && f.Global->Round.State == RoundState.Playing)
+            if (Game.Current.MainState.State == EGameState.Play && Settings.LevelMode == LevelMode.Local && f != null && f.Global->Round.State == RoundState.Play)
             {
                 if (ControllerDisconnected(f, DisconnectedPlayers, out var disconnectedDevice, out var playerName))
                 {
@@ -1081,15 +1081,15 @@ public class QuantumWorld
         {
             switch (pause.Type)
             {
-                case PauseType.Start:
+                case PauseType.Pause:
                     UI.StartCountdown.StopCountdown();
                     Pause();
                     break;
-                case PauseType.End:
+                case PauseType.ResumeStart:
                     PauseOverlay.ResetOverlayState();
                     UI.StartCountdown.PlayFightCountdown();
                     break;
-                case PauseType.Abort:
+                case PauseType.ResumeEnd:
                     UnPause();
                     break;
                 default:
