@@ -113,6 +113,7 @@ namespace Quantum {
 
   public struct Score {
     public Int32 EnemyKillCount;
+    public Int32 KillCount;
   }
 
   public struct AnimationState {

@@ -24,6 +24,7 @@ namespace Quantum {
     public RNGSession RngSession;
     public GlobalTime Time;
     public Round Round;
+    public TeamTournament TeamTournament;
     public LevelSelection LevelSelection;
     public ActiveWave ActiveWave;
     public AchievementData Achievements;
@@ -79,9 +80,48 @@ namespace Quantum {
     public FP TimeScale;
   }
 
-  public struct Round {
+  /// <summary>
+  /// StateStart is unscaled time; Scores are by team ID (in free-for-all each player has its own).
+  /// </summary>
+  public unsafe struct Round {
+    [InlineArray(Constants.MAX_PLAYABLE_TEAM_ID)]
+    public struct _ScoresArray_ {
+      Int32 _element0;
+    }
+
     public RoundState State;
     public Boolean LevelSelection;
+    public FP StateStart;
+    public FP PlayTime;
+    public Int32 CountdownStep;
+    public Int32 KillCount;
+    public RoundEndData EndData;
+    _ScoresArray_ _Scores;
+
+    public Int32* Scores(Int32 index) {
+      return (Int32*)Unsafe.AsPointer(ref _Scores) + index;
+    }
+  }
+
+  /// <summary>
+  /// WinnerTeamID is -1 for a draw.
+  /// </summary>
+  public struct RoundEndData {
+    public Int32 WinnerTeamID;
+    public ScoreType ScoreType;
+    public Int32 RoundIndex;
+    public Int32 KillCount;
+    public Boolean MatchFinished;
+  }
+
+  /// <summary>
+  /// StateTime is the unscaled play time since the state began; PointTeamID is -1 when both teams
+  /// fell together.
+  /// </summary>
+  public struct TeamTournament {
+    public TeamTournamentState State;
+    public FP StateTime;
+    public Int32 PointTeamID;
   }
 
   public struct LevelSelection {
@@ -141,10 +181,8 @@ namespace Quantum {
   }
 
   // Named by the generated defaults and events; their systems fill them in.
-  public struct RoundEndData { }
   public struct PlayerName { }
   public struct CharacterSelectionRoom { }
   public struct CharacterSelection { }
-  public struct TeamTournament { }
   public struct DynamicCollisionInfo { }
 }

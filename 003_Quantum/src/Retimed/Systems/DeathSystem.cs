@@ -106,8 +106,11 @@ namespace Quantum.Retimed.Systems {
 			f.Events.OnPlayerDied(player->EntityRef);
 			f.Events.IncreaseStat(StatType.DeathCount, player->Fields.PlayerRef, FP._1);
 			
-			if (killer.Type == EntityTypes.Player && killer != player->EntityRef)
+			// The killer's score is what the RoundSystem counts towards the round's end.
+			if (killer.Type == EntityTypes.Player && killer != player->EntityRef) {
+				f.GetPlayer((EntityRefPlayer) killer)->Score.KillCount++;
 				f.Events.IncreaseStat(StatType.KillCount, f.GetPlayer((EntityRefPlayer) killer)->Fields.PlayerRef, FP._1);
+			}
 		}
 		
 		/// <summary>
