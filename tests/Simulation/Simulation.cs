@@ -16,10 +16,11 @@ using Sim = Quantum.Retimed.Assets;
 public static class Simulation {
   public static SystemBase[] Systems() => new SystemBase[] {
     new PhysicsSystemPre(), new InputSystem(), new TimeSystem_SetSlomotionCircles(), new TimeSystem_SetLocalTimeScales(),
-    new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new TeleporterSystem(),
-    new CharacterSelectionSystem(),
-    new LevelSelectionSystem(), new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(),
-    new BulletDestroyTriggerSystem(), new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new LifeSpanSystem(),
+    new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new MovingPlatformSystem(), new TeleporterSystem(),
+    new CharacterSelectionSystem(), new LevelSelectionSystem(), new PlayerSystem(), new PlayerSystem_UpdateMovement(), new PlayerSystem_Shooting(),
+    new PlayerSystem_ApplyAccelerations(), new PlayerSystem_UpdatePosition(), new PlayerSystem_UpdateVisualsAndSound(),
+    new PlayerSystem_ApplyHitboxPositions(), new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(),
+    new BulletDestroyTriggerSystem(), new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new CameraSystem(), new LifeSpanSystem(),
     new AchievementSystem(), new ChatSystem(), new FrameCalculated()
   };
 
@@ -36,10 +37,12 @@ public static class Simulation {
       new Sim.CharacterAnimationSettings.RotatedBox2D { Extends = new FPVector2(FP._0_20, FP._0_20), Position = new FPVector2(0, -FP._0_50) } } } };
     var frame = new Sim.CharacterAnimationSettings.AnimationFrame { Bones = new Transform2DOffset[1], SubskinDeathColliders = pieces };
     var animation = new Sim.CharacterAnimationSettings.AnimationData { Duration = 1, Speed = 1, Loop = true, Frames = new[] { frame, frame } };
+    var bullet = new BulletSetting { Guid = "bullet", ColliderRadius = FP._0_10 };
+    DB.Add(bullet);
     GameSettings.Instance = new GameSettings {
       LevelMask = 1, PlayerLayer = 1, PlayerMask = 2, EnemyLayer = 2, EnemyMask = 4, DeadPartLayer = 3,
       PlayerSettings = new PlayerSettings {
-        MaxAmmunition = 3, DeathRespawnDuration = 1, DeathReasemblyDuration = 1, DeathInvincibleDuration = 1, RadialDeathForce = 2,
+        Bullet = bullet, MaxAmmunition = 3, DeathRespawnDuration = 1, DeathReasemblyDuration = 1, DeathInvincibleDuration = 1, RadialDeathForce = 2,
         ReasemblyEase = new FPAnimationCurve(), DashSpeedOverTime = new FPAnimationCurve(), RepulsionStrength = new FPAnimationCurve()
       },
       CharacterSkinSettings = new[] { new CharacterSkinSetting {
@@ -48,7 +51,8 @@ public static class Simulation {
       } },
       AudioSettings = new Sim.SoundEffectSettings(), ParticleSettings = new ParticleEffectSettings(), AnimationSettings = new Sim.AnimationSettings(),
       DefaultEffectRegion = new EffectRegion { Setting = new EffectRegionSetting() }, Modifier = new Sim.ModifierSetting(),
-      GeneralBulletSettings = new GeneralBulletSettings(), AmmunitionSettings = new Sim.AmmunitionSettings { AmmunitionRespawnDurations = new[] { 2 } }
+      GeneralBulletSettings = new GeneralBulletSettings(), AmmunitionSettings = new Sim.AmmunitionSettings { AmmunitionRespawnDurations = new[] { 2 } },
+      DefaultCameraSetting = new Sim.CameraSetting()
     };
     DB.Add(level);
     DB.Add(map);
