@@ -41,19 +41,23 @@ public unsafe class HazardTests {
     return player;
   }
 
-  [Fact]
-  public void AnIcicleFallsOntoAPlayerBelowKillsItLaysAndHangsAgain() {
+  static Icicle* Icicle(out Frame f) {
     var config = Simulation.Level();
     Level(config).Icicles = new[] { new IciclePosition { StartPosition = new FPVector2(0, 8) } };
     var shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_20, FP._0_50) };
     GameSettings.Instance.IcicleSettings = new Sim.IcicleSettings {
       LayingDuration = 1, RespawnDuration = 1, Gravity = 30, TipOffset = new FPVector2(0, -1), DeathTrigger = shape, WallCollider = shape,
-      Collider = new[] { new FPVector2(-FP._0_50, 0), new FPVector2(FP._0_50, 0), new FPVector2(0, -1) }
+      Collider = new[] { new FPVector2(0, -1), new FPVector2(FP._0_50, 0), new FPVector2(-FP._0_50, 0) }
     };
-    var f = Simulation.Create(config);
+    f = Simulation.Create(config);
     var icicles = f.GetAllIcicles();
     Assert.True(icicles.Next());
-    var icicle = icicles.Current;
+    return icicles.Current;
+  }
+
+  [Fact]
+  public void AnIcicleFallsOntoAPlayerBelowKillsItLaysAndHangsAgain() {
+    var icicle = Icicle(out var f);
     Simulation.Step(f, 10);
     Assert.Equal(IcicleState.Hanging, icicle->Fields.State);
 
@@ -67,6 +71,24 @@ public unsafe class HazardTests {
     Simulation.Step(f, 125);
     Assert.Equal(IcicleState.Hanging, icicle->Fields.State);
     Assert.Equal(new FPVector2(0, 8), icicle->Transform2D.Position);
+  }
+
+  [Fact]
+  public void AShotIcicleFallsForItsShooter() {
+    var icicle = Icicle(out var f);
+    var shooter = Player(f, new FPVector2(-6, 0));
+    var bullet = f.CreateBullet();
+    bullet->Transform2D.Position = new FPVector2(-2, FP._1 * 15 / 2);
+    bullet->BulletComponent.Settings = GameSettings.Instance.PlayerSettings.Bullet;
+    bullet->BulletComponent.Velocity = new FPVector2(20, 0);
+    bullet->BulletComponent.ShooterID = shooter->EntityRef;
+    bullet->LocalTime.Reset();
+    GameSettings.Instance.GeneralBulletSettings.TrailLength = 1;
+    Simulation.Step(f, 10);
+
+    Assert.Equal(IcicleState.Falling, icicle->Fields.State);
+    Assert.Equal(shooter->EntityRef, icicle->Fields.ShooterID);
+    Assert.Equal(shooter->EntityRef, icicle->DangerTrigger.Owner);
   }
 
   [Fact]
