@@ -174,10 +174,19 @@ namespace Quantum {
   }
 
   public struct CameraMovement {
+    public CameraPositionUnion DefaultPosition;
     public CameraPositionUnion CurrentPosition;
     public CameraPositionUnion Smoothness;
     public CameraPositionUnion SmoothnessVelocity;
     public CameraPositionUnion Velocity;
+
+    /// <summary>Back at the default position, at rest.</summary>
+    public void Reset() {
+      CurrentPosition = DefaultPosition;
+      Smoothness = default;
+      SmoothnessVelocity = default;
+      Velocity = default;
+    }
   }
 
   // Named by the generated defaults and events; their systems fill them in.

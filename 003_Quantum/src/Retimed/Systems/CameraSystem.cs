@@ -9,7 +9,8 @@ namespace Quantum.Retimed.Systems {
 		public override unsafe void OnInit(Frame f) {
 			// The camera starts where the level places it, easing with the default smoothness.
 			var movement = &f.Global->CameraMovement;
-			movement->CurrentPosition.CameraPosition = ((LevelData) f.Map.UserAsset.Instance).DefaultPosition;
+			movement->DefaultPosition.CameraPosition = ((LevelData) f.Map.UserAsset.Instance).DefaultPosition;
+			movement->Reset();
 			movement->Smoothness.Vector = FPVector3.One * GameSettings.Instance.DefaultCameraSetting.Smoothness;
 		}
 		
