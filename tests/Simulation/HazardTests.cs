@@ -15,7 +15,7 @@ public unsafe class HazardTests {
     var box = new FPBounds2D(FPVector2.Zero, new FPVector2(1, 2));
     Level(config).Portals = new[] {
       new Portal { Transform = new Transform2D { Position = new FPVector2(-8, 1) }, Collider = box },
-      new Portal { Transform = new Transform2D { Position = new FPVector2(8, 1) }, Collider = box }
+      new Portal { Transform = new Transform2D { Position = new FPVector2(8, 1), Rotation = FP.Pi }, Collider = box }
     };
     var f = Simulation.Create(config);
     var player = f.CreatePlayer();
@@ -24,10 +24,14 @@ public unsafe class HazardTests {
     Simulation.Step(f);
     Assert.Equal(new FPVector2(-9, 5), player->Transform2D.Position);
 
+    // The other portal is turned round: the player comes out mirrored and moving the other way.
     player->Transform2D.Position = new FPVector2(-8 + FP._0_20, FP._1);
+    player->PlayerMovement.Velocity = new FPVector2(-5, 0);
     Simulation.Step(f, 2);
-    Assert.Equal(new FPVector2(8 + FP._0_20, FP._1), player->Transform2D.Position);
+    Near(new FPVector2(8 - FP._0_20, FP._1), player->Transform2D.Position);
+    Near(new FPVector2(5, 0), player->PlayerMovement.Velocity);
   }
+
   static void Near(FPVector2 expected, FPVector2 actual) {
     Assert.Equal(expected.X.AsFloat, actual.X.AsFloat, 2);
     Assert.Equal(expected.Y.AsFloat, actual.Y.AsFloat, 2);
@@ -119,15 +123,19 @@ public unsafe class HazardTests {
     GameSettings.Instance.DynamicLevelMask = 1;
     var shape = new DynamicShapeOffset { Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(2, FP._0_50) } };
     Level(config).MovingPlatforms = new[] { new MovingPlatformSettings { Position = new FPVector2(0, 3), EndPosition = new FPVector2(4, 5), Duration = 1, Shapes = new[] { shape } } };
+    Level(config).Portals = new[] { new Portal { Transform = new Transform2D { Position = new FPVector2(0, 5) }, OnMovingPlatform = true }, new Portal() };
     var f = Simulation.Create(config);
     var player = Player(f, new FPVector2(0, FP._1 * 7 / 2));
     var platforms = f.GetAllMovingPlatforms();
+    var teleporters = f.GetAllTeleporters();
+    Assert.True(teleporters.Next());
     Assert.True(platforms.Next());
 
     Simulation.Step(f, 30);
     var platform = platforms.Current->Transform2D.Position;
     Near(new FPVector2(2, 4), platform);
     Near(platform + new FPVector2(0, FP._0_50), player->Transform2D.Position);
+    Near(platform + new FPVector2(0, 2), teleporters.Current->Fields.Portals(0)->Transform.Position);
 
     Simulation.Step(f, 30);
     Near(new FPVector2(4, 5), platforms.Current->Transform2D.Position);

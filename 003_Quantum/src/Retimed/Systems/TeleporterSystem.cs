@@ -43,9 +43,19 @@ namespace Quantum.Retimed.Systems {
 							
 							transform->Position = TeleportPoint(teleporter, portalIndex, transform->Position);
 							
-							// A bullet's trail would reach across the level; it starts anew from here.
-							if (entity->Type == EntityTypes.Bullet)
-								((Bullet*) entity)->BulletComponent.PositionCount = 0;
+							// The velocity turns as the other portal is turned. A bullet's trail would
+							// reach across the level; it starts anew from here.
+							var from = portal->Transform;
+							var to = teleporter->Fields.Portals(1 - portalIndex)->Transform;
+							
+							if (entity->Type == EntityTypes.Bullet) {
+								var bullet = &((Bullet*) entity)->BulletComponent;
+								bullet->PositionCount = 0;
+								bullet->Velocity = to.TransformDirection(from.InverseTransformDirection(bullet->Velocity));
+							} else if (entity->Type == EntityTypes.Player) {
+								var movement = &((Player*) entity)->PlayerMovement;
+								movement->Velocity = to.TransformDirection(from.InverseTransformDirection(movement->Velocity));
+							}
 						}
 					}
 					
