@@ -3,7 +3,7 @@ using Quantum;
 using System;
 
 [CreateAssetMenu(menuName = "Quantum/Assets/DecoilEffect", order = 4)]
-public class DecoilEffectAsset : AssetBase, Quantum.EnemyReferences.ISettingsPrefab<DecoilReferences> {
+public class DecoilEffectAsset : AssetBase, EnemyReferences.ISettingsPrefab<DecoilReferences> {
   public DecoilEffect Settings;
   public DecoilReferences Decoil;
   

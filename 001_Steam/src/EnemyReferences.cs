@@ -10,4 +10,8 @@ public class EnemyReferences : MonoBehaviour {
     public MeshRenderer Renderer;
     public ParticleSystem[] Particles;
     public EnemyLifeUI[] Lifes;
+
+    public interface ISettingsPrefab<T> {
+        T GetPrefab { get; }
+    }
 }

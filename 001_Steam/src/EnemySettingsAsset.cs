@@ -5,7 +5,7 @@ using Quantum;
 /// Shared prefab and spawner fields for enemy assets; each concrete subclass must still supply
 /// AssetObject.
 /// </summary>
-public abstract class EnemySettingsAsset : AssetBase, Quantum.EnemyReferences.ISettingsPrefab<EnemyReferences> {
+public abstract class EnemySettingsAsset : AssetBase, EnemyReferences.ISettingsPrefab<EnemyReferences> {
   public EnemyReferences Prefab;
   public EnemySpawnerReferences EnemySpawner;
   public EnemyReferences GetPrefab { get { return Prefab; } }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Local view for a bullet.
 /// </summary>
-[LocalComponent(componentTypes: ComponentTypes.Bullet, persistent: true)]
+[LocalComponent(type: ComponentTypes.BulletComponent, generateInitializer: true)]
 public class LocalBullet
 {
   public BulletReference Reference;

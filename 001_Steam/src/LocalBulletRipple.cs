@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// Local view for a bullet ripple entity.
 /// </summary>
-[LocalComponent(entityTypes: EntityTypes.BulletRipple, persistent:true)]
+[LocalComponent(type: EntityTypes.BulletRipple, generateInitializer: true)]
 public class LocalBulletRipple
 {
   public MeshRenderer Renderer;

@@ -3,7 +3,7 @@ using Quantum;
 /// <summary>
 /// Local view for a decoil entity.
 /// </summary>
-[LocalComponent(entityTypes: EntityTypes.Decoil, persistent: true)]
+[LocalComponent(type: EntityTypes.Decoil, generateInitializer: true)]
 public class LocalDecoil
 {
   public int AssetObjectID;

@@ -3,7 +3,7 @@ using Quantum;
 /// <summary>
 /// Local view for an enemy.
 /// </summary>
-[LocalComponent(componentTypes: ComponentTypes.Enemy, persistent: true)]
+[LocalComponent(type: ComponentTypes.Enemy, generateInitializer: true)]
 public class LocalEnemy
 {
   public EnemyReferences Instance;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Local view for an enemy spawner.
 /// </summary>
-[LocalComponent(entityTypes: EntityTypes.EnemySpawner, persistent:true)]
+[LocalComponent(type: EntityTypes.EnemySpawner, generateInitializer: true)]
 public class LocalEnemySpawner
 {
   public EnemySpawnerReferences References;

@@ -3,7 +3,7 @@ using Quantum;
 /// <summary>
 /// Local view for an icicle.
 /// </summary>
-[LocalComponent(entityTypes: EntityTypes.Icicle, persistent: true)]
+[LocalComponent(type: EntityTypes.Icicle, generateInitializer: true)]
 public class LocalIcicle
 {
   public IcicleReferences Reference;

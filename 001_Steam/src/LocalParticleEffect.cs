@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Local particle effect for a particle entity.
 /// </summary>
-[LocalComponent(entityTypes:EntityTypes.ParticleEffect, persistent: true)]
+[LocalComponent(type: EntityTypes.SlowmotionParticleEffect, generateInitializer: true)]
 public class LocalParticleEffect
 {
   public int AssetObjectID;

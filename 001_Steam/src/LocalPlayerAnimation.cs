@@ -4,7 +4,7 @@ using Quantum;
 /// <summary>
 /// Remembers what animation has been applied, so it is only changed when the state changes.
 /// </summary>
-[LocalComponent(componentTypes: ComponentTypes.Character, persistent: true)]
+[LocalComponent(type: ComponentTypes.PlayerAnimation, generateInitializer: true)]
 public class LocalPlayerAnimation
 {
   public const int MAX_GHOST_COUNT = 30;

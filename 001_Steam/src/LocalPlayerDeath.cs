@@ -3,7 +3,7 @@ using Quantum;
 /// <summary>
 /// Remembers the death state already applied.
 /// </summary>
-[LocalComponent(componentTypes: ComponentTypes.PlayerDeath, persistent: true)]
+[LocalComponent(type: ComponentTypes.PlayerDeath, generateInitializer: true)]
 public class LocalPlayerDeath
 {
   public DeathState ApplyedState;

@@ -3,7 +3,7 @@ using Quantum;
 /// <summary>
 /// Remembers the skin already applied.
 /// </summary>
-[LocalComponent(componentTypes: ComponentTypes.PlayerSkin, persistent: true)]
+[LocalComponent(type: ComponentTypes.PlayerSkin, generateInitializer: true)]
 public class LocalPlayerSkin
 {
   public int AppliedSubSkinID;

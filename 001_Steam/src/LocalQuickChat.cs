@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Local quick chat state for one player.
 /// </summary>
-[LocalComponent(entityTypes: EntityTypes.Player, persistent: true)]
+[LocalComponent(type: EntityTypes.Player, generateInitializer: true)]
 public class LocalQuickChat
 {
   public Transform Root;

@@ -3,7 +3,7 @@ using Quantum;
 /// <summary>
 /// Starts as enabled, so the first state that differs from it is applied.
 /// </summary>
-[LocalComponent(componentTypes:ComponentTypes.RespawnableAmmunition, persistent: true)]
+[LocalComponent(type: ComponentTypes.RespawnableAmmunition, generateInitializer: true)]
 public class LocalRespawnableAmmunition
 {
   public AmmunitionReference Reference;

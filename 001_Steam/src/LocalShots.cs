@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Local view of a weapon's ammo display.
 /// </summary>
-[LocalComponent(componentTypes: ComponentTypes.Weapon, persistent: true)]
+[LocalComponent(type: ComponentTypes.Shots, generateInitializer: true)]
 public class LocalShots
 {
   public List<SpriteRenderer> Bullets;

@@ -6,7 +6,7 @@ using Color = UnityEngine.Color;
 /// <summary>
 /// Local view for a slow motion sphere.
 /// </summary>
-[LocalComponent(componentTypes: ComponentTypes.SlomotionSphere, persistent:true)]
+[LocalComponent(type: ComponentTypes.SlowmotionCircle, generateInitializer: true)]
 public class LocalSlowmotionCircle
 {
   public const  float SCALE          = 12;

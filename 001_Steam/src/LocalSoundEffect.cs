@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Local audio source for a sound effect entity.
 /// </summary>
-[LocalComponent(entityTypes:EntityTypes.SoundEffect, persistent: true)]
+[LocalComponent(type: EntityTypes.SlowmotionSoundEffect, generateInitializer: true)]
 public class LocalSoundEffect
 {
   public AudioSource Source;

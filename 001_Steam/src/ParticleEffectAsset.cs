@@ -3,7 +3,7 @@ using Quantum;
 using System;
 
 [CreateAssetMenu(menuName = "Quantum/Assets/ParticleEffect", order = 16)]
-public class ParticleEffectAsset : AssetBase, Quantum.EnemyReferences.ISettingsPrefab<ParticleSystems> {
+public class ParticleEffectAsset : AssetBase, EnemyReferences.ISettingsPrefab<ParticleSystems> {
   public ParticleEffect Settings;
   public ParticleSystems Particle;
   

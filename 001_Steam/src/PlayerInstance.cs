@@ -3,7 +3,7 @@ using Quantum;
 /// <summary>
 /// Links a character entity to its scene references.
 /// </summary>
-[LocalComponent(componentTypes:ComponentTypes.Character, persistent:true)]
+[LocalComponent(type: ComponentTypes.PlayerAnimation, generateInitializer: true)]
 public class PlayerInstance
 {
   public PlayerReferences Player;

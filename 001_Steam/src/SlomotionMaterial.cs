@@ -1,3 +1,4 @@
+using Quantum;
 using UnityEngine;
 
 /// <summary>
