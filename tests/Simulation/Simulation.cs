@@ -16,11 +16,11 @@ using Sim = Quantum.Retimed.Assets;
 public static class Simulation {
   public static SystemBase[] Systems() => new SystemBase[] {
     new PhysicsSystemPre(), new InputSystem(), new TimeSystem_SetSlomotionCircles(), new TimeSystem_SetLocalTimeScales(),
-    new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new TeleporterSystem(),
+    new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new MovingPlatformSystem(), new TeleporterSystem(),
     new LevelSelectionSystem(), new PlayerSystem(), new PlayerSystem_UpdateMovement(), new PlayerSystem_Shooting(),
     new PlayerSystem_ApplyAccelerations(), new PlayerSystem_UpdatePosition(), new PlayerSystem_UpdateVisualsAndSound(),
     new PlayerSystem_ApplyHitboxPositions(), new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(),
-    new BulletDestroyTriggerSystem(), new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new LifeSpanSystem(),
+    new BulletDestroyTriggerSystem(), new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new CameraSystem(), new LifeSpanSystem(),
     new AchievementSystem(), new ChatSystem(), new FrameCalculated()
   };
 
@@ -51,7 +51,8 @@ public static class Simulation {
       } },
       AudioSettings = new Sim.SoundEffectSettings(), ParticleSettings = new ParticleEffectSettings(), AnimationSettings = new Sim.AnimationSettings(),
       DefaultEffectRegion = new EffectRegion { Setting = new EffectRegionSetting() }, Modifier = new Sim.ModifierSetting(),
-      GeneralBulletSettings = new GeneralBulletSettings(), AmmunitionSettings = new Sim.AmmunitionSettings { AmmunitionRespawnDurations = new[] { 2 } }
+      GeneralBulletSettings = new GeneralBulletSettings(), AmmunitionSettings = new Sim.AmmunitionSettings { AmmunitionRespawnDurations = new[] { 2 } },
+      DefaultCameraSetting = new Sim.CameraSetting()
     };
     DB.Add(level);
     DB.Add(map);
