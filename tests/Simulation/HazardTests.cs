@@ -15,7 +15,7 @@ public unsafe class HazardTests {
     var box = new FPBounds2D(FPVector2.Zero, new FPVector2(1, 2));
     Level(config).Portals = new[] {
       new Portal { Transform = new Transform2D { Position = new FPVector2(-8, 1) }, Collider = box },
-      new Portal { Transform = new Transform2D { Position = new FPVector2(8, 1) }, Collider = box }
+      new Portal { Transform = new Transform2D { Position = new FPVector2(8, 1), Rotation = FP.Pi }, Collider = box }
     };
     var f = Simulation.Create(config);
     var player = f.CreatePlayer();
@@ -24,10 +24,14 @@ public unsafe class HazardTests {
     Simulation.Step(f);
     Assert.Equal(new FPVector2(-9, 5), player->Transform2D.Position);
 
+    // The other portal is turned round: the player comes out mirrored and moving the other way.
     player->Transform2D.Position = new FPVector2(-8 + FP._0_20, FP._1);
+    player->PlayerMovement.Velocity = new FPVector2(-5, 0);
     Simulation.Step(f, 2);
-    Assert.Equal(new FPVector2(8 + FP._0_20, FP._1), player->Transform2D.Position);
+    Near(new FPVector2(8 - FP._0_20, FP._1), player->Transform2D.Position);
+    Near(new FPVector2(5, 0), player->PlayerMovement.Velocity);
   }
+
   static void Near(FPVector2 expected, FPVector2 actual) {
     Assert.Equal(expected.X.AsFloat, actual.X.AsFloat, 2);
     Assert.Equal(expected.Y.AsFloat, actual.Y.AsFloat, 2);
@@ -41,19 +45,23 @@ public unsafe class HazardTests {
     return player;
   }
 
-  [Fact]
-  public void AnIcicleFallsOntoAPlayerBelowKillsItLaysAndHangsAgain() {
+  static Icicle* Icicle(out Frame f) {
     var config = Simulation.Level();
     Level(config).Icicles = new[] { new IciclePosition { StartPosition = new FPVector2(0, 8) } };
     var shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_20, FP._0_50) };
     GameSettings.Instance.IcicleSettings = new Sim.IcicleSettings {
       LayingDuration = 1, RespawnDuration = 1, Gravity = 30, TipOffset = new FPVector2(0, -1), DeathTrigger = shape, WallCollider = shape,
-      Collider = new[] { new FPVector2(-FP._0_50, 0), new FPVector2(FP._0_50, 0), new FPVector2(0, -1) }
+      Collider = new[] { new FPVector2(0, -1), new FPVector2(FP._0_50, 0), new FPVector2(-FP._0_50, 0) }
     };
-    var f = Simulation.Create(config);
+    f = Simulation.Create(config);
     var icicles = f.GetAllIcicles();
     Assert.True(icicles.Next());
-    var icicle = icicles.Current;
+    return icicles.Current;
+  }
+
+  [Fact]
+  public void AnIcicleFallsOntoAPlayerBelowKillsItLaysAndHangsAgain() {
+    var icicle = Icicle(out var f);
     Simulation.Step(f, 10);
     Assert.Equal(IcicleState.Hanging, icicle->Fields.State);
 
@@ -67,6 +75,24 @@ public unsafe class HazardTests {
     Simulation.Step(f, 125);
     Assert.Equal(IcicleState.Hanging, icicle->Fields.State);
     Assert.Equal(new FPVector2(0, 8), icicle->Transform2D.Position);
+  }
+
+  [Fact]
+  public void AShotIcicleFallsForItsShooter() {
+    var icicle = Icicle(out var f);
+    var shooter = Player(f, new FPVector2(-6, 0));
+    var bullet = f.CreateBullet();
+    bullet->Transform2D.Position = new FPVector2(-2, FP._1 * 15 / 2);
+    bullet->BulletComponent.Settings = GameSettings.Instance.PlayerSettings.Bullet;
+    bullet->BulletComponent.Velocity = new FPVector2(20, 0);
+    bullet->BulletComponent.ShooterID = shooter->EntityRef;
+    bullet->LocalTime.Reset();
+    GameSettings.Instance.GeneralBulletSettings.TrailLength = 1;
+    Simulation.Step(f, 10);
+
+    Assert.Equal(IcicleState.Falling, icicle->Fields.State);
+    Assert.Equal(shooter->EntityRef, icicle->Fields.ShooterID);
+    Assert.Equal(shooter->EntityRef, icicle->DangerTrigger.Owner);
   }
 
   [Fact]
@@ -97,15 +123,19 @@ public unsafe class HazardTests {
     GameSettings.Instance.DynamicLevelMask = 1;
     var shape = new DynamicShapeOffset { Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(2, FP._0_50) } };
     Level(config).MovingPlatforms = new[] { new MovingPlatformSettings { Position = new FPVector2(0, 3), EndPosition = new FPVector2(4, 5), Duration = 1, Shapes = new[] { shape } } };
+    Level(config).Portals = new[] { new Portal { Transform = new Transform2D { Position = new FPVector2(0, 5) }, OnMovingPlatform = true }, new Portal() };
     var f = Simulation.Create(config);
     var player = Player(f, new FPVector2(0, FP._1 * 7 / 2));
     var platforms = f.GetAllMovingPlatforms();
+    var teleporters = f.GetAllTeleporters();
+    Assert.True(teleporters.Next());
     Assert.True(platforms.Next());
 
     Simulation.Step(f, 30);
     var platform = platforms.Current->Transform2D.Position;
     Near(new FPVector2(2, 4), platform);
     Near(platform + new FPVector2(0, FP._0_50), player->Transform2D.Position);
+    Near(platform + new FPVector2(0, 2), teleporters.Current->Fields.Portals(0)->Transform.Position);
 
     Simulation.Step(f, 30);
     Near(new FPVector2(4, 5), platforms.Current->Transform2D.Position);
