@@ -48,5 +48,25 @@ namespace Tests.View
       Assert.Equal(2f, OwnCanvasScaler.GlobalScaleFactor, 3);
       Screen.SetResolution(width, height, false);
     }
+
+    [Fact]
+    public void ExperienceShowsLevelAndProgressWithinIt()
+    {
+      var root = new GameObject("experience");
+      var ui = root.AddComponent<ExperienceUI>();
+      ui.FilledMask = root.AddComponent<UnityEngine.UI.Image>();
+      ui.Score = new GameObject("score").AddComponent<TMPro.TextMeshProUGUI>();
+      ui.Level = new GameObject("level").AddComponent<TMPro.TextMeshProUGUI>();
+      ui.AdditionalScore = new GameObject("add").AddComponent<TMPro.TextMeshProUGUI>();
+      ui.AdditionalScoreRoot = ui.AdditionalScore.gameObject;
+
+      ui.SetExperienceLevel(650, 20);
+      Assert.Equal(50f / 300f, ui.FilledMask.fillAmount, 4);
+      Assert.Equal("50/300", ui.Score.text);
+      Assert.Equal("3", ui.Level.text);
+      Assert.Equal("+20", ui.AdditionalScore.text);
+      ui.SetExperienceLevel(650, 0);
+      Assert.False(ui.AdditionalScoreRoot.activeSelf);
+    }
   }
 }
