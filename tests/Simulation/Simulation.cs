@@ -15,8 +15,8 @@ using Sim = Quantum.Retimed.Assets;
 /// </summary>
 public static class Simulation {
   public static SystemBase[] Systems() => new SystemBase[] {
-    new PhysicsSystemPre(), new InputSystem(), new TimeSystem_SetSlomotionCircles(), new TimeSystem_SetLocalTimeScales(),
-    new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new MovingPlatformSystem(), new TeleporterSystem(),
+    new PhysicsSystemPre(), new InputSystem(), new RoundSystem(), new TimeSystem_SetSlomotionCircles(), new TimeSystem_SetLocalTimeScales(),
+    new TimeSystem_UpdateTime(), new TeamTournamentSystem(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new MovingPlatformSystem(), new TeleporterSystem(),
     new CharacterSelectionSystem(), new LevelSelectionSystem(), new PlayerSystem(), new PlayerSystem_UpdateMovement(), new PlayerSystem_Shooting(),
     new PlayerSystem_ApplyAccelerations(), new PlayerSystem_UpdatePosition(), new PlayerSystem_UpdateVisualsAndSound(),
     new PlayerSystem_ApplyHitboxPositions(), new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(),
