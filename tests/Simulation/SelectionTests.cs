@@ -35,6 +35,8 @@ public unsafe class SelectionTests {
     var f = Simulation.Create();
     var skin = new CharacterSkinSetting { Subskins = new[] { new CharacterSubskinSetting { Selectable = true } } };
     GameSettings.Instance.CharacterSkinSettings = new[] { skin, skin };
+    GameSettings.Instance.UiSettings = new Sim.UISettings();
+    GameSettings.Instance.LevelSettings = new LevelSettings();
     f.SystemEnable<CharacterSelectionSystem>();
     var finished = new List<(bool, int)>();
     var joined = 0;
@@ -71,6 +73,7 @@ public unsafe class SelectionTests {
     Assert.True(levelSelection);
     Assert.Equal(SelectionState.Committed, f.Global->CharacterSelection.State);
     Assert.Equal(BannerState.GameStarts, f.Global->CharacterSelection.Banner);
+    Assert.True(f.SystemIsEnabled<LevelSelectionSystem>() && f.Global->Round.LevelSelection && !f.SystemIsEnabled<CharacterSelectionSystem>());
   }
 
   [Fact]

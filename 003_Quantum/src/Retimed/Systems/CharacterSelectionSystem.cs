@@ -31,6 +31,18 @@ namespace Quantum.Retimed.Systems {
 		}
 
 		/// <summary>
+		/// Back from the level selection, everyone keeps their room and character but enters the
+		/// pipe again.
+		/// </summary>
+		public override unsafe void OnEnabled(Frame f) {
+			var selection = &f.Global->CharacterSelection;
+			selection->State = SelectionState.Selection;
+			for (int r = 0; r < Constants.MAX_ROOM_COUNT; r++)
+				if (selection->Rooms(r)->State == CharacterSelectionState.Ready)
+					selection->Rooms(r)->State = CharacterSelectionState.Selected;
+		}
+
+		/// <summary>
 		/// Every player's command is handled, so players acting in the same frame are all served.
 		/// </summary>
 		private unsafe void ProcessCommands(Frame f) {
@@ -155,6 +167,10 @@ namespace Quantum.Retimed.Systems {
 			if (state == SelectionState.Ready && (ready == joined || roundSettings.Online && now - selection->StateTime >= ONLINE_WAIT_TIME)) {
 				selection->State = SelectionState.Committed;
 				selection->Banner = BannerState.GameStarts;
+				// The level selection follows in the same session.
+				f.SystemDisable<CharacterSelectionSystem>();
+				f.Global->Round.LevelSelection = true;
+				f.SystemEnable<LevelSelectionSystem>();
 				f.Events.OnGameStateChange(EGameState.LevelSelection);
 			}
 		}
