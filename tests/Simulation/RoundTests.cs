@@ -69,8 +69,8 @@ public unsafe class RoundTests {
   }
 
   [Fact]
-  public void TheRoundTimerEndsABestOfRoundForTheLeaderAndOffersTheNextRound() {
-    var settings = new RoundSettings { RoundMode = RoundMode.BOx, BOxTargetRoundWins = 2, RoundTimer = true, RoundTimerLength = 1 };
+  public void TheRoundTimerEndsABestOfRoundForTheLeaderAndAutoRestartGoesOn() {
+    var settings = new RoundSettings { RoundMode = RoundMode.BOx, BOxTargetRoundWins = 2, RoundTimer = true, RoundTimerLength = 1, AutoRestart = true };
     var f = Round(settings, out var first, out var second);
     Step(f, 200);
     Kill(f, second, first);
@@ -78,8 +78,17 @@ public unsafe class RoundTests {
 
     var end = Assert.IsType<RoundEndData>(_events[0]);
     Assert.Equal((0, false), (end.WinnerTeamID, end.MatchFinished));
-    Assert.Equal((EndScreenAction.LevelSelection, EndScreenAction.Continue), _events[1]);
+    Assert.Equal(new object[] { end, (EndScreenAction.LevelSelection, EndScreenAction.Continue), EndScreenAction.AutoContinue }, _events);
     Assert.Equal((1, 0), (settings.RoundScores[0, 0], settings.RoundScores[0, 1]));
+  }
+
+  [Fact]
+  public void AKillRestartsTheCountdownWhenTheRoundResetsOnKill() {
+    var f = Round(new RoundSettings { ResetOnKill = true }, out var first, out var second);
+    Step(f, 200);
+    Kill(f, second, first);
+    Step(f);
+    Assert.Equal((RoundState.Countdown, 1), (f.Global->Round.State, *f.Global->Round.Scores(0)));
   }
 
   [Fact]

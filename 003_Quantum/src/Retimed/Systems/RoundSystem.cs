@@ -141,6 +141,7 @@ namespace Quantum.Retimed.Systems {
 					return;
 				}
 				
+				// In a level that restarts on kills, each kill starts the fight countdown again.
 				if (killed && settings.ResetOnKill) {
 					SetState(f, RoundState.Countdown);
 					return;
