@@ -88,6 +88,9 @@ namespace Quantum {
   [Serializable]
   public abstract unsafe class EnemySettings : AssetObject {
     public Int32 ColorID;
+    public Int32 Health;
+    /// <summary>The radius of the body that bullets hit and of the trigger that kills players.</summary>
+    public FP Radius;
     public FPVector2 SpawnOffset;
     public FP HitStunnDuration;
     public FP InvincibleDuration;
@@ -97,19 +100,38 @@ namespace Quantum {
     public SoundEffectLink DeathSound;
 
     public abstract Entity* Spawn(Frame f, FPVector2 position);
+
+    /// <summary>Sets what every enemy kind has; kinematic bodies are moved by their system, the others also by gravity.</summary>
+    protected Entity* Init(Entity* entity, Core.DynamicBody* body, DeathTrigger* trigger, FPVector2 position, Boolean kinematic) {
+      Entity.GetTransform2D(entity)->Position = position;
+      var enemy = Entity.GetEnemy(entity);
+      enemy->Settings = this;
+      enemy->Health = Health;
+      Entity.GetTeamID(entity)->ID = -1;
+      Entity.GetLocalTime(entity)->Reset();
+      var shape = new DynamicShapeConfig { ColliderType = Core.DynamicShapeType.Circle, CircleRadius = Radius };
+      if (kinematic) body->InitKinematic(shape); else body->InitDynamic(shape);
+      body->Layer = GameSettings.Instance.EnemyLayer;
+      trigger->Trigger = Collider2D.CreateCircle(Radius);
+      return entity;
+    }
   }
 
   [Serializable]
   public unsafe class BombEnemy : EnemySettings {
     public FP MinBounceSoundInterval;
     public ParticleEffectLink BounceEffect;
+    public FP Restitution;
+    /// <summary>The X of the velocity at spawn is random between -X and X.</summary>
+    public FPVector2 SpawnVelocity;
+    public FP FuseDuration;
+    public FP ExplosionRadius;
 
     public override Entity* Spawn(Frame f, FPVector2 position) {
       var bomb = f.CreateBomb();
-      bomb->Transform2D.Position = position;
-      bomb->Enemy.Settings = this;
-      bomb->TeamID.ID = -1;
-      bomb->LocalTime.Reset();
+      Init(&bomb->_entity, &bomb->DynamicBody, &bomb->DeathTrigger, position, false);
+      bomb->DynamicBody.Restitution = Restitution;
+      bomb->DynamicBody.Velocity = new FPVector2(f.RNG->Next(-SpawnVelocity.X, SpawnVelocity.X), SpawnVelocity.Y);
       return &bomb->_entity;
     }
   }
@@ -118,38 +140,44 @@ namespace Quantum {
   public unsafe class JumperEnemy : EnemySettings {
     public Int32 DeathDropCount;
     public BombEnemyLink DeathBomb;
+    public FP WaitDuration;
+    public FP JumpDelay;
+    /// <summary>X is taken towards the nearest player.</summary>
+    public FPVector2 JumpVelocity;
 
     public override Entity* Spawn(Frame f, FPVector2 position) {
       var jumper = f.CreateJumper();
-      jumper->Transform2D.Position = position;
-      jumper->Enemy.Settings = this;
-      jumper->TeamID.ID = -1;
-      jumper->LocalTime.Reset();
-      return &jumper->_entity;
+      return Init(&jumper->_entity, &jumper->DynamicBody, &jumper->DeathTrigger, position, false);
     }
   }
 
   [Serializable]
   public unsafe class FlyerEnemy : EnemySettings {
+    public FP Speed;
+    /// <summary>A searching flyer follows a player within SearchRadius until none is within FollowRadius.</summary>
+    public FP SearchRadius;
+    public FP FollowRadius;
+
     public override Entity* Spawn(Frame f, FPVector2 position) {
       var flyer = f.CreateFlyer();
-      flyer->Transform2D.Position = position;
-      flyer->Enemy.Settings = this;
-      flyer->TeamID.ID = -1;
-      flyer->LocalTime.Reset();
-      return &flyer->_entity;
+      return Init(&flyer->_entity, &flyer->DynamicBody, &flyer->DeathTrigger, position, true);
     }
   }
 
   [Serializable]
   public unsafe class WalkerEnemy : EnemySettings {
+    public FP WalkSpeed;
+    public FP ChargeSpeed;
+    /// <summary>A walker charges at a player ahead of it within this distance and about its height.</summary>
+    public FP ChargeRange;
+    public Int32 ChargeBounces;
+    public FP CrashStunDuration;
+
     public override Entity* Spawn(Frame f, FPVector2 position) {
       var walker = f.CreateWalker();
-      walker->Transform2D.Position = position;
-      walker->Enemy.Settings = this;
-      walker->TeamID.ID = -1;
-      walker->LocalTime.Reset();
-      return &walker->_entity;
+      walker->Fields.State = WalkerState.Walk;
+      walker->Fields.WalkDirection = 1;
+      return Init(&walker->_entity, &walker->DynamicBody, &walker->DeathTrigger, position, false);
     }
   }
 

@@ -241,6 +241,16 @@ namespace Quantum {
     public FP LastBounce;
   }
 
+  public struct FlyerFields {
+    public FlyerState State;
+    public FPVector2 Target;
+  }
+
+  public struct JumperFields {
+    public JumperState State;
+    public FP StateStart;
+  }
+
   public struct EnemySpawnerFields {
     AssetRefEnemySettings _Settings;
     public EntityRef SpawnedEnemy;

@@ -658,11 +658,13 @@ namespace Quantum {
     public EntityRef EntityRef { get { return _entity._ref; } }
     public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
+    public Quantum.Core.DynamicBody DynamicBody;
     public LocalTime LocalTime;
     public Enemy Enemy;
     public TeamID TeamID;
     public DeathTrigger DeathTrigger;
     public DangerTrigger DangerTrigger;
+    public FlyerFields Fields;
   }
 
   public unsafe struct FlyerIterator {
@@ -697,11 +699,13 @@ namespace Quantum {
     public EntityRef EntityRef { get { return _entity._ref; } }
     public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
+    public Quantum.Core.DynamicBody DynamicBody;
     public LocalTime LocalTime;
     public Enemy Enemy;
     public TeamID TeamID;
     public DeathTrigger DeathTrigger;
     public DangerTrigger DangerTrigger;
+    public JumperFields Fields;
   }
 
   public unsafe struct JumperIterator {
@@ -777,6 +781,7 @@ namespace Quantum {
     public EntityRef EntityRef { get { return _entity._ref; } }
     public Int32 EntityIndex { get { return _entity._ref._index; } }
     public Transform2D Transform2D;
+    public Quantum.Core.DynamicBody DynamicBody;
     public LocalTime LocalTime;
     public Enemy Enemy;
     public TeamID TeamID;

@@ -653,7 +653,7 @@ namespace Quantum {
     }
 
     public Buffer<DynamicBodyFilter> GetAllDynamicBodies(Boolean excludeCulled = false) {
-      var buffer = Buffer<DynamicBodyFilter>.Alloc(122);
+      var buffer = Buffer<DynamicBodyFilter>.Alloc(152);
       var flags = EntityFlags.Active | EntityFlags.DestroyPending | (excludeCulled ? EntityFlags.Culled : 0);
       for (Int32 i = 0; i < Player.MAX_COUNT; ++i) {
         var ptr = _entities->Player(i);
@@ -667,8 +667,20 @@ namespace Quantum {
         var ptr = _entities->Icicle(i);
         if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new DynamicBodyFilter { Entity = &ptr->_entity, DynamicBody = &ptr->DynamicBody });
       }
+      for (Int32 i = 0; i < Flyer.MAX_COUNT; ++i) {
+        var ptr = _entities->Flyer(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new DynamicBodyFilter { Entity = &ptr->_entity, DynamicBody = &ptr->DynamicBody });
+      }
+      for (Int32 i = 0; i < Jumper.MAX_COUNT; ++i) {
+        var ptr = _entities->Jumper(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new DynamicBodyFilter { Entity = &ptr->_entity, DynamicBody = &ptr->DynamicBody });
+      }
       for (Int32 i = 0; i < Bomb.MAX_COUNT; ++i) {
         var ptr = _entities->Bomb(i);
+        if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new DynamicBodyFilter { Entity = &ptr->_entity, DynamicBody = &ptr->DynamicBody });
+      }
+      for (Int32 i = 0; i < Walker.MAX_COUNT; ++i) {
+        var ptr = _entities->Walker(i);
         if ((ptr->_entity._flags & flags) == EntityFlags.Active) buffer.Add(new DynamicBodyFilter { Entity = &ptr->_entity, DynamicBody = &ptr->DynamicBody });
       }
       for (Int32 i = 0; i < SpecialLevelCollider.MAX_COUNT; ++i) {

@@ -88,8 +88,10 @@ namespace Quantum {
     public CursorState Cursor;
   }
 
+  /// <summary>WaveIndex is the wave in the phase; -1 while the next phase is announced.</summary>
   public struct ActiveWave {
     public Int32 PhaseIndex;
+    public Int32 WaveIndex;
     public Int32 SpawnPatternIndex;
     public Int32 EnemySpawnIndex;
     public FP WaveStart;

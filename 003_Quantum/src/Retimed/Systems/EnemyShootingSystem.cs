@@ -11,11 +11,11 @@ namespace Quantum.Retimed.Systems {
 			var settings = shooting.Settings;
 
 			switch (shooting.State) {
-				case EnemyShootingState.Initialised:
+				case EnemyShootingState.InitialReload:
 					return shooting.LastStateChange - time + settings.InitialReloadTime + settings.InitialShootDelay;
-				case EnemyShootingState.RespawnReset:
+				case EnemyShootingState.Reloading:
 					return shooting.LastStateChange - time + settings.ReloadTime + settings.InitialShootDelay;
-				case EnemyShootingState.ShootingReady:
+				case EnemyShootingState.Searching:
 					// In ready state only the initial shoot delay remains, no matter how much time
 					// has passed.
 					return settings.InitialShootDelay;
@@ -29,7 +29,7 @@ namespace Quantum.Retimed.Systems {
 						return nextShootTime;
 					else
 						return shooting.LastShot - time + settings.InitialShootDelay;
-				case EnemyShootingState.InMovement:
+				case EnemyShootingState.Stunned:
 					return shooting.LastStateChange - time + settings.StunnDurationAfterShooting + settings.ReloadTime + settings.InitialShootDelay;
 				default:
 					// An unknown state throws, so every new state must be added here.
