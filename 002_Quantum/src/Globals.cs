@@ -24,7 +24,9 @@ namespace Quantum {
     public RNGSession RngSession;
     public GlobalTime Time;
     public Round Round;
+    public TeamTournament TeamTournament;
     public LevelSelection LevelSelection;
+    public CharacterSelection CharacterSelection;
     public ActiveWave ActiveWave;
     public AchievementData Achievements;
     public CameraMovement CameraMovement;
@@ -79,13 +81,89 @@ namespace Quantum {
     public FP TimeScale;
   }
 
-  public struct Round {
+  /// <summary>
+  /// StateStart is unscaled time; Scores are by team ID (in free-for-all each player has its own).
+  /// </summary>
+  public unsafe struct Round {
+    [InlineArray(Constants.MAX_PLAYABLE_TEAM_ID)]
+    public struct _ScoresArray_ {
+      Int32 _element0;
+    }
+
     public RoundState State;
     public Boolean LevelSelection;
+    public FP StateStart;
+    public FP PlayTime;
+    public Int32 CountdownStep;
+    public Int32 KillCount;
+    public RoundEndData EndData;
+    _ScoresArray_ _Scores;
+
+    public Int32* Scores(Int32 index) {
+      return (Int32*)Unsafe.AsPointer(ref _Scores) + index;
+    }
+  }
+
+  /// <summary>
+  /// WinnerTeamID is -1 for a draw.
+  /// </summary>
+  public struct RoundEndData {
+    public Int32 WinnerTeamID;
+    public ScoreType ScoreType;
+    public Int32 RoundIndex;
+    public Int32 KillCount;
+    public Boolean MatchFinished;
+  }
+
+  /// <summary>
+  /// StateTime is the unscaled play time since the state began; PointTeamID is -1 when both teams
+  /// fell together.
+  /// </summary>
+  public struct TeamTournament {
+    public TeamTournamentState State;
+    public FP StateTime;
+    public Int32 PointTeamID;
   }
 
   public struct LevelSelection {
     public CursorState Cursor;
+    public Int32 CursorIndex;
+    public FP CursorTime;
+    /// <summary>Input is ignored until this time (activation and selection swap delays).</summary>
+    public FP InputTime;
+    public Boolean DifficultySelection;
+  }
+
+  public unsafe struct PlayerName {
+    public fixed Char Name[Constants.MAX_NAME_LENGTH];
+    public Int32 NameLength;
+  }
+
+  public struct CharacterSelectionRoom {
+    public CharacterSelectionState State;
+    public PipeState PipeState;
+    public FP PipeStateTime;
+    public Int32 PlayerID;
+    public PlayerName PlayerName;
+    public Int32 BaseSkinID;
+    public Int32 SubskinID;
+    public Int32 TeamID;
+  }
+
+  public unsafe struct CharacterSelection {
+    [InlineArray(Constants.MAX_ROOM_COUNT)]
+    public struct _RoomsArray_ {
+      CharacterSelectionRoom _element0;
+    }
+
+    public SelectionState State;
+    public FP StateTime;
+    public BannerState Banner;
+    _RoomsArray_ _Rooms;
+
+    public CharacterSelectionRoom* Rooms(Int32 index) {
+      return (CharacterSelectionRoom*)Unsafe.AsPointer(ref _Rooms) + index;
+    }
   }
 
   /// <summary>WaveIndex is the wave in the phase; -1 while the next phase is announced.</summary>
@@ -136,17 +214,21 @@ namespace Quantum {
   }
 
   public struct CameraMovement {
+    public CameraPositionUnion DefaultPosition;
     public CameraPositionUnion CurrentPosition;
     public CameraPositionUnion Smoothness;
     public CameraPositionUnion SmoothnessVelocity;
     public CameraPositionUnion Velocity;
+
+    /// <summary>Back at the default position, at rest.</summary>
+    public void Reset() {
+      CurrentPosition = DefaultPosition;
+      Smoothness = default;
+      SmoothnessVelocity = default;
+      Velocity = default;
+    }
   }
 
   // Named by the generated defaults and events; their systems fill them in.
-  public struct RoundEndData { }
-  public struct PlayerName { }
-  public struct CharacterSelectionRoom { }
-  public struct CharacterSelection { }
-  public struct TeamTournament { }
   public struct DynamicCollisionInfo { }
 }
