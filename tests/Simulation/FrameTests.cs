@@ -36,9 +36,9 @@ public unsafe class FrameTests {
     var calculated = new List<ulong>();
     System.Action<EventOnFrameCalculated> onCalculated = e => calculated.Add(e.EventID);
     EventOnFrameCalculated.OnRaised += onCalculated;
-    var bomb = f.CreateBomb();
-    bomb->Transform2D.Position = new FPVector2(0, 5);
-    bomb->DynamicBody.InitDynamic(new DynamicShapeConfig { ColliderType = DynamicShapeType.Circle, CircleRadius = FP._0_50 });
+    var settings = new BombEnemy { Guid = "bomb", Radius = FP._0_50, FuseDuration = 10, MinBounceSoundInterval = 1 };
+    DB.Add(settings);
+    var bomb = (Bomb*)settings.Spawn(f, new FPVector2(0, 5));
     try {
       Simulation.Step(f, 120);
     } finally {

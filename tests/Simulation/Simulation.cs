@@ -16,7 +16,8 @@ using Sim = Quantum.Retimed.Assets;
 public static class Simulation {
   public static SystemBase[] Systems() => new SystemBase[] {
     new PhysicsSystemPre(), new InputSystem(), new TimeSystem_SetSlomotionCircles(), new TimeSystem_SetLocalTimeScales(),
-    new TimeSystem_UpdateTime(), new FlyerSystem(), new JumperSystem(), new WalkerSystem(), new MovingPlatformSystem(), new TeleporterSystem(),
+    new TimeSystem_UpdateTime(), new WaveSystem(), new EnemySpawnSystem(), new FlyerSystem(), new JumperSystem(), new BombSystem(),
+    new WalkerSystem(), new MovingPlatformSystem(), new TeleporterSystem(),
     new CharacterSelectionSystem(), new LevelSelectionSystem(), new PlayerSystem(), new PlayerSystem_UpdateMovement(), new PlayerSystem_Shooting(),
     new PlayerSystem_ApplyAccelerations(), new PlayerSystem_UpdatePosition(), new PlayerSystem_UpdateVisualsAndSound(),
     new PlayerSystem_ApplyHitboxPositions(), new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(),
@@ -52,7 +53,9 @@ public static class Simulation {
       AudioSettings = new Sim.SoundEffectSettings(), ParticleSettings = new ParticleEffectSettings(), AnimationSettings = new Sim.AnimationSettings(),
       DefaultEffectRegion = new EffectRegion { Setting = new EffectRegionSetting() }, Modifier = new Sim.ModifierSetting(),
       GeneralBulletSettings = new GeneralBulletSettings(), AmmunitionSettings = new Sim.AmmunitionSettings { AmmunitionRespawnDurations = new[] { 2 } },
-      DefaultCameraSetting = new Sim.CameraSetting()
+      DefaultCameraSetting = new Sim.CameraSetting(),
+      // Enemy spawners made by tests stay in the air.
+      EnemySpawnSettings = new Sim.EnemySpawnSettings { CapsuleSpawnDelay = 1000 }
     };
     DB.Add(level);
     DB.Add(map);

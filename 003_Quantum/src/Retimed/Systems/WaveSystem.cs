@@ -1,6 +1,7 @@
 using System;
 using Photon.Deterministic;
 using Quantum.Retimed.Assets;
+using Quantum.Retimed.Systems.StoryMode;
 
 namespace Quantum.Retimed.Systems
 {
@@ -63,7 +64,7 @@ namespace Quantum.Retimed.Systems
             if (activeWave->PhaseIndex + 1 >= phases.Length)
             {
                 f.SystemDisable<WaveSystem>();
-                RoundSystem.EndRound(f, 0);
+                //TMP RoundSystem.EndRound(f, 0);
                 return;
             }
 
