@@ -30,7 +30,6 @@ public unsafe class StoryModeTests {
       new EnemySpawnPoint { SpawnLocation = EnemySpawnLocation.TopLeft, Point = new FPVector2(-5, 3) },
       new EnemySpawnPoint { SpawnLocation = EnemySpawnLocation.TopRight, Point = new FPVector2(2, 3) } };
     GameSettings.Instance.EnemySpawnSettings = new Sim.EnemySpawnSettings { CapsuleTravelTime = FP._0_50, ExplosionDuration = 1, MaxExplosionRadius = 1, ExplosionRadius = new FPAnimationCurve() };
-    config.RoundSettings.RoundMode = RoundMode.Story;
     return config;
   }
 
@@ -66,6 +65,8 @@ public unsafe class StoryModeTests {
     var flyer = Add(new FlyerEnemy(), "flyer");
     var mission = new Sim.Mission { Phases = new[] { Phase(flyer, EnemySpawnLocation.TopLeft, EnemySpawnLocation.TopRight), Phase(flyer, EnemySpawnLocation.TopRight) } };
     GameSettings.Instance.LevelSettings = new Sim.LevelSettings { Levels = new[] { new Sim.Level { Missions = new[] { mission } } } };
+    GameSettings.Instance.UiSettings = new Sim.UISettings { EndscreenTimings = new Sim.UISettings.EndscreenTimingSettings() };
+    config.RoundSettings.RoundMode = RoundMode.Story;
     var f = Simulation.Create(config);
     f.Global->Round.State = RoundState.Play;
     var messages = new List<(EIngameMessage, int)>();
@@ -85,7 +86,7 @@ public unsafe class StoryModeTests {
       Simulation.Step(f, 60);
       KillFlyers(f);
       Simulation.Step(f, 2);
-      Assert.Equal(RoundState.ScoreDisplay, f.Global->Round.State);
+      Assert.Equal(1, f.RuntimeConfig.RoundSettings.NumberOfRoundsPlayed);
       Assert.Equal(2, messages.Count);
     } finally {
       EventShowIngameMessage.OnRaised -= onMessage;
@@ -122,14 +123,17 @@ public unsafe class StoryModeTests {
   }
 
   [Fact]
-  public void AHitEnemyIsStunnedAndDiesWhenItsHealthIsGoneDroppingItsBombs() {
+  public void AnEnemyHitByABulletIsStunnedAndDiesWhenItsHealthIsGoneDroppingItsBombs() {
     var f = Simulation.Create(Level());
     var bomb = Add(new BombEnemy { MinBounceSoundInterval = 1, FuseDuration = 10 }, "bomb");
     var jumper = (Jumper*)Add(new JumperEnemy { DeathDropCount = 2, DeathBomb = bomb, HitStunnDuration = 2, InvincibleDuration = 1 }, "jumper").Spawn(f, new FPVector2(0, 1));
-    Simulation.Step(f);
-
-    Assert.False(EnemySystem.HitEnemy(f, (Entity*)jumper, EntityRef.None));
+    var bullet = f.CreateBullet();
+    bullet->Transform2D.Position = new FPVector2(-3, 1);
+    bullet->BulletComponent.Settings = GameSettings.Instance.PlayerSettings.Bullet;
+    bullet->BulletComponent.Velocity = new FPVector2(20, 0);
+    bullet->LocalTime.Reset();
     Simulation.Step(f, 60);
+    Assert.False(f.GetAllBullets().Next());
     Assert.Equal(JumperState.Waiting, jumper->Fields.State);
     Assert.Equal(1, jumper->Enemy.Health);
 

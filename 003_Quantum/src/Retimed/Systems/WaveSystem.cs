@@ -64,7 +64,7 @@ namespace Quantum.Retimed.Systems
             if (activeWave->PhaseIndex + 1 >= phases.Length)
             {
                 f.SystemDisable<WaveSystem>();
-                //TMP RoundSystem.EndRound(f, 0);
+                RoundSystem.EndRound(f, 0);
                 return;
             }
 
