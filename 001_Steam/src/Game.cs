@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using Quantum;
+using Quantum.Retimed.Assets;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +11,20 @@ public class Game : MonoBehaviour
 {
   public static Game Current;
   public static AssetsReferences Assets;
+  public static GamePool Pool;
+  public static event Action DebugOnDrawGizmos;
+
+  public MainSceneReferences References;
+  public List<PlayerStartSetting> LocalPlayers = new List<PlayerStartSetting>();
+  public RoundSettings PlayRoundSettings;
+  public AudioSource MenuMusic;
+  public bool PauseOverlayActive;
 
   public GameStateMachine MainState = new GameStateMachine();
   public UIInput UIInput = new UIInput();
+
+  void OnDrawGizmos()
+  {
+    DebugOnDrawGizmos?.Invoke();
+  }
 }

@@ -602,7 +602,7 @@ public class QuantumWorld
                 }
                 break;
 
-            case EntityTypes.Ammunition:
+            case EntityTypes.AmmunitionCrate:
                 var localRespawnableAmmunition = LocalComponents.GetLocalRespawnableAmmunition(entityRef);
                 localRespawnableAmmunition.Reference = References.AmmunitionReferences[entityRef.Index];
                 break;
@@ -810,7 +810,7 @@ public class QuantumWorld
             var text  = "";
             var color = Color.white;
 
-            if (message.Message == EIngameMessage.NEW_WAVE)
+            if (message.Message == EIngameMessage.NewWave)
             {
                 var f = QuantumGame.Frames.Current;
                 var mission      = WaveSystem.CurrentMission(f.RuntimeConfig.RoundSettings);
@@ -823,7 +823,7 @@ public class QuantumWorld
                 text  = "<line-height=50%>" + I2.Loc.ScriptLocalization.Menu.NewWave + "\n <size=50%>" + waveCountText;
                 color = Game.Assets.LevelSettings.Levels[Settings.LevelIndex].Color;
             }
-            else if (message.Message == EIngameMessage.KILL_CARD)
+            else if (message.Message == EIngameMessage.PointForTeam)
             {
                 var teamName = message.TeamID == 0 ? I2.Loc.ScriptLocalization.Menu.TeamGreen : I2.Loc.ScriptLocalization.Menu.TeamYellow;
                 text         = I2.Loc.LocalizationManager.GetTranslation("Menu/PointForTeam", (var) => teamName);
@@ -892,25 +892,25 @@ public class QuantumWorld
 
         switch (data.Stat)
         {
-            case StatType.HistoryEnemyKilled:
+            case StatType.EnemyKilled:
                 SteamWrapper.IncrementStat("ENEMIE_KILLED", data.Increment.AsInt);
                 break;
-            case StatType.HistoryDuckBombDestroyed:
+            case StatType.DuckBombDestroyed:
                 SteamWrapper.IncrementStat("DUCK_BOMB_DESTROYED", data.Increment.AsInt);
                 break;
-            case StatType.HistoryDashCount:
+            case StatType.DashCount:
                 SteamWrapper.IncrementStat("DASH_COUNT", data.Increment.AsInt);
                 break;
-            case StatType.HistoryAmmunitionCollected:
+            case StatType.AmmunitionCollected:
                 SteamWrapper.IncrementStat("AMMUNITION_COLLECTED", data.Increment.AsInt);
                 break;
-            case StatType.HistoryKillCount:
+            case StatType.KillCount:
                 SteamWrapper.IncrementStat("KILL_COUNT", data.Increment.AsInt);
                 break;
-            case StatType.HistorySlowMotionDuration:
+            case StatType.TotalSlowmotionDuration:
                 SteamWrapper.IncrementStat("TOTAL_SLOWMOTION_DURATION", data.Increment.AsFloat);
                 break;
-            case StatType.HistoryDeathCount:
+            case StatType.DeathCount:
                 SteamWrapper.IncrementStat("DEATH_COUNT", data.Increment.AsInt);
                 break;
             default:
@@ -1270,7 +1270,7 @@ public class QuantumWorld
     /// </summary>
     public static unsafe string GetPlayerNameCensored(PlayerSkin skin)
     {
-        string playerName = ArrayUtil.GetStringFromCharArray(&skin.Name.FixedElementField, skin.NameLength);
+        string playerName = ArrayUtil.GetStringFromCharArray(skin.Name, skin.NameLength);
         if (string.IsNullOrEmpty(playerName) || NintendoUtil.HasWordProfanity(playerName))
         {
             playerName = Game.Assets.CharacterSkins[skin.BaseSkinID].Name;

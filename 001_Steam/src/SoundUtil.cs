@@ -10,4 +10,16 @@ public static class SoundUtil
   {
     return linear > 0.0001f ? 20f * (float)Math.Log10(linear) : -80f;
   }
+
+  /// <summary>
+  /// Plays one of the sound's clips, picked at random, at a random volume and pitch within its ranges.
+  /// </summary>
+  public static void Play(SoundEffectAsset sound, UnityEngine.AudioSource source)
+  {
+    source.clip = sound.Clips[UnityEngine.Random.Range(0, sound.Clips.Length)];
+    source.outputAudioMixerGroup = sound.Group;
+    source.volume = UnityEngine.Random.Range(sound.MinVolume, sound.MaxVolume);
+    source.pitch = UnityEngine.Random.Range(sound.MinPitch, sound.MaxPitch);
+    source.Play();
+  }
 }

@@ -110,6 +110,10 @@ namespace Quantum {
       return null;
     }
 
+    public Enemy* GetEnemy() { fixed (Entity* e = &this) return GetEnemy(e); }
+    public SlowmotionCircle* GetSlowmotionCircle() { fixed (Entity* e = &this) return e->_ref._type == EntityTypes.Player ? &((Player*)e)->SlowmotionCircle : null; }
+    public FPVector2 GetTransform2DPositionOrDefault() { fixed (Entity* e = &this) return GetTransform2DPositionOrDefault(e); }
+
     public static Transform2D GetTransform2DOrDefault(Entity* entity) {
       var transform = GetTransform2D(entity);
       return transform == null ? default(Transform2D) : *transform;
@@ -141,6 +145,7 @@ namespace Quantum {
     internal EntityTypes _type;
 
     public static EntityRef None { get { return default(EntityRef); } }
+    public static EntityRef Create(EntityTypes type, Int32 index) { return new EntityRef { _type = type, _index = index }; }
     public Int32 Index { get { return _index; } }
     public Int32 Version { get { return _version; } }
     public EntityTypes Type { get { return _type; } }

@@ -1292,6 +1292,7 @@ namespace Quantum {
 
     public _globals_* Global         { get { return _globals; } }
     public _entities_* Entities         { get { return _entities; } }
+    public Frame Unsafe                 { get { return this; } }
 
     public FP    DeltaTime          { get { return _globals->DeltaTime; } set { _globals->DeltaTime = value; } }
     public Int32 SimulationRate     { get { return _simulationRate; } }

@@ -248,6 +248,7 @@ namespace UnityEngine
         {
             public Gradient gradient;
             public Color color;
+            public static implicit operator MinMaxGradient(Gradient g) => new MinMaxGradient { gradient = g };
         }
         public struct MainModule
         {

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// The online community event's lobby; online play is not available, so it is never joined.
+/// </summary>
+public class CommunityEvent : MonoBehaviour {
+  public void Init() {
+  }
+
+  public bool IsInLobby() {
+    return false;
+  }
+}

@@ -1,0 +1,21 @@
+using Quantum;
+
+/// <summary>
+/// The view of the enemies: each enemy's view object follows its entity.
+/// </summary>
+public static class EnemySystem
+{
+  public static unsafe void UpdateEnemies(Frame f, LocalComponents localComponents)
+  {
+    using var enemies = f.GetAllEnemies();
+    for (int i = 0; i < enemies.Count; i++)
+    {
+      var entity = enemies[i].Entity;
+      var local = localComponents.GetLocalEnemy(entity->EntityRef);
+      if (local?.Instance != null)
+      {
+        local.Instance.transform.position = entity->GetTransform2DPositionOrDefault().ToUnityVector3();
+      }
+    }
+  }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Nintendo's profanity check; it needs the console's service, so off the console no word is flagged.
+/// </summary>
+public static class NintendoUtil {
+  public static bool HasWordProfanity(string text) {
+    return false;
+  }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A part of the main scene named by MainSceneReferences.
+/// </summary>
+public class PlayState : MonoBehaviour {
+}

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Steam's achievements and stats. Without Steam they are kept in memory and logged; the overlay never opens.
+/// </summary>
+public static class SteamWrapper {
+  public static readonly HashSet<string> Achievements = new HashSet<string>();
+  public static readonly Dictionary<string, float> Stats = new Dictionary<string, float>();
+  public static bool OverlayActivated;
+
+  public static void SetAchievement(string name) {
+    if (Achievements.Add(name)) {
+      Debug.Log("Achievement " + name);
+    }
+  }
+
+  public static void IncrementStat(string name, int value) {
+    IncrementStat(name, (float) value);
+  }
+
+  public static void IncrementStat(string name, float value) {
+    Stats.TryGetValue(name, out var current);
+    Stats[name] = current + value;
+  }
+
+  public static void ApplyStats() {
+    Debug.Log("Stats: " + string.Join(", ", Stats));
+  }
+}
