@@ -174,6 +174,13 @@ namespace Quantum {
     }
 
     public SimulationConfigPhysics Physics = new SimulationConfigPhysics();
+
+    [Serializable]
+    public class SimulationConfigNavMeshAgent {
+      public AssetLink DefaultNavMeshAgent;
+    }
+
+    public SimulationConfigNavMeshAgent NavMeshAgent = new SimulationConfigNavMeshAgent();
   }
 
   /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for Photon Quantum's Unity side: conversions between Unity and fixed-point values, the Unity asset
 // database (UnityDB: the AssetBase assets under Resources/DB, found by their simulation asset's Id), the entity
-// prefab root and the lookup-table loader (FPMath computes without tables here).
+// prefab root, the lookup-table loader (FPMath computes without tables here) and the layer import (Unity's
+// layers are not available here).
 using System.Collections.Generic;
 using Photon.Deterministic;
 using Quantum;
@@ -34,13 +35,22 @@ public static class UnityDB {
     return _assets.TryGetValue(id, out var asset) ? asset as T : null;
   }
 
+  /// <summary>Loads the assets under Resources/DB and adds their simulation assets to the simulation's DB.</summary>
+  public static void Init() => Load();
+
   static void Load() {
     if (_assets != null) return;
     _assets = new Dictionary<int, AssetBase>();
     foreach (var asset in Resources.LoadAll<AssetBase>("DB")) {
-      if (asset.AssetObject != null) _assets[asset.AssetObject.Id] = asset;
+      if (asset.AssetObject == null) continue;
+      DB.Add(asset.AssetObject);
+      _assets[asset.AssetObject.Id] = asset;
     }
   }
+}
+
+public static class SimulationConfigAssetHelper {
+  public static void ImportLayersFromUnity(SimulationConfigAsset asset, bool is3D) { }
 }
 
 public class EntityPrefabRoot : MonoBehaviour { }

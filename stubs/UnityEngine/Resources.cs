@@ -2,7 +2,8 @@
 // (001_Steam/Resources, copied next to the program). A file is read into its class ("$type", else the type
 // asked for), fields as Unity serializes them (public or [SerializeField]); a field that refers to another asset
 // holds that asset's path or the asset itself inline. A prefab (GameObject or component) may list "$components"
-// for its own object and "$children" (prefabs) under it. Unity's own asset files are not available here.
+// for its own object and "$children" (prefabs) under it; a fixed-point number (FP) is a plain number. Unity's
+// own asset files are not available here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,7 +82,7 @@ namespace UnityEngine
         static readonly JsonSerializer serializer = JsonSerializer.Create(new JsonSerializerSettings
         {
             ContractResolver = new UnityContractResolver(),
-            Converters = { new AssetConverter() },
+            Converters = { new AssetConverter(), new FPConverter() },
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             MetadataPropertyHandling = MetadataPropertyHandling.Ignore,
         });
@@ -154,6 +155,15 @@ namespace UnityEngine
                 p.Readable = p.Writable = true;
                 return p;
             }
+        }
+
+        class FPConverter : JsonConverter
+        {
+            public override bool CanWrite => false;
+            public override bool CanConvert(Type t) => t == typeof(Photon.Deterministic.FP);
+            public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer s) =>
+                new Photon.Deterministic.FP { RawValue = (long)Math.Round(JToken.Load(reader).Value<double>() * 65536) };
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer s) => throw new NotSupportedException();
         }
 
         /// <summary>A field that refers to an asset: its path (a string), or the asset inline (an object).</summary>
