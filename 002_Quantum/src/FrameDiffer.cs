@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Reflection;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Photon.Deterministic;
 
 namespace Quantum {
@@ -12,6 +13,8 @@ namespace Quantum {
         /// </summary>
         class ReflectType {
             public FieldInfo[] Fields;
+            public int Length = 1;
+            public MethodInfo Element;
 
             public static ReflectType Create(Type t) {
                 
@@ -26,6 +29,12 @@ namespace Quantum {
                 if (!lookup.TryGetValue(t, out result)) {
                     result = new ReflectType();
                     result.Fields = t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    // An inline array shows reflection its first element only; the others are read past it.
+                    var inline = t.GetCustomAttribute<InlineArrayAttribute>();
+                    if (inline != null) {
+                        result.Length = inline.Length;
+                        result.Element = typeof(FrameDiffer).GetMethod(nameof(ElementAt), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(t, result.Fields[0].FieldType);
+                    }
                     lookup.Add(t, result);
                 }
                 return result;
@@ -50,7 +59,15 @@ namespace Quantum {
                 foreach (var f in rt.Fields) {
                     Calculate(sb, f.Name, f.GetValue(value), depth + 1);
                 }
+                for (int i = 1; i < rt.Length; i++) {
+                    Calculate(sb, "[" + i + "]", rt.Element.Invoke(null, new[] { value, i }), depth + 1);
+                }
             }
+        }
+
+        static object ElementAt<A, T>(object array, int index) where A : struct {
+            var a = (A)array;
+            return Unsafe.Add(ref Unsafe.As<A, T>(ref a), index);
         }
 
         public static string Dump(string name, object value) {

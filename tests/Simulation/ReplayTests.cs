@@ -24,17 +24,28 @@ public unsafe class ReplayTests {
     return f;
   }
 
-  static DeterministicTickInput Input(int tick, int moveDirection) {
+  static DeterministicTickInput Input(int tick, int player, int moveDirection) {
     var input = new Input { GameData = new UsableInput { MoveDirection = moveDirection }.EncodeGameData() };
-    return new DeterministicTickInput { Tick = tick, Data = MemoryMarshal.AsBytes(new Span<Input>(&input, 1)).ToArray() };
+    return new DeterministicTickInput { Tick = tick, PlayerIndex = player, Data = MemoryMarshal.AsBytes(new Span<Input>(&input, 1)).ToArray() };
+  }
+
+  /// <summary>A line of a frame dump with the names it is nested in.</summary>
+  static string Where(string[] dump, int line) {
+    var path = dump[line].Trim();
+    for (int i = line, depth = dump[line].Length - path.Length; i >= 0 && depth > 0; i--) {
+      var name = dump[i].TrimStart();
+      if (dump[i].Length - name.Length < depth) (depth, path) = (dump[i].Length - name.Length, name + "/" + path);
+    }
+    return path;
   }
 
   [Fact]
   public void AReplaySavedAndLoadedEndsAsTheRoundAndAChangedInputShowsWhereItDiffers() {
     var config = Simulation.Level();
-    ((LevelData)config.Map.Instance.UserAsset.Instance).SpawnPoints = new[] { new FPVector2(0, 3) };
-    var ticks = Enumerable.Range(1, 30).Select(t => new DeterministicTickInputSet { Tick = t, Inputs = new[] { Input(t, t > 10 ? 1 : 0) } }).ToArray();
+    ((LevelData)config.Map.Instance.UserAsset.Instance).SpawnPoints = new[] { new FPVector2(-2, 3), new FPVector2(2, 3) };
+    var ticks = Enumerable.Range(1, 30).Select(t => new DeterministicTickInputSet { Tick = t, Inputs = new[] { Input(t, 0, 0), Input(t, 1, t > 10 ? 1 : 0) } }).ToArray();
     ticks[0].Inputs[0].Command = new PlayerSpawnCommand { Settings = new PlayerStartSetting { Name = "P1" } };
+    ticks[0].Inputs[1].Command = new PlayerSpawnCommand { Settings = new PlayerStartSetting { Name = "P2" } };
     var round = Play(config, ticks);
 
     var stream = new MemoryStream();
@@ -42,11 +53,12 @@ public unsafe class ReplayTests {
     var replay = new JsonReplaySerializer().LoadFrom<ReplayFile>(stream.ToArray());
     Assert.Equal(round.CalculateChecksum(), Play(replay.RuntimeConfig, replay.InputHistory).CalculateChecksum());
 
-    replay.InputHistory[29].Inputs[0] = Input(30, -1);
+    replay.InputHistory[29].Inputs[1] = Input(30, 1, -1);
     var changed = Play(replay.RuntimeConfig, replay.InputHistory);
     Assert.NotEqual(round.CalculateChecksum(), changed.CalculateChecksum());
     var lines = round.DumpFrame().Split('\n');
-    var diff = changed.DumpFrame().Split('\n').Where((line, i) => line != lines[i]).Select(l => l.Trim());
-    Assert.Contains("LastValidMoveDirection: -1", diff);
+    var dump = changed.DumpFrame().Split('\n');
+    var diff = Enumerable.Range(0, dump.Length).Where(i => dump[i] != lines[i]).Select(i => Where(dump, i)).ToArray();
+    Assert.Contains(diff, d => d.StartsWith("Entities/_Player/[1]/PlayerAnimation/Direction"));
   }
 }
