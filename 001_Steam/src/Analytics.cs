@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Collections.Generic;
 using UnityEngine;
+using VSMode = Quantum.Retimed.Assets.TeamMode;
 #if UNITY_ANALYTICS
 using UnityEngine.Analytics;
 #endif

@@ -4,6 +4,16 @@ namespace Quantum.Retimed.Util
 {
   public static class ArrayExtensions
   {
+    public static TResult[] Select<T, TResult>(this T[] array, Func<T, TResult> selector)
+    {
+      var result = new TResult[array.Length];
+      for (int i = 0; i < array.Length; i++)
+      {
+        result[i] = selector(array[i]);
+      }
+      return result;
+    }
+
     /// <summary>
     /// Formats each element with the format, e.g. "{0} min".
     /// </summary>

@@ -39,8 +39,8 @@ public class BubbleTest : MonoBehaviour
 
     for ( int i = 0; i < Resolution; i++)
     {
-      // Rays are evenly spaced. With Resolution 4 the angles are 0, π/2, π and 3π/2.
-      Directions[i] = MathUtil.DirectionFromAngle((i / (float)Resolution) * Mathf.PI * 2);
+      // Rays are evenly spaced. With Resolution 4 the angles are 0, 90, 180 and 270 degrees.
+      Directions[i] = MathUtil.DirectionFromAngle((i / (float)Resolution) * 360);
 
     }
 
@@ -113,7 +113,7 @@ public class BubbleTest : MonoBehaviour
       Gizmos.color = Color.red;
       for (int i = 0; i < Lenghts.Length; i++)
       {
-        Vector2 dir = MathUtil.DirectionFromAngle(i / (float)Lenghts.Length * Mathf.PI * 2);
+        Vector2 dir = MathUtil.DirectionFromAngle(i / (float)Lenghts.Length * 360);
         Gizmos.DrawRay(transform.position, dir * Lenghts[i]);
       }
     }

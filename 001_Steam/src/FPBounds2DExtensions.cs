@@ -1,5 +1,6 @@
 using Quantum;
 using UnityEngine;
+using Collider2D = UnityEngine.Collider2D;
 
 public static class FPBounds2DExtensions {
     /// <summary>

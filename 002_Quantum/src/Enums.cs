@@ -40,6 +40,7 @@ namespace Quantum {
     IngameHowToPlay = 25,
     LevelSelectionPause = 26,
     QuickPlay = 27,
+    OnlineModeSelection = 28,
   }
 
   /// <summary>

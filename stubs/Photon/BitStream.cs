@@ -82,6 +82,9 @@ namespace Photon.Deterministic {
     public void Serialize(ref int value) {
       if (Writing) WriteInt(value); else value = ReadInt();
     }
+    public void Serialize(ref ulong value) {
+      if (Writing) WriteBits(value, 64); else value = ReadBits(64);
+    }
     public void Serialize(ref FP value) {
       if (Writing) WriteFP(value); else value = ReadFP();
     }

@@ -226,7 +226,7 @@ namespace Quantum.Inspector {
   internal static class InspectorNamespace { }
 }
 
-namespace Physics2D {
+namespace Quantum.Physics2D {
   // Imported by the generated files; nothing from it is used.
   internal static class Physics2DNamespace { }
 }

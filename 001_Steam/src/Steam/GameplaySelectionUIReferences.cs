@@ -1,4 +1,5 @@
 using I2.Loc;
+using Quantum;
 using Quantum.Retimed.Assets;
 using Quantum.Retimed.Util;
 using Quantum.States;
@@ -30,7 +31,7 @@ namespace Steam
       int state = 0;
       switch (gameplay.State)
       {
-        case EGameState.PrivateLobby:
+        case EGameState.OnlineLobby:
           state = 0;
           break;
         case EGameState.OnlineModeSelection:
@@ -43,8 +44,7 @@ namespace Steam
         case EGameState.BOxSelection:
           state = 3;
           break;
-        case EGameState.TeamModeSelectionFreeForAll:
-        case EGameState.TeamModeSelectionDuel:
+        case EGameState.TeamModeSelection:
           state = 4;
           break;
       }
@@ -58,7 +58,7 @@ namespace Steam
       RoundModeText.Term = GetRoundModeTerm(gameplay.RoundMode);
 
       // The BO label appears only in tournament mode.
-      BOXText.gameObject.SetActive(state > 3 && gameplay.RoundMode == RoundMode.GlobalChampionshipBO);
+      BOXText.gameObject.SetActive(state > 3 && gameplay.RoundMode == RoundMode.BOx);
       // A target of 1 win means best of 1 and a target of 2 means best of 3; any other value shows
       // best of 5.
       BOXText.Term = gameplay.BOxTargetRoundWins == 1 ? "Menu/BO1" :
@@ -69,10 +69,10 @@ namespace Steam
     {
       switch (mode)
       {
-        case RoundMode.FreePlay: return "Menu/SingleMap";
-        case RoundMode.GlobalChampionship: return "Menu/Championship";
-        case RoundMode.GlobalChampionshipBO: return "Menu/Tournament";
-        case RoundMode.Singleplayer:
+        case RoundMode.Single: return "Menu/SingleMap";
+        case RoundMode.Championship: return "Menu/Championship";
+        case RoundMode.BOx: return "Menu/Tournament";
+        case RoundMode.Story:
           return "Menu/Singleplayer";
         default:
           // An unmapped mode throws, so every new RoundMode needs a term here.

@@ -1,0 +1,118 @@
+using System.Reflection;
+using Photon.Deterministic;
+using EGameState = Quantum.EGameState;
+using Quantum.Retimed.Assets;
+using Quantum.States;
+using Steam;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.View
+{
+  public class DebugSceneTests
+  {
+    static T Scene<T>() where T : MonoBehaviour => new GameObject(typeof(T).Name).AddComponent<T>();
+
+    static void Update(MonoBehaviour scene) =>
+      scene.GetType().GetMethod("Update", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(scene, null);
+
+    static Transform Point(float x, float y) => new GameObject("p") { transform = { position = new Vector3(x, y) } }.transform;
+
+    [Fact]
+    public void ConvexHullLeavesInnerPointsOutAndEnclosesTheSquare()
+    {
+      var scene = Scene<ConvexHullTest>();
+      scene.Points = new[] { Point(-1, -1), Point(1, -1), Point(0, 0), Point(1, 1), Point(-1, 1) };
+      Update(scene);
+      Assert.Equal(4, scene.ConvexHull.Length);
+      Assert.DoesNotContain(Vector2.zero, scene.ConvexHull);
+      Assert.Equal(1f, scene.Rectangle.Extents.x, 3);
+      Assert.Equal(1f, scene.Rectangle.Extents.y, 3);
+      Assert.Equal(0f, scene.Rectangle.Center.magnitude, 3);
+    }
+
+    [Fact]
+    public void CircleAgainstTheColliderTriangle()
+    {
+      var scene = Scene<IntersectLineTriangleTest>();
+      scene.Collider = scene.gameObject.AddComponent<PolygonCollider2D>();
+      scene.Collider.points = new[] { new Vector2(0, 0), new Vector2(0, 2), new Vector2(2, 0) };
+      scene.CircleCenter = Point(0.5f, 0.5f);
+      scene.Radius = 0.1f;
+      scene.Update();
+      Assert.True(scene.Collided);
+      scene.CircleCenter.position = new Vector3(2, 2);
+      scene.Update();
+      Assert.False(scene.Collided);
+      // The edge x + y = 2 is about 0.71 away from (1.5, 1.5).
+      scene.CircleCenter.position = new Vector3(1.5f, 1.5f);
+      scene.Radius = 0.8f;
+      scene.Update();
+      Assert.True(scene.Collided);
+    }
+
+    [Fact]
+    public void RotationFromAngleAndBackFromDirection()
+    {
+      var scene = Scene<RotationTest>();
+      scene.Angle = 90;
+      Update(scene);
+      Assert.Equal(0f, scene.Direction.x, 4);
+      Assert.Equal(1f, scene.Direction.y, 4);
+      Assert.Equal(90f, scene.transform.eulerAngles.z, 3);
+
+      scene.input = RotationTest.Input.Direciton;
+      scene.Direction = new Vector2(-1, 0);
+      Update(scene);
+      Assert.Equal(180f, Mathf.Abs(scene.Angle), 3);
+      Assert.Equal(180f, scene.transform.eulerAngles.z, 3);
+    }
+
+    [Fact]
+    public void BubbleRaysAreSpreadOverTheWholeCircle()
+    {
+      var scene = Scene<BubbleTest>();
+      scene.Mesh = scene.gameObject.AddComponent<MeshFilter>();
+      scene.Radius = 2;
+      Update(scene);
+      // Nothing is hit, so the rim vertices lie at Radius, a quarter turn apart.
+      var expected = new[] { new Vector3(2, 0), new Vector3(0, 2), new Vector3(-2, 0), new Vector3(0, -2) };
+      for (int i = 0; i < 4; i++)
+        Assert.True((scene.Mesh.mesh.vertices[i + 1] - expected[i]).magnitude < 1e-4f);
+    }
+
+    [Fact]
+    public void JoinedPlayerRoundTripsThroughBitStream()
+    {
+      var player = new JoinedPlayer { SteamID = 76561198000000001UL, UserID = "user", DeviceID = 2, Name = "Ann", PlaceHolderImageIndex = 5, IsLocal = true };
+      var stream = new BitStream(8) { Writing = true };
+      player.Serialize(stream);
+      var read = new JoinedPlayer();
+      read.Serialize(new BitStream(stream.ToArray()));
+      Assert.Equal((player.SteamID, player.UserID, player.DeviceID, player.Name, player.PlaceHolderImageIndex),
+                   (read.SteamID, read.UserID, read.DeviceID, read.Name, read.PlaceHolderImageIndex));
+      Assert.False(read.IsLocal);
+    }
+
+    [Fact]
+    public void GameplaySelectionShowsTheStagesReached()
+    {
+      I2.Loc.Localize Label() => new GameObject("label").AddComponent<I2.Loc.Localize>();
+      var ui = new GameplaySelectionUIReferences { Root = new GameObject("root"), OnlineModeText = Label(), RoundModeText = Label(), BOXText = Label() };
+      ui.OnGameplaySelectionUpdate(new GameplaySelection { State = EGameState.QuickPlay, RoundMode = RoundMode.BOx });
+      Assert.True(ui.Root.activeSelf);
+      Assert.Equal("Menu/QuickPlay", ui.OnlineModeText.Term);
+      Assert.False(ui.RoundModeText.gameObject.activeSelf);
+
+      ui.OnGameplaySelectionUpdate(new GameplaySelection { State = EGameState.TeamModeSelection, RoundMode = RoundMode.BOx, BOxTargetRoundWins = 2 });
+      Assert.Equal("Menu/PrivateMatch", ui.OnlineModeText.Term);
+      Assert.Equal("Menu/Tournament", ui.RoundModeText.Term);
+      Assert.True(ui.BOXText.gameObject.activeSelf);
+      Assert.Equal("Menu/BO3", ui.BOXText.Term);
+
+      ui.OnGameplaySelectionUpdate(new GameplaySelection { State = EGameState.OnlineLobby, RoundMode = RoundMode.Story });
+      Assert.False(ui.Root.activeSelf);
+      Assert.Equal("Menu/Singleplayer", ui.RoundModeText.Term);
+    }
+  }
+}
