@@ -13,6 +13,7 @@ namespace Quantum {
     public CameraPosition DefaultPosition;
     public EffectRegion[] EffectRegions = new EffectRegion[0];
     public EnemySpawnPoint[] EnemySpawnPoints = new EnemySpawnPoint[0];
+    public WalkerTrigger[] WalkerTriggers = new WalkerTrigger[0];
     public IciclePosition[] Icicles = new IciclePosition[0];
     public FPVector2[] SpawnPoints = new FPVector2[0];
     public FPVector2[] AmmunitionCrates = new FPVector2[0];
@@ -31,6 +32,13 @@ namespace Quantum {
   public struct EnemySpawnPoint {
     public EnemySpawnLocation SpawnLocation;
     public FPVector2 Point;
+  }
+
+  /// <summary>A walker walking into Area jumps by JumpVelocity, its X taken in the walking direction.</summary>
+  [Serializable]
+  public struct WalkerTrigger {
+    public FPBounds2D Area;
+    public FPVector2 JumpVelocity;
   }
 
   [Serializable]
@@ -177,6 +185,7 @@ namespace Quantum {
       var walker = f.CreateWalker();
       walker->Fields.State = WalkerState.Walk;
       walker->Fields.WalkDirection = 1;
+      walker->Fields.LastWalkerTriggerIndex = -1;
       return Init(&walker->_entity, &walker->DynamicBody, &walker->DeathTrigger, position, false);
     }
   }

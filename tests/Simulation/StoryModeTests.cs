@@ -95,7 +95,9 @@ public unsafe class StoryModeTests {
 
   [Fact]
   public void EachEnemyKindMovesByItsRules() {
-    var f = Simulation.Create(Level());
+    var config = Level();
+    ((LevelData)config.Map.Instance.UserAsset.Instance).WalkerTriggers = new[] { new WalkerTrigger { Area = new FPBounds2D(new FPVector2(-1, 1), FPVector2.One), JumpVelocity = new FPVector2(1, 5) } };
+    var f = Simulation.Create(config);
     var player = CreatePlayer(f, new FPVector2(-8, 1));
     var flyer = (Flyer*)Add(new FlyerEnemy { Speed = 2, SearchRadius = 8, FollowRadius = 10 }, "flyer").Spawn(f, new FPVector2(-2, 6));
     var jumper = (Jumper*)Add(new JumperEnemy { WaitDuration = 1, JumpDelay = FP._0_50, JumpVelocity = new FPVector2(2, 5) }, "jumper").Spawn(f, new FPVector2(0, 1));
@@ -112,12 +114,13 @@ public unsafe class StoryModeTests {
         Assert.True(FPVector2.Distance(flyer->Transform2D.Position, player->Transform2D.Position) < 5);
         Assert.True(jumper->Transform2D.Position.Y > 1 && jumper->Transform2D.Position.X < 0);
         Assert.True(bomb->Fields.LastBounce > 0 && player->PlayerDeath.State == DeathState.Alive);
+        Assert.True(walker->Fields.State == WalkerState.Jump && walker->Transform2D.Position.Y > 1);
       }
     }
 
     Assert.Equal(new[] { JumperState.Waiting, JumperState.DelayingJump, JumperState.Jumping, JumperState.Waiting }, jumperStates);
     Assert.Equal(2, walkerX.Max());
-    Assert.True(walkerX[^1] < 2 && walker->Fields.WalkDirection == -1);
+    Assert.True(walkerX[^1] < 2 && walker->Fields.WalkDirection == -1 && walker->Fields.State == WalkerState.Walk);
     Assert.False(f.GetAllBombs().Next());
     Assert.Equal(DeathState.Dead, player->PlayerDeath.State);
   }

@@ -47,7 +47,7 @@ namespace Quantum.Retimed.Systems.StoryMode
                         EffectSystem.CreateSoundEffect(f, GameSettings.Instance.AudioSettings.JumperJump, position);
                         break;
                     case JumperState.Jumping:
-                        if (onGround && jumper->DynamicBody.Velocity.Y <= 0)
+                        if (onGround && jumper->DynamicBody.Velocity.Y <= FP._1)
                             SetState(fields, JumperState.Waiting, time);
                         break;
                 }

@@ -5,8 +5,8 @@ using Quantum.Retimed.Util;
 namespace Quantum.Retimed.Systems.StoryMode
 {
     /// <summary>
-    /// Walkers walk and turn at walls; a player ahead makes them charge, bouncing off
-    /// ChargeBounces walls before the crash stuns them.
+    /// Walkers walk and turn at walls and jump at the level's walker triggers; a player ahead makes
+    /// them charge, bouncing off ChargeBounces walls before the crash stuns them.
     /// </summary>
     public class WalkerSystem : SystemBase
     {
@@ -21,13 +21,28 @@ namespace Quantum.Retimed.Systems.StoryMode
                 WalkerFields* fields = &walker->Fields;
                 FPVector2 position = walker->Transform2D.Position;
                 FP time = walker->LocalTime.Time;
-                fields->InAir = !EnemySystem.OnGround(f, position, settings.Radius);
+                fields->InAir = !EnemySystem.OnGround(f, position, settings.Radius) || walker->DynamicBody.Velocity.Y > FP._1;
+                fields->CurrentWalkerTriggerIndex = GetTriggerIndex(f, position);
 
                 if (fields->InAir)
                     continue;
+                if (fields->State == WalkerState.Jump)
+                    fields->State = WalkerState.Walk;
                 if (walker->Enemy.StunnEndTime > time)
                 {
                     walker->DynamicBody.Velocity.X = 0;
+                    continue;
+                }
+
+                // A trigger makes a walking walker jump, but not again before it has been in another one.
+                int trigger = fields->CurrentWalkerTriggerIndex;
+                if (fields->State == WalkerState.Walk && trigger >= 0 && trigger != fields->LastWalkerTriggerIndex)
+                {
+                    FPVector2 jump = ((LevelData) f.Map.UserAsset.Instance).WalkerTriggers[trigger].JumpVelocity;
+                    fields->State = WalkerState.Jump;
+                    fields->LastWalkerTriggerIndex = trigger;
+                    fields->ActionStartTime = time;
+                    walker->DynamicBody.Velocity = new FPVector2(jump.X * fields->WalkDirection, jump.Y);
                     continue;
                 }
 
@@ -56,6 +71,16 @@ namespace Quantum.Retimed.Systems.StoryMode
 
                 walker->DynamicBody.Velocity.X = fields->WalkDirection * (fields->State == WalkerState.Charge ? settings.ChargeSpeed : settings.WalkSpeed);
             }
+        }
+
+        private static int GetTriggerIndex(Frame f, FPVector2 position)
+        {
+            WalkerTrigger[] triggers = ((LevelData) f.Map.UserAsset.Instance).WalkerTriggers;
+            for (int i = 0; i < triggers.Length; i++)
+                if (triggers[i].Area.Contains(position))
+                    return i;
+
+            return -1;
         }
 
         private static unsafe bool PlayerAhead(Frame f, FPVector2 position, int direction, WalkerEnemy settings)
