@@ -38,6 +38,8 @@ public unsafe class BulletTests {
     var f = Simulation.Create(config);
     var teammate = CreatePlayer(f, 1, new FPVector2(-1, 1));
     var player = CreatePlayer(f, 2, new FPVector2(3, 1));
+    player->PlayerMovement.Velocity = new FPVector2(1, 0);
+    GameSettings.Instance.PlayerSettings.StartAmmunition = 2;
     Fire(f, 1);
     var died = new List<EntityRef>();
     System.Action<EventOnPlayerDied> onDied = e => died.Add(e.Player);
@@ -56,6 +58,7 @@ public unsafe class BulletTests {
     Assert.Equal(DeathState.Alive, teammate->PlayerDeath.State);
     Assert.Equal(new[] { DeathState.Alive, DeathState.Dead, DeathState.Respawn, DeathState.Reasembly, DeathState.Invincible, DeathState.Alive }, states);
     Assert.Equal(new FPVector2(6, 1), player->Transform2D.Position);
+    Assert.True(player->PlayerMovement.Velocity == FPVector2.Zero && player->Shots.Count == 2);
     Assert.False(f.GetAllBullets().Next());
     Assert.False(f.GetAllDestructionPieces().Next());
   }

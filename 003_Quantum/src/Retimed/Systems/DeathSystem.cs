@@ -137,6 +137,10 @@ namespace Quantum.Retimed.Systems {
 				player->Transform2D.Position = spawnPoints[i];
 			}
 			
+			// It comes back at rest and with its start ammunition, as when it spawned.
+			player->PlayerMovement.Velocity = FPVector2.Zero;
+			player->Shots.Count = GameSettings.Instance.PlayerSettings.StartAmmunition;
+			
 			var pieces = f.GetAllDestructionPieces();
 			
 			while (pieces.Next()) {

@@ -55,6 +55,11 @@ namespace Quantum.Retimed.Systems {
 			bullet->BulletComponent.Velocity = FPMathUtil.DirectionFromRadAngle(angle) * GameSettings.Instance.GeneralBulletSettings.DefaultSpeed;
 			bullet->BulletComponent.WallBounceLeft = GameSettings.Instance.Modifier.BulletBounceCount;
 			bullet->LocalTime.Reset();
+			// Slows the players it comes close to, as the bullet rules of the modifier allow.
+			bullet->DangerTrigger.Trigger = GameSettings.Instance.GeneralBulletSettings.DangerTrigger;
+			bullet->DangerTrigger.Owner = shooter->EntityRef;
+			bullet->DangerTrigger.SlowOwnEntityID = GameSettings.Instance.Modifier.SlowOwnBullet;
+			bullet->DangerTrigger.SlowOwnTeamID = GameSettings.Instance.Modifier.SlowTeamBullet;
 			*bullet->BulletComponent.Positions(0) = start;
 			bullet->BulletComponent.PositionCount = 1;
 			return bullet;
