@@ -65,7 +65,7 @@ public class ExtractPlayerColliderInfo : MonoBehaviour {
             int boneCount = skeleton.Bones.Count;
 
             var animations = characters[i].AnimationSettings.Animations;
-            var animationDatas = new CharacterAnimationSettings.AnimationData[animations.Count];
+            var animationDatas = new Quantum.Retimed.Assets.CharacterAnimationSettings.AnimationData[animations.Count];
 
             var characterSkinSetting = GameSettings.CharacterSkinSettings[i].Value;
 
@@ -129,13 +129,13 @@ public class ExtractPlayerColliderInfo : MonoBehaviour {
                     var frameCount = Mathf.Max(1, Mathf.CeilToInt(animation.Duration / 0.1f));
 
                     if (isFirstSubskin) {
-                        animationDatas[j] = new CharacterAnimationSettings.AnimationData {
+                        animationDatas[j] = new Quantum.Retimed.Assets.CharacterAnimationSettings.AnimationData {
                             Name = animation.Name,
                             Duration = animation.Duration.ToFP(),
                             Loop = animations[j].Loop,
                             Speed = animations[j].Speed.ToFP(),
                             Offset = animations[j].Offset.ToFP(),
-                            Frames = new CharacterAnimationSettings.AnimationFrame[frameCount]
+                            Frames = new Quantum.Retimed.Assets.CharacterAnimationSettings.AnimationFrame[frameCount]
                         };
                     }
 
@@ -170,14 +170,14 @@ public class ExtractPlayerColliderInfo : MonoBehaviour {
                             }
 
                             // set animation data
-                            animationDatas[j].Frames[f] = new CharacterAnimationSettings.AnimationFrame {
+                            animationDatas[j].Frames[f] = new Quantum.Retimed.Assets.CharacterAnimationSettings.AnimationFrame {
                                 Bones = boneOffsets,
-                                SubskinDeathColliders = new CharacterAnimationSettings.DeathColliders[subskins.Length],
+                                SubskinDeathColliders = new Quantum.Retimed.Assets.CharacterAnimationSettings.DeathColliders[subskins.Length],
                             };
                         }
 
                         // extract rotated rectangle collider
-                        var colliders = new CharacterAnimationSettings.RotatedBox2D[character.Parts.Length];
+                        var colliders = new Quantum.Retimed.Assets.CharacterAnimationSettings.RotatedBox2D[character.Parts.Length];
 
                         for (int k = 0; k < character.Parts.Length; k++) {
                             var mesh = character.Parts[k].mesh;
@@ -196,7 +196,7 @@ public class ExtractPlayerColliderInfo : MonoBehaviour {
                                 // A failed conversion leaves this box at its default value, the
                                 // bake goes on, and the values are logged.
                                 try {
-                                colliders[k] = new CharacterAnimationSettings.RotatedBox2D {
+                                colliders[k] = new Quantum.Retimed.Assets.CharacterAnimationSettings.RotatedBox2D {
                                     Extends = rect.Extents.ToFPVector2(),
                                     Position = rect.Center.ToFPVector2(),
                                     Rotation = rect.Angle.ToFP()
