@@ -1,9 +1,9 @@
 using Quantum;
 
 /// <summary>
-/// The view of the effects: each decoil's view follows its entity.
+/// The simulation's EffectSystem with its view part: each decoil's view follows its entity.
 /// </summary>
-public static class EffectSystem
+public class EffectSystem : Quantum.Retimed.Systems.EffectSystem
 {
   public static unsafe void UpdateDecoils(Frame f, LocalComponents localComponents)
   {

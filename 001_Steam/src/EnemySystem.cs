@@ -1,9 +1,9 @@
 using Quantum;
 
 /// <summary>
-/// The view of the enemies: each enemy's view object follows its entity.
+/// The simulation's EnemySystem with its view part: each enemy's view object follows its entity.
 /// </summary>
-public static class EnemySystem
+public class EnemySystem : Quantum.Retimed.EnemySystem
 {
   public static unsafe void UpdateEnemies(Frame f, LocalComponents localComponents)
   {

@@ -4,7 +4,7 @@ using Quantum.Retimed.Systems;
 using Quantum.Retimed.Util;
 
 namespace Quantum.Retimed {
-  public static unsafe class EnemySystem {
+  public unsafe class EnemySystem {
     /// <summary>A level collider right under an enemy's body (a circle of radius).</summary>
     public static bool OnGround(Frame f, FPVector2 position, FP radius) {
       return f.RaycastHit(position, new FPVector2(0, -1), radius + FP._0_10, GameSettings.Instance.LevelMask, DynamicScene.LinecastOptions.SkipDynamic);

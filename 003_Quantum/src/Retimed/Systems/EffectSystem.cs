@@ -3,7 +3,7 @@ using Quantum.Retimed.Assets;
 using Quantum.Retimed.Util;
 
 namespace Quantum.Retimed.Systems {
-	public static partial class EffectSystem {
+	public partial class EffectSystem {
 		/// <summary>
 		/// Local time after which a sound or particle entity is removed; the view has played it by then.
 		/// </summary>
