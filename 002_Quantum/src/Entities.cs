@@ -74,6 +74,7 @@ namespace Quantum {
       switch (entity->_ref._type) {
         case EntityTypes.Player: return &((Player*)entity)->TeamID;
         case EntityTypes.Bullet: return &((Bullet*)entity)->TeamID;
+        case EntityTypes.Icicle: return &((Icicle*)entity)->TeamID;
         case EntityTypes.Flyer: return &((Flyer*)entity)->TeamID;
         case EntityTypes.Jumper: return &((Jumper*)entity)->TeamID;
         case EntityTypes.Bomb: return &((Bomb*)entity)->TeamID;
@@ -628,6 +629,7 @@ namespace Quantum {
     public DangerTrigger DangerTrigger;
     public DeathTrigger DeathTrigger;
     public LocalTime LocalTime;
+    public TeamID TeamID;
     public IcicleFields Fields;
   }
 

@@ -98,19 +98,22 @@ namespace Quantum.Retimed.Systems {
 			icicle->Fields.HitByBullet = false;
 			icicle->Fields.Bullet = EntityRef.None;
 			icicle->Fields.ShooterID = EntityRef.None;
+			icicle->TeamID.ID = -2;
 			icicle->Transform2D.Position = icicle->Fields.StartPosition;
 			icicle->DynamicBody.Enabled = false;
 			icicle->DangerTrigger.Disabled = true;
 		}
 		
 		/// <summary>
-		/// The icicle takes the shooter's colour and the kills it makes count for the shooter.
+		/// The icicle takes the shooter's colour and team and the kills it makes count for the shooter.
 		/// </summary>
 		static unsafe void SetBullet(Frame f, Icicle* icicle, Bullet* bullet) {
 			icicle->Fields.Bullet = bullet->EntityRef;
 			icicle->Fields.ShooterID = bullet->BulletComponent.ShooterID;
 			
 			var shooter = f.GetEntity(icicle->Fields.ShooterID);
+			// A shot icicle belongs to the shooter's team (PhysicsUtil.IsOwnIcicle, the slow-motion rules).
+			icicle->TeamID.ID = Entity.GetTeamIDOrMinusTwo(shooter);
 			
 			if (shooter != null && shooter->Type == EntityTypes.Player)
 				icicle->Fields.ColorID = ((Player*) shooter)->PlayerSkin.ColorID;
