@@ -1478,7 +1478,7 @@ namespace Quantum {
           return Photon.Deterministic.Tuple.Create(_systems[i], i);
         }
       }
-      Log.Error("System '{0}' not found, did you forget to add it to {1}.CreateSystems ?", typeof(T).Name, "SystemSetup");
+      Log.Error("System '{0}' not found, did you forget to add it to {1}.CreateSystems ?", typeof(T).Name, nameof(SystemSetup));
       return new Photon.Deterministic.Tuple<SystemBase, Int32>(null, -1);
     }
     

@@ -3,28 +3,15 @@ using Photon.Deterministic;
 using Quantum;
 using Quantum.Core;
 using Quantum.Retimed.Assets;
-using Quantum.Retimed.Systems;
-using Quantum.Retimed.Systems.StoryMode;
 // 001 (Assembly-CSharp) has view twins of some settings in the global namespace.
 using Sim = Quantum.Retimed.Assets;
 
 /// <summary>
-/// Builds a Frame as the engine does (systems of SystemSetup that exist so far, in its order;
-/// OnInit; then each tick: player data, culling, enabled systems, cleanup, events) on a small level:
+/// Builds a Frame as the engine does (the systems of SystemSetup; OnInit; then each tick: player
+/// data, culling, enabled systems, cleanup, events) on a small level:
 /// a floor from x -10 to 10 with its top at y 0, and plain GameSettings the tests adjust.
 /// </summary>
 public static class Simulation {
-  public static SystemBase[] Systems() => new SystemBase[] {
-    new PhysicsSystemPre(), new InputSystem(), new RoundSystem(), new TimeSystem_SetSlomotionCircles(), new TimeSystem_SetLocalTimeScales(),
-    new TimeSystem_UpdateTime(), new TeamTournamentSystem(), new WaveSystem(), new EnemySpawnSystem(), new FlyerSystem(), new JumperSystem(),
-    new BombSystem(), new WalkerSystem(), new MovingPlatformSystem(), new TeleporterSystem(),
-    new CharacterSelectionSystem(), new LevelSelectionSystem(), new PlayerSystem(), new PlayerSystem_UpdateMovement(), new PlayerSystem_Shooting(),
-    new PlayerSystem_ApplyAccelerations(), new PlayerSystem_UpdatePosition(), new PlayerSystem_UpdateVisualsAndSound(),
-    new PlayerSystem_ApplyHitboxPositions(), new BulletSystem(), new IcicleSystem(), new BulletRippleSystem(), new DeathTriggerSystem(),
-    new BulletDestroyTriggerSystem(), new DeathSystem(), new TransformSystem(), new AmmunitionSystem(), new CameraSystem(), new LifeSpanSystem(),
-    new AchievementSystem(), new ChatSystem(), new FrameCalculated()
-  };
-
   public static RuntimeConfig Level() {
     DB.Clear();
     var level = new LevelData { Guid = "level", PlayArea = new FPBounds2D(FPVector2.Zero, new FPVector2(20, 12)) };
@@ -66,7 +53,7 @@ public static class Simulation {
   public static Frame Create(RuntimeConfig config = null, bool crossPlatformChecksum = false) {
     config ??= Level();
     var session = new DeterministicSessionConfig { PlayerCount = Constants.MAX_PLAYER_COUNT, ChecksumCrossPlatformDeterminism = crossPlatformChecksum };
-    var f = new Frame(new FrameContext(), Systems(), config, config.SimulationConfig.Instance, session, 60);
+    var f = new Frame(new FrameContext(), SystemSetup.CreateSystems(config, config.SimulationConfig.Instance), config, config.SimulationConfig.Instance, session, 60);
     foreach (var system in f.Systems) system.OnInit(f);
     return f;
   }

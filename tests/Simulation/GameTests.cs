@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using Photon.Deterministic;
+using Quantum;
+using Quantum.Core;
+using Quantum.Retimed.Assets;
+using Quantum.Retimed.Commands;
+using Xunit;
+using Assert = Xunit.Assert;
+
+/// <summary>
+/// A game through QuantumGame and its session as QuantumWorld drives them: the players join, are
+/// spawned by PlayerSpawnCommand at the game's start, and their input is polled every tick.
+/// </summary>
+public unsafe class GameTests {
+  static readonly UsableInput[] Polled = new UsableInput[5];
+
+  static Int32 _polls, _views;
+
+  /// <summary>With recorded inputs, the game is a replay of them.</summary>
+  static (QuantumGame Game, DeterministicSession Session) Start(Int32 players, DeterministicTickInputSet[] recorded = null) {
+    var config = Simulation.Level();
+    ((LevelData)config.Map.Instance.UserAsset.Instance).SpawnPoints = new[] { new FPVector2(-3, 1), new FPVector2(3, 1) };
+    var settings = GameSettings.Instance.PlayerSettings;
+    settings.Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_50, 1) };
+    settings.GroundMovementAcceleration = 60;
+    settings.GroundFriction = 10;
+    Array.Clear(Polled);
+    _polls = _views = 0;
+    var replay = new ReplayFile { DeterministicConfig = new DeterministicSessionConfig { PlayerCount = 5, UpdateFPS = 60 }, RuntimeConfig = config, InputHistory = recorded };
+
+    var callbacks = new QuantumGameCallbacks();
+    var game = new QuantumGame(callbacks);
+    DeterministicSession session = null;
+    callbacks.OnPollInput += (g, i) => {
+      _polls++;
+      return Photon.Deterministic.Tuple.Create(new Input { GameData = Polled[i].EncodeGameData(), UIData = Polled[i].EncodeUIData() }, DeterministicInputFlags.Repeatable);
+    };
+    callbacks.OnUpdateView += g => _views++;
+    callbacks.OnGameStart += g => {
+      foreach (var i in session.LocalPlayerIndices) session.SendCommand(i, new PlayerSpawnCommand { Settings = new PlayerStartSetting { TeamID = i } });
+    };
+    var provider = recorded == null ? null : new InputProvider(replay.DeterministicConfig.PlayerCount);
+    provider?.ImportFromList(replay.InputHistory);
+    var mode = recorded == null ? LevelMode.Local : LevelMode.Replay;
+    session = new DeterministicSession(mode, RuntimeConfig.ToByteArray(replay.RuntimeConfig), replay.DeterministicConfig, game, null, provider, 0, null);
+    session.Join(QuantumRoom.UserID, players, 0);
+    return (game, session);
+  }
+
+  static Player* PlayerOf(Frame f, Int32 index) {
+    var players = f.GetAllPlayers();
+    while (players.Next()) if (players.Current->Fields.PlayerRef == index) return players.Current;
+    return null;
+  }
+
+  [Fact]
+  public void TwoJoinedPlayersAreSpawnedByTheirCommandsAndAQuickChatComesBackTheNextTick() {
+    var (game, session) = Start(2);
+    var spawned = new List<EntityRef>();
+    var chats = new List<(ChatType, PlayerRef, Int32)>();
+    Action<EventOnPlayerSpawned, IDeterministicGame> onSpawned = (e, g) => { if (g == game) spawned.Add(e.Player); };
+    Action<EventOnNewChatEntry, IDeterministicGame> onChat = (e, g) => { if (g == game) chats.Add((e.Type, e.Player, game.Frames.Current.Number)); };
+    EventOnPlayerSpawned.OnRaisedFromGame += onSpawned;
+    EventOnNewChatEntry.OnRaisedFromGame += onChat;
+    try {
+      session.Update(0.25f);
+      session.SendCommand(1, new QuickChatCommand(ChatType.GG));
+      session.Update(0.25f);
+    } finally {
+      EventOnPlayerSpawned.OnRaisedFromGame -= onSpawned;
+      EventOnNewChatEntry.OnRaisedFromGame -= onChat;
+    }
+
+    var f = game.Frames.Current;
+    Assert.Same(f, game.Frames.Verified);
+    Assert.Equal((30, 2), (f.Number, _views));
+    Assert.Equal(2, spawned.Count);
+    Assert.True(PlayerOf(f, 0)->EntityRef == spawned[0] && PlayerOf(f, 1)->EntityRef == spawned[1]);
+    Assert.Equal(1, PlayerOf(f, 1)->TeamID.ID);
+    Assert.Equal(new[] { (ChatType.GG, (PlayerRef)1, 16) }, chats);
+    session.Destroy();
+  }
+
+  [Fact]
+  public void ARoundStartedThisWayCountsDownAndThenPlays() {
+    var (game, session) = Start(2);
+    session.Update(1f);
+    Assert.Equal(RoundState.Countdown, game.Frames.Current.Global->Round.State);
+    session.Update(3f);
+    Assert.Equal(RoundState.Play, game.Frames.Current.Global->Round.State);
+    session.Destroy();
+  }
+
+  [Fact]
+  public void PolledInputMovesItsPlayerOnly() {
+    var (game, session) = Start(2);
+    session.Update(0.5f);
+    Polled[1].MoveDirection = 1;
+    session.Update(0.5f);
+
+    var f = game.Frames.Current;
+    Assert.Equal(-3f, PlayerOf(f, 0)->Transform2D.Position.X.AsFloat, 2);
+    Assert.True(PlayerOf(f, 1)->Transform2D.Position.X > 4);
+    session.Destroy();
+  }
+
+  [Fact]
+  public void AReplayPlaysTheRecordedSpawnAndInputWithoutPollingThePlayers() {
+    var right = new Input { GameData = new UsableInput { MoveDirection = 1 }.EncodeGameData() };
+    var recorded = new DeterministicTickInputSet[60];
+    for (var tick = 1; tick <= recorded.Length; tick++) {
+      var inputs = new DeterministicTickInput[5];
+      for (var i = 0; i < inputs.Length; i++) inputs[i] = new DeterministicTickInput { Tick = tick, PlayerIndex = i };
+      inputs[1].Data = MemoryMarshal.AsBytes(new Span<Input>(&right, 1)).ToArray();
+      if (tick == 1) inputs[1].Command = new PlayerSpawnCommand { Settings = new PlayerStartSetting() };
+      recorded[tick - 1] = new DeterministicTickInputSet { Tick = tick, Inputs = inputs };
+    }
+    var (game, session) = Start(5, recorded);
+    session.Update(1f);
+
+    var f = game.Frames.Current;
+    Assert.Equal(0, _polls);
+    Assert.True(PlayerOf(f, 0) == null && PlayerOf(f, 1)->Transform2D.Position.X > 4);
+    session.Destroy();
+  }
+}
