@@ -18,7 +18,7 @@ public class MissionAsset : ScriptableObject {
 
 public class ModifierSettingAsset : ScriptableObject {
     [HideLabel]
-    public ModifierSetting Value;
+    public Quantum.Retimed.Assets.ModifierSetting Value;
 }
 
 public class ParticleEffectSettingsAsset : ScriptableObject {
@@ -37,7 +37,7 @@ public class PlayerSettingsAsset : ScriptableObject {
 
 public class SoundEffectSettingsAsset : ScriptableObject {
     [HideLabel]
-    public SoundEffectSettings Value;
+    public Quantum.Retimed.Assets.SoundEffectSettings Value;
 }
 
 public class TeamTournamentSettingsAsset : ScriptableObject {
@@ -47,7 +47,47 @@ public class TeamTournamentSettingsAsset : ScriptableObject {
 
 public class UISettingsAsset : ScriptableObject {
     [HideLabel]
-    public UISettings Value;
+    public Quantum.Retimed.Assets.UISettings Value;
+}
+
+public class CameraSettingAsset : ScriptableObject {
+    [HideLabel]
+    public Quantum.Retimed.Assets.CameraSetting Value;
+}
+
+public class BulletSettingsAsset : ScriptableObject {
+    [HideLabel]
+    public GeneralBulletSettings Value;
+}
+
+public class AmmunitionSettingsAsset : ScriptableObject {
+    [HideLabel]
+    public Quantum.Retimed.Assets.AmmunitionSettings Value;
+}
+
+public class CharacterSkinSettingAsset : ScriptableObject {
+    [HideLabel]
+    public CharacterSkinSetting Value;
+}
+
+public class AnimationSettingsAsset : ScriptableObject {
+    [HideLabel]
+    public AnimationSettings Value;
+}
+
+public class IcicleSettingsAsset : ScriptableObject {
+    [HideLabel]
+    public Quantum.Retimed.Assets.IcicleSettings Value;
+}
+
+public class LevelSettingsAsset : ScriptableObject {
+    [HideLabel]
+    public Quantum.Retimed.Assets.LevelSettings Value;
+}
+
+public class EnemySpawnSettingsAsset : ScriptableObject {
+    [HideLabel]
+    public EnemySpawnSettings Value;
 }
 
 public static class ComponentExtensions {

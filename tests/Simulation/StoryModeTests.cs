@@ -54,8 +54,8 @@ public unsafe class StoryModeTests {
 
   static void KillFlyers(Frame f) {
     for (var flyers = f.GetAllFlyers(); flyers.Next();) {
-      EnemySystem.HitEnemy(f, (Entity*)flyers.Current, EntityRef.None);
-      EnemySystem.HitEnemy(f, (Entity*)flyers.Current, EntityRef.None);
+      Quantum.Retimed.EnemySystem.HitEnemy(f, (Entity*)flyers.Current, EntityRef.None);
+      Quantum.Retimed.EnemySystem.HitEnemy(f, (Entity*)flyers.Current, EntityRef.None);
     }
   }
 
@@ -140,7 +140,7 @@ public unsafe class StoryModeTests {
     Assert.Equal(JumperState.Waiting, jumper->Fields.State);
     Assert.Equal(1, jumper->Enemy.Health);
 
-    Assert.True(EnemySystem.HitEnemy(f, (Entity*)jumper, EntityRef.None));
+    Assert.True(Quantum.Retimed.EnemySystem.HitEnemy(f, (Entity*)jumper, EntityRef.None));
     Simulation.Step(f);
     Assert.False(f.GetAllJumpers().Next());
     var bombs = f.GetAllBombs();
