@@ -36,7 +36,7 @@ public unsafe class SelectionTests {
     var skin = new CharacterSkinSetting { Subskins = new[] { new CharacterSubskinSetting { Selectable = true } } };
     GameSettings.Instance.CharacterSkinSettings = new[] { skin, skin };
     GameSettings.Instance.UiSettings = new Sim.UISettings();
-    GameSettings.Instance.LevelSettings = new LevelSettings();
+    GameSettings.Instance.LevelSettings = new Sim.LevelSettings();
     f.SystemEnable<CharacterSelectionSystem>();
     var finished = new List<(bool, int)>();
     var joined = 0;
@@ -83,7 +83,7 @@ public unsafe class SelectionTests {
     settings.RoundMode = RoundMode.Story;
     settings.LevelUnlockStatus[1] = -1;
     GameSettings.Instance.UiSettings = new Sim.UISettings();
-    GameSettings.Instance.LevelSettings = new LevelSettings { Levels = new[] {
+    GameSettings.Instance.LevelSettings = new Sim.LevelSettings { Levels = new[] {
       new Level { StoryModeMap = true, StoryModeNeighbours = new[] { 1, -1, -1, -1 } },
       new Level { StoryModeMap = true, StoryModeNeighbours = new[] { 2, 0, -1, -1 } },
       new Level { StoryModeMap = true, StoryModeNeighbours = new[] { -1, 1, -1, -1 } } } };
