@@ -1,0 +1,150 @@
+using System.Collections.Generic;
+using System.Linq;
+using DepricatedRetimed.References;
+using Photon.Deterministic;
+using Quantum;
+using Quantum.Core;
+using Quantum.Retimed.Assets;
+using Spine.Unity;
+using UnityEngine;
+using Xunit;
+using Assert = Xunit.Assert;
+using Sim = Quantum.Retimed.Assets;
+
+/// <summary>
+/// QuantumWorld as the game builds it, for a local round of two players on the test level (Simulation), with
+/// the view's assets made as blank prefabs.
+/// </summary>
+public unsafe class WorldTests {
+  static T Prefab<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
+
+  static QuantumWorld World(Camera camera, LevelReferences level) {
+    var config = Simulation.Level();
+    ((LevelData)config.Map.Instance.UserAsset.Instance).SpawnPoints = new[] { new FPVector2(-2, 1), new FPVector2(2, 1) };
+    GameSettings.Instance.PlayerSettings.Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_50, 1) };
+    GameSettings.Instance.PlayerSettings.StartAmmunition = 1;
+
+    var assets = ScriptableObject.CreateInstance<AssetsReferences>();
+    assets.PlayerPrefab = Prefab<PlayerReferences>();
+    assets.PlayerPrefab.Root = assets.PlayerPrefab.transform;
+    assets.PlayerPrefab.Bullets = new List<SpriteRenderer> { Prefab<SpriteRenderer>() };
+    var character = Prefab<CharacterReferences>();
+    character.SkeletonAnimation = character.gameObject.AddComponent<SkeletonAnimation>();
+    character.SkeletonAnimation.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+    character.SkeletonAnimation.skeletonDataAsset.Data.Skins.Add(new Spine.Skin("Duck_Blue"));
+    character.Parts = new[] { Prefab<MeshFilter>(), Prefab<MeshFilter>() };
+    character.RenderParts = new[] { Prefab<MeshRenderer>(), Prefab<MeshRenderer>() };
+    foreach (var part in character.Parts) (part.sharedMesh = new Mesh()).name = "Part";
+    var skin = ScriptableObject.CreateInstance<CharacterBaseSkinSettings>();
+    skin.SkinPrefix = "Duck";
+    skin.CharacterPrefab = character;
+    skin.Subskins = new[] { ScriptableObject.CreateInstance<Subskin>() };
+    skin.Subskins[0].SkinPostfix = "Blue";
+    assets.CharacterSkins = new[] { skin };
+    assets.ColorSkins = new[] { ScriptableObject.CreateInstance<ColorSkin>() };
+    assets.QuickChatSelection = Prefab<QuickChatSelection>();
+    assets.SlowmotionBubble = Prefab<SlowmotionReferences>();
+    assets.SlowmotionBubble.Circle = new GameObject("Circle");
+    assets.DestructionPiecePrefab = Prefab<DestructionPieceReference>();
+    assets.DestructionPiecePrefab.Filter = assets.DestructionPiecePrefab.gameObject.AddComponent<MeshFilter>();
+    assets.DestructionPiecePrefab.Renderer = assets.DestructionPiecePrefab.gameObject.AddComponent<MeshRenderer>();
+    assets.AnimationsSettings = ScriptableObject.CreateInstance<GeneralAnimationSettings>();
+    assets.PlayerInputSetting = ScriptableObject.CreateInstance<PlayerInputSettings>();
+    assets.PlayerDeathScreenshake = ScriptableObject.CreateInstance<ScreenshakeSetting>();
+    assets.AudioSourcePrefab = Prefab<AudioSource>();
+    // Every sound of the settings is this one; every particle effect (their links are empty) that one.
+    var sound = ScriptableObject.CreateInstance<SoundEffectAsset>();
+    sound.Settings = new SoundEffect { Guid = "sound" };
+    sound.Clips = new AudioClip[1];
+    DB.Add(sound.Settings);
+    foreach (var link in typeof(Sim.SoundEffectSettings).GetFields().Where(l => l.FieldType == typeof(SoundEffectLink))) link.SetValue(GameSettings.Instance.AudioSettings, (SoundEffectLink)"sound");
+    GameSettings.Instance.CharacterSkinSettings[0].DeathSound = "sound";
+    var particle = ScriptableObject.CreateInstance<ParticleEffectAsset>();
+    particle.Settings = new ParticleEffect();
+    particle.Particle = Prefab<ParticleSystems>();
+    particle.Particle.Systems = new[] { Prefab<ParticleSystem>(), Prefab<ParticleSystem>() };
+    UnityDB.Add(sound);
+    UnityDB.Add(particle);
+    Game.Assets = assets;
+    Game.Pool = new GamePool(assets, null);
+
+    var settings = new Sim.RoundSettings { LevelMode = LevelMode.Local };
+    Game.Current = Prefab<Game>();
+    Game.Current.PlayRoundSettings = settings;
+    Game.Current.LocalPlayers = new List<PlayerStartSetting> { new PlayerStartSetting(), new PlayerStartSetting() };
+    return new QuantumWorld(settings, level, config.Map, camera, null);
+  }
+
+  static void Update(QuantumWorld world, float seconds) {
+    Time.Step(seconds);
+    world.Update();
+  }
+
+  static List<EntityRef> Players(Frame f) {
+    var refs = new List<EntityRef>();
+    var players = f.GetAllPlayers();
+    while (players.Next()) refs.Add(players.Current->EntityRef);
+    return refs;
+  }
+
+  [Fact]
+  public void TheRoundsPlayersGetViewsThatFollowThemADeathShowsPiecesAndAGonePlayerLosesItsView() {
+    var camera = Prefab<Camera>();
+    camera.transform.position = new Vector3(7, 7, -10);
+    var world = World(camera, Prefab<LevelReferences>());
+    Update(world, 0.1f);
+
+    var f = world.QuantumGame.Frames.Current;
+    var players = Players(f);
+    Assert.Equal(2, players.Count);
+    var views = players.Select(p => world.LocalComponents.GetPlayerInstance(p).Player).ToList();
+    Assert.All(views, Assert.NotNull);
+    Assert.Equal(f.GetPlayer((EntityRefPlayer)players[1])->Transform2D.Position.ToUnityVector3(), views[1].transform.position);
+    var view = f.Global->CameraMovement.CurrentPosition.CameraPosition;
+    Assert.Equal(new Vector3(view.Position.X.AsFloat, view.Position.Y.AsFloat, -10), camera.transform.position);
+    Assert.Equal(view.OrthographicSize.AsFloat, camera.orthographicSize);
+
+    var first = f.GetPlayer((EntityRefPlayer)players[0]);
+    DeathSystem.KillPlayer(f, first, players[1], 0, first->Transform2D.Position, f.Global->Time.Time);
+    Update(world, 0.05f);
+    var pieces = new List<DestructionPieceReference>();
+    var iterator = f.GetAllDestructionPieces();
+    while (iterator.Next()) pieces.Add(world.LocalComponents.GetDestructionPieceReference(iterator.Current->EntityRef));
+    Assert.Equal(2, pieces.Count);
+    Assert.All(pieces, piece => Assert.NotNull(piece.Filter.mesh));
+
+    f.DestroyPlayer(f.GetPlayer((EntityRefPlayer)players[1]));
+    Update(world, 0.05f);
+    Assert.True(views[1] == null);
+    Assert.Null(world.LocalComponents.GetPlayerInstance(players[1]).Player);
+    Assert.False(views[0] == null);
+
+    world.Destroy();
+    Assert.True(views[0] == null && pieces[0] == null);
+    Assert.Equal(new Vector3(7, 7, -10), camera.transform.position);
+  }
+
+  [Fact]
+  public void LevelGrassSwaysByItsLocalTimeAndItsStateGoesThroughABuffer() {
+    var level = Prefab<LevelReferences>();
+    var blade = Prefab<MeshRenderer>();
+    level.SimpleGrasRoots = new[] { new LevelReferences.SimpleGrassRoot { Root = blade.transform, Frequency = 2, Intensity = 0.5f } };
+    var world = World(Prefab<Camera>(), level);
+    Update(world, 0.1f);
+
+    var components = world.Entities.Entities.Values.Single();
+    var grass = (SimpleGrass)components[0];
+    var time = (LocalTimeScale)components[1];
+    Assert.Equal(0.1f, time.Time, 4);
+    var buffer = new Quantum.Buffer(64);
+    grass.Write(ref buffer);
+    time.Write(ref buffer);
+    buffer.Index = 0;
+    var (grassCopy, timeCopy) = (new SimpleGrass(), new LocalTimeScale());
+    grassCopy.Read(ref buffer);
+    timeCopy.Read(ref buffer);
+    Assert.Equal((grass.Offset, grass.Frequency, grass.Intensity), (grassCopy.Offset, grassCopy.Frequency, grassCopy.Intensity));
+    Assert.Equal((time.Scale, time.Time, time.SlomotionTimeScale), (timeCopy.Scale, timeCopy.Time, timeCopy.SlomotionTimeScale));
+    world.Destroy();
+  }
+}
