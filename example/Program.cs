@@ -24,18 +24,25 @@ public static class Program
   }
 
   /// <summary>The main scene: the camera, the UI root and the Game object with its references.</summary>
-  public static GameObject MainScene()
+  public static Game MainScene()
   {
     var camera = new GameObject("Main Camera").AddComponent<Camera>();
-    new GameObject("UI").AddComponent<Canvas>();
+    var ui = new GameObject("UI").AddComponent<Canvas>();
     var root = new GameObject("Game");
-    return root;
+    var references = root.AddComponent<MainSceneReferences>();
+    references.Camera = camera;
+    references.Play = root.AddComponent<PlayState>();
+    references.CommunityEvent = root.AddComponent<CommunityEvent>();
+    references.Chat = ui.gameObject.AddComponent<Chat>();
+    var game = root.AddComponent<Game>();
+    game.References = references;
+    return game;
   }
 
   /// <summary>A debug scene: one object with the named MonoBehaviour.</summary>
   public static MonoBehaviour Scene(string name)
   {
-    var type = AppDomain.CurrentDomain.GetAssemblies().Append(typeof(Countdown).Assembly).Distinct()
+    var type = AppDomain.CurrentDomain.GetAssemblies().Append(typeof(Game).Assembly).Distinct()
       .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t))
       ?? throw new ArgumentException($"No MonoBehaviour named {name}");
     return (MonoBehaviour)new GameObject(name).AddComponent(type);

@@ -1,7 +1,114 @@
+using DepricatedRetimed.References;
+using Photon.Deterministic;
+using Quantum;
+using Quantum.Retimed.Commands;
+using Rewired;
 using UnityEngine;
 
 /// <summary>
-/// A part of the main scene named by MainSceneReferences.
+/// The play state: while the game is in EGameState.Play it runs a local round of Game.Current.PlayRoundSettings
+/// in a QuantumWorld, and when the round exits, the end-screen action decides what follows: another round, the
+/// level selection or the main menu. A local player's device chooses the action (navigate left/right, confirm).
 /// </summary>
-public class PlayState : MonoBehaviour {
+public class PlayState : MonoBehaviour, IState
+{
+  public QuantumWorld World;
+  EndScreenAction[] _actions;
+  EndScreenAction? _exit;
+  int _selected;
+
+  public int Priority => 0;
+
+  public bool IsActiveDuringState(EGameState state, bool isAllreadyActive) => state == EGameState.Play;
+
+  public void Init()
+  {
+    EventShowRoundExitActions.OnRaisedFromGame += OnShowRoundExitActions;
+    EventRoundExit.OnRaisedFromGame += OnRoundExit;
+    EventRoundEnd.OnRaisedFromGame += OnRoundEnd;
+  }
+
+  public void StateEnter(EGameState previousState, EGameState currentState) => StartRound();
+  public void StateExit(EGameState previousState, EGameState currentState) => EndRound();
+  public void StateChange(EGameState previousState, EGameState currentState) { }
+
+  public void StateUpdate(UIInput uiInput)
+  {
+    World?.Update();
+    if (_exit != null) Exit(_exit.Value);
+    if (World == null || _actions == null) return;
+    for (int i = 0; i < Game.Current.LocalPlayers.Count; i++)
+    {
+      var device = ReInput.players.GetPlayer(Game.Current.LocalPlayers[i].DeviceIndex);
+      if (device.GetNegativeButton(9)) _selected = 0;
+      if (device.GetButton(9)) _selected = 1;
+      if (device.GetButton(7) && _actions[_selected] != EndScreenAction.None)
+      {
+        World.Session.SendCommand(World.Session.LocalPlayerIndices[i], new EndScreenActionPressed { Action = _actions[_selected] });
+        _actions = null;
+        return;
+      }
+    }
+  }
+
+  void StartRound()
+  {
+    var game = Game.Current;
+    var settings = game.PlayRoundSettings;
+    var level = Game.Assets.LevelSettings.Levels[settings.LevelIndex];
+    var references = Instantiate(Resources.Load<LevelReferences>(level.ScenePath));
+    var camera = game.References.Camera;
+    World = new QuantumWorld(settings, references, level.Map, camera, IngameUI.Create(camera, settings, level.Color));
+    _actions = null;
+    _exit = null;
+  }
+
+  void EndRound()
+  {
+    if (World == null) return;
+    var references = World.References;
+    World.Destroy();
+    Destroy(references.gameObject);
+    World = null;
+  }
+
+  void OnRoundEnd(EventRoundEnd e, IDeterministicGame game)
+  {
+    if (game == World?.QuantumGame) Debug.Log($"Round end: team {e.RoundEndData.WinnerTeamID} wins");
+  }
+
+  void OnShowRoundExitActions(EventShowRoundExitActions e, IDeterministicGame game)
+  {
+    if (game != World?.QuantumGame) return;
+    _actions = new[] { e.Left, e.Right };
+    _selected = 1;
+    World.UI?.ShowNextActions(e.Left, e.Right, false);
+  }
+
+  void OnRoundExit(EventRoundExit e, IDeterministicGame game)
+  {
+    if (game == World?.QuantumGame) _exit = e.Action;
+  }
+
+  /// <summary>After the world's update, since the world is destroyed here.</summary>
+  void Exit(EndScreenAction action)
+  {
+    Debug.Log($"Round exit: {action}");
+    var state = Game.Current.MainState;
+    switch (action)
+    {
+      case EndScreenAction.AutoContinue:
+      case EndScreenAction.Continue:
+      case EndScreenAction.NewRound:
+        EndRound();
+        StartRound();
+        break;
+      case EndScreenAction.LevelSelection:
+        state.Push(EGameState.LevelSelection);
+        break;
+      default:
+        state.Push(EGameState.MainMenu);
+        break;
+    }
+  }
 }

@@ -13,6 +13,7 @@ namespace Rewired
     public class PlayerHelper
     {
         readonly Dictionary<int, Player> players = new Dictionary<int, Player>();
+        public IList<Player> Players => new List<Player>(players.Values);
         public Player GetPlayer(int playerId) => players.TryGetValue(playerId, out var p) ? p : players[playerId] = new Player { id = playerId };
     }
 
