@@ -1,5 +1,7 @@
 using Photon.Deterministic;
 using Quantum.Core;
+using Quantum.Retimed.Components;
+using Quantum.Retimed.Filters;
 using Quantum.Retimed.Util;
 
 namespace Quantum.Retimed.Systems {
