@@ -9,6 +9,9 @@ namespace Quantum.Retimed.Systems {
 	/// share. The player's position is the centre of its shape.
 	/// </summary>
 	public class PlayerSystem : SystemBase {
+		// The view draws the circle with this radius (LocalSlowmotionCircle.RADIUS_SQRT).
+		public const int SLOWMOTION_RADIUS = 6;
+
 		public override unsafe void Update(Frame f) {
 			// Players are spawned in player index order, so a player's entity slot follows its
 			// index when all spawn in the same frame.
@@ -46,6 +49,8 @@ namespace Quantum.Retimed.Systems {
 			player->DynamicBody.InitKinematic(settings.Shape);
 			player->DynamicBody.Layer = GameSettings.Instance.PlayerLayer;
 			player->PlayerHitbox.Trigger.Extends = settings.Shape.BoxExtents;
+			player->SlowmotionCircle.Trigger = Collider2D.CreateCircle(SLOWMOTION_RADIUS);
+			player->SlowmotionCircle.RadiusSqr = SLOWMOTION_RADIUS * SLOWMOTION_RADIUS;
 
 			InputSystem.GetLocalInputPointer(f, playerRef)->DeviceIndex = start.DeviceIndex;
 
