@@ -1052,15 +1052,15 @@ public class QuantumWorld
         while (iter.Next())
         {
             var player = iter.Current;
-            var deviceIndex = InputSystem.GetLocalInput(f, (PlayerRef) player->EntityIndex).DeviceIndex;
+            var deviceIndex = InputSystem.GetLocalInput(f, player->Fields.PlayerRef).DeviceIndex;
             var controllers = ReInput.players.GetPlayer(deviceIndex).controllers;
             // A player with no joystick and no keyboard counts as disconnected; a mouse alone is
             // not enough.
             var disconnected = controllers.joystickCount == 0 && !controllers.hasKeyboard;
 
-            if (previous[player->EntityIndex] != disconnected)
+            if (previous[(int) player->Fields.PlayerRef] != disconnected)
             {
-                previous[player->EntityIndex] = disconnected;
+                previous[(int) player->Fields.PlayerRef] = disconnected;
                 if (disconnected)
                 {
                     disconnect         = true;
@@ -1082,12 +1082,12 @@ public class QuantumWorld
             switch (pause.Type)
             {
                 case PauseType.Pause:
-                    UI.StartCountdown.StopCountdown();
+                    if (Settings.ShowUI) UI.StartCountdown.StopCountdown();
                     Pause();
                     break;
                 case PauseType.ResumeStart:
                     PauseOverlay.ResetOverlayState();
-                    UI.StartCountdown.PlayFightCountdown();
+                    if (Settings.ShowUI) UI.StartCountdown.PlayFightCountdown();
                     break;
                 case PauseType.ResumeEnd:
                     UnPause();
@@ -1098,7 +1098,7 @@ public class QuantumWorld
         }
     }
 
-    public Photon.Deterministic.Tuple<Quantum.Input, DeterministicInputFlags> PollInput(QuantumGame game, int index)
+    public unsafe Photon.Deterministic.Tuple<Quantum.Input, DeterministicInputFlags> PollInput(QuantumGame game, int index)
     {
         var inputSettings = Game.Assets.PlayerInputSetting;
 
@@ -1181,10 +1181,11 @@ public class QuantumWorld
                 dirSecond = mousePosSum / inputSettings.MouseAimDistance;
                 this.LocalComponents.MouseCursor.MousePosition = mousePosSum;
 
-                LocalQuickChat chat = LocalComponents.GetLocalQuickChat(EntityRef.Create(EntityTypes.Player, index));
+                var chatPlayer = FrameUtil.GetPlayerByPlayerRef(game.Frames.Current, index);
+                LocalQuickChat chat = chatPlayer == null ? null : LocalComponents.GetLocalQuickChat(chatPlayer->EntityRef);
                 // While the quick chat is open or confirming, left mouse is used by the chat, so
                 // actions bound to it are suppressed for this input.
-                shootMouseLeft = chat.ConfirmButtonPressed || chat.IsActive;
+                shootMouseLeft = chat != null && (chat.ConfirmButtonPressed || chat.IsActive);
             }
 
             userInput.AimingAboveThreshold = hasMouse;

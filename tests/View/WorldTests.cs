@@ -5,6 +5,7 @@ using Photon.Deterministic;
 using Quantum;
 using Quantum.Core;
 using Quantum.Retimed.Assets;
+using Quantum.Retimed.Commands;
 using Spine.Unity;
 using UnityEngine;
 using Xunit;
@@ -119,8 +120,12 @@ public unsafe class WorldTests {
     Assert.Null(world.LocalComponents.GetPlayerInstance(players[1]).Player);
     Assert.False(views[0] == null);
 
+    // A pause from the simulation pauses the world even without a HUD; ending the world resumes time.
+    world.Session.SendCommand(world.Session.LocalPlayerIndices[0], new PauseCommand(true));
+    Update(world, 0.05f);
+    Assert.True(world.Paused && Time.timeScale == 0);
     world.Destroy();
-    Assert.True(views[0] == null && pieces[0] == null);
+    Assert.True(views[0] == null && pieces[0] == null && Time.timeScale == 1);
     Assert.Equal(new Vector3(7, 7, -10), camera.transform.position);
   }
 
