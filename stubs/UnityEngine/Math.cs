@@ -105,6 +105,7 @@ namespace UnityEngine
     {
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        public override string ToString() => $"({x:F1}, {y:F1}, {z:F1}, {w:F1})";
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {

@@ -149,6 +149,8 @@ namespace UnityEngine
                             members.Add(f);
                 return members;
             }
+            // A Transform enumerates its children, but it is read as an object with its fields.
+            protected override JsonContract CreateContract(Type t) => typeof(Transform).IsAssignableFrom(t) ? CreateObjectContract(t) : base.CreateContract(t);
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 var p = base.CreateProperty(member, memberSerialization);
