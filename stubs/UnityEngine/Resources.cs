@@ -149,8 +149,9 @@ namespace UnityEngine
                             members.Add(f);
                 return members;
             }
-            // A Transform enumerates its children, but it is read as an object with its fields.
-            protected override JsonContract CreateContract(Type t) => typeof(Transform).IsAssignableFrom(t) ? CreateObjectContract(t) : base.CreateContract(t);
+            /// <summary>A Transform is enumerable (its children) but is read as an object.</summary>
+            protected override JsonContract CreateContract(Type objectType) =>
+                typeof(Object).IsAssignableFrom(objectType) ? CreateObjectContract(objectType) : base.CreateContract(objectType);
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 var p = base.CreateProperty(member, memberSerialization);
