@@ -2,8 +2,8 @@ using Quantum;
 using UnityEngine;
 
 /// <summary>
-/// The simulation's PlayerSystem with its view part: each player's view object follows its entity and faces
-/// its direction.
+/// The simulation's PlayerSystem with its view part: each player's view object follows its entity, faces
+/// its direction and plays the Spine animation of its animation state.
 /// </summary>
 public class PlayerSystem : Quantum.Retimed.Systems.PlayerSystem
 {
@@ -23,6 +23,16 @@ public class PlayerSystem : Quantum.Retimed.Systems.PlayerSystem
       var scale = instance.Character.transform.localScale;
       scale.x = Mathf.Abs(scale.x) * (player->PlayerAnimation.Direction ? 1 : -1);
       instance.Character.transform.localScale = scale;
+
+      var animation = localComponents.GetLocalPlayerAnimation(player->EntityRef);
+      var type = player->PlayerAnimation.Current.Type;
+      var skeleton = instance.Character.SkeletonAnimation;
+      if (animation.AppliedAnimation != type || skeleton.AnimationState.GetCurrent(0) == null)
+      {
+        var settings = Game.Assets.CharacterSkins[player->PlayerSkin.BaseSkinID].AnimationSettings;
+        SpineUtil.SetNewAnimation(skeleton, settings.Animations[(int) type]);
+        animation.AppliedAnimation = type;
+      }
     }
   }
 }

@@ -21,7 +21,7 @@ public static class TeamSystem
       }
 
       var baseSkin = Game.Assets.CharacterSkins[skin.BaseSkinID];
-      instance.Character.SkeletonAnimation.Skeleton.SetSkin(baseSkin.SkinPrefix + "_" + baseSkin.Subskins[skin.SubSkinID].SkinPostfix);
+      SpineUtil.SetSkin(instance.Character.SkeletonAnimation, baseSkin.SkinPrefix + "_" + baseSkin.Subskins[skin.SubSkinID].SkinPostfix);
       var color = Game.Assets.ColorSkins[skin.ColorID].Color;
       foreach (var bullet in instance.Player.Bullets)
       {
