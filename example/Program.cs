@@ -56,7 +56,7 @@ public static class Program
 
   /// <summary>
   /// The devices' script: player 0 runs right, player 1 left, both jump now and then, aim at each other and
-  /// fire every second (player 1 half a second later).
+  /// fire every second (player 1 half a second later); every 5 seconds they confirm (the end screen's action).
   /// </summary>
   static void Play(float time)
   {
@@ -70,6 +70,7 @@ public static class Program
       device.Axes[16] = 0;
       device.Buttons[0] = t % 3 < 0.2f;
       device.Buttons[4] = t % 1 < 0.1f;
+      device.Buttons[7] = t % 5 < 0.1f;
     }
   }
 

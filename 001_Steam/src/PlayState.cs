@@ -26,6 +26,25 @@ public class PlayState : MonoBehaviour, IState
     EventShowRoundExitActions.OnRaisedFromGame += OnShowRoundExitActions;
     EventRoundExit.OnRaisedFromGame += OnRoundExit;
     EventRoundEnd.OnRaisedFromGame += OnRoundEnd;
+    EventOnPlayerDied.OnRaisedFromGame += (e, game) => { if (game == World?.QuantumGame) Debug.Log($"Player {e.Player.Index} died"); };
+    EventShowIngameMessage.OnRaisedFromGame += (e, game) => { if (game == World?.QuantumGame) Debug.Log($"Message: {e.Message}"); };
+  }
+
+  /// <summary>The round's course in the log: players, bullets (shots) and enemies as they appear.</summary>
+  void OnCreate(EntityRef entity)
+  {
+    switch (entity.Type)
+    {
+      case EntityTypes.Player:
+      case EntityTypes.Flyer:
+      case EntityTypes.Jumper:
+      case EntityTypes.Walker:
+        Debug.Log($"{entity.Type} {entity.Index} spawned");
+        break;
+      case EntityTypes.Bullet:
+        Debug.Log($"Shot (bullet {entity.Index})");
+        break;
+    }
   }
 
   public void StateEnter(EGameState previousState, EGameState currentState) => StartRound();
@@ -59,6 +78,7 @@ public class PlayState : MonoBehaviour, IState
     var references = Instantiate(Resources.Load<LevelReferences>(level.ScenePath));
     var camera = game.References.Camera;
     World = new QuantumWorld(settings, references, level.Map, camera, IngameUI.Create(camera, settings, level.Color));
+    World.LocalComponents.OnCreate += OnCreate;
     _actions = null;
     _exit = null;
   }
