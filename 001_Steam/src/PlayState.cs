@@ -26,8 +26,8 @@ public class PlayState : MonoBehaviour, IState
     EventShowRoundExitActions.OnRaisedFromGame += OnShowRoundExitActions;
     EventRoundExit.OnRaisedFromGame += OnRoundExit;
     EventRoundEnd.OnRaisedFromGame += OnRoundEnd;
-    EventOnPlayerDied.OnRaisedFromGame += (e, game) => { if (game == World?.QuantumGame) Debug.Log($"Player {e.Player.Index} died"); };
-    EventShowIngameMessage.OnRaisedFromGame += (e, game) => { if (game == World?.QuantumGame) Debug.Log($"Message: {e.Message}"); };
+    EventOnPlayerDied.OnRaisedFromGame += (e, game) => { if (Mine(game)) Debug.Log($"Player {e.Player.Index} died"); };
+    EventShowIngameMessage.OnRaisedFromGame += (e, game) => { if (Mine(game)) Debug.Log($"Message: {e.Message}"); };
   }
 
   /// <summary>The round's course in the log: players, bullets (shots) and enemies as they appear.</summary>
@@ -92,14 +92,16 @@ public class PlayState : MonoBehaviour, IState
     World = null;
   }
 
+  bool Mine(IDeterministicGame game) => World != null && game == World.QuantumGame;
+
   void OnRoundEnd(EventRoundEnd e, IDeterministicGame game)
   {
-    if (game == World?.QuantumGame) Debug.Log($"Round end: team {e.RoundEndData.WinnerTeamID} wins");
+    if (Mine(game)) Debug.Log($"Round end: team {e.RoundEndData.WinnerTeamID} wins");
   }
 
   void OnShowRoundExitActions(EventShowRoundExitActions e, IDeterministicGame game)
   {
-    if (game != World?.QuantumGame) return;
+    if (!Mine(game)) return;
     _actions = new[] { e.Left, e.Right };
     _selected = 1;
     World.UI?.ShowNextActions(e.Left, e.Right, false);
@@ -107,7 +109,7 @@ public class PlayState : MonoBehaviour, IState
 
   void OnRoundExit(EventRoundExit e, IDeterministicGame game)
   {
-    if (game == World?.QuantumGame) _exit = e.Action;
+    if (Mine(game)) _exit = e.Action;
   }
 
   /// <summary>After the world's update, since the world is destroyed here.</summary>
