@@ -36,21 +36,27 @@ namespace Tests.View
       }
     }
 
-    [Fact]
-    public void HudStartsHiddenAndOffersEndScreenActions()
+    public static IngameUI Prefab()
     {
       var prefab = new GameObject("IngameUI");
       prefab.AddComponent<Canvas>();
-      Fill(prefab.AddComponent<IngameUI>(), prefab.transform, 1);
+      var ui = prefab.AddComponent<IngameUI>();
+      Fill(ui, prefab.transform, 1);
+      return ui;
+    }
+
+    [Fact]
+    public void HudStartsHiddenAndOffersEndScreenActions()
+    {
       Game.Assets = ScriptableObject.CreateInstance<AssetsReferences>();
-      Game.Assets.IngameUIPrefab = prefab.GetComponent<IngameUI>();
+      Game.Assets.IngameUIPrefab = Prefab();
       Game.Assets.UISettings = ScriptableObject.CreateInstance<UISettings>();
       Game.Current = new GameObject("Game").AddComponent<Game>();
       UserSettings.HideIngameUI = false;
 
       var ui = IngameUI.Create(new GameObject("camera").AddComponent<Camera>(), new RoundSettings { RoundTimer = true }, Color.red);
 
-      Assert.NotSame(prefab, ui.gameObject);
+      Assert.NotSame(Game.Assets.IngameUIPrefab, ui);
       Assert.Equal(Color.red, ui.StartCountdown.Text.color);
       Assert.True(ui.RoundCap.activeSelf && ui.RoundTimer.activeSelf);
       Assert.False(ui.WaveCount.activeSelf || ui.EndRoundInfo.activeSelf || ui.ScoreReferences[0].gameObject.activeSelf);

@@ -18,9 +18,9 @@ using Sim = Quantum.Retimed.Assets;
 public unsafe class WorldTests {
   static T Prefab<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
 
-  static QuantumWorld World(Camera camera, LevelReferences level) {
+  static QuantumWorld World(Camera camera, LevelReferences level, TeamMode teamMode = TeamMode.FreeForAll, int playerCount = 2, bool hud = false) {
     var config = Simulation.Level();
-    ((LevelData)config.Map.Instance.UserAsset.Instance).SpawnPoints = new[] { new FPVector2(-2, 1), new FPVector2(2, 1) };
+    ((LevelData)config.Map.Instance.UserAsset.Instance).SpawnPoints = new[] { new FPVector2(-2, 1), new FPVector2(2, 1), new FPVector2(0, 1) };
     GameSettings.Instance.PlayerSettings.Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_50, 1) };
     GameSettings.Instance.PlayerSettings.StartAmmunition = 1;
 
@@ -68,11 +68,17 @@ public unsafe class WorldTests {
     Game.Assets = assets;
     Game.Pool = new GamePool(assets, null);
 
-    var settings = new Sim.RoundSettings { LevelMode = LevelMode.Local };
+    var settings = new Sim.RoundSettings { LevelMode = LevelMode.Local, TeamMode = teamMode };
     Game.Current = Prefab<Game>();
     Game.Current.PlayRoundSettings = settings;
-    Game.Current.LocalPlayers = new List<PlayerStartSetting> { new PlayerStartSetting(), new PlayerStartSetting() };
-    return new QuantumWorld(settings, level, config.Map, camera, null);
+    Game.Current.LocalPlayers = Enumerable.Range(0, playerCount).Select(i => new PlayerStartSetting { TeamID = teamMode == TeamMode.Team ? i % 2 : i }).ToList();
+    IngameUI ui = null;
+    if (hud) {
+      assets.IngameUIPrefab = Tests.View.IngameUITests.Prefab();
+      assets.UISettings = ScriptableObject.CreateInstance<UISettings>();
+      ui = IngameUI.Create(camera, settings, Color.white);
+    }
+    return new QuantumWorld(settings, level, config.Map, camera, ui);
   }
 
   static void Update(QuantumWorld world, float seconds) {
@@ -145,6 +151,26 @@ public unsafe class WorldTests {
     timeCopy.Read(ref buffer);
     Assert.Equal((grass.Offset, grass.Frequency, grass.Intensity), (grassCopy.Offset, grassCopy.Frequency, grassCopy.Intensity));
     Assert.Equal((time.Scale, time.Time, time.SlomotionTimeScale), (timeCopy.Scale, timeCopy.Time, timeCopy.SlomotionTimeScale));
+    world.Destroy();
+  }
+
+  [Theory]
+  [InlineData(TeamMode.FreeForAll, 3)]
+  [InlineData(TeamMode.Team, 2)]
+  public void TheHudShowsAScoreDisplayPerPlayerOrPerTeamAndItsScore(TeamMode teamMode, int displays) {
+    var world = World(Prefab<Camera>(), Prefab<LevelReferences>(), teamMode, 3, true);
+    Update(world, 0.1f);
+
+    var shown = world.LocalComponents.ScoreDisplays.Displays;
+    Assert.Equal(displays, shown.Count);
+    Assert.All(shown, d => Assert.True(d.Reference.gameObject.activeSelf));
+    Assert.Equal(3, shown.Sum(d => teamMode == TeamMode.Team ? d.Players.Count : 1));
+    Assert.Equal("0", shown[0].Reference.ScoreText.text);
+
+    var f = world.QuantumGame.Frames.Current;
+    *f.Global->Round.Scores(shown[1].TeamID) = 2;
+    Update(world, 0.05f);
+    Assert.Equal("2", shown[1].Reference.ScoreText.text);
     world.Destroy();
   }
 }
