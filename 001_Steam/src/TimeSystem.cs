@@ -3,7 +3,7 @@ using Quantum;
 using UnityEngine;
 
 /// <summary>
-/// The view of slow motion: the players' slow-motion bubbles, the pitch of slowed sounds, and the local time
+/// The view of slow motion: the players' slow-motion bubbles (grown by their tween, with their sounds), the pitch of slowed sounds, and the local time
 /// of the level's decorations, which run slowed inside an active bubble.
 /// </summary>
 public static class TimeSystem
@@ -24,10 +24,26 @@ public static class TimeSystem
 
       var active = player->SlowmotionCircle.IsActive;
       local.Root.position = player->Transform2D.Position.ToUnityVector3();
-      if (local.Circle.activeSelf != active)
+      if (active && !local.TweenExpanding)
       {
-        local.Circle.SetActive(active);
-        TransformUtil.SetLocalScale(local.Circle.transform, active ? LocalSlowmotionCircle.SCALE : 0);
+        local.TweenExpanding = true;
+        local.ScaleTween.Reset();
+        local.ScaleTween.Play();
+        local.Circle.SetActive(true);
+        local.SoundStart.Play();
+        local.SoundLoop.Play();
+      }
+      else if (!active && local.Circle.activeSelf)
+      {
+        local.TweenExpanding = false;
+        local.Release();
+        local.SoundLoop.Stop();
+      }
+
+      if (active)
+      {
+        local.ScaleTween.Update(Time.deltaTime);
+        TransformUtil.SetLocalScale(local.Circle.transform, local.ScaleTween.Value);
       }
     }
   }

@@ -50,6 +50,8 @@ public unsafe class WorldTests {
     assets.QuickChatSelection = Prefab<QuickChatSelection>();
     assets.SlowmotionBubble = Prefab<SlowmotionReferences>();
     assets.SlowmotionBubble.Circle = new GameObject("Circle");
+    assets.SlowmotionBubble.Circle.transform.SetParent(assets.SlowmotionBubble.transform, false);
+    assets.SlowmotionBubble.SlomotionStart = assets.SlowmotionBubble.SlomotionLoop = assets.SlowmotionBubble.gameObject.AddComponent<AudioSource>();
     assets.DestructionPiecePrefab = Prefab<DestructionPieceReference>();
     assets.DestructionPiecePrefab.Filter = assets.DestructionPiecePrefab.gameObject.AddComponent<MeshFilter>();
     assets.DestructionPiecePrefab.Renderer = assets.DestructionPiecePrefab.gameObject.AddComponent<MeshRenderer>();
@@ -107,6 +109,7 @@ public unsafe class WorldTests {
     var second = f.GetPlayer((EntityRefPlayer)players[1]);
     Assert.Equal(second->Transform2D.Position.ToUnityVector3(), views[1].transform.position);
     var character = world.LocalComponents.GetPlayerInstance(players[1]).Character.SkeletonAnimation;
+    Assert.False(world.LocalComponents.GetLocalSlowmotionCircle(players[1]).Circle.activeSelf);
     Assert.Equal(("Duck_Blue", second->PlayerAnimation.Current.Type.ToString()), (character.Skeleton.Skin.Name, character.AnimationState.GetCurrent(0).Animation.Name));
     var view = f.Global->CameraMovement.CurrentPosition.CameraPosition;
     Assert.Equal(new Vector3(view.Position.X.AsFloat, view.Position.Y.AsFloat, -10), camera.transform.position);
