@@ -36,7 +36,10 @@ public static class UnityDB {
   }
 
   /// <summary>Loads the assets under Resources/DB and adds their simulation assets to the simulation's DB.</summary>
-  public static void Init() => Load();
+  public static void Init() {
+    Load();
+    foreach (var asset in _assets.Values) DB.Add(asset.AssetObject);
+  }
 
   static void Load() {
     if (_assets != null) return;

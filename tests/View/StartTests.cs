@@ -3,8 +3,14 @@ using UnityEngine;
 using Xunit;
 
 public class StartTests {
+  /// <summary>The player loop runs every active MonoBehaviour: only the example's scene may be there.</summary>
+  static void Clear() {
+    foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>()) UnityEngine.Object.Destroy(go);
+  }
+
   [Fact]
   public void TheStartAsTheExampleRunsItPlaysALocalRoundWhereTheConnectedDevicesSpawn() {
+    Clear();
     var log = new System.IO.StringWriter();
     var stdout = Console.Out;
     Console.SetOut(log);
@@ -15,7 +21,7 @@ public class StartTests {
     } finally {
       Game.Current.MainState.Pop();
       Console.SetOut(stdout);
-      foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>()) UnityEngine.Object.Destroy(go);
+      Clear();
     }
     var text = log.ToString();
     Assert.Contains("On Game Start", text);
