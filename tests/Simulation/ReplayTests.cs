@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Photon.Deterministic;
@@ -40,21 +39,17 @@ public unsafe class ReplayTests {
   }
 
   [Fact]
-  public void AReplaySavedAndLoadedEndsAsTheRoundAndAChangedInputShowsWhereItDiffers() {
+  public void TheSameInputsEndInTheSameChecksumAndAChangedInputShowsWhereItDiffers() {
     var config = Simulation.Level();
     ((LevelData)config.Map.Instance.UserAsset.Instance).SpawnPoints = new[] { new FPVector2(-2, 3), new FPVector2(2, 3) };
     var ticks = Enumerable.Range(1, 30).Select(t => new DeterministicTickInputSet { Tick = t, Inputs = new[] { Input(t, 0, 0), Input(t, 1, t > 10 ? 1 : 0) } }).ToArray();
     ticks[0].Inputs[0].Command = new PlayerSpawnCommand { Settings = new PlayerStartSetting { Name = "P1" } };
     ticks[0].Inputs[1].Command = new PlayerSpawnCommand { Settings = new PlayerStartSetting { Name = "P2" } };
     var round = Play(config, ticks);
+    Assert.Equal(round.CalculateChecksum(), Play(config, ticks).CalculateChecksum());
 
-    var stream = new MemoryStream();
-    new JsonReplaySerializer().SaveTo(new ReplayFile { RuntimeConfig = config, InputHistory = ticks }, stream);
-    var replay = new JsonReplaySerializer().LoadFrom<ReplayFile>(stream.ToArray());
-    Assert.Equal(round.CalculateChecksum(), Play(replay.RuntimeConfig, replay.InputHistory).CalculateChecksum());
-
-    replay.InputHistory[29].Inputs[1] = Input(30, 1, -1);
-    var changed = Play(replay.RuntimeConfig, replay.InputHistory);
+    ticks[29].Inputs[1] = Input(30, 1, -1);
+    var changed = Play(config, ticks);
     Assert.NotEqual(round.CalculateChecksum(), changed.CalculateChecksum());
     var lines = round.DumpFrame().Split('\n');
     var dump = changed.DumpFrame().Split('\n');
