@@ -21,6 +21,9 @@ public unsafe class ReplayWorldTests {
   public void ARoundsInputsSavedAsAReplayAndPlayedByTheReplayStateEndInTheRoundsChecksum() {
     var folder = Directory.CreateTempSubdirectory().FullName;
     FileLocations.IniPath = Path.Combine(folder, "Settings.ini");
+    // Other tests leave their own assets in the simulation's DB; the game's come from Resources.
+    DB.Clear();
+    foreach (var asset in Resources.LoadAll<AssetBase>("DB").Where(a => a.AssetObject != null)) DB.Add(asset.AssetObject);
     var root = new GameObject("Game");
     var references = root.AddComponent<MainSceneReferences>();
     references.Camera = new GameObject("Camera").AddComponent<Camera>();
