@@ -24,6 +24,7 @@ public unsafe class WorldTests {
     ((LevelData)config.Map.Instance.UserAsset.Instance).SpawnPoints = new[] { new FPVector2(-2, 1), new FPVector2(2, 1) };
     GameSettings.Instance.PlayerSettings.Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_50, 1) };
     GameSettings.Instance.PlayerSettings.StartAmmunition = 1;
+    GameSettings.Instance.PlayerSettings.ShotsPerSecond = 4;
 
     var assets = ScriptableObject.CreateInstance<AssetsReferences>();
     assets.PlayerPrefab = Prefab<PlayerReferences>();
@@ -72,6 +73,14 @@ public unsafe class WorldTests {
     particle.Particle.Systems = new[] { Prefab<ParticleSystem>(), Prefab<ParticleSystem>() };
     UnityDB.Add(sound);
     UnityDB.Add(particle);
+    assets.Bullet = Prefab<BulletReference>();
+    assets.Bullet.Renderer = assets.Bullet.gameObject.AddComponent<SpriteRenderer>();
+    assets.Bullet.LineRenderers = new[] { assets.Bullet.gameObject.AddComponent<LineRenderer>() };
+    assets.Bullet.LineRenderers[0].sharedMaterial = new Material((Shader)null);
+    assets.GeneralBulletSettings = ScriptableObject.CreateInstance<BulletSettings>();
+    var bullet = ScriptableObject.CreateInstance<BulletSettingAsset>();
+    bullet.Settings = GameSettings.Instance.PlayerSettings.Bullet;
+    UnityDB.Add(bullet);
     Game.Assets = assets;
     Game.Pool = new GamePool(assets, null);
 
@@ -114,6 +123,18 @@ public unsafe class WorldTests {
     var view = f.Global->CameraMovement.CurrentPosition.CameraPosition;
     Assert.Equal(new Vector3(view.Position.X.AsFloat, view.Position.Y.AsFloat, -10), camera.transform.position);
     Assert.Equal(view.OrthographicSize.AsFloat, camera.orthographicSize);
+
+    // Both players aim right and fire: each shot gets a pooled bullet view with its trail.
+    Rewired.ReInput.players.GetPlayer(0).Axes[15] = 1;
+    Rewired.ReInput.players.GetPlayer(0).Buttons[4] = true;
+    Update(world, 0.05f);
+    Rewired.ReInput.players.GetPlayer(0).Buttons[4] = false;
+    var bullets = f.GetAllBullets();
+    Assert.True(bullets.Next());
+    var shot = world.LocalComponents.GetLocalBullet(bullets.Current->EntityRef).Reference;
+    Assert.Equal(bullets.Current->Transform2D.Position.ToUnityVector3(), shot.transform.position);
+    var trail = bullets.Current->BulletComponent.PositionCount;
+    Assert.Equal((true, trail), (trail > 0, shot.LineRenderers[0].positionCount));
 
     var first = f.GetPlayer((EntityRefPlayer)players[0]);
     DeathSystem.KillPlayer(f, first, players[1], 0, first->Transform2D.Position, f.Global->Time.Time);
