@@ -39,12 +39,13 @@ public static class Program
     return game;
   }
 
-  /// <summary>A debug scene: one object with the named MonoBehaviour.</summary>
+  /// <summary>A debug scene: its saved object (Resources/Scenes/Name), else one object with the named MonoBehaviour.</summary>
   public static MonoBehaviour Scene(string name)
   {
     var type = AppDomain.CurrentDomain.GetAssemblies().Append(typeof(Game).Assembly).Distinct()
       .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t))
       ?? throw new ArgumentException($"No MonoBehaviour named {name}");
+    if (Resources.Load("Scenes/" + name, type) is MonoBehaviour saved) return UnityEngine.Object.Instantiate(saved);
     return (MonoBehaviour)new GameObject(name).AddComponent(type);
   }
 
@@ -104,5 +105,6 @@ public static class Program
         if (b.enabled && started.Contains(b)) Send(b, "LateUpdate");
       MonoBehaviour.RunCoroutines();
     }
+    foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) Send(b, "OnApplicationQuit");
   }
 }

@@ -68,6 +68,11 @@ public class Game : MonoBehaviour
     MainState.Update(UIInput);
   }
 
+  void OnApplicationQuit()
+  {
+    Analytics.Instance.SessionEnd();
+  }
+
   void OnDrawGizmos()
   {
     DebugOnDrawGizmos?.Invoke();

@@ -59,6 +59,7 @@ public class PlayState : MonoBehaviour, IState
     var references = Instantiate(Resources.Load<LevelReferences>(level.ScenePath));
     var camera = game.References.Camera;
     World = new QuantumWorld(settings, references, level.Map, camera, IngameUI.Create(camera, settings, level.Color));
+    Analytics.Instance.RoundStart();
     _actions = null;
     _exit = null;
   }
@@ -74,7 +75,9 @@ public class PlayState : MonoBehaviour, IState
 
   void OnRoundEnd(EventRoundEnd e, IDeterministicGame game)
   {
-    if (game == World?.QuantumGame) Debug.Log($"Round end: team {e.RoundEndData.WinnerTeamID} wins");
+    if (game != World?.QuantumGame) return;
+    Debug.Log($"Round end: team {e.RoundEndData.WinnerTeamID} wins");
+    Analytics.Instance.RoundEnd(World.Settings.PlayerCount, World.Settings.TeamMode);
   }
 
   void OnShowRoundExitActions(EventShowRoundExitActions e, IDeterministicGame game)

@@ -1,6 +1,7 @@
 using System.Reflection;
 using Photon.Deterministic;
 using EGameState = Quantum.EGameState;
+using EventRoundEnd = Quantum.EventRoundEnd;
 using Quantum.Retimed.Assets;
 using Quantum.States;
 using Steam;
@@ -113,6 +114,22 @@ namespace Tests.View
       ui.OnGameplaySelectionUpdate(new GameplaySelection { State = EGameState.OnlineLobby, RoundMode = RoundMode.Story });
       Assert.False(ui.Root.activeSelf);
       Assert.Equal("Menu/Singleplayer", ui.RoundModeText.Term);
+    }
+
+    [Fact]
+    public void AnalyticsReportsTheRoundWhenItsRoundEnds()
+    {
+      var play = Scene<PlayState>();
+      play.World = (QuantumWorld)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(QuantumWorld));
+      play.World.QuantumGame = new QuantumGame(new QuantumGameCallbacks());
+      play.World.Settings = new RoundSettings { PlayerCount = 3, TeamMode = TeamMode.Team };
+      play.Init();
+      // Another game's round end is not this round's.
+      EventRoundEnd.OnRaisedFromGame(new EventRoundEnd(), new QuantumGame(new QuantumGameCallbacks()));
+      EventRoundEnd.OnRaisedFromGame(new EventRoundEnd(), play.World.QuantumGame);
+      var reports = UnityEngine.Analytics.Analytics.Events.FindAll(e => e.Name == "round_end" && (int)e.Data["player_count"] == 3);
+      Assert.Single(reports);
+      Assert.Equal(TeamMode.Team, reports[0].Data["vs_mode"]);
     }
   }
 }
