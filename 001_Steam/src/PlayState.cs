@@ -79,6 +79,7 @@ public class PlayState : MonoBehaviour, IState
     var camera = game.References.Camera;
     World = new QuantumWorld(settings, references, level.Map, camera, IngameUI.Create(camera, settings, level.Color));
     World.LocalComponents.OnCreate += OnCreate;
+    Analytics.Instance.RoundStart();
     _actions = null;
     _exit = null;
   }
@@ -94,7 +95,9 @@ public class PlayState : MonoBehaviour, IState
 
   void OnRoundEnd(EventRoundEnd e, IDeterministicGame game)
   {
-    if (game == World?.QuantumGame) Debug.Log($"Round end: team {e.RoundEndData.WinnerTeamID} wins");
+    if (game != World?.QuantumGame) return;
+    Debug.Log($"Round end: team {e.RoundEndData.WinnerTeamID} wins");
+    Analytics.Instance.RoundEnd(World.Settings.PlayerCount, World.Settings.TeamMode);
   }
 
   void OnShowRoundExitActions(EventShowRoundExitActions e, IDeterministicGame game)
