@@ -176,6 +176,9 @@ public unsafe class WorldTests {
     var world = World(Prefab<Camera>(), Prefab<LevelReferences>(), teamMode, 3, true);
     Update(world, 0.1f);
 
+    // The fight countdown runs from the game's start.
+    Assert.True(world.UI.StartCountdown.gameObject.activeSelf);
+    Assert.Equal("3", world.UI.StartCountdown.Text.text);
     var shown = world.LocalComponents.ScoreDisplays.Displays;
     Assert.Equal(displays, shown.Count);
     Assert.All(shown, d => Assert.True(d.Reference.gameObject.activeSelf));
