@@ -32,6 +32,7 @@ public static class Program
     var references = root.AddComponent<MainSceneReferences>();
     references.Camera = camera;
     references.Play = root.AddComponent<PlayState>();
+    references.Replay = root.AddComponent<ReplayState>();
     references.CommunityEvent = root.AddComponent<CommunityEvent>();
     references.Chat = ui.gameObject.AddComponent<Chat>();
     var game = root.AddComponent<Game>();

@@ -60,6 +60,7 @@ public class Game : MonoBehaviour
     PlayRoundSettings.StationaryCam = UserSettings.StationaryCam || Assets.LevelSettings.Levels[PlayRoundSettings.LevelIndex].StationaryCam;
 
     MainState.Add(References.Play);
+    MainState.Add(References.Replay);
     MainState.Push(EGameState.Play);
   }
 

@@ -59,7 +59,6 @@ public unsafe class ReplayWorldTests {
       references.Replay.FilePath = Path.Combine(folder, "replay.json");
       using (var file = File.Create(references.Replay.FilePath)) new JsonReplaySerializer().SaveTo(replay, file);
 
-      game.MainState.Add(references.Replay);
       game.MainState.Push(EGameState.Replay);
       var played = references.Replay.World.QuantumGame;
       for (var i = 0; i < 300 && game.MainState.State == EGameState.Replay; i++) {
