@@ -37,8 +37,8 @@ public static class UnityDB {
 
   /// <summary>Loads the assets under Resources/DB and adds their simulation assets to the simulation's DB.</summary>
   public static void Init() {
+    _assets = null;
     Load();
-    foreach (var asset in _assets.Values) DB.Add(asset.AssetObject);
   }
 
   static void Load() {

@@ -3,9 +3,13 @@ using UnityEngine;
 using Xunit;
 
 public class StartTests {
-  /// <summary>The player loop runs every active MonoBehaviour: only the example's scene may be there.</summary>
+  /// <summary>The player loop runs every active MonoBehaviour: only the example's scene may be there; the devices are let go.</summary>
   static void Clear() {
     foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>()) UnityEngine.Object.Destroy(go);
+    foreach (var device in Rewired.ReInput.players.Players) {
+      device.Buttons.Clear();
+      device.Axes.Clear();
+    }
   }
 
   [Fact]
