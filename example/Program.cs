@@ -1,6 +1,7 @@
 // The host's part (what Unity does for the game): builds the objects of the main scene, connects two scripted
 // devices and runs the player loop (Awake, Start, then Update and LateUpdate each frame at a fixed step).
-// Arguments: [Scene] [seconds] [Name=value …]; a scene is any MonoBehaviour class, run instead of the main scene;
+// Arguments: [Scene[.Button]] [seconds] [Name=value …]; a scene is any MonoBehaviour class, run instead of the main
+// scene; a button (an editor tool's inspector button, a method without arguments) is pressed once at the start;
 // Name=value arguments reach UserSettings through the process's command line.
 using System;
 using System.Collections.Generic;
@@ -42,11 +43,14 @@ public static class Program
   /// <summary>A debug scene: its saved object (Resources/Scenes/Name), else one object with the named MonoBehaviour.</summary>
   public static MonoBehaviour Scene(string name)
   {
+    var button = name.Split('.').Skip(1).FirstOrDefault();
+    name = name.Split('.')[0];
     var type = AppDomain.CurrentDomain.GetAssemblies().Append(typeof(Game).Assembly).Distinct()
       .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t))
       ?? throw new ArgumentException($"No MonoBehaviour named {name}");
-    if (Resources.Load("Scenes/" + name, type) is MonoBehaviour saved) return UnityEngine.Object.Instantiate(saved);
-    return (MonoBehaviour)new GameObject(name).AddComponent(type);
+    var scene = Resources.Load("Scenes/" + name, type) is MonoBehaviour saved ? UnityEngine.Object.Instantiate(saved) : (MonoBehaviour)new GameObject(name).AddComponent(type);
+    if (button != null) type.GetMethod(button, Type.EmptyTypes).Invoke(scene, null);
+    return scene;
   }
 
   /// <summary>Two gamepads on Rewired players 0 and 1.</summary>

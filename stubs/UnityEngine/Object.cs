@@ -379,7 +379,9 @@ namespace UnityEngine
             {
                 var top = c.stack.Peek();
                 if (top.Current is WaitForSeconds w && Time.time < w.until) return true;
-                if (!top.MoveNext()) { c.stack.Pop(); continue; }
+                // As in Unity, an exception ends the coroutine and is logged.
+                try { if (!top.MoveNext()) { c.stack.Pop(); continue; } }
+                catch (Exception e) { Debug.LogException(e); return false; }
                 if (top.Current is IEnumerator nested) { c.stack.Push(nested); continue; }
                 return true;
             }

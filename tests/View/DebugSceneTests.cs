@@ -131,5 +131,27 @@ namespace Tests.View
       Assert.Single(reports);
       Assert.Equal(TeamMode.Team, reports[0].Data["vs_mode"]);
     }
+  
+    [Fact]
+    public void ColliderBakeWritesHitBoxesAndDeathBoxesIntoTheSkinSettings()
+    {
+      var tool = Object.Instantiate((ExtractPlayerColliderInfo)Resources.Load("Scenes/ExtractPlayerColliderInfo", typeof(ExtractPlayerColliderInfo)));
+      var skin = new CharacterSkinSetting { AnimationSettings = new Quantum.Retimed.Assets.CharacterAnimationSettings() };
+      tool.GameSettings = ScriptableObject.CreateInstance<GameSettingsScriptableObject>();
+      tool.GameSettings.CharacterSkinSettings = new[] { ScriptableObject.CreateInstance<CharacterSkinSettingAsset>() };
+      tool.GameSettings.CharacterSkinSettings[0].Value = skin;
+      for (var bake = tool.ExecuteBackeAsync(); bake.MoveNext();) { }
+
+      // The hit box is the unit square, the flipped one its mirror; the part's mesh spans x -0.5..0.5, y 0..2, so its
+      // death box has half sizes 0.5 and 1 around (0, 1).
+      Assert.Equal(4, skin.Colliders[0].Vertices.Length);
+      Assert.Equal(-skin.Colliders[0].Vertices[1].X, skin.FlippedColliders[0].Vertices[1].X);
+      var frames = skin.AnimationSettings.Animations[0].Frames;
+      Assert.Equal(2, frames.Length);
+      var box = frames[1].SubskinDeathColliders[0].Collider[0];
+      Assert.Equal((0f, 1f), (box.Position.X.AsFloat, box.Position.Y.AsFloat));
+      Assert.Equal(1.5f, box.Extends.X.AsFloat + box.Extends.Y.AsFloat, 3);
+      Assert.Equal(0.5f, box.Extends.X.AsFloat * box.Extends.Y.AsFloat, 3);
+    }
   }
 }
