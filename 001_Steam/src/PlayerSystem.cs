@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The simulation's PlayerSystem with its view part: each player's view object follows its entity, faces
-/// its direction and plays the Spine animation of its animation state.
+/// its direction and plays the Spine animation of its animation state at its local time scale.
 /// </summary>
 public class PlayerSystem : Quantum.Retimed.Systems.PlayerSystem
 {
@@ -27,6 +27,7 @@ public class PlayerSystem : Quantum.Retimed.Systems.PlayerSystem
       var animation = localComponents.GetLocalPlayerAnimation(player->EntityRef);
       var type = player->PlayerAnimation.Current.Type;
       var skeleton = instance.Character.SkeletonAnimation;
+      skeleton.timeScale = player->LocalTime.Scale.AsFloat;
       if (animation.AppliedAnimation != type || skeleton.AnimationState.GetCurrent(0) == null)
       {
         var settings = Game.Assets.CharacterSkins[player->PlayerSkin.BaseSkinID].AnimationSettings;

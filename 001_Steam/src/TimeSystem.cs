@@ -3,8 +3,9 @@ using Quantum;
 using UnityEngine;
 
 /// <summary>
-/// The view of slow motion: the players' slow-motion bubbles (grown by their tween, with their sounds), the pitch of slowed sounds, and the local time
-/// of the level's decorations, which run slowed inside an active bubble.
+/// The view of slow motion: the players' slow-motion bubbles (grown by their tween, with their sounds), the
+/// pitch of slowed sounds, the speed of slowed particles, and the local time of the level's decorations, which
+/// run slowed inside an active bubble.
 /// </summary>
 public static class TimeSystem
 {
@@ -58,6 +59,17 @@ public static class TimeSystem
       if (local.Source != null)
       {
         local.Source.pitch = local.DefaultPitch * sound->LocalTime.Scale.AsFloat;
+      }
+    }
+
+    var particles = f.GetAllSlowmotionParticleEffects();
+    while (particles.Next())
+    {
+      var local = localComponents.GetLocalParticleEffect(particles.Current->EntityRef);
+      for (int i = 0; local.Systems != null && i < local.Systems.Systems.Length; i++)
+      {
+        var main = local.Systems.Systems[i].main;
+        main.simulationSpeed = particles.Current->LocalTime.Scale.AsFloat;
       }
     }
   }
