@@ -187,6 +187,14 @@ public unsafe class WorldTests {
     timeCopy.Read(ref buffer);
     Assert.Equal((grass.Offset, grass.Frequency, grass.Intensity), (grassCopy.Offset, grassCopy.Frequency, grassCopy.Intensity));
     Assert.Equal((time.Scale, time.Time, time.SlomotionTimeScale), (timeCopy.Scale, timeCopy.Time, timeCopy.SlomotionTimeScale));
+
+    // Inside a player's active slow-motion bubble the grass runs at the slow-motion time scale.
+    var f = world.QuantumGame.Frames.Current;
+    var player = f.GetPlayer((EntityRefPlayer)Players(f)[0]);
+    player->SlowmotionCircle = new SlowmotionCircle { IsActive = true, RadiusSqr = 100 };
+    TimeSystem.SetLocalTimeScales(f, world.Entities);
+    TimeSystem.UpdateTime(world.Entities, 1);
+    Assert.Equal((TimeSystem.SLOMOTION_TIME_SCALE, 0.3f), (time.Scale, time.Time));
     world.Destroy();
   }
 
