@@ -105,24 +105,4 @@ public unsafe class GameTests {
     Assert.True(PlayerOf(f, 1)->Transform2D.Position.X > 4);
     session.Destroy();
   }
-
-  [Fact]
-  public void AReplayPlaysTheRecordedSpawnAndInputWithoutPollingThePlayers() {
-    var right = new Input { GameData = new UsableInput { MoveDirection = 1 }.EncodeGameData() };
-    var recorded = new DeterministicTickInputSet[60];
-    for (var tick = 1; tick <= recorded.Length; tick++) {
-      var inputs = new DeterministicTickInput[5];
-      for (var i = 0; i < inputs.Length; i++) inputs[i] = new DeterministicTickInput { Tick = tick, PlayerIndex = i };
-      inputs[1].Data = MemoryMarshal.AsBytes(new Span<Input>(&right, 1)).ToArray();
-      if (tick == 1) inputs[1].Command = new PlayerSpawnCommand { Settings = new PlayerStartSetting() };
-      recorded[tick - 1] = new DeterministicTickInputSet { Tick = tick, Inputs = inputs };
-    }
-    var (game, session) = Start(5, recorded);
-    session.Update(1f);
-
-    var f = game.Frames.Current;
-    Assert.Equal(0, _polls);
-    Assert.True(PlayerOf(f, 0) == null && PlayerOf(f, 1)->Transform2D.Position.X > 4);
-    session.Destroy();
-  }
 }

@@ -78,7 +78,7 @@ namespace Quantum.Retimed.Systems {
 						if (next < 0 || IsLevelActive(roundSettings, next))
 							break;
 					}
-					if (next >= 0)
+					if (next >= 0 && IsLevelActive(roundSettings, next))
 						selection->CursorIndex = next;
 				}
 
