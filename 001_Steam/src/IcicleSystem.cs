@@ -2,7 +2,7 @@ using Quantum;
 
 /// <summary>
 /// The simulation's IcicleSystem with its view part: each icicle's droppable part follows its entity, and its
-/// broken parts show while it lies broken.
+/// broken parts show while it lies broken; it takes the icicle art of its colour when that changes.
 /// </summary>
 public class IcicleSystem : Quantum.Retimed.Systems.IcicleSystem
 {
@@ -23,6 +23,13 @@ public class IcicleSystem : Quantum.Retimed.Systems.IcicleSystem
       {
         local.StateApplyed = icicle->Fields.State;
         local.Reference.BrokenRoot.SetActive(local.StateApplyed == IcicleState.Laying);
+      }
+      if (local.AppliedColorID != icicle->Fields.ColorID)
+      {
+        local.AppliedColorID = icicle->Fields.ColorID;
+        var skin = Game.Assets.ColorSkins[local.AppliedColorID];
+        local.Reference.Renderer.sprite = skin.Icicle;
+        for (int i = 0; i < local.Reference.BrokenRenderers.Length; i++) local.Reference.BrokenRenderers[i].sprite = skin.BrokenIciclePieces[i];
       }
     }
   }

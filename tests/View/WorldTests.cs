@@ -25,6 +25,10 @@ public unsafe class WorldTests {
     GameSettings.Instance.PlayerSettings.Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_50, 1) };
     GameSettings.Instance.PlayerSettings.StartAmmunition = 1;
     GameSettings.Instance.PlayerSettings.ShotsPerSecond = 4;
+    // An icicle hangs high on the right for each icicle view of the level.
+    ((LevelData)config.Map.Instance.UserAsset.Instance).Icicles = level.Icicles.Select(_ => new IciclePosition { StartPosition = new FPVector2(8, 8) }).ToArray();
+    var shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_20, FP._0_50) };
+    GameSettings.Instance.IcicleSettings = new Sim.IcicleSettings { DeathTrigger = shape, WallCollider = shape, Collider = new[] { FPVector2.Zero, FPVector2.One, new FPVector2(1, 0) } };
 
     var assets = ScriptableObject.CreateInstance<AssetsReferences>();
     assets.PlayerPrefab = Prefab<PlayerReferences>();
@@ -195,6 +199,28 @@ public unsafe class WorldTests {
     TimeSystem.SetLocalTimeScales(f, world.Entities);
     TimeSystem.UpdateTime(world.Entities, 1);
     Assert.Equal((TimeSystem.SLOMOTION_TIME_SCALE, 0.3f), (time.Scale, time.Time));
+    world.Destroy();
+  }
+
+  [Fact]
+  public void AnIcicleViewTakesTheArtOfItsIciclesColourWhenItChanges() {
+    var view = Prefab<IcicleReferences>();
+    (view.Droppable, view.BrokenRoot, view.Renderer) = (view.transform, new GameObject("Broken"), Prefab<SpriteRenderer>());
+    view.BrokenRenderers = new[] { Prefab<SpriteRenderer>() };
+    var level = Prefab<LevelReferences>();
+    level.Icicles = new[] { view };
+    var world = World(Prefab<Camera>(), level);
+    var skin = ScriptableObject.CreateInstance<ColorSkin>();
+    (skin.Icicle, skin.BrokenIciclePieces) = (new Sprite(), new[] { new Sprite() });
+    Game.Assets.ColorSkins = new[] { Game.Assets.ColorSkins[0], skin };
+    Update(world, 0.1f);
+    Assert.Null(view.Renderer.sprite);
+
+    var icicles = world.QuantumGame.Frames.Current.GetAllIcicles();
+    Assert.True(icicles.Next());
+    icicles.Current->Fields.ColorID = 1;
+    Update(world, 0.05f);
+    Assert.Equal((skin.Icicle, skin.BrokenIciclePieces[0]), (view.Renderer.sprite, view.BrokenRenderers[0].sprite));
     world.Destroy();
   }
 
