@@ -123,6 +123,14 @@ public unsafe class StoryModeTests {
     Assert.True(walkerX[^1] < 2 && walker->Fields.WalkDirection == -1 && walker->Fields.State == WalkerState.Walk);
     Assert.False(f.GetAllBombs().Next());
     Assert.Equal(DeathState.Dead, player->PlayerDeath.State);
+    var walking = (WalkerEnemy)walker->Enemy.Settings;
+    walking.ChargeRange = walking.ChargeSpeed = 9;
+    walker->Fields.WalkDirection = 1;
+    CreatePlayer(f, new FPVector2(3, 1));
+    Simulation.Step(f, 2);
+    Assert.True(walker->Fields.State == WalkerState.Charge && f.SlowmotionSoundEffectExists(walker->Fields.RunSound));
+    Simulation.Step(f, 60);
+    Assert.True(walker->Fields.State == WalkerState.Walk && !f.SlowmotionSoundEffectExists(walker->Fields.RunSound));
   }
 
   [Fact]

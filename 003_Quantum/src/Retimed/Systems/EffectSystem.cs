@@ -13,13 +13,14 @@ namespace Quantum.Retimed.Systems {
 		/// The view plays the sound when the entity appears. With a parent the sound follows it and
 		/// goes with it; a looping sound lives until it is destroyed.
 		/// </summary>
-		public static unsafe void CreateSoundEffect(Frame f, SoundEffectLink settings, FPVector2 position, EntityRef parent, bool loop) {
+		public static unsafe EntityRefSlowmotionSoundEffect CreateSoundEffect(Frame f, SoundEffectLink settings, FPVector2 position, EntityRef parent, bool loop) {
 			var sound = f.CreateSlowmotionSoundEffect();
 			sound->Transform2D.Position = position;
 			sound->Fields.SoundEffect = settings.Instance;
 			sound->TransformParent.Parent = parent;
 			sound->LocalTime.Reset();
 			sound->LifeSpan.EndTime = loop ? FP.MaxValue : EFFECT_LIFE_SPAN;
+			return (EntityRefSlowmotionSoundEffect) sound->EntityRef;
 		}
 
 		public static unsafe void CreateParticleEffect(Frame f, ParticleEffectLink settings, FPVector2 position, FP angle = default) {

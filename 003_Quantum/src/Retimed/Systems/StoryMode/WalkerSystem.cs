@@ -55,6 +55,7 @@ namespace Quantum.Retimed.Systems.StoryMode
                     EffectSystem.CreateSoundEffect(f, audio.WalkerCrash, position);
                     if (--fields->ChargeBouncesLeft < 0)
                     {
+                        f.DestroySlowmotionSoundEffect(fields->RunSound);
                         fields->State = WalkerState.Walk;
                         walker->Enemy.StunnEndTime = time + settings.CrashStunDuration;
                         walker->DynamicBody.Velocity.X = 0;
@@ -66,7 +67,7 @@ namespace Quantum.Retimed.Systems.StoryMode
                     fields->State = WalkerState.Charge;
                     fields->ActionStartTime = time;
                     fields->ChargeBouncesLeft = settings.ChargeBounces;
-                    EffectSystem.CreateSoundEffect(f, audio.WalkerCharge, position);
+                    fields->RunSound = EffectSystem.CreateSoundEffect(f, audio.WalkerCharge, position, walker->EntityRef, true);
                 }
 
                 walker->DynamicBody.Velocity.X = fields->WalkDirection * (fields->State == WalkerState.Charge ? settings.ChargeSpeed : settings.WalkSpeed);
