@@ -18,10 +18,14 @@ public class StartTests {
     var log = new System.IO.StringWriter();
     var stdout = Console.Out;
     Console.SetOut(log);
+    int decorations;
+    float cloudX;
     try {
       Program.MainScene();
       Program.ConnectDevices();
       Program.Run(3);
+      var world = Game.Current.References.Play.World;
+      (decorations, cloudX) = (world.Entities.Entities.Count, world.LocalComponents.CloudComponents[0].Transform.position.x);
     } finally {
       Game.Current.MainState.Pop();
       Console.SetOut(stdout);
@@ -33,5 +37,8 @@ public class StartTests {
     Assert.Contains("Player 0 spawned", text);
     Assert.Contains("Player 1 spawned", text);
     Assert.DoesNotContain("Exception", text);
+    // The level's grass, slow-motion material and animation are local entities; its cloud drifts.
+    Assert.Equal(4, decorations);
+    Assert.NotEqual(0f, cloudX);
   }
 }
