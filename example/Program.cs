@@ -78,6 +78,16 @@ public static class Program
       device.Buttons[4] = t % 1 < 0.1f;
       device.Buttons[7] = t % 5 < 0.1f;
     }
+
+    // Quick chat: player 0 opens the wheel's first category at 2 s, player 1 the second at 3 s; each confirms the
+    // entry it aims at half a second later.
+    for (int i = 0; i < 2; i++)
+    {
+      var device = ReInput.players.GetPlayer(i);
+      var t = time - 2 - i;
+      device.Buttons[19 + i] = t >= 0 && t < 0.2f;
+      device.Buttons[7] |= t >= 0.5f && t < 0.6f;
+    }
   }
 
   static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();

@@ -1,7 +1,10 @@
 using Photon.Deterministic;
 using Quantum;
 using Quantum.Retimed.Assets;
+using Quantum.Retimed.Commands;
+using Quantum.Retimed.Systems;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// The HUD's part in the view update: score displays, each player's shown bullets and quick chat.
@@ -70,8 +73,64 @@ public static class UISystem
     }
   }
 
+  /// <summary>
+  /// A local player's top action button opens the wheel on its category: ActionTop1 the first QuickChats.Length
+  /// chat types, ActionTop2 the next ones up to PlayerLeft (the game's own entries stay off the wheel). The aim
+  /// picks an entry (the first to the right, then counter-clockwise) and a new confirm press sends it.
+  /// </summary>
   public static unsafe void UpdateQuickChat(QuantumGame game, Frame f, int[] localPlayerIndices, LocalComponents localComponents)
   {
+    foreach (var index in localPlayerIndices)
+    {
+      var player = FrameUtil.GetPlayerByPlayerRef(f, index);
+      if (player == null)
+      {
+        continue;
+      }
+
+      var chat = localComponents.GetLocalQuickChat(player->EntityRef);
+      var input = InputSystem.GetLocalInput(f, (PlayerRef) index);
+      var category = input.ActionTop1.IsDown ? 0 : input.ActionTop2.IsDown ? 1 : -1;
+      if (category < 0 && !chat.IsActive)
+      {
+        chat.Reset();
+      }
+      else if (category >= 0 && category != chat.AppliedCategory)
+      {
+        // A confirm button already held does not confirm the new wheel.
+        chat.ActivationTime = Time.unscaledTime;
+        chat.ActionConfirmed = false;
+        chat.AppliedCategory = category;
+        chat.ConfirmButtonPressed = input.Confirm.IsDown;
+      }
+
+      var active = chat.IsActive;
+      if (active)
+      {
+        var first = chat.AppliedCategory * chat.QuickChats.Length;
+        var count = Mathf.Min(chat.QuickChats.Length, (int) ChatType.PlayerLeft - first);
+        var picked = ((Mathf.RoundToInt(input.AimingAngle.AsFloat * count / 360) % count) + count) % count;
+        for (int i = 0; i < chat.QuickChats.Length; i++)
+        {
+          chat.QuickChats[i].Root.SetActive(i < count);
+          if (i < count)
+          {
+            chat.QuickChats[i].Text = I2.Loc.LocalizationManager.GetTranslation("QuickChat/" + (ChatType) (first + i));
+            chat.QuickChats[i].Color = i == picked ? Color.white : Color.gray;
+          }
+        }
+
+        if (input.Confirm.IsDown && !chat.ConfirmButtonPressed)
+        {
+          game.Session.SendCommand(index, new QuickChatCommand((ChatType) (first + picked)));
+          chat.ActionConfirmed = true;
+        }
+      }
+
+      // The press that confirmed stays marked until its release (QuantumWorld keeps it from shooting).
+      chat.ConfirmButtonPressed = input.Confirm.IsDown && (active || chat.ConfirmButtonPressed);
+    }
+
     var players = f.GetAllPlayers();
     while (players.Next())
     {

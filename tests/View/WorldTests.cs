@@ -224,6 +224,32 @@ public unsafe class WorldTests {
     world.Destroy();
   }
 
+  [Fact]
+  public void APlayersTopButtonOpensTheQuickChatWheelAndItsConfirmSendsTheAimedChat() {
+    var world = World(Prefab<Camera>(), Prefab<LevelReferences>());
+    Game.Assets.QuickChatSelection.QuickChats = Enumerable.Range(0, 8).Select(_ => new MultiText { TMPText = Prefab<TMPro.TextMeshProUGUI>(), Root = new GameObject() }).ToArray();
+    Game.Current.References = Prefab<MainSceneReferences>();
+    Game.Current.References.Chat = Prefab<Chat>();
+    Game.Current.LocalPlayers[1].DeviceIndex = 1;
+    Update(world, 0.1f);
+
+    // Player 2 opens the second category and aims up: the wheel shows its four entries, GG second.
+    var device = Rewired.ReInput.players.GetPlayer(1);
+    (device.Buttons[20], device.Axes[16]) = (true, 1);
+    Update(world, 0.05f);
+    var wheel = world.LocalComponents.GetLocalQuickChat(FrameUtil.GetPlayerByPlayerRef(world.QuantumGame.Frames.Current, 1)->EntityRef);
+    Assert.True(wheel.Root.gameObject.activeSelf);
+    Assert.Equal(("QuickChat/GG", false), (wheel.QuickChats[1].Text, wheel.QuickChats[4].Root.activeSelf));
+
+    device.Buttons[7] = true;
+    Update(world, 0.05f);
+    Update(world, 0.05f);
+    (device.Buttons[20], device.Buttons[7], device.Axes[16]) = (false, false, 0);
+    Assert.Equal(new[] { "Player 2: QuickChat/GG" }, Game.Current.References.Chat.Entries);
+    Assert.False(wheel.Root.gameObject.activeSelf);
+    world.Destroy();
+  }
+
   [Theory]
   [InlineData(TeamMode.FreeForAll, 3)]
   [InlineData(TeamMode.Team, 2)]
