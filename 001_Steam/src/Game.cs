@@ -31,7 +31,8 @@ public class Game : MonoBehaviour
 
   /// <summary>
   /// The start: the assets, the user settings (command line and ini), the game settings and the asset DB from
-  /// Resources, the main scene's references, the local players (the connected devices), then a local round.
+  /// Resources, the main scene's references, the local players (the connected devices), then a local round, or
+  /// the replay file named on the command line.
   /// </summary>
   void Start()
   {
@@ -61,6 +62,11 @@ public class Game : MonoBehaviour
 
     MainState.Add(References.Play);
     MainState.Add(References.Replay);
+    if (UserSettings.Replay != "" && References.Replay.Load(UserSettings.Replay))
+    {
+      MainState.Push(EGameState.Replay);
+      return;
+    }
     MainState.Push(EGameState.Play);
   }
 

@@ -31,7 +31,7 @@ public class PlayState : MonoBehaviour, IState
   }
 
   /// <summary>The round's course in the log: players, bullets (shots) and enemies as they appear.</summary>
-  void OnCreate(EntityRef entity)
+  public static void OnCreate(EntityRef entity)
   {
     switch (entity.Type)
     {
@@ -87,6 +87,7 @@ public class PlayState : MonoBehaviour, IState
   void EndRound()
   {
     if (World == null) return;
+    if (UserSettings.PreserveReplays) World.SaveReplay();
     var references = World.References;
     World.Destroy();
     Destroy(references.gameObject);

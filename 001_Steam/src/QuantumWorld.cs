@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DepricatedRetimed.References;
@@ -136,7 +137,7 @@ public class QuantumWorld
                 Seed          = UnityEngine.Random.Range(Int32.MinValue, Int32.MaxValue),
                 Map           = map,
                 SimulationConfig = new SimulationConfigLink { Guid = simulationConfig.Guid },
-                RecordingFlags = RecordingFlags.None
+                RecordingFlags = UserSettings.PreserveReplays ? RecordingFlags.Input : RecordingFlags.None
             };
 
             Debug.Log(string.Format("seed {0}", runtimeConfig.Seed));
@@ -916,6 +917,23 @@ public class QuantumWorld
             default:
                 throw new ArgumentOutOfRangeException();
         }
+    }
+
+    /// <summary>
+    /// Keeps the recorded inputs with the session's configs as a replay file in the replays folder.
+    /// </summary>
+    public void SaveReplay()
+    {
+        var replay = new ReplayFile
+        {
+            DeterministicConfig = Session.SessionConfig,
+            RuntimeConfig       = RuntimeConfig.FromByteArray(Session.RuntimeConfig),
+            InputHistory        = QuantumGame.RecordedInputs.ExportToList()
+        };
+        var path = Path.Combine(FileLocations.ReplayFolder, $"Replay-{DateTime.Now:yyyyMMdd-HHmmss-fff}.json");
+        Directory.CreateDirectory(FileLocations.ReplayFolder);
+        using (var file = File.Create(path)) new JsonReplaySerializer().SaveTo(replay, file);
+        Debug.Log($"Replay saved: {path}");
     }
 
     public void Destroy()

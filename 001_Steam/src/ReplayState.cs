@@ -1,16 +1,18 @@
+using System;
 using DepricatedRetimed.References;
+using Photon.Deterministic;
 using Quantum;
 using Quantum.Retimed.Assets;
 using UnityEngine;
 
 /// <summary>
-/// The replay state: while the game is in EGameState.Replay it plays the replay file at FilePath,
-/// loaded through the serializer, in a QuantumWorld until the recorded inputs end, and then leaves
-/// the state.
+/// The replay state: while the game is in EGameState.Replay it plays the loaded replay file in a
+/// QuantumWorld, with the replay overlay shown and the round's course in the log as the play state
+/// logs it, until the recorded inputs end, and then leaves the state.
 /// </summary>
 public class ReplayState : MonoBehaviour, IState
 {
-  public string FilePath;
+  public ReplayFile Replay;
   public IReplaySerializer Serializer = new JsonReplaySerializer();
   public float Speed = 1;
   public QuantumWorld World;
@@ -20,19 +22,44 @@ public class ReplayState : MonoBehaviour, IState
 
   public bool IsActiveDuringState(EGameState state, bool isAllreadyActive) => state == EGameState.Replay;
 
-  public void Init() { }
+  public void Init()
+  {
+    EventOnPlayerDied.OnRaisedFromGame += (e, game) => { if (Mine(game)) Debug.Log($"Player {e.Player.Index} died"); };
+    EventShowIngameMessage.OnRaisedFromGame += (e, game) => { if (Mine(game)) Debug.Log($"Message: {e.Message}"); };
+    EventRoundEnd.OnRaisedFromGame += (e, game) => { if (Mine(game)) Debug.Log($"Round end: team {e.RoundEndData.WinnerTeamID} wins"); };
+  }
+
+  bool Mine(IDeterministicGame game) => World != null && game == World.QuantumGame;
+
+  /// <summary>Reads the replay file at path; a missing or unreadable file is logged and false returned.</summary>
+  public bool Load(string path)
+  {
+    try
+    {
+      using (var stream = System.IO.File.OpenRead(path)) Replay = Serializer.LoadFrom<ReplayFile>(stream);
+      return true;
+    }
+    catch (Exception e)
+    {
+      Debug.LogWarning("Could not play replay " + path + ": " + e.Message);
+      return false;
+    }
+  }
+
   public void StateChange(EGameState previousState, EGameState currentState) { }
 
   public void StateEnter(EGameState previousState, EGameState currentState)
   {
-    ReplayFile replay;
-    using (var stream = System.IO.File.OpenRead(FilePath)) replay = Serializer.LoadFrom<ReplayFile>(stream);
-    var settings = replay.RuntimeConfig.RoundSettings;
+    var settings = Replay.RuntimeConfig.RoundSettings;
     settings.LevelMode = LevelMode.Replay;
+    // The replayed round is the game's round (QuantumWorld checks the frame's settings against it).
+    Game.Current.PlayRoundSettings = settings;
     var level = Game.Assets.LevelSettings.Levels[settings.LevelIndex];
     var camera = Game.Current.References.Camera;
-    World = new QuantumWorld(settings, Instantiate(Resources.Load<LevelReferences>(level.ScenePath)), replay.RuntimeConfig.Map, camera, IngameUI.Create(camera, settings, level.Color), replay);
-    _lastTick = replay.InputHistory.Length > 0 ? replay.InputHistory[replay.InputHistory.Length - 1].Tick : 0;
+    World = new QuantumWorld(settings, Instantiate(Resources.Load<LevelReferences>(level.ScenePath)), Replay.RuntimeConfig.Map, camera, IngameUI.Create(camera, settings, level.Color), Replay);
+    World.UI.ReplayOverlay.SetActive(true);
+    World.LocalComponents.OnCreate += PlayState.OnCreate;
+    _lastTick = Replay.InputHistory.Length > 0 ? Replay.InputHistory[Replay.InputHistory.Length - 1].Tick : 0;
   }
 
   public void StateUpdate(UIInput uiInput)

@@ -28,6 +28,10 @@ public static class UserSettings
   [CommandLine]
   public static bool PreserveReplays = false;
 
+  /// <summary>A replay file to play at the start instead of a round.</summary>
+  [CommandLine]
+  public static string Replay = "";
+
   [CommandLine]
   public static bool TournamentMode = false;
 

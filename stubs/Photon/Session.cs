@@ -102,7 +102,7 @@ namespace Photon.Deterministic {
     }
   }
 
-  /// <summary>Recorded tick inputs that a replay session plays back.</summary>
+  /// <summary>Recorded tick inputs that a replay session plays back (or a game records).</summary>
   public class InputProvider {
     readonly Int32 _playerCount;
     readonly Dictionary<Int32, DeterministicTickInputSet> _ticks = new Dictionary<Int32, DeterministicTickInputSet>();
@@ -114,6 +114,8 @@ namespace Photon.Deterministic {
     public void ImportFromList(IEnumerable<DeterministicTickInputSet> inputs) {
       foreach (var set in inputs) _ticks[set.Tick] = set;
     }
+
+    public DeterministicTickInputSet[] ExportToList() => _ticks.Values.OrderBy(set => set.Tick).ToArray();
 
     /// <summary>A tick that was not recorded has empty inputs.</summary>
     public DeterministicTickInputSet GetInputs(Int32 tick) {

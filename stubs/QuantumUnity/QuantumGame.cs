@@ -1,7 +1,7 @@
 // Stand-in for Photon Quantum's Unity side: the game a session drives (QuantumGame creates the
 // project's Frame with the systems of SystemSetup, steps it with the session's inputs and raises the
-// frame's events with itself as the game), its callbacks, the callback MonoBehaviours and the debug
-// drawing hooks (nothing is drawn).
+// frame's events with itself as the game; with RecordingFlags.Input it records each tick's inputs),
+// its callbacks, the callback MonoBehaviours and the debug drawing hooks (nothing is drawn).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +25,8 @@ public unsafe class QuantumGame : IDeterministicGame {
   public QuantumGameCallbacks Callbacks { get; }
   public DeterministicSession Session { get; private set; }
   public FrameSet Frames { get; } = new FrameSet();
+  /// <summary>Each simulated tick's inputs, when the runtime config's recording flags hold Input.</summary>
+  public InputProvider RecordedInputs { get; private set; }
 
   public Boolean PlayerIsLocal(PlayerRef player) => Session.LocalPlayerIndices.Contains((Int32)player);
   public IEnumerable<Int32> GetLocalPlayers() => Session.LocalPlayerIndices;
@@ -43,6 +45,7 @@ public unsafe class QuantumGame : IDeterministicGame {
     Session = session;
     var config = RuntimeConfig.FromByteArray(session.RuntimeConfig);
     var simulationConfig = config.SimulationConfig.Instance;
+    if ((config.RecordingFlags & RecordingFlags.Input) != 0) RecordedInputs = new InputProvider(session.SessionConfig.PlayerCount);
     var f = new Frame(new FrameContext(), SystemSetup.CreateSystems(config, simulationConfig), config, simulationConfig, session.SessionConfig, session.SessionConfig.UpdateFPS);
     foreach (var system in f.Systems) system.OnInit(f);
     Frames.Current = f;
@@ -60,6 +63,7 @@ public unsafe class QuantumGame : IDeterministicGame {
   }
 
   void IDeterministicGame.OnSimulate(DeterministicTickInputSet inputs) {
+    RecordedInputs?.ImportFromList(new[] { inputs });
     var f = Frames.Current;
     f.Number = inputs.Tick;
     f.ClearPlayerCommands();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using Photon.Deterministic;
 using Quantum;
 using Quantum.Retimed.Assets;
@@ -13,14 +12,9 @@ using Xunit;
 using Assert = Xunit.Assert;
 
 public unsafe class ReplayWorldTests {
-  /// <summary>
-  /// The game started as the host does plays a local round with two scripted devices; the round's inputs, saved
-  /// as a replay file, are played by the ReplayState until they end, and then the round's state follows again.
-  /// </summary>
-  [Fact]
-  public void ARoundsInputsSavedAsAReplayAndPlayedByTheReplayStateEndInTheRoundsChecksum() {
-    var folder = Directory.CreateTempSubdirectory().FullName;
-    FileLocations.IniPath = Path.Combine(folder, "Settings.ini");
+  /// <summary>The game as the host builds it, started with two scripted devices; its files in a new folder.</summary>
+  static Game StartGame(Rewired.Player[] devices) {
+    FileLocations.IniPath = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Settings.ini");
     // Other tests leave their own assets in the simulation's DB; the game's come from Resources.
     DB.Clear();
     foreach (var asset in Resources.LoadAll<AssetBase>("DB").Where(a => a.AssetObject != null)) DB.Add(asset.AssetObject);
@@ -33,45 +27,66 @@ public unsafe class ReplayWorldTests {
     references.Chat = root.AddComponent<Chat>();
     var game = root.AddComponent<Game>();
     game.References = references;
-    var devices = new[] { ReInput.players.GetPlayer(0), ReInput.players.GetPlayer(1) };
     foreach (var device in devices) device.controllers.joystickCount = 1;
+    typeof(Game).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, null);
+    return game;
+  }
 
-    var inputs = new List<DeterministicTickInputSet>();
+  /// <summary>
+  /// With PreserveReplays a local round's inputs are recorded and, when the round exits, kept as a replay file in
+  /// the replays folder; the ReplayState plays that file, with the replay overlay shown, until its inputs end.
+  /// </summary>
+  [Fact]
+  public void ARoundKeptWithPreserveReplaysIsPlayedByTheReplayStateToTheRoundsChecksum() {
+    var devices = new[] { ReInput.players.GetPlayer(0), ReInput.players.GetPlayer(1) };
     var checksums = new Dictionary<(IDeterministicGame, int), ulong>();
-    Action<EventOnFrameCalculated, IDeterministicGame> onFrame = (e, g) => {
-      var f = ((QuantumGame)g).Frames.Current;
-      checksums[(g, f.Number)] = f.CalculateChecksum();
-      if (g == references.Play.World?.QuantumGame) inputs.Add(new DeterministicTickInputSet { Tick = f.Number, Inputs = Enumerable.Range(0, 5).Select(p => new DeterministicTickInput {
-        Tick = f.Number, PlayerIndex = p, Data = MemoryMarshal.AsBytes(new Span<Quantum.Input>(f.GetPlayerInput(p), 1)).ToArray(), Command = f.GetPlayerCommand(p), Flags = f.GetPlayerInputFlags(p) }).ToArray() });
-    };
+    Action<EventOnFrameCalculated, IDeterministicGame> onFrame = (e, g) => checksums[(g, ((QuantumGame)g).Frames.Current.Number)] = ((QuantumGame)g).Frames.Current.CalculateChecksum();
     EventOnFrameCalculated.OnRaisedFromGame += onFrame;
+    UserSettings.PreserveReplays = true;
     try {
-      typeof(Game).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, null);
+      var game = StartGame(devices);
+      var references = game.References;
       for (var i = 0; i < 180; i++) {
         devices[0].Axes[1] = i % 100 < 50 ? 1 : -1;
         devices[1].Buttons[0] = i % 40 < 5;
         Time.Step(1 / 60f);
         game.MainState.Update(game.UIInput);
       }
-      var round = references.Play.World;
-      var (last, roundGame) = (round.Session.Tick, round.QuantumGame);
-      var replay = new ReplayFile { DeterministicConfig = round.Session.SessionConfig, RuntimeConfig = RuntimeConfig.FromByteArray(round.Session.RuntimeConfig), InputHistory = inputs.ToArray() };
-      references.Replay.FilePath = Path.Combine(folder, "replay.json");
-      using (var file = File.Create(references.Replay.FilePath)) new JsonReplaySerializer().SaveTo(replay, file);
+      var (last, roundGame) = (references.Play.World.Session.Tick, references.Play.World.QuantumGame);
+      game.MainState.Pop();
 
+      Assert.True(references.Replay.Load(Directory.GetFiles(FileLocations.ReplayFolder).Single()));
       game.MainState.Push(EGameState.Replay);
+      Assert.True(references.Replay.World.UI.ReplayOverlay.activeSelf);
       var played = references.Replay.World.QuantumGame;
       for (var i = 0; i < 300 && game.MainState.State == EGameState.Replay; i++) {
         Time.Step(1 / 60f);
         game.MainState.Update(game.UIInput);
       }
 
-      Assert.Equal(EGameState.Play, game.MainState.State);
+      Assert.Equal(EGameState.Invalid, game.MainState.State);
       Assert.Null(references.Replay.World);
       Assert.Equal(checksums[(roundGame, last)], checksums[(played, last)]);
     } finally {
+      UserSettings.PreserveReplays = false;
       EventOnFrameCalculated.OnRaisedFromGame -= onFrame;
       foreach (var device in devices) (device.controllers.joystickCount, device.Axes[1], device.Buttons[0]) = (0, 0, false);
+    }
+  }
+
+  /// <summary>A replay file named on the command line that does not exist leaves the normal start: a local round.</summary>
+  [Fact]
+  public void AMissingReplayFileLeavesTheNormalStart() {
+    var devices = new[] { ReInput.players.GetPlayer(0) };
+    UserSettings.Replay = Path.Combine(Path.GetTempPath(), "no such replay.json");
+    try {
+      var game = StartGame(devices);
+      Assert.Equal(EGameState.Play, game.MainState.State);
+      Assert.Null(game.References.Replay.Replay);
+      game.MainState.Pop();
+    } finally {
+      UserSettings.Replay = "";
+      devices[0].controllers.joystickCount = 0;
     }
   }
 
