@@ -1,5 +1,6 @@
-// The host's part (what Unity does for the game): builds the objects of the main scene, connects two scripted
-// devices and runs the player loop (Awake, Start, then Update and LateUpdate each frame at a fixed step).
+// The host's part (what Unity does for the game): builds the objects of the main scene, connects 1 to 4 scripted
+// devices (Devices=N, default 2) and runs the player loop (Awake, Start, then Update and LateUpdate each frame at a
+// fixed step).
 // Arguments: [Scene[.Button]] [seconds] [Name=value …]; a scene is any MonoBehaviour class, run instead of the main
 // scene; a button (an editor tool's inspector button, a method without arguments) is pressed once at the start;
 // Name=value arguments reach UserSettings through the process's command line.
@@ -19,8 +20,9 @@ public static class Program
   {
     var scene = args.FirstOrDefault(a => !a.Contains('=') && !float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out _));
     var seconds = args.Select(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out var s) ? s : 0).FirstOrDefault(s => s > 0);
+    var devices = args.Where(a => a.StartsWith("Devices=")).Select(a => int.Parse(a.Substring(8))).FirstOrDefault(2);
     if (scene == null) MainScene(); else Scene(scene);
-    ConnectDevices();
+    ConnectDevices(devices);
     Run(seconds > 0 ? seconds : 40);
   }
 
@@ -54,22 +56,23 @@ public static class Program
     return scene;
   }
 
-  /// <summary>Two gamepads on Rewired players 0 and 1.</summary>
-  public static void ConnectDevices()
+  /// <summary>Gamepads on Rewired players 0 to devices - 1 (the game takes up to its MaxSlots).</summary>
+  public static void ConnectDevices(int devices = 2)
   {
-    for (int i = 0; i < 2; i++) ReInput.players.GetPlayer(i).controllers.joystickCount = 1;
+    for (int i = 0; i < devices; i++) ReInput.players.GetPlayer(i).controllers.joystickCount = 1;
   }
 
   /// <summary>
-  /// The devices' script: player 0 runs right, player 1 left, both jump now and then, aim at each other and
-  /// fire every second (player 1 half a second later); every 5 seconds they confirm (the end screen's action).
+  /// The devices' script: players 0 and 2 run right, 1 and 3 left, all jump now and then, aim at each other and
+  /// fire every second (each half a second after the one before); every 5 seconds they confirm (the end screen's
+  /// action).
   /// </summary>
   static void Play(float time)
   {
-    for (int i = 0; i < 2; i++)
+    for (int i = 0; i < 4; i++)
     {
       var device = ReInput.players.GetPlayer(i);
-      var side = i == 0 ? 1f : -1f;
+      var side = i % 2 == 0 ? 1f : -1f;
       var t = time + i * 0.5f;
       device.Axes[1] = t % 4 < 1 ? side : 0;
       device.Axes[15] = side;

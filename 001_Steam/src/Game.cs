@@ -46,14 +46,17 @@ public class Game : MonoBehaviour
     PlayRoundSettings = new RoundSettings
     {
       LevelMode = LevelMode.Local,
-      RoundMode = story ? RoundMode.Story : RoundMode.Single,
+      TeamMode = UserSettings.TeamMode,
+      RoundMode = story ? RoundMode.Story : UserSettings.RoundMode,
+      TournamentRules = UserSettings.TournamentMode,
+      BOxTargetRoundWins = UserSettings.BoxTargetRoundWins,
       LevelIndex = story ? Assets.LevelSettings.FirstStoryLevel : 0,
     };
     foreach (var device in ReInput.players.Players)
     {
       if (device.controllers.joystickCount > 0 && LocalPlayers.Count < PlayRoundSettings.MaxSlots)
       {
-        LocalPlayers.Add(new PlayerStartSetting { DeviceIndex = device.id, TeamID = LocalPlayers.Count, ColorID = LocalPlayers.Count, Name = "P" + (LocalPlayers.Count + 1) });
+        LocalPlayers.Add(new PlayerStartSetting { DeviceIndex = device.id, TeamID = PlayRoundSettings.TeamMode == TeamMode.Team ? LocalPlayers.Count % 2 : LocalPlayers.Count, ColorID = LocalPlayers.Count, Name = "P" + (LocalPlayers.Count + 1) });
       }
     }
     PlayRoundSettings.PlayerCount = LocalPlayers.Count;

@@ -105,6 +105,7 @@ public class PlayState : MonoBehaviour, IState
   void OnShowRoundExitActions(EventShowRoundExitActions e, IDeterministicGame game)
   {
     if (!Mine(game)) return;
+    Debug.Log($"End screen actions: {e.Left}, {e.Right}");
     _actions = new[] { e.Left, e.Right };
     _selected = 1;
     World.UI?.ShowNextActions(e.Left, e.Right, false);
@@ -116,7 +117,7 @@ public class PlayState : MonoBehaviour, IState
   }
 
   /// <summary>After the world's update, since the world is destroyed here.</summary>
-  void Exit(EndScreenAction action)
+  unsafe void Exit(EndScreenAction action)
   {
     Debug.Log($"Round exit: {action}");
     var state = Game.Current.MainState;
@@ -125,6 +126,16 @@ public class PlayState : MonoBehaviour, IState
       case EndScreenAction.AutoContinue:
       case EndScreenAction.Continue:
       case EndScreenAction.NewRound:
+        // RoundSystem.EndRound wrote the match's record into the frame's copy of the settings: the match's next round
+        // starts from it; after a finished match a new one starts.
+        var f = World.QuantumGame.Frames.Current;
+        Game.Current.PlayRoundSettings = f.RuntimeConfig.RoundSettings;
+        if (f.Global->Round.EndData.MatchFinished)
+        {
+          Game.Current.PlayRoundSettings.NumberOfRoundsPlayed = 0;
+          System.Array.Clear(Game.Current.PlayRoundSettings.RoundScores);
+          System.Array.Clear(Game.Current.PlayRoundSettings.PlayedLevels);
+        }
         EndRound();
         StartRound();
         break;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Quantum;
+using Quantum.Retimed.Assets;
 using UnityEngine;
 
 /// <summary>
@@ -30,6 +31,15 @@ public static class UserSettings
 
   [CommandLine]
   public static bool TournamentMode = false;
+
+  [CommandLine]
+  public static TeamMode TeamMode = TeamMode.FreeForAll;
+
+  [CommandLine]
+  public static RoundMode RoundMode = RoundMode.Single;
+
+  [CommandLine]
+  public static int BoxTargetRoundWins = 0;
 
   [CommandLine]
   public static bool ExhibitionMode = false;
@@ -264,7 +274,7 @@ public static class UserSettings
     if (type == typeof(int) || type.IsEnum)
     {
       success = Int32.TryParse(stringValue, out int parsedValue);
-      value = parsedValue;
+      value = type.IsEnum ? Enum.ToObject(type, parsedValue) : parsedValue;
     }
     else if (type == typeof(float))
     {

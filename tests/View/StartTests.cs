@@ -41,4 +41,27 @@ public class StartTests {
     Assert.Equal(4, decorations);
     Assert.NotEqual(0f, cloudX);
   }
+
+  [Fact]
+  public void TheNextRoundOfABestOfMatchStartsFromTheRecordOfTheRoundBeforeUntilATeamHasItsWins() {
+    Clear();
+    (UserSettings.RoundMode, UserSettings.BoxTargetRoundWins) = (Quantum.Retimed.Assets.RoundMode.BOx, 2);
+    var log = new System.IO.StringWriter();
+    var stdout = Console.Out;
+    Console.SetOut(log);
+    try {
+      Program.MainScene();
+      Program.ConnectDevices();
+      Program.Run(30);
+    } finally {
+      Game.Current.MainState.Pop();
+      Console.SetOut(stdout);
+      Clear();
+      (UserSettings.RoundMode, UserSettings.BoxTargetRoundWins) = (Quantum.Retimed.Assets.RoundMode.Single, 0);
+    }
+    var text = log.ToString();
+    var second = text.IndexOf("NumberOfRoundsPlayed: 1");
+    Assert.InRange(text.IndexOf("End screen actions: LevelSelection, Continue"), 0, second);
+    Assert.True(text.IndexOf("End screen actions: LevelSelection, NewRound", second) > second);
+  }
 }

@@ -74,6 +74,8 @@ namespace Quantum.Retimed.Systems {
 			
 			player->PlayerDeath.State = DeathState.Dead;
 			player->PlayerDeath.LastStateChange = time;
+			// The dead body touches nothing: a landing of its last frame would otherwise repeat its effects each frame.
+			player->PlayerMovement.Contact = default;
 			
 			for (var i = 0; i < colliders.Length && i < Constants.MAX_PIECE_COUNT; i++) {
 				var offset = new Transform2D { Position = colliders[i].Position, Rotation = colliders[i].Rotation };
