@@ -1144,7 +1144,11 @@ public class QuantumWorld
         }
         else if (!Game.Current.PauseOverlayActive)
         {
-            var deviceIndex = InputSystem.GetLocalInput(game.Frames.Current, (PlayerRef) index).DeviceIndex;
+            // Until its player spawns, the slot's device is the one its spawn command names (OnGameStart).
+            var start       = Array.IndexOf(Session.LocalPlayerIndices, index);
+            var deviceIndex = FrameUtil.GetPlayerByPlayerRef(game.Frames.Current, index) == null && start < Game.Current.LocalPlayers.Count
+                ? Game.Current.LocalPlayers[start].DeviceIndex
+                : InputSystem.GetLocalInput(game.Frames.Current, (PlayerRef) index).DeviceIndex;
             var device      = ReInput.players.GetPlayer(deviceIndex);
 
             var  dirFirst  = device.GetAxis2D(1, 3);
