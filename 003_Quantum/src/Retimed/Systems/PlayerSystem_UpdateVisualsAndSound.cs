@@ -25,7 +25,8 @@ namespace Quantum.Retimed.Systems {
 				var dt = PlayerSystem.DeltaTime(f, player);
 				var animations = PlayerSystem.GetSkin(player).AnimationSettings.Animations;
 
-				if (movement->Contact.LandingSpeed > 0)
+				// A dead player's contact keeps the landing it died on; only an active player lands.
+				if (movement->Contact.LandingSpeed > 0 && PlayerSystem.IsActive(player))
 					EffectSystem.CreatePlayerLandEffects(f, PlayerSystem.Feet(player));
 
 				var type = GetAnimationType(player, animations);
