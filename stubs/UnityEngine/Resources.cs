@@ -2,8 +2,9 @@
 // (001_Steam/Resources, copied next to the program). A file is read into its class ("$type", else the type
 // asked for), fields as Unity serializes them (public or [SerializeField]); a field that refers to another asset
 // holds that asset's path or the asset itself inline. A prefab (GameObject or component) may list "$components"
-// for its own object and "$children" (prefabs) under it; a fixed-point number (FP) is a plain number. Unity's
-// own asset files are not available here.
+// for its own object and "$children" (prefabs) under it; a GameObject or component written inline in a prefab's
+// fields is a part of it, a child of its object (so Instantiate copies it); a fixed-point number (FP) is a plain
+// number. Unity's own asset files are not available here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +19,8 @@ namespace UnityEngine
     {
         static string root;
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        /// <summary>The prefab object whose fields are being read: their inline objects are its children.</summary>
+        static GameObject prefab;
 
         /// <summary>The Resources folder: next to the program, else 001_Steam/Resources above it.</summary>
         public static string Root
@@ -44,7 +47,9 @@ namespace UnityEngine
             if (cache.TryGetValue(path, out var cached)) return type.IsInstanceOfType(cached) ? cached : null;
             var file = Path.Combine(Root, path + ".json");
             if (!File.Exists(file)) return null;
+            var outer = prefab; prefab = null;
             var obj = Read(JObject.Parse(File.ReadAllText(file)), type);
+            prefab = outer;
             if (obj is null) return null;
             if (string.IsNullOrEmpty(obj.name)) obj.name = Path.GetFileName(path);
             cache[path] = obj;
@@ -94,13 +99,16 @@ namespace UnityEngine
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = new GameObject((string)o["name"] ?? type.Name, true);
+                go.transform.SetParent(prefab?.transform, false);
                 var main = ReadPrefab(go, o, type);
                 return type == typeof(GameObject) ? go : (Object)main;
             }
             if (type.IsAbstract) return null;
             var obj = (Object)Activator.CreateInstance(type, true);
             obj.name = (string)o["name"];
+            var outer = prefab; prefab = null;
             Populate(o, obj);
+            prefab = outer;
             if (obj is ScriptableObject) { Object.SendMessageTo(obj, "Awake"); Object.SendMessageTo(obj, "OnEnable"); }
             return obj;
         }
@@ -108,6 +116,7 @@ namespace UnityEngine
         static Component ReadPrefab(GameObject go, JObject o, Type type)
         {
             Component main = null;
+            var outer = prefab; prefab = go;
             if (type != typeof(GameObject))
             {
                 main = go.GetComponent(type) ?? go.AddComponent(type);
@@ -127,6 +136,7 @@ namespace UnityEngine
                     child.transform.SetParent(go.transform, false);
                     ReadPrefab(child, c, Resolve(c, typeof(GameObject)));
                 }
+            prefab = outer;
             return main;
         }
 
