@@ -22,6 +22,7 @@ public static class SteamWrapper {
   public static void IncrementStat(string name, float value) {
     Stats.TryGetValue(name, out var current);
     Stats[name] = current + value;
+    Debug.Log("Stat " + name + " " + Stats[name]);
   }
 
   public static void ApplyStats() {
