@@ -1,5 +1,5 @@
-// The host's part (what Unity does for the game): builds the objects of the main scene, connects two scripted
-// devices and runs the player loop (Awake, Start, then Update and LateUpdate each frame at a fixed step).
+// The host's part (what Unity does for the game): builds the objects of the main scene, connects scripted devices
+// (two, or Devices=N) and runs the player loop (Awake, Start, then Update and LateUpdate each frame at a fixed step).
 // Arguments: [Scene[.Button]] [seconds] [Name=value …]; a scene is any MonoBehaviour class, run instead of the main
 // scene; a button (an editor tool's inspector button, a method without arguments) is pressed once at the start;
 // Name=value arguments reach UserSettings through the process's command line.
@@ -14,11 +14,14 @@ using UnityEngine;
 public static class Program
 {
   public const float Step = 1 / 60f;
+  /// <summary>The connected gamepads (Devices=N).</summary>
+  static int devices = 2;
 
   public static void Main(string[] args)
   {
     var scene = args.FirstOrDefault(a => !a.Contains('=') && !float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out _));
     var seconds = args.Select(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out var s) ? s : 0).FirstOrDefault(s => s > 0);
+    devices = args.Where(a => a.StartsWith("Devices=")).Select(a => int.Parse(a.Substring(8))).DefaultIfEmpty(devices).First();
     if (scene == null) MainScene(); else Scene(scene);
     ConnectDevices();
     Run(seconds > 0 ? seconds : 40);
@@ -54,19 +57,20 @@ public static class Program
     return scene;
   }
 
-  /// <summary>Two gamepads on Rewired players 0 and 1.</summary>
+  /// <summary>Gamepads on Rewired players 0, 1, … (two unless Devices=N).</summary>
   public static void ConnectDevices()
   {
-    for (int i = 0; i < 2; i++) ReInput.players.GetPlayer(i).controllers.joystickCount = 1;
+    for (int i = 0; i < devices; i++) ReInput.players.GetPlayer(i).controllers.joystickCount = 1;
   }
 
   /// <summary>
-  /// The devices' script: player 0 runs right, player 1 left, both jump now and then, aim at each other and
-  /// fire every second (player 1 half a second later); every 5 seconds they confirm (the end screen's action).
+  /// The devices' script: player 0 runs right, the others left, all jump now and then, aim at each other and
+  /// fire every second (each next player half a second later); every 5 seconds they confirm (the end screen's
+  /// action).
   /// </summary>
   static void Play(float time)
   {
-    for (int i = 0; i < 2; i++)
+    for (int i = 0; i < devices; i++)
     {
       var device = ReInput.players.GetPlayer(i);
       var side = i == 0 ? 1f : -1f;

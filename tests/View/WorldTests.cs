@@ -224,6 +224,39 @@ public unsafe class WorldTests {
     world.Destroy();
   }
 
+  [Fact]
+  public void EachPlayerPollsItsOwnDeviceFromItsFirstTick() {
+    var world = World(Prefab<Camera>(), Prefab<LevelReferences>());
+    Game.Current.LocalPlayers[1].DeviceIndex = 1;
+    Rewired.ReInput.players.GetPlayer(1).Buttons.Clear();
+    Rewired.ReInput.players.GetPlayer(0).Buttons[4] = true;
+    // One tick (local play steps at 120 per second): the players spawn on it.
+    Update(world, 0.01f);
+    Rewired.ReInput.players.GetPlayer(0).Buttons[4] = false;
+
+    var f = world.QuantumGame.Frames.Current;
+    Assert.Equal((true, false), (f.Global->LocalInputs(0)->Fire.IsDown, f.Global->LocalInputs(1)->Fire.IsDown));
+    world.Destroy();
+  }
+
+  [Fact]
+  public void APlayerKilledOnItsLandingMakesOneLandingSound() {
+    var world = World(Prefab<Camera>(), Prefab<LevelReferences>());
+    GameSettings.Instance.DefaultEffectRegion.Setting.LangingSound = "sound";
+    Update(world, 0.1f);
+
+    var f = world.QuantumGame.Frames.Current;
+    int Sounds() { var n = 0; for (var iterator = f.GetAllSlowmotionSoundEffects(); iterator.Next();) n++; return n; }
+    var before = Sounds();
+    var player = f.GetPlayer((EntityRefPlayer)Players(f)[0]);
+    player->PlayerMovement.Contact.LandingSpeed = 1;
+    DeathSystem.KillPlayer(f, player, EntityRef.None, 0, player->Transform2D.Position, f.Global->Time.Time);
+    Update(world, 0.5f);
+    // The death sound only.
+    Assert.Equal(before + 1, Sounds());
+    world.Destroy();
+  }
+
   [Theory]
   [InlineData(TeamMode.FreeForAll, 3)]
   [InlineData(TeamMode.Team, 2)]
