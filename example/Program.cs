@@ -34,6 +34,7 @@ public static class Program
     references.Camera = camera;
     references.Play = root.AddComponent<PlayState>();
     references.Replay = root.AddComponent<ReplayState>();
+    references.CharacterSelection = root.AddComponent<CharacterSelection>();
     references.CommunityEvent = root.AddComponent<CommunityEvent>();
     references.Chat = ui.gameObject.AddComponent<Chat>();
     var game = root.AddComponent<Game>();
@@ -61,16 +62,35 @@ public static class Program
   }
 
   /// <summary>
-  /// The devices' script: player 0 runs right, player 1 left, both jump now and then, aim at each other and
-  /// fire every second (player 1 half a second later); every 5 seconds they confirm (the end screen's action).
+  /// The selection's presses, true in its first 2 seconds: every device jumps to join, confirms its character,
+  /// jumps into its pipe, then confirms the level (and in story mode the difficulty). From 28 s they hold left to
+  /// take the end screen's level selection, and at 31 s step right to the next level.
+  /// </summary>
+  public static bool Select(float time)
+  {
+    foreach (var device in ReInput.players.Players)
+    {
+      device.Buttons[0] = time is >= 0.2f and < 0.3f or >= 0.9f and < 1f;
+      device.Buttons[7] = time is >= 0.4f and < 0.5f or >= 1.2f and < 1.3f or >= 1.5f and < 1.6f;
+      device.Axes[9] = time is >= 28 and < 30.8f ? -1 : 0;
+      device.Buttons[9] = time is >= 31 and < 31.1f;
+    }
+    return time < 2;
+  }
+
+  /// <summary>
+  /// The devices' script after the selection (its time counted from the selection's end at 1.2 s): player 0 runs
+  /// right, player 1 left, both jump now and then, aim at each other and fire every second (player 1 half a second
+  /// later); every 5 seconds they confirm (the end screen's action).
   /// </summary>
   static void Play(float time)
   {
+    if (Select(time)) return;
     for (int i = 0; i < 2; i++)
     {
       var device = ReInput.players.GetPlayer(i);
       var side = i == 0 ? 1f : -1f;
-      var t = time + i * 0.5f;
+      var t = time - 1.2f + i * 0.5f;
       device.Axes[1] = t % 4 < 1 ? side : 0;
       device.Axes[15] = side;
       device.Axes[16] = 0;
@@ -102,7 +122,7 @@ public static class Program
     for (int frame = 0; frame * Step < seconds; frame++)
     {
       Time.Step(Step);
-      Play(Time.unscaledTime);
+      Play((frame + 1) * Step);
       foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         if (b.enabled && started.Add(b)) Send(b, "Start");
       foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())

@@ -31,7 +31,7 @@ public class Game : MonoBehaviour
 
   /// <summary>
   /// The start: the assets, the user settings (command line and ini), the game settings and the asset DB from
-  /// Resources, the main scene's references, the local players (the connected devices), then a local round.
+  /// Resources, the main scene's references, then the character selection (its devices become the local players).
   /// </summary>
   void Start()
   {
@@ -48,20 +48,13 @@ public class Game : MonoBehaviour
       LevelMode = LevelMode.Local,
       RoundMode = story ? RoundMode.Story : RoundMode.Single,
       LevelIndex = story ? Assets.LevelSettings.FirstStoryLevel : 0,
+      CharacterSelection = true,
     };
-    foreach (var device in ReInput.players.Players)
-    {
-      if (device.controllers.joystickCount > 0 && LocalPlayers.Count < PlayRoundSettings.MaxSlots)
-      {
-        LocalPlayers.Add(new PlayerStartSetting { DeviceIndex = device.id, TeamID = LocalPlayers.Count, ColorID = LocalPlayers.Count, Name = "P" + (LocalPlayers.Count + 1) });
-      }
-    }
-    PlayRoundSettings.PlayerCount = LocalPlayers.Count;
-    PlayRoundSettings.StationaryCam = UserSettings.StationaryCam || Assets.LevelSettings.Levels[PlayRoundSettings.LevelIndex].StationaryCam;
 
+    MainState.Add(References.CharacterSelection);
     MainState.Add(References.Play);
     MainState.Add(References.Replay);
-    MainState.Push(EGameState.Play);
+    MainState.Push(EGameState.CharacterSelection);
   }
 
   void Update()

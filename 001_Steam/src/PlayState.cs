@@ -129,7 +129,7 @@ public class PlayState : MonoBehaviour, IState
         StartRound();
         break;
       case EndScreenAction.LevelSelection:
-        state.Push(EGameState.LevelSelection);
+        state.Pop();
         break;
       default:
         state.Push(EGameState.MainMenu);

@@ -29,6 +29,7 @@ public unsafe class ReplayWorldTests {
     references.Camera = new GameObject("Camera").AddComponent<Camera>();
     references.Play = root.AddComponent<PlayState>();
     references.Replay = root.AddComponent<ReplayState>();
+    references.CharacterSelection = root.AddComponent<CharacterSelection>();
     references.CommunityEvent = root.AddComponent<CommunityEvent>();
     references.Chat = root.AddComponent<Chat>();
     var game = root.AddComponent<Game>();
@@ -47,6 +48,10 @@ public unsafe class ReplayWorldTests {
     EventOnFrameCalculated.OnRaisedFromGame += onFrame;
     try {
       typeof(Game).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, null);
+      for (var i = 1; Program.Select(i / 60f); i++) {
+        Time.Step(1 / 60f);
+        game.MainState.Update(game.UIInput);
+      }
       for (var i = 0; i < 180; i++) {
         devices[0].Axes[1] = i % 100 < 50 ? 1 : -1;
         devices[1].Buttons[0] = i % 40 < 5;

@@ -12,26 +12,33 @@ public class StartTests {
     }
   }
 
-  [Fact]
-  public void TheStartAsTheExampleRunsItPlaysALocalRoundWhereTheConnectedDevicesSpawn() {
+  /// <summary>The example's main scene and devices for the given seconds; then atEnd, and the log.</summary>
+  static string Run(float seconds, Action atEnd) {
     Clear();
     var log = new System.IO.StringWriter();
     var stdout = Console.Out;
     Console.SetOut(log);
-    int decorations;
-    float cloudX;
     try {
       Program.MainScene();
       Program.ConnectDevices();
-      Program.Run(3);
-      var world = Game.Current.References.Play.World;
-      (decorations, cloudX) = (world.Entities.Entities.Count, world.LocalComponents.CloudComponents[0].Transform.position.x);
+      Program.Run(seconds);
+      atEnd();
     } finally {
       Game.Current.MainState.Pop();
       Console.SetOut(stdout);
       Clear();
     }
-    var text = log.ToString();
+    return log.ToString();
+  }
+
+  [Fact]
+  public void TheStartAsTheExampleRunsItPlaysALocalRoundWhereTheConnectedDevicesSpawn() {
+    int decorations = 0;
+    float cloudX = 0;
+    var text = Run(3, () => {
+      var world = Game.Current.References.Play.World;
+      (decorations, cloudX) = (world.Entities.Entities.Count, world.LocalComponents.CloudComponents[0].Transform.position.x);
+    });
     Assert.Contains("On Game Start", text);
     Assert.Contains("Spawn 2 players", text);
     Assert.Contains("Player 0 spawned", text);
@@ -40,5 +47,19 @@ public class StartTests {
     // The level's grass, slow-motion material and animation are local entities; its cloud drifts.
     Assert.Equal(4, decorations);
     Assert.NotEqual(0f, cloudX);
+  }
+
+  /// <summary>
+  /// The example's start goes through the selection: the devices join and confirm, the chosen level's round spawns
+  /// them; the end screen's level selection (taken at 30 s) leads back to it, and the next round is on the new level.
+  /// </summary>
+  [Fact]
+  public void TheDevicesJoinAndChooseALevelAndTheEndScreensLevelSelectionStartsTheNextRoundOnANewLevel() {
+    var text = Run(32, () => { });
+    var at = 0;
+    foreach (var line in new[] { "Device 0 joined room 0 as P1: skin blue_a, team 0", "Device 1 joined room 1 as P2: skin blue_b, team 1",
+      "P1 confirmed skin blue_a, team 0", "P2 confirmed skin blue_b, team 1", "Level chosen: 0 (Arena), 2 players", "LevelIndex: 0",
+      "Spawn 2 players", "Round exit: LevelSelection", "Selection: LevelSelection", "Level chosen: 1 (Story)", "LevelIndex: 1", "Spawn 2 players" })
+      Assert.True((at = text.IndexOf(line, at)) >= 0, line);
   }
 }

@@ -8,6 +8,7 @@ namespace Quantum.Retimed.Commands
         public int BaseSkinID;
         public int SubskinID;
         public int TeamID;
+        public int DeviceIndex;
 
         /// <summary>
         /// Leaves fields at defaults; Serialize fills them when reading.
@@ -22,12 +23,13 @@ namespace Quantum.Retimed.Commands
             BaseSkinID = settings.BaseSkinID;
             SubskinID = settings.SubSkinID;
             TeamID = settings.TeamID;
+            DeviceIndex = settings.DeviceIndex;
         }
 
         public override void Serialize(BitStream stream)
         {
             // The enum travels as an int. Read order must match write order: state, base skin,
-            // subskin, team.
+            // subskin, team, device.
             if (stream.Writing)
                 stream.WriteInt((int)State);
             else
@@ -36,6 +38,7 @@ namespace Quantum.Retimed.Commands
             stream.Serialize(ref BaseSkinID);
             stream.Serialize(ref SubskinID);
             stream.Serialize(ref TeamID);
+            stream.Serialize(ref DeviceIndex);
         }
     }
 }

@@ -78,7 +78,8 @@ namespace Quantum.Retimed.Systems {
 					case CharacterSelectionChange change:
 						// A change moves a room between joining, team and character choice; leaving
 						// Selected this way takes the selection back. Selected and Ready are only
-						// reached through CharacterSelectedCommand and the pipes.
+						// reached through CharacterSelectedCommand and the pipes. Joining binds the sender's input to
+						// the change's device.
 						var changedRoom = FindRoom(f, i);
 						if (changedRoom < 0 || change.State > CharacterSelectionState.CharacterSelection)
 							break;
@@ -88,8 +89,10 @@ namespace Quantum.Retimed.Systems {
 						var joined = changed->State == CharacterSelectionState.PressToJoin && change.State > CharacterSelectionState.PressToJoin;
 						changed->State = change.State;
 						SetSkin(f, changed, change.BaseSkinID, change.SubskinID, change.TeamID);
-						if (joined)
+						if (joined) {
+							f.Global->LocalInputs(i)->DeviceIndex = change.DeviceIndex;
 							f.Events.OnPlayerJoined(changedRoom, f.Global->LocalInputs(i)->DeviceIndex, changed->BaseSkinID, changed->SubskinID, changed->TeamID);
+						}
 						break;
 
 					case CharacterSelectedCommand selected:
