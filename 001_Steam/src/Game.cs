@@ -31,8 +31,8 @@ public class Game : MonoBehaviour
 
   /// <summary>
   /// The start: the assets, the user settings (command line and ini), the game settings and the asset DB from
-  /// Resources, the main scene's references, the local players (the connected devices), then a local round, or
-  /// the replay file named on the command line.
+  /// Resources, the main scene's references, then the character selection (its devices become the local players),
+  /// or the replay file named on the command line.
   /// </summary>
   void Start()
   {
@@ -52,17 +52,10 @@ public class Game : MonoBehaviour
       TournamentRules = UserSettings.TournamentMode,
       BOxTargetRoundWins = UserSettings.BoxTargetRoundWins,
       LevelIndex = story ? Assets.LevelSettings.FirstStoryLevel : 0,
+      CharacterSelection = true,
     };
-    foreach (var device in ReInput.players.Players)
-    {
-      if (device.controllers.joystickCount > 0 && LocalPlayers.Count < PlayRoundSettings.MaxSlots)
-      {
-        LocalPlayers.Add(new PlayerStartSetting { DeviceIndex = device.id, TeamID = PlayRoundSettings.TeamMode == TeamMode.Team ? LocalPlayers.Count % 2 : LocalPlayers.Count, ColorID = LocalPlayers.Count, Name = "P" + (LocalPlayers.Count + 1) });
-      }
-    }
-    PlayRoundSettings.PlayerCount = LocalPlayers.Count;
-    PlayRoundSettings.StationaryCam = UserSettings.StationaryCam || Assets.LevelSettings.Levels[PlayRoundSettings.LevelIndex].StationaryCam;
 
+    MainState.Add(References.CharacterSelection);
     MainState.Add(References.Play);
     MainState.Add(References.Replay);
     if (UserSettings.Replay != "" && References.Replay.Load(UserSettings.Replay))
@@ -70,7 +63,7 @@ public class Game : MonoBehaviour
       MainState.Push(EGameState.Replay);
       return;
     }
-    MainState.Push(EGameState.Play);
+    MainState.Push(EGameState.CharacterSelection);
   }
 
   void Update()

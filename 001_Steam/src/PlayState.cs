@@ -121,27 +121,27 @@ public class PlayState : MonoBehaviour, IState
   unsafe void Exit(EndScreenAction action)
   {
     Debug.Log($"Round exit: {action}");
+    // RoundSystem.EndRound wrote the match's record into the frame's copy of the settings: the match's next round
+    // (in the play state or after the level selection) starts from it; after a finished match a new one starts.
+    var f = World.QuantumGame.Frames.Current;
+    Game.Current.PlayRoundSettings = f.RuntimeConfig.RoundSettings;
+    if (f.Global->Round.EndData.MatchFinished)
+    {
+      Game.Current.PlayRoundSettings.NumberOfRoundsPlayed = 0;
+      System.Array.Clear(Game.Current.PlayRoundSettings.RoundScores);
+      System.Array.Clear(Game.Current.PlayRoundSettings.PlayedLevels);
+    }
     var state = Game.Current.MainState;
     switch (action)
     {
       case EndScreenAction.AutoContinue:
       case EndScreenAction.Continue:
       case EndScreenAction.NewRound:
-        // RoundSystem.EndRound wrote the match's record into the frame's copy of the settings: the match's next round
-        // starts from it; after a finished match a new one starts.
-        var f = World.QuantumGame.Frames.Current;
-        Game.Current.PlayRoundSettings = f.RuntimeConfig.RoundSettings;
-        if (f.Global->Round.EndData.MatchFinished)
-        {
-          Game.Current.PlayRoundSettings.NumberOfRoundsPlayed = 0;
-          System.Array.Clear(Game.Current.PlayRoundSettings.RoundScores);
-          System.Array.Clear(Game.Current.PlayRoundSettings.PlayedLevels);
-        }
         EndRound();
         StartRound();
         break;
       case EndScreenAction.LevelSelection:
-        state.Push(EGameState.LevelSelection);
+        state.Pop();
         break;
       default:
         state.Push(EGameState.MainMenu);

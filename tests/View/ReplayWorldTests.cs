@@ -23,6 +23,7 @@ public unsafe class ReplayWorldTests {
     references.Camera = new GameObject("Camera").AddComponent<Camera>();
     references.Play = root.AddComponent<PlayState>();
     references.Replay = root.AddComponent<ReplayState>();
+    references.CharacterSelection = root.AddComponent<CharacterSelection>();
     references.CommunityEvent = root.AddComponent<CommunityEvent>();
     references.Chat = root.AddComponent<Chat>();
     var game = root.AddComponent<Game>();
@@ -46,6 +47,10 @@ public unsafe class ReplayWorldTests {
     try {
       var game = StartGame(devices);
       var references = game.References;
+      for (var i = 1; Program.Select(i / 60f); i++) {
+        Time.Step(1 / 60f);
+        game.MainState.Update(game.UIInput);
+      }
       for (var i = 0; i < 180; i++) {
         devices[0].Axes[1] = i % 100 < 50 ? 1 : -1;
         devices[1].Buttons[0] = i % 40 < 5;
@@ -64,7 +69,7 @@ public unsafe class ReplayWorldTests {
         game.MainState.Update(game.UIInput);
       }
 
-      Assert.Equal(EGameState.Invalid, game.MainState.State);
+      Assert.Equal(EGameState.LevelSelection, game.MainState.State);
       Assert.Null(references.Replay.World);
       Assert.Equal(checksums[(roundGame, last)], checksums[(played, last)]);
     } finally {
@@ -74,14 +79,14 @@ public unsafe class ReplayWorldTests {
     }
   }
 
-  /// <summary>A replay file named on the command line that does not exist leaves the normal start: a local round.</summary>
+  /// <summary>A replay file named on the command line that does not exist leaves the normal start: the selection.</summary>
   [Fact]
   public void AMissingReplayFileLeavesTheNormalStart() {
     var devices = new[] { ReInput.players.GetPlayer(0) };
     UserSettings.Replay = Path.Combine(Path.GetTempPath(), "no such replay.json");
     try {
       var game = StartGame(devices);
-      Assert.Equal(EGameState.Play, game.MainState.State);
+      Assert.Equal(EGameState.CharacterSelection, game.MainState.State);
       Assert.Null(game.References.Replay.Replay);
       game.MainState.Pop();
     } finally {
