@@ -36,9 +36,70 @@ public static class Program
     references.Replay = root.AddComponent<ReplayState>();
     references.CommunityEvent = root.AddComponent<CommunityEvent>();
     references.Chat = ui.gameObject.AddComponent<Chat>();
+    Screens(references, ui);
     var game = root.AddComponent<Game>();
     game.References = references;
     return game;
+  }
+
+  /// <summary>
+  /// The pause menu and the settings screens under the UI root, hidden until their states show them: each with a
+  /// widget for each of its widget fields (as the screen's saved object has) and a panel over them, the widgets'
+  /// events joined to the screen's callbacks as the inspector joins them; the in-game settings background behind
+  /// the pause menu and the settings.
+  /// </summary>
+  static void Screens(MainSceneReferences references, Canvas ui)
+  {
+    var pause = references.Pause = Screen<PauseMenu>(ui, "Pause menu", "Resume", "Graphics", "Gameplay");
+    var buttons = pause.GetComponentsInChildren<UIButton>(true);
+    buttons[0].OnClick = pause.Resume;
+    buttons[1].OnClick = pause.OpenGraphicsSettings;
+    buttons[2].OnClick = pause.OpenGameplaySettings;
+    pause.GetComponent<UIPanel>().Back = pause.Resume;
+
+    var graphics = references.GraphicSettings = Screen<GraphicSettings>(ui, "Graphics settings");
+    graphics.Collection = graphics.GetComponent<UIPanel>();
+    graphics.Fullscreen.OnValueChanged = graphics.OnFullscreenChange;
+    graphics.VSync.OnValueChanged = graphics.OnVsyncChange;
+    graphics.FPS.OnValueChanged = graphics.OnFPSChange;
+    graphics.Ping.OnValueChanged = graphics.OnPingChange;
+    graphics.Resolution.OnValueChanged = graphics.OnResolutionChange;
+    graphics.ApplyButton.OnClick = graphics.ApplySettings;
+
+    var gameplay = references.GameplaySettings = Screen<GameplaySettings>(ui, "Gameplay settings", "Reset");
+    gameplay.GetComponentInChildren<UIButton>(true).OnClick = gameplay.ResetGameplaySettings;
+
+    var background = references.IngameSettingsBackground = Child<IngameSettingsBackground>(ui, "Ingame settings background");
+    background.Background = background.gameObject.AddComponent<RectTransform>();
+    background.BackgroundAnimation = background.gameObject.AddComponent<Animator>();
+    background.PauseMasks = new[] { pause.gameObject.AddComponent<SoftMasking.SoftMask>() };
+    background.ActiveStates = new[] { Quantum.EGameState.PauseMenu, Quantum.EGameState.IngameGraphicsSettings, Quantum.EGameState.GameplaySettings };
+    background.gameObject.SetActive(false);
+  }
+
+  /// <summary>A hidden screen: its widget fields filled with new widgets, then the named buttons, all under its panel.</summary>
+  static T Screen<T>(Component parent, string name, params string[] buttons) where T : MonoBehaviour
+  {
+    var screen = Child<T>(parent, name);
+    var elements = new List<UIElement>();
+    foreach (var field in typeof(T).GetFields().Where(f => typeof(UIElement).IsAssignableFrom(f.FieldType)))
+    {
+      var element = (UIElement)new GameObject(field.Name).AddComponent(field.FieldType);
+      element.transform.SetParent(screen.transform, false);
+      field.SetValue(screen, element);
+      elements.Add(element);
+    }
+    elements.AddRange(buttons.Select(button => Child<UIButton>(screen, button)));
+    screen.gameObject.AddComponent<UIPanel>().Elements = elements.ToArray();
+    screen.gameObject.SetActive(false);
+    return screen;
+  }
+
+  static T Child<T>(Component parent, string name) where T : Component
+  {
+    var child = new GameObject(name).AddComponent<T>();
+    child.transform.SetParent(parent.transform, false);
+    return child;
   }
 
   /// <summary>A debug scene: its saved object (Resources/Scenes/Name), else one object with the named MonoBehaviour.</summary>
@@ -80,6 +141,24 @@ public static class Program
     }
   }
 
+  /// <summary>
+  /// From second 20, device 0 presses one key of its script each 0.2 s: pauses the round (p), goes down the menu (d),
+  /// confirms (c) and goes back (b): the graphics settings from the pause menu, VSync turned over and applied, back,
+  /// resume.
+  /// </summary>
+  static void Pause(float time)
+  {
+    const string script = "p.dcddcdddcbc";
+    var step = (int)((time - 20) / 0.2f);
+    if (time < 20 || step >= script.Length) return;
+    var key = (time - 20) % 0.2f < 0.1f ? script[step] : '.';
+    var device = ReInput.players.GetPlayer(0);
+    device.Buttons[PauseMenu.PauseAction] = key == 'p';
+    device.Axes[13] = key == 'd' ? -1 : 0;
+    device.Buttons[7] = key == 'c';
+    device.Buttons[10] = key == 'b';
+  }
+
   static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
   static void Send(MonoBehaviour target, string message)
@@ -103,6 +182,7 @@ public static class Program
     {
       Time.Step(Step);
       Play(Time.unscaledTime);
+      Pause(Time.unscaledTime);
       foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         if (b.enabled && started.Add(b)) Send(b, "Start");
       foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())

@@ -61,6 +61,10 @@ public class Game : MonoBehaviour
 
     MainState.Add(References.Play);
     MainState.Add(References.Replay);
+    MainState.Add(References.Pause);
+    MainState.Add(References.GraphicSettings);
+    MainState.Add(References.GameplaySettings);
+    MainState.Add(References.IngameSettingsBackground);
     MainState.Push(EGameState.Play);
   }
 

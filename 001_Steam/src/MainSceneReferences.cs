@@ -16,6 +16,10 @@ public class MainSceneReferences : MonoBehaviour {
   public NetworkMessages NetworkMessages;
   public Chat Chat;
   public ExperienceUI Experience;
+  public PauseMenu Pause;
+  public GraphicSettings GraphicSettings;
+  public GameplaySettings GameplaySettings;
+  public IngameSettingsBackground IngameSettingsBackground;
 
 
   /// <summary>

@@ -19,7 +19,7 @@ public class PlayState : MonoBehaviour, IState
 
   public int Priority => 0;
 
-  public bool IsActiveDuringState(EGameState state, bool isAllreadyActive) => state == EGameState.Play;
+  public bool IsActiveDuringState(EGameState state, bool isAllreadyActive) => state == EGameState.Play || isAllreadyActive && PauseMenu.IsPause(state);
 
   public void Init()
   {

@@ -24,15 +24,8 @@ public unsafe class ReplayWorldTests {
     // Other tests leave their own assets in the simulation's DB; the game's come from Resources.
     DB.Clear();
     foreach (var asset in Resources.LoadAll<AssetBase>("DB").Where(a => a.AssetObject != null)) DB.Add(asset.AssetObject);
-    var root = new GameObject("Game");
-    var references = root.AddComponent<MainSceneReferences>();
-    references.Camera = new GameObject("Camera").AddComponent<Camera>();
-    references.Play = root.AddComponent<PlayState>();
-    references.Replay = root.AddComponent<ReplayState>();
-    references.CommunityEvent = root.AddComponent<CommunityEvent>();
-    references.Chat = root.AddComponent<Chat>();
-    var game = root.AddComponent<Game>();
-    game.References = references;
+    var game = Program.MainScene();
+    var references = game.References;
     var devices = new[] { ReInput.players.GetPlayer(0), ReInput.players.GetPlayer(1) };
     foreach (var device in devices) device.controllers.joystickCount = 1;
 

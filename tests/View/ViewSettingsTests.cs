@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Quantum.Retimed.Assets;
 using UnityEngine;
 using Xunit;
@@ -67,6 +68,42 @@ namespace Tests.View
       Assert.Equal("+20", ui.AdditionalScore.text);
       ui.SetExperienceLevel(650, 0);
       Assert.False(ui.AdditionalScoreRoot.activeSelf);
+    }
+
+    /// <summary>
+    /// The example's device pauses the round at second 20, opens the graphics settings from the pause menu, turns
+    /// VSync on, applies it (saved), goes back and resumes: the countdown runs and the round goes on.
+    /// </summary>
+    [Fact]
+    public void TheExamplesDevicePausesChangesAGraphicSettingAndResumes()
+    {
+      StartTests.Clear();
+      FileLocations.IniPath = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Settings.ini");
+      var log = new StringWriter();
+      var stdout = Console.Out;
+      Console.SetOut(log);
+      Time.unscaledTime = 0;
+      try
+      {
+        Program.MainScene();
+        Program.ConnectDevices();
+        Program.Run(27);
+        Assert.Equal(Quantum.EGameState.Play, Game.Current.MainState.State);
+        Game.Current.MainState.Pop();
+      }
+      finally
+      {
+        Console.SetOut(stdout);
+        StartTests.Clear();
+      }
+      var text = log.ToString();
+      var at = 0;
+      foreach (var step in new[] { "Paused by player 0", "Pause menu: Graphics", "Graphics settings: VSync on", "Graphics settings: back", "Resume countdown", "Resumed", "Shot" })
+      {
+        at = text.IndexOf(step, at);
+        Assert.True(at >= 0, step);
+      }
+      Assert.Contains("VSync=True", File.ReadAllText(FileLocations.IniPath));
     }
   }
 }
