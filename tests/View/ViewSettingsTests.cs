@@ -104,6 +104,7 @@ namespace Tests.View
         Assert.True(at >= 0, step);
       }
       Assert.Contains("VSync=True", File.ReadAllText(FileLocations.IniPath));
+      Assert.Equal(1, QualitySettings.vSyncCount);
     }
   }
 }
