@@ -58,6 +58,10 @@ public class Game : MonoBehaviour
     MainState.Add(References.CharacterSelection);
     MainState.Add(References.Play);
     MainState.Add(References.Replay);
+    MainState.Add(References.Pause);
+    MainState.Add(References.GraphicSettings);
+    MainState.Add(References.GameplaySettings);
+    MainState.Add(References.IngameSettingsBackground);
     if (UserSettings.Replay != "" && References.Replay.Load(UserSettings.Replay))
     {
       MainState.Push(EGameState.Replay);

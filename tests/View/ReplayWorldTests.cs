@@ -18,16 +18,7 @@ public unsafe class ReplayWorldTests {
     // Other tests leave their own assets in the simulation's DB; the game's come from Resources.
     DB.Clear();
     foreach (var asset in Resources.LoadAll<AssetBase>("DB").Where(a => a.AssetObject != null)) DB.Add(asset.AssetObject);
-    var root = new GameObject("Game");
-    var references = root.AddComponent<MainSceneReferences>();
-    references.Camera = new GameObject("Camera").AddComponent<Camera>();
-    references.Play = root.AddComponent<PlayState>();
-    references.Replay = root.AddComponent<ReplayState>();
-    references.CharacterSelection = root.AddComponent<CharacterSelection>();
-    references.CommunityEvent = root.AddComponent<CommunityEvent>();
-    references.Chat = root.AddComponent<Chat>();
-    var game = root.AddComponent<Game>();
-    game.References = references;
+    var game = Program.MainScene();
     foreach (var device in devices) device.controllers.joystickCount = 1;
     typeof(Game).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, null);
     return game;
