@@ -53,7 +53,7 @@ public class Game : MonoBehaviour
     {
       if (device.controllers.joystickCount > 0 && LocalPlayers.Count < PlayRoundSettings.MaxSlots)
       {
-        LocalPlayers.Add(new PlayerStartSetting { DeviceIndex = device.id, TeamID = LocalPlayers.Count, ColorID = LocalPlayers.Count, Name = "P" + (LocalPlayers.Count + 1) });
+        LocalPlayers.Add(new PlayerStartSetting { DeviceIndex = device.id, BaseSkinID = LocalPlayers.Count % Assets.CharacterSkins.Length, TeamID = LocalPlayers.Count, ColorID = LocalPlayers.Count, Name = "P" + (LocalPlayers.Count + 1) });
       }
     }
     PlayRoundSettings.PlayerCount = LocalPlayers.Count;

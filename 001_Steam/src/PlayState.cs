@@ -39,6 +39,7 @@ public class PlayState : MonoBehaviour, IState
       case EntityTypes.Flyer:
       case EntityTypes.Jumper:
       case EntityTypes.Walker:
+      case EntityTypes.Bomb:
         Debug.Log($"{entity.Type} {entity.Index} spawned");
         break;
       case EntityTypes.Bullet:

@@ -85,6 +85,8 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public Shader shader;
+        /// <summary>A material written as data (Resources).</summary>
+        Material() { }
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {
