@@ -4,7 +4,7 @@ using Xunit;
 
 public class StartTests {
   /// <summary>The player loop runs every active MonoBehaviour: only the example's scene may be there; the devices are let go.</summary>
-  static void Clear() {
+  internal static void Clear() {
     foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>()) UnityEngine.Object.Destroy(go);
     foreach (var device in Rewired.ReInput.players.Players) {
       device.Buttons.Clear();

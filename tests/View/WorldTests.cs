@@ -246,4 +246,52 @@ public unsafe class WorldTests {
     Assert.Equal("2", shown[1].Reference.ScoreText.text);
     world.Destroy();
   }
+
+  /// <summary>
+  /// The start with the shipped data. Versus (Arena): a bullet near a player slows it, bounces off a side wall and
+  /// reaches the other, its view draws its trail; the icicle falls on the player below; the players wear the two
+  /// skins. Story: the mission's waves bring jumpers, walkers and bombs.
+  /// </summary>
+  [Fact]
+  public void TheShippedDataRunsHazardsSlowMotionWallsTrailsSkinsAndEveryEnemyKindFromTheStart() {
+    var seen = new HashSet<string>();
+    System.Action<EventOnFrameCalculated, IDeterministicGame> onFrame = (e, g) => {
+      // The round's first frame runs while its world is made.
+      var local = Game.Current.References.Play.World?.LocalComponents;
+      if (local == null) return;
+      var f = ((QuantumGame)g).Frames.Current;
+      var icicle = new Quantum.Collider2D { Extends = GameSettings.Instance.IcicleSettings.DeathTrigger.BoxExtents };
+      for (var bullets = f.GetAllBullets(); bullets.Next();) {
+        if (bullets.Current->BulletComponent.WallBounceLeft == 0 && FPMath.Abs(bullets.Current->Transform2D.Position.X) > 11) seen.Add("wall");
+        if (local.GetLocalBullet(bullets.Current->EntityRef).Reference?.LineRenderers[0].positionCount >= 2) seen.Add("trail");
+      }
+      for (var players = f.GetAllPlayers(); players.Next();) {
+        var player = players.Current;
+        if (player->SlowmotionCircle.IsActive) seen.Add("slow motion");
+        seen.Add(local.GetPlayerInstance(player->EntityRef).Character?.SkeletonAnimation.Skeleton.Skin.Name);
+        var killed = player->PlayerDeath.State == DeathState.Dead && player->PlayerDeath.LastStateChange == f.Global->Time.Time;
+        for (var icicles = f.GetAllIcicles(); icicles.Next();)
+          if (killed && icicles.Current->Fields.State == IcicleState.Falling && Quantum.Retimed.Util.PhysicsUtil.ColliderOverlap(icicles.Current->Transform2D, icicle, player->Transform2D, player->PlayerHitbox.Trigger)) seen.Add("icicle");
+      }
+      if (f.GetAllJumpers().Next()) seen.Add("jumper");
+      if (f.GetAllWalkers().Next()) seen.Add("walker");
+      if (f.GetAllBombs().Next()) seen.Add("bomb");
+    };
+    EventOnFrameCalculated.OnRaisedFromGame += onFrame;
+    try {
+      foreach (var story in new[] { false, true }) {
+        StartTests.Clear();
+        UserSettings.StoryModeOnly = story;
+        Program.MainScene();
+        Program.ConnectDevices();
+        Program.Run(40);
+        Game.Current.MainState.Pop();
+      }
+    } finally {
+      EventOnFrameCalculated.OnRaisedFromGame -= onFrame;
+      UserSettings.StoryModeOnly = false;
+      StartTests.Clear();
+    }
+    Assert.Superset(new HashSet<string> { "wall", "trail", "slow motion", "blue_a", "red_a", "icicle", "jumper", "walker", "bomb" }, seen);
+  }
 }
