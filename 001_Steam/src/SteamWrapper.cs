@@ -22,7 +22,8 @@ public static class SteamWrapper {
   public static void IncrementStat(string name, float value) {
     Stats.TryGetValue(name, out var current);
     Stats[name] = current + value;
-    Debug.Log("Stat " + name + " " + Stats[name]);
+    // A duration grows every tick: it is logged as it passes each whole number.
+    if (Mathf.Floor(current) != Mathf.Floor(Stats[name])) Debug.Log("Stat " + name + " " + Stats[name]);
   }
 
   public static void ApplyStats() {
