@@ -23,7 +23,7 @@ public static class Program
     var devices = args.Where(a => a.StartsWith("Devices=")).Select(a => int.Parse(a.Substring(8))).FirstOrDefault(2);
     if (scene == null) MainScene(); else Scene(scene);
     ConnectDevices(devices);
-    Run(seconds > 0 ? seconds : 40);
+    Run(seconds > 0 ? seconds : 60);
   }
 
   /// <summary>The main scene: the camera, the UI root and the Game object with its references.</summary>
@@ -125,20 +125,22 @@ public static class Program
   }
 
   /// <summary>
-  /// The selection's presses, true in its first 2 seconds: every device jumps to join, confirms its character,
-  /// jumps into its pipe, then confirms the level (and in story mode the difficulty). From 28 s they hold left to
-  /// take the end screen's level selection, and at 31 s step right to the next level.
+  /// The selection's presses, true while they are made: in the first 2 seconds every device jumps to join, confirms
+  /// its character, jumps into its pipe, then confirms the level (and in story mode the difficulty). From 28 s they
+  /// hold left, so the next end screen takes the level selection, where they step right to the next level and
+  /// confirm it.
   /// </summary>
   public static bool Select(float time)
   {
+    var levels = time >= 2 && Game.Current?.MainState.State == Quantum.EGameState.LevelSelection;
     foreach (var device in ReInput.players.Players)
     {
       device.Buttons[0] = time is >= 0.2f and < 0.3f or >= 0.9f and < 1f;
-      device.Buttons[7] = time is >= 0.4f and < 0.5f or >= 1.2f and < 1.3f or >= 1.5f and < 1.6f;
-      device.Axes[9] = time is >= 28 and < 30.8f ? -1 : 0;
-      device.Buttons[9] = time is >= 31 and < 31.1f;
+      device.Buttons[7] = time is >= 0.4f and < 0.5f or >= 1.2f and < 1.3f or >= 1.5f and < 1.6f || levels && time % 1 is >= 0.5f and < 0.6f;
+      device.Axes[9] = time >= 28 && !levels ? -1 : 0;
+      device.Buttons[9] = levels && time % 1 < 0.1f;
     }
-    return time < 2;
+    return time < 2 || levels;
   }
 
   /// <summary>
@@ -162,9 +164,8 @@ public static class Program
       device.Buttons[7] = t % 5 < 0.1f;
     }
 
-    // Quick chat: player 0 opens the wheel's first category 2 s after the selection, player 1 the second a second later;
-    // each confirms the
-    // entry it aims at half a second later.
+    // Quick chat: player 0 opens the wheel's first category 2 s after the selection, player 1 the second a second
+    // later; each confirms the entry it aims at half a second later.
     for (int i = 0; i < 2; i++)
     {
       var device = ReInput.players.GetPlayer(i);
@@ -175,16 +176,16 @@ public static class Program
   }
 
   /// <summary>
-  /// From second 21.5 (no other device confirms then), device 0 presses one key of its script each 0.2 s: pauses the round (p), goes down the menu (d),
-  /// confirms (c) and goes back (b): the graphics settings from the pause menu, VSync turned over and applied, back,
-  /// resume.
+  /// From second 6.5 (the first round is in play and no other device confirms then), device 0 presses one key of its
+  /// script each 0.2 s: pauses the round (p), goes down the menu (d), confirms (c) and goes back (b): the graphics
+  /// settings from the pause menu, VSync turned over and applied, back, resume.
   /// </summary>
   static void Pause(float time)
   {
     const string script = "p.dcddcdddcbc";
-    var step = (int)((time - 21.5f) / 0.2f);
-    if (time < 21.5f || step >= script.Length) return;
-    var key = (time - 21.5f) % 0.2f < 0.1f ? script[step] : '.';
+    var step = (int)((time - 6.5f) / 0.2f);
+    if (time < 6.5f || step >= script.Length) return;
+    var key = (time - 6.5f) % 0.2f < 0.1f ? script[step] : '.';
     var device = ReInput.players.GetPlayer(0);
     device.Buttons[PauseMenu.PauseAction] = key == 'p';
     device.Axes[13] = key == 'd' ? -1 : 0;

@@ -15,6 +15,8 @@ public class StartTests {
   /// <summary>The example's main scene and devices for the given seconds; then atEnd, and the log.</summary>
   static string Run(float seconds, Action atEnd) {
     Clear();
+    // The rounds' seeds: the same course each run.
+    UnityEngine.Random.InitState(1);
     var log = new System.IO.StringWriter();
     var stdout = Console.Out;
     Console.SetOut(log);
@@ -51,11 +53,11 @@ public class StartTests {
 
   /// <summary>
   /// The example's start goes through the selection: the devices join and confirm, the chosen level's round spawns
-  /// them; the end screen's level selection (taken at 30 s) leads back to it, and the next round is on the new level.
+  /// them; the end screen's level selection (taken after 28 s) leads back to it, and the next round is on the new level.
   /// </summary>
   [Fact]
   public void TheDevicesJoinAndChooseALevelAndTheEndScreensLevelSelectionStartsTheNextRoundOnANewLevel() {
-    var text = Run(32, () => { });
+    var text = Run(60, () => { });
     var at = 0;
     foreach (var line in new[] { "Device 0 joined room 0 as P1: skin blue_a, team 0", "Device 1 joined room 1 as P2: skin blue_b, team 1",
       "P1 confirmed skin blue_a, team 0", "P2 confirmed skin blue_b, team 1", "Level chosen: 0 (Arena), 2 players", "LevelIndex: 0",
@@ -68,7 +70,7 @@ public class StartTests {
     (UserSettings.RoundMode, UserSettings.BoxTargetRoundWins) = (Quantum.Retimed.Assets.RoundMode.BOx, 2);
     string text;
     try {
-      text = Run(30, () => { });
+      text = Run(45, () => { });
     } finally {
       (UserSettings.RoundMode, UserSettings.BoxTargetRoundWins) = (Quantum.Retimed.Assets.RoundMode.Single, 0);
     }

@@ -71,7 +71,7 @@ namespace Tests.View
     }
 
     /// <summary>
-    /// The example's device pauses the round at second 21.5, opens the graphics settings from the pause menu, turns
+    /// The example's device pauses the round at second 6.5, opens the graphics settings from the pause menu, turns
     /// VSync on, applies it (saved), goes back and resumes: the countdown runs and the round goes on.
     /// </summary>
     [Fact]
@@ -87,7 +87,7 @@ namespace Tests.View
       {
         Program.MainScene();
         Program.ConnectDevices();
-        Program.Run(27);
+        Program.Run(14);
         Assert.Equal(Quantum.EGameState.Play, Game.Current.MainState.State);
         Game.Current.MainState.Pop();
       }

@@ -309,7 +309,7 @@ public unsafe class WorldTests {
   /// <summary>
   /// The start with the shipped data. Versus (Arena): a bullet near a player slows it, bounces off a side wall and
   /// reaches the other, its view draws its trail; the icicle falls on the player below; the players wear the two
-  /// skins. Story: the mission's waves bring jumpers, walkers and bombs.
+  /// subskins they chose. Story: the mission's waves bring jumpers, walkers and bombs.
   /// </summary>
   [Fact]
   public void TheShippedDataRunsHazardsSlowMotionWallsTrailsSkinsAndEveryEnemyKindFromTheStart() {
@@ -340,6 +340,7 @@ public unsafe class WorldTests {
     try {
       foreach (var story in new[] { false, true }) {
         StartTests.Clear();
+        UnityEngine.Random.InitState(1);
         UserSettings.StoryModeOnly = story;
         Program.MainScene();
         Program.ConnectDevices();
@@ -351,6 +352,6 @@ public unsafe class WorldTests {
       UserSettings.StoryModeOnly = false;
       StartTests.Clear();
     }
-    Assert.Superset(new HashSet<string> { "wall", "trail", "slow motion", "blue_a", "red_a", "icicle", "jumper", "walker", "bomb" }, seen);
+    Assert.Superset(new HashSet<string> { "wall", "trail", "slow motion", "blue_a", "blue_b", "icicle", "jumper", "walker", "bomb" }, seen);
   }
 }
