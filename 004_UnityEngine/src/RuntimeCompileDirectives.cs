@@ -7,20 +7,11 @@ public class RuntimeCompileDirectives : MonoBehaviour
     [HideInInspector]
     public List<CompileDirectiveSettings.CompileDirective> _directives;
     public static List<CompileDirectiveSettings.CompileDirective> Directives;
-    /// <summary>
-    /// The project's directive settings; Awake copies them into _directives when nothing has filled it.
-    /// </summary>
-    public CompileDirectiveSettings Settings;
 
     public static string[] GetNames() => Directives == null ? new string[0] : Directives.ConvertAll(c => c.Name).ToArray();
 
     private void Awake()
     {
-        if ((_directives == null || _directives.Count == 0) && Settings != null)
-        {
-            _directives = Settings.Settings;
-        }
-
         //Sets a global compile directive reference this object can only be in the scene once.
         if (Directives == null)
         {

@@ -1,40 +1,94 @@
-// Stands in for DOTween (DG.Tweening): tweens finish at once, the target takes its end value and the tween
-// stops; a shake ends where it started.
+// Stands in for DOTween (DG.Tweening): a tween moves its value evenly from its start to its end over its duration,
+// loops as set (restart or yoyo; -1 forever) and then stops; the running tweens advance by Time.deltaTime each
+// frame (Time.Step). A shake moves the value around its start, vibrato times a second, in a random direction that
+// turns by about half a circle (± randomness degrees) each time, within the strength fading out to the start.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum Ease { Unset, Linear, InOutQuad, OutQuad }
+    public enum LoopType { Restart, Yoyo }
 
     public abstract class Tween
     {
-        public bool IsPlaying() => false;
-        public void Kill(bool complete = false) { }
+        static readonly List<Tween> running = new List<Tween>();
+        float duration, elapsed;
+        internal int loops = 1;
+        internal LoopType loopType;
+        /// <summary>Sets the value at progress p (0..1) of a loop.</summary>
+        readonly Action<float> apply;
+
+        protected Tween(float duration, Action<float> apply)
+        {
+            this.duration = duration;
+            this.apply = apply;
+            running.Add(this);
+        }
+
+        public bool IsPlaying() => running.Contains(this);
+
+        /// <summary>Time.Step: advances every running tween by the frame's time.</summary>
+        internal static void Update(float delta)
+        {
+            foreach (var t in running.ToArray()) t.Advance(delta);
+        }
+
+        void Advance(float delta)
+        {
+            elapsed += delta;
+            var loop = duration > 0 ? (int)(elapsed / duration) : int.MaxValue;
+            var done = loops >= 0 && loop >= loops;
+            if (done) loop = loops - 1;
+            var p = done ? 1 : elapsed / duration - loop;
+            apply(loopType == LoopType.Yoyo && loop % 2 == 1 ? 1 - p : p);
+            if (done) running.Remove(this);
+        }
     }
-    public class Tweener : Tween { }
+    public class Tweener : Tween
+    {
+        internal Tweener(float duration, Action<float> apply) : base(duration, apply) { }
+    }
 
     public static class TweenSettingsExtensions
     {
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween => t;
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween => t;
-        public static T OnComplete<T>(this T t, Action action) where T : Tween { action?.Invoke(); return t; }
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        {
+            t.loops = loops;
+            t.loopType = loopType;
+            return t;
+        }
     }
 
     public static class DOTween
     {
-        public static Tweener To(Core.DOGetter<int> getter, Core.DOSetter<int> setter, int endValue, float duration) { setter(endValue); return new Tweener(); }
-        public static Tweener To(Core.DOGetter<float> getter, Core.DOSetter<float> setter, float endValue, float duration) { setter(endValue); return new Tweener(); }
-        public static Tweener To(Core.DOGetter<Vector3> getter, Core.DOSetter<Vector3> setter, Vector3 endValue, float duration) { setter(endValue); return new Tweener(); }
-        public static Tweener To(Core.DOSetter<float> setter, float startValue, float endValue, float duration) { setter(endValue); return new Tweener(); }
-        public static Tweener Shake(Core.DOGetter<Vector3> getter, Core.DOSetter<Vector3> setter, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool ignoreZAxis = true, bool fadeOut = true)
+        public static Tweener To(Core.DOGetter<int> getter, Core.DOSetter<int> setter, int endValue, float duration)
         {
-            setter(getter());
-            return new Tweener();
+            var start = getter();
+            return new Tweener(duration, p => setter((int)Math.Round(start + (endValue - start) * p)));
         }
-        public static int KillAll(bool complete = false) => 0;
+        public static Tweener To(Core.DOSetter<float> setter, float startValue, float endValue, float duration) =>
+            new Tweener(duration, p => setter(Mathf.Lerp(startValue, endValue, p)));
+        public static Tweener Shake(Core.DOGetter<Vector3> getter, Core.DOSetter<Vector3> setter, float duration, Vector3 strength, int vibrato = 10, float randomness = 90)
+        {
+            var start = getter();
+            var shakes = Math.Max(1, (int)Math.Round(duration * vibrato));
+            var points = new Vector3[shakes + 1];
+            var angle = UnityEngine.Random.Range(0, 360f);
+            for (int i = 1; i < shakes; i++)
+            {
+                angle += 180 + UnityEngine.Random.Range(-randomness, randomness);
+                var fade = 1 - i / (float)shakes;
+                var a = angle * Mathf.Deg2Rad;
+                points[i] = new Vector3(Mathf.Cos(a) * strength.x, Mathf.Sin(a) * strength.y) * fade;
+            }
+            return new Tweener(duration, p =>
+            {
+                var at = p * shakes;
+                var i = Math.Min((int)at, shakes - 1);
+                setter(start + Vector3.Lerp(points[i], points[i + 1], at - i));
+            });
+        }
     }
 }
 

@@ -1,6 +1,8 @@
-// Stands in for I2 Localization (I2.Loc): no translation tables here, so a term translates to itself
-// (parameters applied); the Localize component writes that text into its object's text.
+// Stands in for I2 Localization (I2.Loc): a term translates to its text for the current language in the
+// translation source Resources/I2Languages (JSON: term, then language code, then text), else to itself; parameters
+// are applied; the Localize component writes that text into its object's text.
 using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -14,12 +16,17 @@ namespace I2.Loc
     public static class LocalizationManager
     {
         public static string CurrentLanguageCode = "en";
-        public static bool IsRight2Left => false;
+        /// <summary>Whether the current language is written right to left (Arabic, Persian, Hebrew, Urdu, Yiddish, Pashto, Dhivehi, Kurdish).</summary>
+        public static bool IsRight2Left => Array.IndexOf(new[] { "ar", "fa", "he", "ur", "yi", "ps", "dv", "ku" }, CurrentLanguageCode.Split('-')[0]) >= 0;
 
         public static string GetTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true, bool applyParameters = false)
-            => applyParameters ? ApplyParameters(Term, null) : Term;
+            => applyParameters ? ApplyParameters(Translate(Term), null) : Translate(Term);
         public static string GetTranslation(string Term, Func<string, string> paramResolver, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true, bool applyParameters = true)
-            => ApplyParameters(Term, paramResolver);
+            => ApplyParameters(Translate(Term), paramResolver);
+
+        static string Translate(string term) =>
+            Resources.Load<LanguageSourceAsset>("I2Languages") is LanguageSourceAsset source && term != null && source.Terms.TryGetValue(term, out var texts)
+            && texts.TryGetValue(CurrentLanguageCode, out var text) ? text : term;
 
         /// <summary>Replaces each {[NAME]} that the resolver answers.</summary>
         public static string ApplyParameters(string text, Func<string, string> resolver) =>
@@ -34,12 +41,17 @@ namespace I2.Loc
         }
     }
 
+    /// <summary>The translation source: each term's text by language code.</summary>
+    public class LanguageSourceAsset : ScriptableObject
+    {
+        public Dictionary<string, Dictionary<string, string>> Terms = new Dictionary<string, Dictionary<string, string>>();
+    }
+
     public class Localize : MonoBehaviour
     {
         string term;
         public bool CorrectAlignmentForRTL = true;
         public string Term { get => term; set { term = value; OnLocalize(true); } }
-        public string FinalTerm => term;
 
         public void OnLocalize(bool Force = false)
         {

@@ -1,6 +1,6 @@
 // Stands in for Unity's engine services (UnityEngine.Debug, Application, Screen, QualitySettings, Time, Input,
 // KeyCode, LayerMask, the inspector attributes): Debug writes to standard output; Time is advanced by the host
-// with Time.Step; Input answers what the host sets; the rest holds plain values.
+// with Time.Step (which advances DOTween's tweens); Input answers what the host sets; the rest holds plain values.
 using System;
 using System.Collections.Generic;
 
@@ -74,6 +74,7 @@ namespace UnityEngine
             realtimeSinceStartup += unscaledDelta;
             time += deltaTime;
             frameCount++;
+            DG.Tweening.Tween.Update(deltaTime);
         }
     }
 

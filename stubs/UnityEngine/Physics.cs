@@ -1,6 +1,6 @@
 // Stands in for Unity's physics components (UnityEngine.Collider2D family, Rigidbody2D, Physics2D, Physics,
-// Collider family): colliders give their world bounds and points from their transform; there is no physics
-// scene, so casts hit nothing and bodies only hold their values.
+// Collider family): colliders give their world bounds and shapes from their transform; a ray cast hits the
+// nearest active collider of the scene (triggers left out); bodies only hold their values.
 using System;
 
 namespace UnityEngine
@@ -9,8 +9,29 @@ namespace UnityEngine
     {
         public Vector2 offset;
         public bool isTrigger;
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         protected virtual Vector2[] LocalCorners() => new[] { offset };
+        /// <summary>Where a ray (unit direction) enters the shape, outline in world space: its distance (0 from inside, -1 missed) and normal.</summary>
+        internal virtual float Cast(Vector2 origin, Vector2 dir, out Vector2 normal)
+        {
+            var shape = Array.ConvertAll(LocalCorners(), p => (Vector2)transform.TransformPoint(p));
+            float nearest = -1;
+            bool inside = false;
+            normal = default;
+            for (int i = 0, j = shape.Length - 1; i < shape.Length; j = i++)
+            {
+                Vector2 a = shape[j], edge = shape[i] - a, toA = a - origin;
+                if ((shape[i].y > origin.y) != (a.y > origin.y) && origin.x < a.x + edge.x * (origin.y - a.y) / edge.y) inside = !inside;
+                var cross = dir.x * edge.y - dir.y * edge.x;
+                if (cross == 0) continue;
+                float t = (toA.x * edge.y - toA.y * edge.x) / cross, u = (toA.x * dir.y - toA.y * dir.x) / cross;
+                if (t < 0 || u < 0 || u > 1 || (nearest >= 0 && t >= nearest)) continue;
+                nearest = t;
+                normal = new Vector2(edge.y, -edge.x).normalized;
+                if (Vector2.Dot(normal, dir) > 0) normal = -normal;
+            }
+            if (inside) { normal = -dir; return 0; }
+            return nearest;
+        }
         public Bounds bounds
         {
             get
@@ -34,7 +55,7 @@ namespace UnityEngine
         protected override Vector2[] LocalCorners()
         {
             var e = size * 0.5f;
-            return new[] { offset - e, offset + e, offset + new Vector2(e.x, -e.y), offset + new Vector2(-e.x, e.y) };
+            return new[] { offset - e, offset + new Vector2(e.x, -e.y), offset + e, offset + new Vector2(-e.x, e.y) };
         }
     }
 
@@ -42,16 +63,20 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         protected override Vector2[] LocalCorners() => new[] { offset - Vector2.one * radius, offset + Vector2.one * radius };
+        internal override float Cast(Vector2 origin, Vector2 dir, out Vector2 normal)
+        {
+            var scale = transform.lossyScale;
+            var d = Physics.CastSphere(origin, dir, transform.TransformPoint(offset), radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y)), out var n);
+            normal = n;
+            return d;
+        }
     }
 
     public class PolygonCollider2D : Collider2D
     {
-        Vector2[] pointsValue = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-        /// <summary>Like Unity, reading gives a fresh copy.</summary>
-        public Vector2[] points { get => (Vector2[])pointsValue.Clone(); set => pointsValue = (Vector2[])value.Clone(); }
-        public int pathCount => 1;
-        public Vector2[] GetPath(int index) => points;
-        public void SetPath(int index, Vector2[] path) => points = path;
+        [SerializeField] Vector2[] m_Points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
+        /// <summary>Like Unity, reading gives a fresh copy; a saved scene holds them as "m_Points".</summary>
+        public Vector2[] points { get => (Vector2[])m_Points.Clone(); set => m_Points = (Vector2[])value.Clone(); }
         protected override Vector2[] LocalCorners()
         {
             var r = points;
@@ -69,15 +94,10 @@ namespace UnityEngine
         public bool isKinematic, useFullKinematicContacts, simulated = true;
         public RigidbodyType2D bodyType;
         public void MovePosition(Vector2 p) => transform.position = p;
-        public void AddForce(Vector2 force) => velocity += force / mass;
-        public void AddForceAtPosition(Vector2 force, Vector2 p) => AddForce(force);
+        public void AddForceAtPosition(Vector2 force, Vector2 p) => velocity += force / mass;
     }
 
-    public struct ContactFilter2D
-    {
-        public bool useTriggers, useLayerMask;
-        public LayerMask layerMask;
-    }
+    public struct ContactFilter2D { }
 
     public struct RaycastHit2D
     {
@@ -97,8 +117,23 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Vector2 gravity = new Vector2(0, -9.81f);
-        public static int Raycast(Vector2 origin, Vector2 direction, ContactFilter2D filter, RaycastHit2D[] results, float distance = float.PositiveInfinity) => 0;
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity) => default;
+        /// <summary>The hits within distance, nearest first, as many as results holds; their count.</summary>
+        public static int Raycast(Vector2 origin, Vector2 direction, ContactFilter2D filter, RaycastHit2D[] results, float distance = float.PositiveInfinity)
+        {
+            var dir = direction.normalized;
+            var hits = new System.Collections.Generic.List<RaycastHit2D>();
+            foreach (var c in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (!c.enabled || c.isTrigger) continue;
+                var d = c.Cast(origin, dir, out var normal);
+                if (d >= 0 && d <= distance)
+                    hits.Add(new RaycastHit2D { point = origin + dir * d, normal = normal, distance = d, fraction = d / distance, collider = c });
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            var n = Math.Min(hits.Count, results.Length);
+            hits.CopyTo(0, results, 0, n);
+            return n;
+        }
         /// <summary>Distance between the two colliders' bounds (boxes).</summary>
         public static ColliderDistance2D Distance(Collider2D a, Collider2D b)
         {
@@ -113,13 +148,44 @@ namespace UnityEngine
         }
     }
 
-    public class Collider : Behaviour
+    public abstract class Collider : Behaviour
     {
         public bool isTrigger;
-        public Bounds bounds;
+        /// <summary>Distance along the ray (unit direction) to where it enters the shape (0 from inside, -1 missed), and the normal there.</summary>
+        internal abstract float Cast(Vector3 origin, Vector3 dir, out Vector3 normal);
     }
-    public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-    public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        /// <summary>The slabs of the box in its own space (rotated and scaled by its transform; a ray's distance maps over unchanged).</summary>
+        internal override float Cast(Vector3 origin, Vector3 dir, out Vector3 normal)
+        {
+            Vector3 o = transform.InverseTransformPoint(origin) - center, d = transform.InverseTransformPoint(origin + dir) - center - o;
+            float enter = 0, exit = float.PositiveInfinity;
+            int axis = -1;
+            for (int i = 0; i < 3; i++)
+            {
+                float e = size[i] * 0.5f, t1 = (-e - o[i]) / d[i], t2 = (e - o[i]) / d[i];
+                if (d[i] == 0) { if (Math.Abs(o[i]) > e) exit = -1; continue; }
+                if (Math.Min(t1, t2) > enter) { enter = Math.Min(t1, t2); axis = i; }
+                exit = Math.Min(exit, Math.Max(t1, t2));
+            }
+            normal = -dir;
+            if (enter > exit) return -1;
+            if (axis >= 0) { var n = Vector3.zero; n[axis] = -Math.Sign(d[axis]); normal = transform.TransformDirection(n); }
+            return enter;
+        }
+    }
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        internal override float Cast(Vector3 origin, Vector3 dir, out Vector3 normal)
+        {
+            var s = transform.lossyScale;
+            return Physics.CastSphere(origin, dir, transform.TransformPoint(center), radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))), out normal);
+        }
+    }
 
     public struct RaycastHit
     {
@@ -130,6 +196,27 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { hit = default; return false; }
+        /// <summary>The nearest hit of the active colliders (triggers left out), at any distance.</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit)
+        {
+            var dir = direction.normalized;
+            hit = default;
+            foreach (var c in Object.FindObjectsOfType<Collider>())
+            {
+                if (!c.enabled || c.isTrigger) continue;
+                var d = c.Cast(origin, dir, out var normal);
+                if (d >= 0 && (hit.collider == null || d < hit.distance)) hit = new RaycastHit { point = origin + dir * d, normal = normal, distance = d, collider = c };
+            }
+            return hit.collider != null;
+        }
+
+        internal static float CastSphere(Vector3 origin, Vector3 dir, Vector3 center, float radius, out Vector3 normal)
+        {
+            var toCenter = center - origin;
+            float along = Vector3.Dot(toCenter, dir), rest = radius * radius - (toCenter.sqrMagnitude - along * along);
+            var d = toCenter.sqrMagnitude <= radius * radius ? 0 : rest < 0 || along < 0 ? -1 : along - (float)Math.Sqrt(rest);
+            normal = d > 0 ? (origin + dir * d - center).normalized : -dir;
+            return d;
+        }
     }
 }

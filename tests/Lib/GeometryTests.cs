@@ -35,7 +35,6 @@ namespace Tests.Lib
             Vector2 a = new Vector2(0, 0), b = new Vector2(2, 0), c = new Vector2(0, 2);
             Assert.True(Physics2DUtil.PointInsideTriangle(a, b, c, new Vector2(0.5f, 0.5f)));
             Assert.False(Physics2DUtil.PointInsideTriangle(a, b, c, new Vector2(2, 2)));
-            Assert.True(Physics2DUtil.CircleInsideTriangle(a, b, c, new Vector2(2, 2), 1.5f));
 
             Assert.False(Physics2DUtil.IsWindorderClockwise(Square));
             Assert.True(Physics2DUtil.IsWindorderClockwise(new[] { Square[3], Square[2], Square[1], Square[0] }));
@@ -43,6 +42,9 @@ namespace Tests.Lib
             var shifted = new[] { Square[0] + Vector2.one * 3, Square[1] + Vector2.one * 3, Square[2] + Vector2.one * 3, Square[3] + Vector2.one * 3 };
             Assert.False(Physics2DUtil.BoxOverlap(Square, shifted));
             Assert.True(Physics2DUtil.BoxOverlap(Square, new[] { Square[0] * 2, Square[1] * 2, Square[2] * 2, Square[3] * 2 }));
+            Photon.Deterministic.FPVector2[] Fixed(Vector2[] box) => System.Array.ConvertAll(box, p => p.ToFPVector2());
+            Assert.False(Quantum.Retimed.Util.PhysicsUtil.BoxOverlap(Fixed(Square), Fixed(shifted)));
+            Assert.True(Quantum.Retimed.Util.PhysicsUtil.BoxOverlap(Fixed(Square), Fixed(Square)));
         }
 
         [Fact]

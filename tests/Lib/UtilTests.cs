@@ -55,12 +55,10 @@ namespace Tests.Lib
         [Fact]
         public void CompileDependentValueFollowsTheDirectives()
         {
-            var settings = ScriptableObject.CreateInstance<CompileDirectiveSettings>();
-            settings.Settings = new List<CompileDirectiveSettings.CompileDirective> { new CompileDirectiveSettings.CompileDirective { Name = "DEMO", Enabled = true } };
             RuntimeCompileDirectives.Directives = null;
             var holder = new GameObject("Directives");
             holder.SetActive(false);
-            holder.AddComponent<RuntimeCompileDirectives>().Settings = settings;
+            holder.AddComponent<RuntimeCompileDirectives>()._directives = new List<CompileDirectiveSettings.CompileDirective> { new CompileDirectiveSettings.CompileDirective { Name = "DEMO", Enabled = true } };
             holder.SetActive(true);
             Assert.Equal(new[] { "DEMO" }, CompileDependentValue.GetCompileDirectives());
 

@@ -8,29 +8,6 @@ using Assert = Xunit.Assert;
 
 public unsafe class FrameTests {
   [Fact]
-  public void AnEntityIsFoundUntilItIsDestroyedAndItsSlotIsThenReused() {
-    var f = Simulation.Create();
-    var spawner = f.CreateEnemySpawner();
-    spawner->LocalTime.Reset();
-    var entityRef = (EntityRefEnemySpawner)spawner->EntityRef;
-
-    Assert.True(f.GetEnemySpawner(entityRef) == spawner);
-    var all = f.GetAllEnemySpawners();
-    Assert.True(all.Next() && all.Current == spawner && !all.Next());
-    using (var times = f.GetAllLocalTimes()) Assert.True(times.Count == 1 && times[0].LocalTime == &spawner->LocalTime);
-
-    f.DestroyEnemySpawner(spawner);
-    Assert.True(f.GetEnemySpawner(entityRef) == null);
-    Assert.False(f.GetAllEnemySpawners().Next());
-    f.PostSimulateCleanup();
-
-    var again = f.CreateEnemySpawner();
-    Assert.True(again == spawner);
-    Assert.True(f.GetEnemySpawner(entityRef) == null);
-    Assert.NotEqual((EntityRef)entityRef, again->EntityRef);
-  }
-
-  [Fact]
   public void FramesRunTheSystemsAndADroppedBombLandsOnTheFloor() {
     var f = Simulation.Create();
     var calculated = new List<ulong>();

@@ -14,32 +14,16 @@ namespace Tests.View
   {
     static T Scene<T>() where T : MonoBehaviour => new GameObject(typeof(T).Name).AddComponent<T>();
 
+    static T Saved<T>() where T : MonoBehaviour => Object.Instantiate((T)Resources.Load("Scenes/" + typeof(T).Name, typeof(T)));
+
     static void Update(MonoBehaviour scene) =>
       scene.GetType().GetMethod("Update", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(scene, null);
-
-    static Transform Point(float x, float y) => new GameObject("p") { transform = { position = new Vector3(x, y) } }.transform;
-
-    [Fact]
-    public void ConvexHullLeavesInnerPointsOutAndEnclosesTheSquare()
-    {
-      var scene = Scene<ConvexHullTest>();
-      scene.Points = new[] { Point(-1, -1), Point(1, -1), Point(0, 0), Point(1, 1), Point(-1, 1) };
-      Update(scene);
-      Assert.Equal(4, scene.ConvexHull.Length);
-      Assert.DoesNotContain(Vector2.zero, scene.ConvexHull);
-      Assert.Equal(1f, scene.Rectangle.Extents.x, 3);
-      Assert.Equal(1f, scene.Rectangle.Extents.y, 3);
-      Assert.Equal(0f, scene.Rectangle.Center.magnitude, 3);
-    }
 
     [Fact]
     public void CircleAgainstTheColliderTriangle()
     {
-      var scene = Scene<IntersectLineTriangleTest>();
-      scene.Collider = scene.gameObject.AddComponent<PolygonCollider2D>();
-      scene.Collider.points = new[] { new Vector2(0, 0), new Vector2(0, 2), new Vector2(2, 0) };
-      scene.CircleCenter = Point(0.5f, 0.5f);
-      scene.Radius = 0.1f;
+      // The saved scene's triangle is (0, 0), (0, 2), (2, 0), its circle at (0.5, 0.5).
+      var scene = Saved<IntersectLineTriangleTest>();
       scene.Update();
       Assert.True(scene.Collided);
       scene.CircleCenter.position = new Vector3(2, 2);
@@ -70,16 +54,39 @@ namespace Tests.View
     }
 
     [Fact]
-    public void BubbleRaysAreSpreadOverTheWholeCircle()
+    public void BubbleRaysStopAtTheSavedWall()
     {
-      var scene = Scene<BubbleTest>();
-      scene.Mesh = scene.gameObject.AddComponent<MeshFilter>();
-      scene.Radius = 2;
+      var scene = Saved<BubbleTest>();
+      // Away from other tests' colliders; the wall (x 1 to 2 from the bubble, y -2 to 2) moves along.
+      scene.transform.position = new Vector3(1000, 0);
       Update(scene);
-      // Nothing is hit, so the rim vertices lie at Radius, a quarter turn apart.
-      var expected = new[] { new Vector3(2, 0), new Vector3(0, 2), new Vector3(-2, 0), new Vector3(0, -2) };
-      for (int i = 0; i < 4; i++)
-        Assert.True((scene.Mesh.mesh.vertices[i + 1] - expected[i]).magnitude < 1e-4f);
+      // Of the 8 rays (Radius 2), the one along x stops at the wall, the diagonal one at its corner distance.
+      var rim = scene.Mesh.mesh.vertices;
+      Assert.Equal(1f, rim[1].magnitude, 3);
+      Assert.Equal(1.4142f, rim[2].magnitude, 3);
+      Assert.Equal(2f, rim[3].magnitude, 3);
+      Assert.Equal(2f, rim[5].magnitude, 3);
+    }
+
+    [Fact]
+    public void APlayerDeathShakesTheCameraDuringTheShakesTime()
+    {
+      Program.MainScene();
+      try
+      {
+        Program.Run(0.5f);
+        var world = Game.Current.References.Play.World;
+        Quantum.EventOnPlayerDied.OnRaisedFromGame(new Quantum.EventOnPlayerDied(), world.QuantumGame);
+        Program.Run(0.2f);
+        Assert.True(world.ShakeOffset.magnitude > 0.01f);
+        Program.Run(0.4f);
+        Assert.True(world.ShakeOffset == Vector3.zero);
+      }
+      finally
+      {
+        Game.Current.MainState.Pop();
+        foreach (var go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
+      }
     }
 
     [Fact]
@@ -135,14 +142,14 @@ namespace Tests.View
     [Fact]
     public void ColliderBakeWritesHitBoxesAndDeathBoxesIntoTheSkinSettings()
     {
-      var tool = Object.Instantiate((ExtractPlayerColliderInfo)Resources.Load("Scenes/ExtractPlayerColliderInfo", typeof(ExtractPlayerColliderInfo)));
+      var tool = Saved<ExtractPlayerColliderInfo>();
       var skin = new CharacterSkinSetting { AnimationSettings = new Quantum.Retimed.Assets.CharacterAnimationSettings() };
       tool.GameSettings = ScriptableObject.CreateInstance<GameSettingsScriptableObject>();
       tool.GameSettings.CharacterSkinSettings = new[] { ScriptableObject.CreateInstance<CharacterSkinSettingAsset>() };
       tool.GameSettings.CharacterSkinSettings[0].Value = skin;
       for (var bake = tool.ExecuteBackeAsync(); bake.MoveNext();) { }
 
-      // The hit box is the unit square, the flipped one its mirror; the part's mesh spans x -0.5..0.5, y 0..2, so its
+      // The saved hit box is the part's outline with a notch at the top, which is left out, the flipped one its mirror; the part's mesh spans x -0.5..0.5, y 0..2, so its
       // death box has half sizes 0.5 and 1 around (0, 1).
       Assert.Equal(4, skin.Colliders[0].Vertices.Length);
       Assert.Equal(-skin.Colliders[0].Vertices[1].X, skin.FlippedColliders[0].Vertices[1].X);

@@ -561,9 +561,6 @@ namespace Quantum.Retimed.Util {
 
         static FPVector2[] axes = new FPVector2[4]; // axis landmark for the 4 edges, 4 since 4 edges
 
-        /// <summary>
-        /// Attention: Not yet working
-        /// </summary>
         public static bool BoxOverlap(FPVector2[] box1, FPVector2[] box2) {
             // axes 0 and 1 are for box1 and parallel to each edge
             axes[0] = box1[0] - box1[3]; // going along new X axis     
@@ -585,6 +582,9 @@ namespace Quantum.Retimed.Util {
                     ProjectAndAssignMinAndMaxValues(box1[j], axis, axisSqr, ref min1, ref max1);
                     ProjectAndAssignMinAndMaxValues(box2[j], axis, axisSqr, ref min2, ref max2);
                 }
+                // a gap between the projections on one axis separates the boxes
+                if (max1 < min2 || max2 < min1)
+                    return false;
             }
             return true;
         }
