@@ -1,7 +1,8 @@
 // The host's part (what Unity does for the game): builds the objects of the main scene, connects two scripted
 // devices and runs the player loop (Awake, Start, then Update and LateUpdate each frame at a fixed step).
-// Arguments: [Scene[.Button]] [seconds] [Name=value …]; a scene is any MonoBehaviour class, run instead of the main
-// scene; a button (an editor tool's inspector button, a method without arguments) is pressed once at the start;
+// Arguments: [Scene[.Button …]] [seconds] [Keys=K,…] [Name=value …]; a scene is any MonoBehaviour class, run instead
+// of the main scene; its buttons (an editor tool's inspector buttons, methods without arguments) are pressed once at
+// the start, in order; Keys names keys (KeyCode) pressed once each, one a second from the first second on;
 // Name=value arguments reach UserSettings through the process's command line.
 using System;
 using System.Collections.Generic;
@@ -19,6 +20,7 @@ public static class Program
   {
     var scene = args.FirstOrDefault(a => !a.Contains('=') && !float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out _));
     var seconds = args.Select(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out var s) ? s : 0).FirstOrDefault(s => s > 0);
+    keys = args.FirstOrDefault(a => a.StartsWith("Keys="))?.Substring(5).Split(',') ?? keys;
     if (scene == null) MainScene(); else Scene(scene);
     ConnectDevices();
     Run(seconds > 0 ? seconds : 40);
@@ -41,16 +43,16 @@ public static class Program
     return game;
   }
 
-  /// <summary>A debug scene: its saved object (Resources/Scenes/Name), else one object with the named MonoBehaviour.</summary>
+  /// <summary>A debug scene: its saved object (Resources/Scenes/Name), else one object with the named MonoBehaviour; then its buttons.</summary>
   public static MonoBehaviour Scene(string name)
   {
-    var button = name.Split('.').Skip(1).FirstOrDefault();
+    var buttons = name.Split('.').Skip(1);
     name = name.Split('.')[0];
     var type = AppDomain.CurrentDomain.GetAssemblies().Append(typeof(Game).Assembly).Distinct()
       .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t))
       ?? throw new ArgumentException($"No MonoBehaviour named {name}");
     var scene = Resources.Load("Scenes/" + name, type) is MonoBehaviour saved ? UnityEngine.Object.Instantiate(saved) : (MonoBehaviour)new GameObject(name).AddComponent(type);
-    if (button != null) type.GetMethod(button, Type.EmptyTypes).Invoke(scene, null);
+    foreach (var button in buttons) type.GetMethod(button, Type.EmptyTypes).Invoke(scene, null);
     return scene;
   }
 
@@ -80,6 +82,16 @@ public static class Program
     }
   }
 
+  static string[] keys = new string[0];
+
+  /// <summary>The legacy input's keys: the n-th key of Keys is down in the frame that starts second n.</summary>
+  static void PressKeys(int frame)
+  {
+    Input.KeysDown.Clear();
+    var perSecond = (int)Math.Round(1 / Step);
+    if (frame > 0 && frame % perSecond == 0 && frame / perSecond <= keys.Length) Input.KeysDown.Add(Enum.Parse<KeyCode>(keys[frame / perSecond - 1], true));
+  }
+
   static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
   static void Send(MonoBehaviour target, string message)
@@ -103,6 +115,7 @@ public static class Program
     {
       Time.Step(Step);
       Play(Time.unscaledTime);
+      PressKeys(frame);
       foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         if (b.enabled && started.Add(b)) Send(b, "Start");
       foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())

@@ -148,7 +148,6 @@ namespace Quantum {
     public static EntityRef None { get { return default(EntityRef); } }
     public static EntityRef Create(EntityTypes type, Int32 index) { return new EntityRef { _type = type, _index = index }; }
     public Int32 Index { get { return _index; } }
-    public Int32 Version { get { return _version; } }
     public EntityTypes Type { get { return _type; } }
 
     public static Boolean operator ==(EntityRef a, EntityRef b) {

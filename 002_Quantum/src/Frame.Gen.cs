@@ -399,13 +399,6 @@ namespace Quantum {
       if (ptr != null) QueueDestroy(&ptr->_entity);
     }
 
-    public SpecialLevelCollider* CreateSpecialLevelCollider() {
-      var ptr = (SpecialLevelCollider*)CreateEntity(&_entities->SpecialLevelCollider(0)->_entity, sizeof(SpecialLevelCollider), SpecialLevelCollider.MAX_COUNT);
-      _frameSignals.OnSpecialLevelColliderCreated(ptr);
-      _frameSignals.OnEntityCreated(&ptr->_entity);
-      return ptr;
-    }
-
     public void DestroySpecialLevelCollider(SpecialLevelCollider* ptr) {
       if (ptr != null) QueueDestroy(&ptr->_entity);
     }

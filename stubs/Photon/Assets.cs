@@ -135,8 +135,6 @@ namespace Quantum {
       _matrix = matrix ?? new Int32[0];
     }
 
-    public static Int32 NameToLayer(String name) => Array.IndexOf(_names, name);
-
     /// <summary>Layers collide unless the matrix says otherwise (an empty matrix lets all collide).</summary>
     public static Boolean LayersCollide(Int32 a, Int32 b) => a < 0 || a >= _matrix.Length || (_matrix[a] & (1 << b)) != 0;
   }

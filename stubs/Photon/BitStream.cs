@@ -53,10 +53,8 @@ namespace Photon.Deterministic {
     public byte ReadByte() { return (byte)ReadBits(8); }
     public void WriteInt(int value) { WriteBits((uint)value, 32); }
     public int  ReadInt() { return (int)(uint)ReadBits(32); }
-    public void WriteFP(FP value) { WriteBits((ulong)value.RawValue, 64); }
-    public FP   ReadFP() { return new FP { RawValue = (long)ReadBits(64) }; }
-    public void WriteFPVector2(FPVector2 value) { WriteFP(value.X); WriteFP(value.Y); }
-    public FPVector2 ReadFPVector2() { return new FPVector2(ReadFP(), ReadFP()); }
+    public void WriteFPVector2(FPVector2 value) { WriteBits((ulong)value.X.RawValue, 64); WriteBits((ulong)value.Y.RawValue, 64); }
+    public FPVector2 ReadFPVector2() { return new FPVector2(new FP { RawValue = (long)ReadBits(64) }, new FP { RawValue = (long)ReadBits(64) }); }
 
     public void ReadByteArray(byte[] data, int count) {
       for (int i = 0; i < count; ++i) data[i] = ReadByte();
@@ -86,7 +84,7 @@ namespace Photon.Deterministic {
       if (Writing) WriteBits(value, 64); else value = ReadBits(64);
     }
     public void Serialize(ref FP value) {
-      if (Writing) WriteFP(value); else value = ReadFP();
+      if (Writing) WriteBits((ulong)value.RawValue, 64); else value = new FP { RawValue = (long)ReadBits(64) };
     }
     public void Serialize(ref FPVector2 value) {
       if (Writing) WriteFPVector2(value); else value = ReadFPVector2();

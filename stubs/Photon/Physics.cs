@@ -66,7 +66,6 @@ namespace Quantum.Core {
 
   /// <summary>What a static collider hands on with a hit: its index in the map and its asset.</summary>
   public struct StaticColliderData {
-    public Int32 ColliderIndex;
     public AssetObject Asset;
     public Boolean IsTrigger;
   }
@@ -145,7 +144,7 @@ namespace Quantum.Core {
     public void ClearBodies() => _bodies.Clear();
     public void AddBody(void* entity, Transform2D* transform, DynamicBody* body) => _bodies.Add(new Body { Entity = entity, Transform = transform, DynamicBody = body });
 
-    public StaticColliderData GetStaticData(Int32 index) => new StaticColliderData { ColliderIndex = index, Asset = _static[index].Asset.Instance, IsTrigger = _static[index].IsTrigger };
+    public StaticColliderData GetStaticData(Int32 index) => new StaticColliderData { Asset = _static[index].Asset.Instance, IsTrigger = _static[index].IsTrigger };
 
     public DynamicHits Linecast(FPVector2 start, FPVector2 end, Int32 layerMask, LinecastOptions options = LinecastOptions.None) {
       var d = end - start;
@@ -197,35 +196,6 @@ namespace Quantum.Core {
         hits.Add(hit);
         bestT = t;
       }
-    }
-
-    /// <summary>
-    /// Returns one hit per collider the shape overlaps; Normal points from the collider towards
-    /// the shape (the way out) and Point is the deepest point of the shape inside the collider.
-    /// </summary>
-    public DynamicHits OverlapShape(FPVector2 position, FP rotation, DynamicShapeConfig shape, Int32 layerMask, OverlapOptions options) {
-      var hits = DynamicHits.Alloc();
-      if ((options & OverlapOptions.SkipStatic) == 0) {
-        for (var i = 0; i < _static.Length; i++) {
-          var c = _static[i];
-          if ((layerMask & (1 << c.Layer)) == 0) continue;
-          if (Penetration(position, rotation, shape.ColliderType, shape.BoxExtents, shape.CircleRadius,
-                          c.Position, c.Rotation, c.ShapeType, c.BoxExtents, c.CircleRadius, out var n, out var depth)) {
-            hits.Add(new DynamicHit { Point = ContactPoint(position, rotation, shape.ColliderType, shape.BoxExtents, shape.CircleRadius, n), Normal = n, StaticData = GetStaticData(i) });
-          }
-        }
-      }
-      if ((options & OverlapOptions.SkipDynamic) == 0) {
-        foreach (var b in _bodies) {
-          var body = b.DynamicBody;
-          if (!body->Enabled || (layerMask & (1 << body->Layer)) == 0) continue;
-          if (Penetration(position, rotation, shape.ColliderType, shape.BoxExtents, shape.CircleRadius,
-                          b.Transform->Position, b.Transform->Rotation, body->Shape.Type, body->Shape.Box.Extents, body->Shape.Circle.Radius, out var n, out var depth)) {
-            hits.Add(new DynamicHit { Entity = b.Entity, Point = ContactPoint(position, rotation, shape.ColliderType, shape.BoxExtents, shape.CircleRadius, n), Normal = n });
-          }
-        }
-      }
-      return hits;
     }
 
     /// <summary>The point of a shape furthest against the normal (its deepest point in a contact).</summary>

@@ -6,6 +6,5 @@ namespace SoftMasking
     public class SoftMask : MonoBehaviour
     {
         public RectTransform separateMask;
-        public float defaultOpacity = 1;
     }
 }

@@ -54,11 +54,9 @@ namespace Spine
             foreach (var b in data.Bones) Bones.Add(new Bone { Data = b });
         }
         public int FindBoneIndex(string name) => Bones.FindIndex(b => b.Data.Name == name);
-        public Bone FindBone(string name) => Bones.Find(b => b.Data.Name == name);
         public void SetSkin(Skin skin) => Skin = skin;
         public void SetSkin(string name) => Skin = Data.FindSkin(name) ?? throw new ArgumentException("Skin not found: " + name);
         public void SetToSetupPose() { }
-        public void SetBonesToSetupPose() { }
         public void SetSlotsToSetupPose() { }
         public void UpdateWorldTransform() { }
         public void Update(float delta) => Time += delta;
@@ -67,7 +65,6 @@ namespace Spine
     public class TrackEntry
     {
         public Animation animation;
-        public int TrackIndex;
         public bool Loop;
         public float trackTime, trackLast = -1, nextTrackLast = -1, timeScale = 1, mixTime, mixDuration, totalAlpha = 1, Alpha = 1;
         public TrackEntry MixingFrom;
@@ -90,11 +87,8 @@ namespace Spine
         {
             while (tracks.Count <= track) tracks.Add(null);
             var from = tracks[track];
-            return tracks[track] = new TrackEntry { animation = animation, Loop = loop, TrackIndex = track, MixingFrom = from?.animation == null ? null : from };
+            return tracks[track] = new TrackEntry { animation = animation, Loop = loop, MixingFrom = from?.animation == null ? null : from };
         }
-        public TrackEntry AddAnimation(int track, Animation animation, bool loop, float delay) => SetAnimation(track, animation, loop);
-        public void ClearTracks() => tracks.Clear();
-        public void ClearTrack(int track) { if (track < tracks.Count) tracks[track] = null; }
         public void Update(float delta)
         {
             foreach (var t in tracks)
@@ -121,7 +115,6 @@ namespace Spine.Unity
     public class SkeletonRenderer : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
-        public string initialSkinName;
         public Skeleton skeleton;
         public bool valid;
         public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;

@@ -7,8 +7,6 @@ namespace TMPro
     {
         public string text = "";
         public bool richText = true;
-        public float fontSize = 36;
-        public TMP_SpriteAsset spriteAsset;
     }
     public class TextMeshProUGUI : TMP_Text { }
     public class TextMeshPro : TMP_Text { }

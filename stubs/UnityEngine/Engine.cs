@@ -14,7 +14,6 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) => Console.WriteLine(format, args);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + Text(message, null));
         public static void LogWarning(object message, Object context) => Console.WriteLine("Warning: " + Text(message, context));
-        public static void LogWarningFormat(string format, params object[] args) => Console.WriteLine("Warning: " + format, args);
         public static void LogError(object message) => Console.WriteLine("Error: " + Text(message, null));
         public static void LogError(object message, Object context) => Console.WriteLine("Error: " + Text(message, context));
         public static void LogErrorFormat(string format, params object[] args) => Console.WriteLine("Error: " + format, args);
@@ -31,10 +30,6 @@ namespace UnityEngine
         public static bool isPlaying = true;
         public static bool isEditor;
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-        public static int targetFrameRate = -1;
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string persistentDataPath => AppContext.BaseDirectory;
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     public static class Screen
@@ -85,11 +80,9 @@ namespace UnityEngine
     {
         public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
         public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
-        public static Vector3 mousePosition;
         public static float GetAxis(string name) => Axes.TryGetValue(name, out var v) ? v : 0;
         public static float GetAxisRaw(string name) => GetAxis(name);
         public static bool GetKeyDown(KeyCode key) => KeysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => KeysDown.Contains(key);
     }
 
     public struct LayerMask
@@ -97,8 +90,6 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int NameToLayer(string name) => -1;
-        public static int GetMask(params string[] names) => 0;
     }
 
     public class PropertyAttribute : Attribute { }

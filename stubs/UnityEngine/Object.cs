@@ -104,7 +104,6 @@ namespace UnityEngine
             else if (obj is Component c) c.gameObject.RemoveComponent(c);
             else obj.destroyed = true;
         }
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false).ToArray();
         internal static List<T> FindObjectsOfType<T>(bool includeInactive) where T : Object
@@ -168,7 +167,6 @@ namespace UnityEngine
         public SceneManagement.Scene scene => new SceneManagement.Scene(sceneHandle);
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeValue;
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -300,7 +298,6 @@ namespace UnityEngine
         public override string name { get => gameObjectValue?.name; set { if (gameObjectValue != null) gameObjectValue.name = value; } }
         public Transform transform => gameObjectValue?.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public bool CompareTag(string t) => gameObject.tag == t;
         internal virtual Component CloneComponent() => (Component)MemberwiseClone();
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
@@ -327,7 +324,6 @@ namespace UnityEngine
                 if (gameObject != null && gameObject.activeInHierarchy && awoken) SendMessageTo(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => enabledValue && gameObject != null && gameObject.activeInHierarchy;
 
         internal void ActiveChanged(bool active)
         {
@@ -363,8 +359,6 @@ namespace UnityEngine
             if (!Step(c)) running.Remove(c);
             return c;
         }
-        public void StopCoroutine(Coroutine c) => running.Remove(c);
-        public void StopAllCoroutines() => running.RemoveAll(c => c.owner == this);
 
         /// <summary>Host: advances every running coroutine once per frame (Unity does so after Update).</summary>
         public static void RunCoroutines()
@@ -419,13 +413,7 @@ namespace UnityEngine
 
         public Transform parent { get => parentInternal; set => SetParent(value, true); }
         public Transform root => parentInternal == null ? this : parentInternal.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public int GetSiblingIndex() => parentInternal?.children.IndexOf(this) ?? 0;
-        public void SetSiblingIndex(int i) { if (parentInternal == null) return; var l = parentInternal.children; l.Remove(this); l.Insert(Math.Min(i, l.Count), this); }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public Transform Find(string n) { foreach (var c in children) if (c.name == n || c.gameObject.name == n) return c; return null; }
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -458,12 +446,10 @@ namespace UnityEngine
             set => localRotation = parentInternal == null ? value : Quaternion.Inverse(parentInternal.rotation) * value;
         }
         public Vector3 lossyScale => parentInternal == null ? localScale : Vector3.Scale(parentInternal.lossyScale, localScale);
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-        public Matrix4x4 localToWorldMatrix => parentInternal == null ? Matrix4x4.TRS(localPosition, localRotation, localScale) : parentInternal.localToWorldMatrix * Matrix4x4.TRS(localPosition, localRotation, localScale);
 
         public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
         public void Translate(Vector3 t) => position += t;
@@ -480,7 +466,6 @@ namespace UnityEngine
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentInternal) if (t == p) return true; return false; }
     }
 
     public class RectTransform : Transform

@@ -1,6 +1,6 @@
 // Stands in for Unity's physics components (UnityEngine.Collider2D family, Rigidbody2D, Physics2D, Physics,
 // Collider family): colliders give their world bounds and shapes from their transform; a ray cast hits the
-// nearest active collider of the scene (triggers left out); bodies only hold their values.
+// nearest active collider of the scene; bodies only hold their values.
 using System;
 
 namespace UnityEngine
@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         protected virtual Vector2[] LocalCorners() => new[] { offset };
         /// <summary>Where a ray (unit direction) enters the shape, outline in world space: its distance (0 from inside, -1 missed) and normal.</summary>
         internal virtual float Cast(Vector2 origin, Vector2 dir, out Vector2 normal)
@@ -85,14 +84,12 @@ namespace UnityEngine
         }
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity, position;
-        public float angularVelocity, mass = 1, gravityScale = 1, rotation;
-        public bool isKinematic, useFullKinematicContacts, simulated = true;
-        public RigidbodyType2D bodyType;
+        public Vector2 velocity;
+        public float mass = 1;
+        public bool useFullKinematicContacts;
         public void MovePosition(Vector2 p) => transform.position = p;
         public void AddForceAtPosition(Vector2 force, Vector2 p) => velocity += force / mass;
     }
@@ -124,7 +121,7 @@ namespace UnityEngine
             var hits = new System.Collections.Generic.List<RaycastHit2D>();
             foreach (var c in Object.FindObjectsOfType<Collider2D>())
             {
-                if (!c.enabled || c.isTrigger) continue;
+                if (!c.enabled) continue;
                 var d = c.Cast(origin, dir, out var normal);
                 if (d >= 0 && d <= distance)
                     hits.Add(new RaycastHit2D { point = origin + dir * d, normal = normal, distance = d, fraction = d / distance, collider = c });
@@ -150,7 +147,6 @@ namespace UnityEngine
 
     public abstract class Collider : Behaviour
     {
-        public bool isTrigger;
         /// <summary>Distance along the ray (unit direction) to where it enters the shape (0 from inside, -1 missed), and the normal there.</summary>
         internal abstract float Cast(Vector3 origin, Vector3 dir, out Vector3 normal);
     }
@@ -196,14 +192,14 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>The nearest hit of the active colliders (triggers left out), at any distance.</summary>
+        /// <summary>The nearest hit of the active colliders, at any distance.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit)
         {
             var dir = direction.normalized;
             hit = default;
             foreach (var c in Object.FindObjectsOfType<Collider>())
             {
-                if (!c.enabled || c.isTrigger) continue;
+                if (!c.enabled) continue;
                 var d = c.Cast(origin, dir, out var normal);
                 if (d >= 0 && (hit.collider == null || d < hit.distance)) hit = new RaycastHit { point = origin + dir * d, normal = normal, distance = d, collider = c };
             }

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -13,19 +14,14 @@ namespace UnityEngine
         public float orthographicSize = 5, aspect = 16f / 9f, fieldOfView = 60;
         public bool orthographic = true;
         public Rect rect = new Rect(0, 0, 1, 1);
-        public Color backgroundColor;
         public RenderTexture targetTexture;
-        public int cullingMask = -1;
         public void Render() { }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => p;
-        public Vector3 WorldToScreenPoint(Vector3 p) => p;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public int sortingLayerID, sortingOrder;
-        public string sortingLayerName;
         public Material sharedMaterial { get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null; set => sharedMaterials = new[] { value }; }
         public Material[] sharedMaterials = new Material[1];
         public Material material
@@ -40,9 +36,7 @@ namespace UnityEngine
         bool owned;
         public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
         public Bounds bounds;
-        public bool isVisible = true;
         public void SetPropertyBlock(MaterialPropertyBlock block) { }
-        public void GetPropertyBlock(MaterialPropertyBlock block) { }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer
@@ -50,20 +44,17 @@ namespace UnityEngine
         readonly Dictionary<int, float> weights = new Dictionary<int, float>();
         public Mesh sharedMesh;
         public void SetBlendShapeWeight(int index, float value) => weights[index] = value;
-        public float GetBlendShapeWeight(int index) => weights.TryGetValue(index, out var v) ? v : 0;
     }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
     public class LineRenderer : Renderer
     {
         public float widthMultiplier = 1, startWidth, endWidth;
         public Color startColor, endColor;
         public int positionCount;
-        public bool useWorldSpace = true;
         readonly List<Vector3> positions = new List<Vector3>();
         public void SetPosition(int index, Vector3 p) { while (positions.Count <= index) positions.Add(default); positions[index] = p; }
         public Vector3 GetPosition(int index) => index < positions.Count ? positions[index] : default;
@@ -93,17 +84,12 @@ namespace UnityEngine
             values = new Dictionary<string, object>(source.values);
         }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture;
-        public int renderQueue;
         public bool HasProperty(string name) => values.ContainsKey(name);
         public void SetFloat(string name, float v) => values[name] = v;
         public void SetFloat(int id, float v) => values[id.ToString()] = v;
-        public float GetFloat(string name) => values.TryGetValue(name, out var v) ? (float)v : 0;
         public void SetColor(string name, Color c) => values[name] = c;
         public void SetColor(int id, Color c) => values[id.ToString()] = c;
         public Color GetColor(string name) => values.TryGetValue(name, out var v) ? (Color)v : Color.white;
-        public void SetVector(string name, Vector4 v) => values[name] = v;
-        public void SetTexture(string name, Texture t) => values[name] = t;
     }
 
     public class MaterialPropertyBlock
@@ -112,36 +98,36 @@ namespace UnityEngine
         public void SetFloat(int id, float v) => values[id] = v;
         public void SetFloat(string name, float v) => values[Shader.PropertyToID(name)] = v;
         public void SetColor(int id, Color c) => values[id] = c;
-        public void SetVector(int id, Vector4 v) => values[id] = v;
-        public float GetFloat(int id) => values.TryGetValue(id, out var v) ? (float)v : 0;
         public void Clear() => values.Clear();
     }
 
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
-        public int[] triangles = new int[0];
+        /// <summary>Each submesh's triangles (vertex indices, three a triangle).</summary>
+        public int[][] subMeshes = { new int[0] };
+        /// <summary>All submeshes' triangles; setting them makes one submesh.</summary>
+        public int[] triangles { get => subMeshes.Length == 1 ? subMeshes[0] : subMeshes.SelectMany(t => t).ToArray(); set => subMeshes = new[] { value }; }
         public Vector2[] uv = new Vector2[0];
         public Color32[] colors32 = new Color32[0];
         public Vector4[] tangents = new Vector4[0];
-        public int subMeshCount = 1;
+        public int subMeshCount => subMeshes.Length;
         public int vertexCount => vertices.Length;
         public Bounds bounds;
         public void GetVertices(List<Vector3> l) { l.Clear(); l.AddRange(vertices); }
         public void GetNormals(List<Vector3> l) { l.Clear(); l.AddRange(normals); }
-        public void GetTriangles(List<int> l, int submesh) { l.Clear(); l.AddRange(triangles); }
+        public void GetTriangles(List<int> l, int submesh) { l.Clear(); l.AddRange(subMeshes[submesh]); }
         public void GetColors(List<Color32> l) { l.Clear(); l.AddRange(colors32); }
         public void GetTangents(List<Vector4> l) { l.Clear(); l.AddRange(tangents); }
         public void GetUVs(int channel, List<Vector2> l) { l.Clear(); l.AddRange(uv); }
         public void SetVertices(List<Vector3> l) => vertices = l.ToArray();
         public void SetNormals(List<Vector3> l) => normals = l.ToArray();
-        public void SetTriangles(List<int> l, int submesh) => triangles = l.ToArray();
+        public void SetTriangles(List<int> l, int submesh) => subMeshes[submesh] = l.ToArray();
         public void SetColors(List<Color32> l) => colors32 = l.ToArray();
         public void SetTangents(List<Vector4> l) => tangents = l.ToArray();
         public void SetUVs(int channel, List<Vector2> l) => uv = l.ToArray();
-        public int[] GetTriangles(int submesh) => triangles;
-        public void RecalculateBounds() { }
-        public void Clear() { vertices = normals = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors32 = new Color32[0]; tangents = new Vector4[0]; }
+        public int[] GetTriangles(int submesh) => subMeshes[submesh];
+        public void Clear() { vertices = normals = new Vector3[0]; subMeshes = new[] { new int[0] }; uv = new Vector2[0]; colors32 = new Color32[0]; tangents = new Vector4[0]; }
     }
 
     public class MeshFilter : Component
@@ -210,30 +196,22 @@ namespace UnityEngine
         public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 
     public struct SortingLayer
     {
         public int id;
         public string name;
-        public static int NameToID(string name) => 0;
         public static SortingLayer[] layers => new[] { new SortingLayer { name = "Default" } };
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public RenderMode renderMode;
         public float scaleFactor = 1;
         public int sortingOrder;
     }
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
-    }
+    public class CanvasGroup : Behaviour { }
 
     public enum ParticleSystemCustomData { Custom1, Custom2 }
     public class ParticleSystem : Component
@@ -271,7 +249,6 @@ namespace UnityEngine
         public MainModule main => new MainModule { system = this };
         public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule { system = this };
         public bool isPlaying { get; private set; }
-        public int particleCount => particles.Length;
         public void Play() => isPlaying = true;
         public void Play(bool withChildren) => isPlaying = true;
         public void Stop() => isPlaying = false;
@@ -299,8 +276,6 @@ namespace UnityEngine
     {
         public readonly List<string> Triggers = new List<string>();
         public void SetTrigger(string name) => Triggers.Add(name);
-        public void ResetTrigger(string name) => Triggers.Remove(name);
-        public void SetBool(string name, bool value) { }
         public void Play(string state) { }
         public float speed = 1;
     }
@@ -332,18 +307,15 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
         public void UnPause() => isPlaying = true;
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 }
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object { public AudioMixer audioMixer; }
+    public class AudioMixerGroup : Object { }
     public class AudioMixer : Object
     {
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
-        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
     }
 }

@@ -12,9 +12,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { this.handle = handle; }
         public string name => handle > 0 && handle <= SceneManager.names.Count ? SceneManager.names[handle - 1] : null;
         public int buildIndex => handle - 1;
-        public bool isLoaded => SceneManager.loaded.Contains(handle);
         public bool IsValid() => handle > 0;
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects()
         {
             var roots = new List<GameObject>();
@@ -29,7 +27,6 @@ namespace UnityEngine.SceneManagement
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone = true;
         public float progress = 1;
     }
 
@@ -42,7 +39,6 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount => loaded.Count;
         public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
         public static Scene GetActiveScene() => new Scene(activeHandle);
-        public static bool SetActiveScene(Scene s) { activeHandle = s.handle; return true; }
         public static Scene GetSceneByName(string name)
         {
             foreach (var h in loaded) if (names[h - 1] == name) return new Scene(h);

@@ -7,13 +7,10 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material;
-        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
-        public int VerticesDirtyCount { get; private set; }
-        public virtual void SetVerticesDirty() => VerticesDirtyCount++;
-        public virtual void SetAllDirty() => SetVerticesDirty();
+        public virtual void SetVerticesDirty() { }
     }
-    public class MaskableGraphic : Graphic { public bool maskable = true; }
+    public class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
@@ -21,20 +18,16 @@ namespace UnityEngine.UI
         public Sprite sprite, overrideSprite;
         public Type type;
         public float fillAmount = 1;
-        public bool preserveAspect;
-        public void SetNativeSize() { }
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class LayoutElement : Behaviour
