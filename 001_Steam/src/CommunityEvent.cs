@@ -1,3 +1,4 @@
+// Stands in for the online community event lobby: a plain stand-in among the game's classes; never joined.
 using UnityEngine;
 
 /// <summary>

@@ -1,3 +1,5 @@
+// Stands in for the Steamworks wrapper (Steam achievements, stats and overlay): a plain stand-in among the game's
+// classes; the values are kept in memory and logged.
 using System.Collections.Generic;
 using UnityEngine;
 
