@@ -10,45 +10,36 @@ namespace DG.Tweening
 {
     public enum LoopType { Restart, Yoyo }
 
-    public abstract class Tween
+    public class Tween
     {
         static readonly List<Tween> running = new List<Tween>();
-        float duration, elapsed;
-        internal int loops = 1;
-        internal LoopType loopType;
+        readonly float duration;
         /// <summary>Sets the value at progress p (0..1) of a loop.</summary>
         readonly Action<float> apply;
+        float elapsed;
+        internal int loops = 1;
+        internal LoopType loopType;
 
-        protected Tween(float duration, Action<float> apply)
-        {
-            this.duration = duration;
-            this.apply = apply;
-            running.Add(this);
-        }
+        internal Tween(float duration, Action<float> apply) { this.duration = duration; this.apply = apply; running.Add(this); }
 
         public bool IsPlaying() => running.Contains(this);
 
         /// <summary>Time.Step: advances every running tween by the frame's time.</summary>
         internal static void Update(float delta)
         {
-            foreach (var t in running.ToArray()) t.Advance(delta);
-        }
-
-        void Advance(float delta)
-        {
-            elapsed += delta;
-            var loop = duration > 0 ? (int)(elapsed / duration) : int.MaxValue;
-            var done = loops >= 0 && loop >= loops;
-            if (done) loop = loops - 1;
-            var p = done ? 1 : elapsed / duration - loop;
-            apply(loopType == LoopType.Yoyo && loop % 2 == 1 ? 1 - p : p);
-            if (done) running.Remove(this);
+            foreach (var t in running.ToArray())
+            {
+                t.elapsed += delta;
+                var loop = t.duration > 0 ? (int)(t.elapsed / t.duration) : int.MaxValue;
+                var done = t.loops >= 0 && loop >= t.loops;
+                if (done) loop = t.loops - 1;
+                var p = done ? 1 : t.elapsed / t.duration - loop;
+                t.apply(t.loopType == LoopType.Yoyo && loop % 2 == 1 ? 1 - p : p);
+                if (done) running.Remove(t);
+            }
         }
     }
-    public class Tweener : Tween
-    {
-        internal Tweener(float duration, Action<float> apply) : base(duration, apply) { }
-    }
+    public class Tweener : Tween { internal Tweener(float duration, Action<float> apply) : base(duration, apply) { } }
 
     public static class TweenSettingsExtensions
     {

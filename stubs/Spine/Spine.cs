@@ -16,7 +16,7 @@ namespace Spine
     public class Bone
     {
         public BoneData Data;
-        public float X, Y, Rotation, ScaleX = 1, ScaleY = 1, WorldX, WorldY;
+        public float X, Y, Rotation;
     }
 
     public class Skin
@@ -47,7 +47,7 @@ namespace Spine
         public SkeletonData Data;
         public List<Bone> Bones = new List<Bone>();
         public Skin Skin;
-        public float Time, ScaleX = 1, ScaleY = 1, X, Y;
+        public float Time, X, Y;
         public Skeleton(SkeletonData data)
         {
             Data = data;

@@ -57,8 +57,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup;
-        public static float timeScale = 1, fixedDeltaTime = 0.02f;
+        public static float time, deltaTime, unscaledTime, unscaledDeltaTime;
+        public static float timeScale = 1;
         public static int frameCount;
         /// <summary>Host: starts a frame that lasted <paramref name="unscaledDelta"/> seconds of real time.</summary>
         public static void Step(float unscaledDelta)
@@ -66,7 +66,6 @@ namespace UnityEngine
             unscaledDeltaTime = unscaledDelta;
             deltaTime = unscaledDelta * timeScale;
             unscaledTime += unscaledDelta;
-            realtimeSinceStartup += unscaledDelta;
             time += deltaTime;
             frameCount++;
             DG.Tweening.Tween.Update(deltaTime);

@@ -396,7 +396,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentInternal;
         internal readonly List<Transform> children = new List<Transform>();
@@ -413,7 +413,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentInternal; set => SetParent(value, true); }
         public Transform root => parentInternal == null ? this : parentInternal.root;
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
         public Transform Find(string n) { foreach (var c in children) if (c.name == n || c.gameObject.name == n) return c; return null; }
 
         public void SetParent(Transform p) => SetParent(p, true);

@@ -9,27 +9,21 @@ namespace UnityEngine
     {
         public Vector2 offset;
         protected virtual Vector2[] LocalCorners() => new[] { offset };
-        /// <summary>Where a ray (unit direction) enters the shape, outline in world space: its distance (0 from inside, -1 missed) and normal.</summary>
-        internal virtual float Cast(Vector2 origin, Vector2 dir, out Vector2 normal)
+        /// <summary>Distance along a ray (unit direction) to where it enters the shape's outline in world space (0 from inside, -1 missed).</summary>
+        internal virtual float Cast(Vector2 origin, Vector2 dir)
         {
             var shape = Array.ConvertAll(LocalCorners(), p => (Vector2)transform.TransformPoint(p));
             float nearest = -1;
             bool inside = false;
-            normal = default;
             for (int i = 0, j = shape.Length - 1; i < shape.Length; j = i++)
             {
                 Vector2 a = shape[j], edge = shape[i] - a, toA = a - origin;
                 if ((shape[i].y > origin.y) != (a.y > origin.y) && origin.x < a.x + edge.x * (origin.y - a.y) / edge.y) inside = !inside;
                 var cross = dir.x * edge.y - dir.y * edge.x;
-                if (cross == 0) continue;
                 float t = (toA.x * edge.y - toA.y * edge.x) / cross, u = (toA.x * dir.y - toA.y * dir.x) / cross;
-                if (t < 0 || u < 0 || u > 1 || (nearest >= 0 && t >= nearest)) continue;
-                nearest = t;
-                normal = new Vector2(edge.y, -edge.x).normalized;
-                if (Vector2.Dot(normal, dir) > 0) normal = -normal;
+                if (cross != 0 && t >= 0 && u >= 0 && u <= 1 && (nearest < 0 || t < nearest)) nearest = t;
             }
-            if (inside) { normal = -dir; return 0; }
-            return nearest;
+            return inside ? 0 : nearest;
         }
         public Bounds bounds
         {
@@ -62,12 +56,10 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         protected override Vector2[] LocalCorners() => new[] { offset - Vector2.one * radius, offset + Vector2.one * radius };
-        internal override float Cast(Vector2 origin, Vector2 dir, out Vector2 normal)
+        internal override float Cast(Vector2 origin, Vector2 dir)
         {
             var scale = transform.lossyScale;
-            var d = Physics.CastSphere(origin, dir, transform.TransformPoint(offset), radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y)), out var n);
-            normal = n;
-            return d;
+            return Physics.CastSphere(origin, dir, transform.TransformPoint(offset), radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y)));
         }
     }
 
@@ -98,10 +90,8 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        public Vector2 point, normal;
-        public float distance, fraction;
+        public float distance;
         public Collider2D collider;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
     public struct ColliderDistance2D
@@ -113,7 +103,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
         /// <summary>The hits within distance, nearest first, as many as results holds; their count.</summary>
         public static int Raycast(Vector2 origin, Vector2 direction, ContactFilter2D filter, RaycastHit2D[] results, float distance = float.PositiveInfinity)
         {
@@ -122,9 +111,8 @@ namespace UnityEngine
             foreach (var c in Object.FindObjectsOfType<Collider2D>())
             {
                 if (!c.enabled) continue;
-                var d = c.Cast(origin, dir, out var normal);
-                if (d >= 0 && d <= distance)
-                    hits.Add(new RaycastHit2D { point = origin + dir * d, normal = normal, distance = d, fraction = d / distance, collider = c });
+                var d = c.Cast(origin, dir);
+                if (d >= 0 && d <= distance) hits.Add(new RaycastHit2D { distance = d, collider = c });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             var n = Math.Min(hits.Count, results.Length);
@@ -147,45 +135,40 @@ namespace UnityEngine
 
     public abstract class Collider : Behaviour
     {
-        /// <summary>Distance along the ray (unit direction) to where it enters the shape (0 from inside, -1 missed), and the normal there.</summary>
-        internal abstract float Cast(Vector3 origin, Vector3 dir, out Vector3 normal);
+        /// <summary>Distance along the ray (unit direction) to where it enters the shape (0 from inside, -1 missed).</summary>
+        internal abstract float Cast(Vector3 origin, Vector3 dir);
     }
     public class BoxCollider : Collider
     {
         public Vector3 center, size = Vector3.one;
         /// <summary>The slabs of the box in its own space (rotated and scaled by its transform; a ray's distance maps over unchanged).</summary>
-        internal override float Cast(Vector3 origin, Vector3 dir, out Vector3 normal)
+        internal override float Cast(Vector3 origin, Vector3 dir)
         {
             Vector3 o = transform.InverseTransformPoint(origin) - center, d = transform.InverseTransformPoint(origin + dir) - center - o;
             float enter = 0, exit = float.PositiveInfinity;
-            int axis = -1;
             for (int i = 0; i < 3; i++)
             {
                 float e = size[i] * 0.5f, t1 = (-e - o[i]) / d[i], t2 = (e - o[i]) / d[i];
                 if (d[i] == 0) { if (Math.Abs(o[i]) > e) exit = -1; continue; }
-                if (Math.Min(t1, t2) > enter) { enter = Math.Min(t1, t2); axis = i; }
+                enter = Math.Max(enter, Math.Min(t1, t2));
                 exit = Math.Min(exit, Math.Max(t1, t2));
             }
-            normal = -dir;
-            if (enter > exit) return -1;
-            if (axis >= 0) { var n = Vector3.zero; n[axis] = -Math.Sign(d[axis]); normal = transform.TransformDirection(n); }
-            return enter;
+            return enter > exit ? -1 : enter;
         }
     }
     public class SphereCollider : Collider
     {
         public Vector3 center;
         public float radius = 0.5f;
-        internal override float Cast(Vector3 origin, Vector3 dir, out Vector3 normal)
+        internal override float Cast(Vector3 origin, Vector3 dir)
         {
             var s = transform.lossyScale;
-            return Physics.CastSphere(origin, dir, transform.TransformPoint(center), radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))), out normal);
+            return Physics.CastSphere(origin, dir, transform.TransformPoint(center), radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))));
         }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
         public float distance;
         public Collider collider;
     }
@@ -200,19 +183,18 @@ namespace UnityEngine
             foreach (var c in Object.FindObjectsOfType<Collider>())
             {
                 if (!c.enabled) continue;
-                var d = c.Cast(origin, dir, out var normal);
-                if (d >= 0 && (hit.collider == null || d < hit.distance)) hit = new RaycastHit { point = origin + dir * d, normal = normal, distance = d, collider = c };
+                var d = c.Cast(origin, dir);
+                if (d >= 0 && (hit.collider == null || d < hit.distance)) hit = new RaycastHit { distance = d, collider = c };
             }
             return hit.collider != null;
         }
 
-        internal static float CastSphere(Vector3 origin, Vector3 dir, Vector3 center, float radius, out Vector3 normal)
+        /// <summary>Distance along a ray (unit direction) to where it enters a sphere or circle (0 from inside, -1 missed).</summary>
+        internal static float CastSphere(Vector3 origin, Vector3 dir, Vector3 center, float radius)
         {
             var toCenter = center - origin;
             float along = Vector3.Dot(toCenter, dir), rest = radius * radius - (toCenter.sqrMagnitude - along * along);
-            var d = toCenter.sqrMagnitude <= radius * radius ? 0 : rest < 0 || along < 0 ? -1 : along - (float)Math.Sqrt(rest);
-            normal = d > 0 ? (origin + dir * d - center).normalized : -dir;
-            return d;
+            return toCenter.sqrMagnitude <= radius * radius ? 0 : rest < 0 || along < 0 ? -1 : along - (float)Math.Sqrt(rest);
         }
     }
 }

@@ -2,7 +2,6 @@
 // Material, Shader, Mesh, Sprite, Texture2D, RenderTexture, GL, GUI, Gizmos, Canvas, ParticleSystem, Animator,
 // Animation, AudioSource, SortingLayer): plain holders of their values; nothing is drawn or played.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,7 +10,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public static Camera main => FindObjectOfType<Camera>();
-        public float orthographicSize = 5, aspect = 16f / 9f, fieldOfView = 60;
+        public float orthographicSize = 5, aspect = 16f / 9f;
         public bool orthographic = true;
         public Rect rect = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture;
@@ -52,8 +51,8 @@ namespace UnityEngine
     }
     public class LineRenderer : Renderer
     {
-        public float widthMultiplier = 1, startWidth, endWidth;
-        public Color startColor, endColor;
+        public float widthMultiplier = 1;
+        public Color startColor;
         public int positionCount;
         readonly List<Vector3> positions = new List<Vector3>();
         public void SetPosition(int index, Vector3 p) { while (positions.Count <= index) positions.Add(default); positions[index] = p; }
@@ -219,7 +218,7 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position, velocity;
-            public float remainingLifetime, startLifetime;
+            public float remainingLifetime;
             public Color32 startColor;
         }
         public struct MinMaxGradient
@@ -286,13 +285,12 @@ namespace UnityEngine
         public float time, speed = 1;
         public string name;
     }
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip;
         public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState { name = name };
         public bool Play() => true;
-        public IEnumerator GetEnumerator() => states.Values.GetEnumerator();
     }
 
     public class AudioClip : Object { public float length; }
@@ -300,7 +298,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1, time;
-        public bool loop, playOnAwake;
+        public bool loop;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;

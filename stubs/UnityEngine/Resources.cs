@@ -149,9 +149,6 @@ namespace UnityEngine
                             members.Add(f);
                 return members;
             }
-            /// <summary>A Transform is enumerable (its children) but is read as an object.</summary>
-            protected override JsonContract CreateContract(Type objectType) =>
-                typeof(Object).IsAssignableFrom(objectType) ? CreateObjectContract(objectType) : base.CreateContract(objectType);
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 var p = base.CreateProperty(member, memberSerialization);

@@ -15,7 +15,7 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public Sprite sprite, overrideSprite;
+        public Sprite sprite;
         public Type type;
         public float fillAmount = 1;
     }
