@@ -1,3 +1,5 @@
+// Stands in for the Steamworks wrapper (Steam achievements, stats and overlay): a plain stand-in among the game's
+// classes; the values are kept in memory and logged.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,7 +25,7 @@ public static class SteamWrapper {
     Stats.TryGetValue(name, out var current);
     Stats[name] = current + value;
     // A duration grows every tick: it is logged as it passes each whole number.
-    if (Mathf.Floor(current) != Mathf.Floor(Stats[name])) Debug.Log("Stat " + name + " " + Stats[name]);
+    if (Mathf.FloorToInt(current) != Mathf.FloorToInt(Stats[name])) Debug.Log("Stat " + name + " " + Stats[name]);
   }
 
   public static void ApplyStats() {

@@ -16,7 +16,7 @@ namespace Spine
     public class Bone
     {
         public BoneData Data;
-        public float X, Y, Rotation, ScaleX = 1, ScaleY = 1, WorldX, WorldY;
+        public float X, Y, Rotation;
     }
 
     public class Skin
@@ -47,18 +47,16 @@ namespace Spine
         public SkeletonData Data;
         public List<Bone> Bones = new List<Bone>();
         public Skin Skin;
-        public float Time, ScaleX = 1, ScaleY = 1, X, Y;
+        public float Time, X, Y;
         public Skeleton(SkeletonData data)
         {
             Data = data;
             foreach (var b in data.Bones) Bones.Add(new Bone { Data = b });
         }
         public int FindBoneIndex(string name) => Bones.FindIndex(b => b.Data.Name == name);
-        public Bone FindBone(string name) => Bones.Find(b => b.Data.Name == name);
         public void SetSkin(Skin skin) => Skin = skin;
         public void SetSkin(string name) => Skin = Data.FindSkin(name) ?? throw new ArgumentException("Skin not found: " + name);
         public void SetToSetupPose() { }
-        public void SetBonesToSetupPose() { }
         public void SetSlotsToSetupPose() { }
         public void UpdateWorldTransform() { }
         public void Update(float delta) => Time += delta;
@@ -67,7 +65,6 @@ namespace Spine
     public class TrackEntry
     {
         public Animation animation;
-        public int TrackIndex;
         public bool Loop;
         public float trackTime, trackLast = -1, nextTrackLast = -1, timeScale = 1, mixTime, mixDuration, totalAlpha = 1, Alpha = 1;
         public TrackEntry MixingFrom;
@@ -90,11 +87,8 @@ namespace Spine
         {
             while (tracks.Count <= track) tracks.Add(null);
             var from = tracks[track];
-            return tracks[track] = new TrackEntry { animation = animation, Loop = loop, TrackIndex = track, MixingFrom = from?.animation == null ? null : from };
+            return tracks[track] = new TrackEntry { animation = animation, Loop = loop, MixingFrom = from?.animation == null ? null : from };
         }
-        public TrackEntry AddAnimation(int track, Animation animation, bool loop, float delay) => SetAnimation(track, animation, loop);
-        public void ClearTracks() => tracks.Clear();
-        public void ClearTrack(int track) { if (track < tracks.Count) tracks[track] = null; }
         public void Update(float delta)
         {
             foreach (var t in tracks)
@@ -121,7 +115,6 @@ namespace Spine.Unity
     public class SkeletonRenderer : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
-        public string initialSkinName;
         public Skeleton skeleton;
         public bool valid;
         public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;

@@ -1,6 +1,6 @@
 // Stands in for Unity's engine services (UnityEngine.Debug, Application, Screen, QualitySettings, Time, Input,
 // KeyCode, LayerMask, the inspector attributes): Debug writes to standard output; Time is advanced by the host
-// with Time.Step; Input answers what the host sets; the rest holds plain values.
+// with Time.Step (which advances DOTween's tweens); Input answers what the host sets; the rest holds plain values.
 using System;
 using System.Collections.Generic;
 
@@ -14,7 +14,6 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) => Console.WriteLine(format, args);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + Text(message, null));
         public static void LogWarning(object message, Object context) => Console.WriteLine("Warning: " + Text(message, context));
-        public static void LogWarningFormat(string format, params object[] args) => Console.WriteLine("Warning: " + format, args);
         public static void LogError(object message) => Console.WriteLine("Error: " + Text(message, null));
         public static void LogError(object message, Object context) => Console.WriteLine("Error: " + Text(message, context));
         public static void LogErrorFormat(string format, params object[] args) => Console.WriteLine("Error: " + format, args);
@@ -31,10 +30,6 @@ namespace UnityEngine
         public static bool isPlaying = true;
         public static bool isEditor;
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-        public static int targetFrameRate = -1;
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string persistentDataPath => AppContext.BaseDirectory;
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     public static class Screen
@@ -62,8 +57,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup;
-        public static float timeScale = 1, fixedDeltaTime = 0.02f;
+        public static float time, deltaTime, unscaledTime, unscaledDeltaTime;
+        public static float timeScale = 1;
         public static int frameCount;
         /// <summary>Host: starts a frame that lasted <paramref name="unscaledDelta"/> seconds of real time.</summary>
         public static void Step(float unscaledDelta)
@@ -71,9 +66,9 @@ namespace UnityEngine
             unscaledDeltaTime = unscaledDelta;
             deltaTime = unscaledDelta * timeScale;
             unscaledTime += unscaledDelta;
-            realtimeSinceStartup += unscaledDelta;
             time += deltaTime;
             frameCount++;
+            DG.Tweening.Tween.Update(deltaTime);
         }
     }
 
@@ -84,11 +79,9 @@ namespace UnityEngine
     {
         public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
         public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
-        public static Vector3 mousePosition;
         public static float GetAxis(string name) => Axes.TryGetValue(name, out var v) ? v : 0;
         public static float GetAxisRaw(string name) => GetAxis(name);
         public static bool GetKeyDown(KeyCode key) => KeysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => KeysDown.Contains(key);
     }
 
     public struct LayerMask
@@ -96,8 +89,6 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int NameToLayer(string name) => -1;
-        public static int GetMask(params string[] names) => 0;
     }
 
     public class PropertyAttribute : Attribute { }
