@@ -75,16 +75,19 @@ public class CharacterSelection : MonoBehaviour, IState
       }
       var room = Array.FindIndex(_rooms, p => p?.DeviceIndex == device.id);
       var free = Array.IndexOf(_rooms, null);
+      var skins = Game.Assets.CharacterSkins;
       if (room < 0 && free >= 0 && free < World.Session.LocalPlayerIndices.Length && Pressed(device, 0, device.GetButton(0)))
       {
         var teamID = Game.Current.PlayRoundSettings.TeamMode == TeamMode.Team ? free % 2 : free;
-        _rooms[free] = new PlayerStartSetting { DeviceIndex = device.id, SubSkinID = free, TeamID = teamID, ColorID = free, Name = "P" + (free + 1) };
+        // Each room starts on its own skin: the free-th of all characters' subskins.
+        var (baseSkin, subSkin) = (0, free);
+        while (subSkin >= skins[baseSkin % skins.Length].Subskins.Length) subSkin -= skins[baseSkin++ % skins.Length].Subskins.Length;
+        _rooms[free] = new PlayerStartSetting { DeviceIndex = device.id, BaseSkinID = baseSkin % skins.Length, SubSkinID = subSkin, TeamID = teamID, ColorID = free, Name = "P" + (free + 1) };
         Send(free, new CharacterSelectionChange(CharacterSelectionState.CharacterSelection, _rooms[free]));
       }
       if (room < 0) continue;
       var player = _rooms[room];
       var step = Pressed(device, 9, device.GetButton(9)) ? 1 : Pressed(device, -9, device.GetNegativeButton(9)) ? -1 : 0;
-      var skins = Game.Assets.CharacterSkins;
       player.SubSkinID += step;
       if (step != 0 && (player.SubSkinID < 0 || player.SubSkinID >= skins[player.BaseSkinID].Subskins.Length))
       {
