@@ -1036,8 +1036,9 @@ public class QuantumWorld
             else if (Settings.LevelMode == LevelMode.Replay)
             {
                 // Replays follow Time.deltaTime scaled by speed, so a paused timeScale of 0 also
-                // stops the replay.
-                Session.Update(Time.deltaTime * speed);
+                // stops the replay; a pause that the replay itself holds runs on unscaled time, so its
+                // recorded resume is reached.
+                Session.Update((Paused ? Time.unscaledDeltaTime : Time.deltaTime) * speed);
             }
             else
             {

@@ -42,9 +42,12 @@ public unsafe class ReplayWorldTests {
         Time.Step(1 / 60f);
         game.MainState.Update(game.UIInput);
       }
-      for (var i = 0; i < 180; i++) {
+      // The round is paused and resumed on the way: the replay passes its pause.
+      for (var i = 0; i < 480; i++) {
         devices[0].Axes[1] = i % 100 < 50 ? 1 : -1;
         devices[1].Buttons[0] = i % 40 < 5;
+        devices[0].Buttons[PauseMenu.PauseAction] = i == 200;
+        if (i == 230) references.Pause.Resume();
         Time.Step(1 / 60f);
         game.MainState.Update(game.UIInput);
       }
@@ -55,7 +58,7 @@ public unsafe class ReplayWorldTests {
       game.MainState.Push(EGameState.Replay);
       Assert.True(references.Replay.World.UI.ReplayOverlay.activeSelf);
       var played = references.Replay.World.QuantumGame;
-      for (var i = 0; i < 300 && game.MainState.State == EGameState.Replay; i++) {
+      for (var i = 0; i < 600 && game.MainState.State == EGameState.Replay; i++) {
         Time.Step(1 / 60f);
         game.MainState.Update(game.UIInput);
       }
