@@ -60,7 +60,7 @@ public class PauseMenu : MonoBehaviour, IState
 
   void OnPause(EventPause e, IDeterministicGame game)
   {
-    if (game != _play.World?.QuantumGame) return;
+    if (_play.World == null || game != _play.World.QuantumGame) return;
     var state = Game.Current.MainState;
     switch (e.Type)
     {
