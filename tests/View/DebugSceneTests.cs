@@ -85,7 +85,7 @@ namespace Tests.View
       finally
       {
         Game.Current.MainState.Pop();
-        foreach (var go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
+        StartTests.Clear();
       }
     }
 
