@@ -13,7 +13,7 @@ public class StartTests {
   }
 
   /// <summary>The example's main scene and devices for the given seconds; then atEnd, and the log.</summary>
-  static string Run(float seconds, Action atEnd) {
+  internal static string Run(float seconds, Action atEnd) {
     Clear();
     // The rounds' seeds: the same course each run.
     UnityEngine.Random.InitState(1);

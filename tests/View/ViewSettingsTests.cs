@@ -77,26 +77,8 @@ namespace Tests.View
     [Fact]
     public void TheExamplesDevicePausesChangesAGraphicSettingAndResumes()
     {
-      StartTests.Clear();
       FileLocations.IniPath = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Settings.ini");
-      var log = new StringWriter();
-      var stdout = Console.Out;
-      Console.SetOut(log);
-      Time.unscaledTime = 0;
-      try
-      {
-        Program.MainScene();
-        Program.ConnectDevices();
-        Program.Run(14);
-        Assert.Equal(Quantum.EGameState.Play, Game.Current.MainState.State);
-        Game.Current.MainState.Pop();
-      }
-      finally
-      {
-        Console.SetOut(stdout);
-        StartTests.Clear();
-      }
-      var text = log.ToString();
+      var text = StartTests.Run(14, () => Assert.Equal(Quantum.EGameState.Play, Game.Current.MainState.State));
       var at = 0;
       foreach (var step in new[] { "Paused by player 0", "Pause menu: Graphics", "Graphics settings: VSync on", "Graphics settings: back", "Resume countdown", "Resumed", "Shot" })
       {

@@ -339,18 +339,12 @@ public unsafe class WorldTests {
     EventOnFrameCalculated.OnRaisedFromGame += onFrame;
     try {
       foreach (var story in new[] { false, true }) {
-        StartTests.Clear();
-        UnityEngine.Random.InitState(1);
         UserSettings.StoryModeOnly = story;
-        Program.MainScene();
-        Program.ConnectDevices();
-        Program.Run(40);
-        Game.Current.MainState.Pop();
+        StartTests.Run(40, () => { });
       }
     } finally {
       EventOnFrameCalculated.OnRaisedFromGame -= onFrame;
       UserSettings.StoryModeOnly = false;
-      StartTests.Clear();
     }
     Assert.Superset(new HashSet<string> { "wall", "trail", "slow motion", "blue_a", "blue_b", "icicle", "jumper", "walker", "bomb" }, seen);
   }
