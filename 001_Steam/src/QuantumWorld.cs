@@ -932,7 +932,10 @@ public class QuantumWorld
         };
         var path = Path.Combine(FileLocations.ReplayFolder, $"Replay-{DateTime.Now:yyyyMMdd-HHmmss-fff}.json");
         Directory.CreateDirectory(FileLocations.ReplayFolder);
-        using (var file = File.Create(path)) new JsonReplaySerializer().SaveTo(replay, file);
+        using (var file = File.Create(path))
+        {
+            new JsonReplaySerializer().SaveTo(replay, file);
+        }
         Debug.Log($"Replay saved: {path}");
     }
 

@@ -118,33 +118,34 @@ namespace Quantum {
     FinalWall = 32,
   }
 
-  /// <summary>
-  /// Listed in the order a round goes through, from countdown to finished.
-  /// </summary>
-  public enum RoundState {
-    Countdown,
-    Play,
-    Pause,
-    PauseResume,
-    ScoreDisplay,
-    WaitForEndscreenAction,
-    Finished
-  }
+    /// <summary>
+    /// Listed in the order a round goes through, from countdown to finished.
+    /// </summary>
+    public enum RoundState
+    {
+        Countdown,
+        Play,
+        Pause,
+        PauseResume,
+        ScoreDisplay,
+        WaitForEndscreenAction,
+        Finished
+    }
 
-  /// <summary>
-  /// None comes first and is zero, so an unset action reads as None.
-  /// </summary>
-  public enum EndScreenAction {
-    None,
-    AutoContinue,
-    Continue,
-    MainMenu,
-    PrivateLobby,
-    LevelSelection,
-    NewRound,
-    NewSearch,
-    Search,
-    Reload,
-    CreateLobby = 10
-  }
+    /// <summary>
+    /// None comes first and is zero, so an unset action reads as None.
+    /// </summary>
+    public enum EndScreenAction {
+        None,
+        AutoContinue,
+        Continue,
+        MainMenu,
+        PrivateLobby,
+        LevelSelection,
+        NewRound,
+        NewSearch,
+        Search,
+        Reload,
+        CreateLobby = 10
+    }
 }

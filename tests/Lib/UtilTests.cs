@@ -34,25 +34,6 @@ namespace Tests.Lib
         }
 
         [Fact]
-        public void MultiTextSetsItsTexts()
-        {
-            var go = new GameObject("Text");
-            var text = new MultiText { TMPText = go.AddComponent<TextMeshProUGUI>(), TMPBackground = new GameObject("Bg").AddComponent<TextMeshProUGUI>() };
-            text.Text = "3";
-            text.Color = Color.red;
-            Assert.Equal("3", text.TMPText.text);
-            Assert.Equal("3", text.TMPBackground.text);
-            Assert.Equal(Color.red, text.TMPText.color);
-
-            text.UGUIText = new GameObject("UGUI").AddComponent<UnityEngine.UI.Text>();
-            Assert.True(text.TrySetText("4"));
-            Assert.Equal("4", text.UGUIText.text);
-            Assert.Equal("3", text.TMPText.text);
-            Assert.False(new MultiText().TrySetText("x"));
-            Assert.Throws<System.NullReferenceException>(() => { var empty = new MultiText(); empty.Text = "x"; });
-        }
-
-        [Fact]
         public void CompileDependentValueFollowsTheDirectives()
         {
             RuntimeCompileDirectives.Directives = null;

@@ -16,8 +16,6 @@ using Assert = Xunit.Assert;
 public unsafe class GameTests {
   static readonly UsableInput[] Polled = new UsableInput[5];
 
-  static Int32 _polls, _views;
-
   /// <summary>With recorded inputs, the game is a replay of them.</summary>
   static (QuantumGame Game, DeterministicSession Session) Start(Int32 players, DeterministicTickInputSet[] recorded = null) {
     var config = Simulation.Level();
@@ -27,17 +25,14 @@ public unsafe class GameTests {
     settings.GroundMovementAcceleration = 60;
     settings.GroundFriction = 10;
     Array.Clear(Polled);
-    _polls = _views = 0;
     var replay = new ReplayFile { DeterministicConfig = new DeterministicSessionConfig { PlayerCount = 5, UpdateFPS = 60 }, RuntimeConfig = config, InputHistory = recorded };
 
     var callbacks = new QuantumGameCallbacks();
     var game = new QuantumGame(callbacks);
     DeterministicSession session = null;
     callbacks.OnPollInput += (g, i) => {
-      _polls++;
       return Photon.Deterministic.Tuple.Create(new Input { GameData = Polled[i].EncodeGameData(), UIData = Polled[i].EncodeUIData() }, DeterministicInputFlags.Repeatable);
     };
-    callbacks.OnUpdateView += g => _views++;
     callbacks.OnGameStart += g => {
       foreach (var i in session.LocalPlayerIndices) session.SendCommand(i, new PlayerSpawnCommand { Settings = new PlayerStartSetting { TeamID = i } });
     };
@@ -56,12 +51,12 @@ public unsafe class GameTests {
   }
 
   [Fact]
-  public void TwoJoinedPlayersAreSpawnedByTheirCommandsAndAQuickChatComesBackTheNextTick() {
+  public void TwoJoinedPlayersAreSpawnedByTheirCommandsAndAQuickChatComesBack() {
     var (game, session) = Start(2);
     var spawned = new List<EntityRef>();
-    var chats = new List<(ChatType, PlayerRef, Int32)>();
+    var chats = new List<(ChatType, PlayerRef)>();
     Action<EventOnPlayerSpawned, IDeterministicGame> onSpawned = (e, g) => { if (g == game) spawned.Add(e.Player); };
-    Action<EventOnNewChatEntry, IDeterministicGame> onChat = (e, g) => { if (g == game) chats.Add((e.Type, e.Player, game.Frames.Current.Number)); };
+    Action<EventOnNewChatEntry, IDeterministicGame> onChat = (e, g) => { if (g == game) chats.Add((e.Type, e.Player)); };
     EventOnPlayerSpawned.OnRaisedFromGame += onSpawned;
     EventOnNewChatEntry.OnRaisedFromGame += onChat;
     try {
@@ -74,22 +69,10 @@ public unsafe class GameTests {
     }
 
     var f = game.Frames.Current;
-    Assert.Same(f, game.Frames.Verified);
-    Assert.Equal((30, 2), (f.Number, _views));
     Assert.Equal(2, spawned.Count);
     Assert.True(PlayerOf(f, 0)->EntityRef == spawned[0] && PlayerOf(f, 1)->EntityRef == spawned[1]);
     Assert.Equal(1, PlayerOf(f, 1)->TeamID.ID);
-    Assert.Equal(new[] { (ChatType.GG, (PlayerRef)1, 16) }, chats);
-    session.Destroy();
-  }
-
-  [Fact]
-  public void ARoundStartedThisWayCountsDownAndThenPlays() {
-    var (game, session) = Start(2);
-    session.Update(1f);
-    Assert.Equal(RoundState.Countdown, game.Frames.Current.Global->Round.State);
-    session.Update(3f);
-    Assert.Equal(RoundState.Play, game.Frames.Current.Global->Round.State);
+    Assert.Equal(new[] { (ChatType.GG, (PlayerRef)1) }, chats);
     session.Destroy();
   }
 

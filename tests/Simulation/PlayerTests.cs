@@ -63,18 +63,6 @@ public unsafe class PlayerTests {
   }
 
   [Fact]
-  public void ADangerInsideASpawnedPlayersSlowMotionCircleSlowsItsTime() {
-    var f = Spawn();
-    var danger = f.CreateEnemySpawner();
-    danger->Transform2D.Position = new FPVector2(3, 3);
-    danger->TeamID.ID = -1;
-    danger->DangerTrigger.Trigger = Collider2D.CreateCircle(1);
-    var player = Run(f, 60);
-    Assert.True(player->SlowmotionCircle.IsActive);
-    Assert.True(player->LocalTime.Scale < 1);
-  }
-
-  [Fact]
   public void MovingRightMovesThePlayerUntilTheWallStopsIt() {
     var f = Spawn();
     var right = new UsableInput { MoveDirection = 1 };

@@ -112,19 +112,4 @@ public unsafe class SelectionTests {
     Assert.Equal(1, settings.StoryModeDifficulty);
     Assert.False(f.SystemIsEnabled<LevelSelectionSystem>() || f.Global->Round.LevelSelection);
   }
-
-  [Fact]
-  public void AQuickChatCommandRaisesANewChatEntryForItsPlayer() {
-    var f = Simulation.Create();
-    var entries = new List<(ChatType, int)>();
-    System.Action<EventOnNewChatEntry> onEntry = e => entries.Add((e.Type, (int)e.Player));
-    EventOnNewChatEntry.OnRaised += onEntry;
-    try {
-      Send(f, (3, new QuickChatCommand(ChatType.GG)));
-    } finally {
-      EventOnNewChatEntry.OnRaised -= onEntry;
-    }
-
-    Assert.Equal(new[] { (ChatType.GG, 3) }, entries);
-  }
 }

@@ -8,7 +8,6 @@ using EndScreenAction = Quantum.EndScreenAction;
 
 namespace Tests.View
 {
-  [Collection("UserSettings")]
   public class IngameUITests
   {
     /// <summary>

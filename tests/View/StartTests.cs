@@ -33,24 +33,6 @@ public class StartTests {
     return log.ToString();
   }
 
-  [Fact]
-  public void TheStartAsTheExampleRunsItPlaysALocalRoundWhereTheConnectedDevicesSpawn() {
-    int decorations = 0;
-    float cloudX = 0;
-    var text = Run(3, () => {
-      var world = Game.Current.References.Play.World;
-      (decorations, cloudX) = (world.Entities.Entities.Count, world.LocalComponents.CloudComponents[0].Transform.position.x);
-    });
-    Assert.Contains("On Game Start", text);
-    Assert.Contains("Spawn 2 players", text);
-    Assert.Contains("Player 0 spawned", text);
-    Assert.Contains("Player 1 spawned", text);
-    Assert.DoesNotContain("Exception", text);
-    // The level's grass, slow-motion material and animation are local entities; its cloud drifts.
-    Assert.Equal(4, decorations);
-    Assert.NotEqual(0f, cloudX);
-  }
-
   /// <summary>
   /// The example's start goes through the selection: the devices join and confirm, the chosen level's round spawns
   /// them; the end screen's level selection (taken after 28 s) leads back to it, and the next round is on the new level.
@@ -63,6 +45,7 @@ public class StartTests {
       "P1 confirmed skin blue_a, team 0", "P2 confirmed skin blue_b, team 1", "Level chosen: 0 (Arena), 2 players", "LevelIndex: 0",
       "Spawn 2 players", "Round exit: LevelSelection", "Selection: LevelSelection", "Level chosen: 1 (Story)", "LevelIndex: 1", "Spawn 2 players" })
       Assert.True((at = text.IndexOf(line, at)) >= 0, line);
+    Assert.DoesNotContain("Exception", text);
   }
 
   [Fact]

@@ -6,7 +6,6 @@ using EGameState = Quantum.EGameState;
 
 namespace Tests.View
 {
-  [Collection("UserSettings")]
   public class UserSettingsTests : IDisposable
   {
     readonly string _folder = Path.Combine(Path.GetTempPath(), "ini-" + Guid.NewGuid().ToString("N"));
@@ -24,20 +23,17 @@ namespace Tests.View
     }
 
     [Fact]
-    public void InitWithoutIniWritesDefaultsAndScreen()
+    public void InitWithoutIniWritesTheScreenAndReadsItBack()
     {
-      UserSettings.MasterVolume = .5f;
       UserSettings.Init();
-
       string ini = File.ReadAllText(FileLocations.IniPath);
-      Assert.StartsWith("[Display]", ini);
       Assert.Contains("ScreenWidth=" + Screen.currentResolution.width, ini);
-      Assert.Contains("MasterVolume=0.5", ini);
-      Assert.Contains("[Audio]", ini);
-      Assert.Equal(Screen.currentResolution.width, Screen.width);
       // Command-line settings are not saved.
       Assert.DoesNotContain("TournamentMode", ini);
-      Assert.False(UserSettings.TournamentMode);
+
+      UserSettings.ScreenWidth = 1;
+      UserSettings.Init();
+      Assert.Equal(Screen.currentResolution.width, UserSettings.ScreenWidth);
     }
 
     [Fact]

@@ -6,14 +6,6 @@ using Xunit;
 
 namespace Tests.View
 {
-  /// <summary>
-  /// UserSettings and Screen are static, so every test that touches them runs in this one
-  /// collection.
-  /// </summary>
-  [CollectionDefinition("UserSettings", DisableParallelization = true)]
-  public class UserSettingsCollection { }
-
-  [Collection("UserSettings")]
   public class ViewSettingsTests
   {
     [Fact]
@@ -78,6 +70,7 @@ namespace Tests.View
     public void TheExamplesDevicePausesChangesAGraphicSettingAndResumes()
     {
       FileLocations.IniPath = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Settings.ini");
+      QualitySettings.vSyncCount = 0;
       var text = StartTests.Run(14, () => Assert.Equal(Quantum.EGameState.Play, Game.Current.MainState.State));
       var at = 0;
       foreach (var step in new[] { "Paused by player 0", "Pause menu: Graphics", "Graphics settings: VSync on", "Graphics settings: back", "Resume countdown", "Resumed", "Shot" })
