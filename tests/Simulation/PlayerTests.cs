@@ -130,6 +130,25 @@ public unsafe class PlayerTests {
   }
 
   [Fact]
+  public void APausedPlayerNeitherFiresNorJumpsNorDashesUntilTheRoundIsResumed() {
+    var f = Spawn();
+    GameSettings.Instance.PlayerSettings.DashDuration = 1;
+    var player = Run(f, 60);
+    var velocity = player->PlayerMovement.Velocity;
+    f.SetPlayerCommand(0, new PauseCommand(true));
+    Run(f, 1, new UsableInput { Fire = true, Jump = true });
+    f.SetPlayerCommand(0, new PauseCommand(false));
+    Run(f, 1, new UsableInput { Dash = true });
+    f.ClearPlayerCommands();
+    Run(f, 1, new UsableInput { Jump = true });
+    Assert.Equal((RoundState.PauseResume, velocity, FP._0, 1), (f.Global->Round.State, player->PlayerMovement.Velocity, player->PlayerMovement.DashStartTime, player->Shots.Count));
+
+    Run(f, 180);
+    Run(f, 1, new UsableInput { Fire = true, Jump = true });
+    Assert.Equal((RoundState.Play, MovementMode.Air, 0), (f.Global->Round.State, player->PlayerMovement.Mode, player->Shots.Count));
+  }
+
+  [Fact]
   public void HoldingAgainstAWallSlowsTheFallAndAWallJumpPushesOff() {
     var f = Spawn();
     var settings = GameSettings.Instance.PlayerSettings;

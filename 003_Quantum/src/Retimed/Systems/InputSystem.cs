@@ -74,7 +74,11 @@ namespace Quantum.Retimed.Systems {
 		
 		public static unsafe LocalInput GetLocalInput(Frame f, Player* player) {
 			// The PlayerRef is used directly as an index into the LocalInputs array.
-			return *f.Global->LocalInputs((int) player->Fields.PlayerRef);
+			var input = *f.Global->LocalInputs((int) player->Fields.PlayerRef);
+			// While the round's time stands (paused until the resume countdown ends), no press counts.
+			if (f.Global->Time.TimeScale == 0)
+				input.Jump.WasPressed = input.Fire.WasPressed = input.Dash.WasPressed = input.Sliding.WasPressed = false;
+			return input;
 		}
 		
 		public static unsafe LocalInput* GetLocalInputPointer(Frame f, Player* player) {
