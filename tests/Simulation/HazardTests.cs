@@ -124,8 +124,11 @@ public unsafe class HazardTests {
     var shape = new DynamicShapeOffset { Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(2, FP._0_50) } };
     Level(config).MovingPlatforms = new[] { new MovingPlatformSettings { Position = new FPVector2(0, 3), EndPosition = new FPVector2(4, 5), Duration = 1, Shapes = new[] { shape } } };
     Level(config).Portals = new[] { new Portal { Transform = new Transform2D { Position = new FPVector2(0, 5) }, OnMovingPlatform = true }, new Portal() };
+    // A player stands on the platform's top (y 3.5) with the feet, 1 below the centre of its shape.
+    Level(config).SpawnPoints = new[] { new FPVector2(0, FP._1 * 9 / 2) };
+    GameSettings.Instance.PlayerSettings.Shape = new DynamicShapeConfig { ColliderType = DynamicShapeType.Box, BoxExtents = new FPVector2(FP._0_50, 1) };
     var f = Simulation.Create(config);
-    var player = Player(f, new FPVector2(0, FP._1 * 7 / 2));
+    var player = Quantum.Retimed.Systems.PlayerSystem.SpawnPlayer(f, 0, new Sim.PlayerStartSetting());
     var platforms = f.GetAllMovingPlatforms();
     var teleporters = f.GetAllTeleporters();
     Assert.True(teleporters.Next());
@@ -134,14 +137,14 @@ public unsafe class HazardTests {
     Simulation.Step(f, 30);
     var platform = platforms.Current->Transform2D.Position;
     Near(new FPVector2(2, 4), platform);
-    Near(platform + new FPVector2(0, FP._0_50), player->Transform2D.Position);
+    Near(platform + new FPVector2(0, FP._1 * 3 / 2), player->Transform2D.Position);
     Near(platform + new FPVector2(0, 2), teleporters.Current->Fields.Portals(0)->Transform.Position);
 
     Simulation.Step(f, 30);
     Near(new FPVector2(4, 5), platforms.Current->Transform2D.Position);
     Simulation.Step(f, 60);
     Near(new FPVector2(0, 3), platforms.Current->Transform2D.Position);
-    Near(new FPVector2(0, FP._1 * 7 / 2), player->Transform2D.Position);
+    Near(new FPVector2(0, FP._1 * 9 / 2), player->Transform2D.Position);
   }
   [Fact]
   public void ADangerNearAPlayerSlowsItsTimeAndTwentySecondsOfItAreAnAchievement() {

@@ -108,7 +108,7 @@ namespace Quantum.Retimed.Systems {
 			var extents = GameSettings.Instance.PlayerSettings.Shape.BoxExtents;
 			
 			for (int side = -1; side <= 1; side++) {
-				var origin = player->Transform2D.Position + new FPVector2(side * extents.X, StandingDistance);
+				var origin = PlayerSystem.Feet(player) + new FPVector2(side * extents.X, StandingDistance);
 				
 				if (!f.FirstRaycastHit(origin, new FPVector2(0, -1), StandingDistance * 2, out var hit, GameSettings.Instance.DynamicLevelMask, DynamicScene.LinecastOptions.SkipStatic)) continue;
 				
