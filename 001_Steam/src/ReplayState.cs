@@ -8,7 +8,8 @@ using UnityEngine;
 /// <summary>
 /// The replay state: while the game is in EGameState.Replay it plays the loaded replay file in a
 /// QuantumWorld, with the replay overlay shown and the round's course in the log as the play state
-/// logs it, until the recorded inputs end, and then leaves the state.
+/// logs it, until the recorded inputs end, and then leaves the state: the game's round settings are its own
+/// again, and with no state below (the start played the replay) the normal start follows, the character selection.
 /// </summary>
 public class ReplayState : MonoBehaviour, IState
 {
@@ -17,6 +18,7 @@ public class ReplayState : MonoBehaviour, IState
   public float Speed = 1;
   public QuantumWorld World;
   int _lastTick;
+  RoundSettings _gameSettings;
 
   public int Priority => 0;
 
@@ -31,16 +33,19 @@ public class ReplayState : MonoBehaviour, IState
 
   bool Mine(IDeterministicGame game) => World != null && game == World.QuantumGame;
 
-  /// <summary>Reads the replay file at path; a missing or unreadable file is logged and false returned.</summary>
+  /// <summary>Reads the replay file at path; a missing or unreadable file, or one without a replay, is logged and false returned.</summary>
   public bool Load(string path)
   {
     try
     {
       using (var stream = System.IO.File.OpenRead(path)) Replay = Serializer.LoadFrom<ReplayFile>(stream);
+      // An empty file, null or {} reads as no replay.
+      if (Replay?.RuntimeConfig == null) throw new System.IO.InvalidDataException("no replay in the file");
       return true;
     }
     catch (Exception e)
     {
+      Replay = null;
       Debug.LogWarning("Could not play replay " + path + ": " + e.Message);
       return false;
     }
@@ -52,6 +57,7 @@ public class ReplayState : MonoBehaviour, IState
   {
     var settings = Replay.RuntimeConfig.RoundSettings;
     settings.LevelMode = LevelMode.Replay;
+    _gameSettings = Game.Current.PlayRoundSettings;
     // The replayed round is the game's round (QuantumWorld checks the frame's settings against it).
     Game.Current.PlayRoundSettings = settings;
     var level = Game.Assets.LevelSettings.Levels[settings.LevelIndex];
@@ -65,7 +71,10 @@ public class ReplayState : MonoBehaviour, IState
   public void StateUpdate(UIInput uiInput)
   {
     World.Update(Speed);
-    if (World.Session.Tick >= _lastTick) Game.Current.MainState.Pop();
+    if (World.Session.Tick < _lastTick) return;
+    var state = Game.Current.MainState;
+    state.Pop();
+    if (state.State == EGameState.Invalid) state.Push(EGameState.CharacterSelection);
   }
 
   public void StateExit(EGameState previousState, EGameState currentState)
@@ -74,5 +83,6 @@ public class ReplayState : MonoBehaviour, IState
     World.Destroy();
     Destroy(references.gameObject);
     World = null;
+    Game.Current.PlayRoundSettings = _gameSettings;
   }
 }

@@ -26,10 +26,11 @@ public unsafe class ReplayWorldTests {
 
   /// <summary>
   /// With PreserveReplays a local round's inputs are recorded and, when the round exits, kept as a replay file in
-  /// the replays folder; the ReplayState plays that file, with the replay overlay shown, until its inputs end.
+  /// the replays folder; a start with that file plays it in the ReplayState, with the replay overlay shown, until its
+  /// inputs end, and then goes on as the normal start: the character selection.
   /// </summary>
   [Fact]
-  public void ARoundKeptWithPreserveReplaysIsPlayedByTheReplayStateToTheRoundsChecksum() {
+  public void ARoundKeptWithPreserveReplaysIsPlayedFromTheStartToTheRoundsChecksumAndTheSelectionFollows() {
     var devices = new[] { ReInput.players.GetPlayer(0), ReInput.players.GetPlayer(1) };
     var checksums = new Dictionary<(IDeterministicGame, int), ulong>();
     Action<EventOnFrameCalculated, IDeterministicGame> onFrame = (e, g) => checksums[(g, ((QuantumGame)g).Frames.Current.Number)] = ((QuantumGame)g).Frames.Current.CalculateChecksum();
@@ -54,8 +55,8 @@ public unsafe class ReplayWorldTests {
       var (last, roundGame) = (references.Play.World.Session.Tick, references.Play.World.QuantumGame);
       game.MainState.Pop();
 
-      Assert.True(references.Replay.Load(Directory.GetFiles(FileLocations.ReplayFolder).Single()));
-      game.MainState.Push(EGameState.Replay);
+      UserSettings.Replay = Directory.GetFiles(FileLocations.ReplayFolder).Single();
+      references = (game = StartGame(devices)).References;
       Assert.True(references.Replay.World.UI.ReplayOverlay.activeSelf);
       var played = references.Replay.World.QuantumGame;
       for (var i = 0; i < 600 && game.MainState.State == EGameState.Replay; i++) {
@@ -63,21 +64,25 @@ public unsafe class ReplayWorldTests {
         game.MainState.Update(game.UIInput);
       }
 
-      Assert.Equal(EGameState.LevelSelection, game.MainState.State);
+      Assert.Equal(EGameState.CharacterSelection, game.MainState.State);
       Assert.Null(references.Replay.World);
       Assert.Equal(checksums[(roundGame, last)], checksums[(played, last)]);
     } finally {
-      UserSettings.PreserveReplays = false;
+      (UserSettings.PreserveReplays, UserSettings.Replay) = (false, "");
       EventOnFrameCalculated.OnRaisedFromGame -= onFrame;
       foreach (var device in devices) (device.controllers.joystickCount, device.Axes[1], device.Buttons[0]) = (0, 0, false);
     }
   }
 
-  /// <summary>A replay file named on the command line that does not exist leaves the normal start: the selection.</summary>
-  [Fact]
-  public void AMissingReplayFileLeavesTheNormalStart() {
+  /// <summary>A replay file named on the command line that does not exist or holds no replay leaves the normal start: the selection.</summary>
+  [Theory]
+  [InlineData(null)]
+  [InlineData("")]
+  [InlineData("{}")]
+  public void AMissingOrEmptyReplayFileLeavesTheNormalStart(string text) {
     var devices = new[] { ReInput.players.GetPlayer(0) };
-    UserSettings.Replay = Path.Combine(Path.GetTempPath(), "no such replay.json");
+    UserSettings.Replay = Path.Combine(Directory.CreateTempSubdirectory().FullName, "replay.json");
+    if (text != null) File.WriteAllText(UserSettings.Replay, text);
     try {
       var game = StartGame(devices);
       Assert.Equal(EGameState.CharacterSelection, game.MainState.State);
