@@ -1,6 +1,6 @@
 // The host's part (what Unity does for the game): builds the objects of the main scene, connects 1 to 4 scripted
-// devices (Devices=N, default 2) and runs the player loop (Awake, Start, then Update and LateUpdate each frame at a
-// fixed step).
+// devices (Devices=N, default 2) and runs the player loop (Awake, Start, then FixedUpdate at its fixed steps, Update,
+// LateUpdate and OnGUI each frame at a fixed step).
 // Arguments: [Scene[.Button …]] [seconds] [Keys=K,…] [Name=value …]; a scene is any MonoBehaviour class, run instead
 // of the main scene; its buttons (an editor tool's inspector buttons, methods without arguments) are pressed once at
 // the start, in order; Keys names keys (KeyCode) pressed once each, one a second from the first second on;
@@ -220,10 +220,21 @@ public static class Program
     catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
   }
 
-  /// <summary>Unity's player loop for the given seconds of game time.</summary>
+  /// <summary>The message to every enabled MonoBehaviour that has started.</summary>
+  static void SendStarted(HashSet<MonoBehaviour> started, string message)
+  {
+    foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+      if (b.enabled && started.Contains(b)) Send(b, message);
+  }
+
+  /// <summary>
+  /// Unity's player loop for the given seconds of game time: FixedUpdate as many times as fixed steps
+  /// (Time.fixedDeltaTime) of the game time have passed, then Update, LateUpdate and coroutines, and OnGUI.
+  /// </summary>
   public static void Run(float seconds)
   {
     var started = new HashSet<MonoBehaviour>();
+    var fixedTime = Time.time;
     for (int frame = 0; frame * Step < seconds; frame++)
     {
       Time.Step(Step);
@@ -232,11 +243,11 @@ public static class Program
       PressKeys(frame);
       foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         if (b.enabled && started.Add(b)) Send(b, "Start");
-      foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-        if (b.enabled && started.Contains(b)) Send(b, "Update");
-      foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-        if (b.enabled && started.Contains(b)) Send(b, "LateUpdate");
+      for (; fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime) SendStarted(started, "FixedUpdate");
+      SendStarted(started, "Update");
+      SendStarted(started, "LateUpdate");
       MonoBehaviour.RunCoroutines();
+      SendStarted(started, "OnGUI");
     }
     foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) Send(b, "OnApplicationQuit");
   }

@@ -58,7 +58,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time, deltaTime, unscaledTime, unscaledDeltaTime;
-        public static float timeScale = 1;
+        public static float timeScale = 1, fixedDeltaTime = 0.02f;
         public static int frameCount;
         /// <summary>Host: starts a frame that lasted <paramref name="unscaledDelta"/> seconds of real time.</summary>
         public static void Step(float unscaledDelta)

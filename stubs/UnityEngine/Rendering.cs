@@ -54,7 +54,7 @@ namespace UnityEngine
         public float widthMultiplier = 1;
         public Color startColor;
         public int positionCount;
-        readonly List<Vector3> positions = new List<Vector3>();
+        List<Vector3> positions = new List<Vector3>();
         public void SetPosition(int index, Vector3 p) { while (positions.Count <= index) positions.Add(default); positions[index] = p; }
         public Vector3 GetPosition(int index) => index < positions.Count ? positions[index] : default;
     }
