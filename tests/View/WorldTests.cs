@@ -309,7 +309,8 @@ public unsafe class WorldTests {
   /// <summary>
   /// The start with the shipped data. Versus (Arena): a bullet near a player slows it, bounces off a side wall and
   /// reaches the other, its view draws its trail; the icicle falls on the player below; the players wear the two
-  /// subskins they chose. Story: the mission's waves bring jumpers, walkers and bombs.
+  /// subskins they chose, and their run cycles step. Story: the mission's waves bring jumpers, walkers and bombs; flyers
+  /// search above the floor.
   /// </summary>
   [Fact]
   public void TheShippedDataRunsHazardsSlowMotionWallsTrailsSkinsAndEveryEnemyKindFromTheStart() {
@@ -331,7 +332,12 @@ public unsafe class WorldTests {
         var killed = player->PlayerDeath.State == DeathState.Dead && player->PlayerDeath.LastStateChange == f.Global->Time.Time;
         for (var icicles = f.GetAllIcicles(); icicles.Next();)
           if (killed && icicles.Current->Fields.State == IcicleState.Falling && Quantum.Retimed.Util.PhysicsUtil.ColliderOverlap(icicles.Current->Transform2D, icicle, player->Transform2D, player->PlayerHitbox.Trigger)) seen.Add("icicle");
+        // A step of the run cycle: its effect at the feet of a running player, on no landing.
+        for (var effects = f.GetAllSlowmotionParticleEffects(); effects.Next();)
+          if (effects.Current->LocalTime.Time == 0 && effects.Current->Transform2D.Position == Quantum.Retimed.Systems.PlayerSystem.Feet(player) && player->PlayerAnimation.Current.Type == CharacterAnimationType.Run && player->PlayerMovement.Contact.LandingSpeed == 0) seen.Add("step");
       }
+      for (var flyers = f.GetAllFlyers(); flyers.Next();)
+        if (flyers.Current->Fields.State == FlyerState.Search) seen.Add(flyers.Current->Fields.Target.Y < 0 ? "search below the floor" : "search");
       if (f.GetAllJumpers().Next()) seen.Add("jumper");
       if (f.GetAllWalkers().Next()) seen.Add("walker");
       if (f.GetAllBombs().Next()) seen.Add("bomb");
@@ -346,6 +352,7 @@ public unsafe class WorldTests {
       EventOnFrameCalculated.OnRaisedFromGame -= onFrame;
       UserSettings.StoryModeOnly = false;
     }
-    Assert.Superset(new HashSet<string> { "wall", "trail", "slow motion", "blue_a", "blue_b", "icicle", "jumper", "walker", "bomb" }, seen);
+    Assert.Superset(new HashSet<string> { "wall", "trail", "slow motion", "blue_a", "blue_b", "icicle", "step", "search", "jumper", "walker", "bomb" }, seen);
+    Assert.DoesNotContain("search below the floor", seen);
   }
 }
