@@ -5,8 +5,6 @@ using UnityEngine;
 /// shows, the players' input is not read.
 /// </summary>
 public static class PauseOverlay {
-  public static string Message;
-
   public static void OnControllerDisconnected(Rewired.Player device, string playerName) {
     Show("Controller disconnected: " + playerName);
   }
@@ -16,12 +14,10 @@ public static class PauseOverlay {
   }
 
   public static void ResetOverlayState() {
-    Message = null;
     Game.Current.PauseOverlayActive = false;
   }
 
   static void Show(string message) {
-    Message = message;
     Game.Current.PauseOverlayActive = true;
     Debug.Log(message);
   }

@@ -28,7 +28,9 @@ namespace Quantum {
       if (!String.IsNullOrEmpty(asset.Guid)) _byGuid[asset.Guid] = asset;
     }
 
+    /// <summary>Empties the DB; its assets lose their Ids, so that added again they take free ones.</summary>
     public static void Clear() {
+      foreach (var asset in _byId) if (asset != null) asset.Id = 0;
       _byGuid.Clear();
       _byId.Clear();
       _byId.Add(null);

@@ -24,12 +24,6 @@ public static class FPMathUtils {
 public static class UnityDB {
   static Dictionary<int, AssetBase> _assets;
 
-  /// <summary>Registers an asset by its simulation asset's Id (the host or a test adds what Resources lacks).</summary>
-  public static void Add(AssetBase asset) {
-    Load();
-    _assets[asset.AssetObject.Id] = asset;
-  }
-
   public static T FindAsset<T>(int id) where T : AssetBase {
     Load();
     return _assets.TryGetValue(id, out var asset) ? asset as T : null;

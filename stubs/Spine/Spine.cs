@@ -168,11 +168,7 @@ namespace Spine.Unity
 
 namespace Spine.Unity.Modules
 {
-    public class SkeletonPartsRenderer : MonoBehaviour
-    {
-        public MeshRenderer MeshRenderer => GetComponent<MeshRenderer>();
-        public MeshFilter MeshFilter => GetComponent<MeshFilter>();
-    }
+    public class SkeletonPartsRenderer : MonoBehaviour { }
 }
 
 namespace Spine.Unity.MeshGeneration { public class SmartMesh { } }

@@ -121,6 +121,6 @@ namespace UnityEngine.Serialization
 }
 
 // The project imports these three namespaces and uses nothing from them; each needs a type to exist.
-namespace UnityEngine.Assertions { public static class Assert { public static void IsTrue(bool condition) { } } }
+namespace UnityEngine.Assertions { public static class Assert { } }
 namespace UnityEngine.Rendering { public enum ShadowCastingMode { Off, On } }
 namespace UnityEngine.PlayerLoop { public struct Update { } }

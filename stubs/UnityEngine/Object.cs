@@ -451,7 +451,6 @@ namespace UnityEngine
         public Vector3 up => rotation * Vector3.up;
 
         public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
-        public void Translate(Vector3 t) => position += t;
         public Vector3 TransformPoint(Vector3 p)
         {
             var local = localPosition + localRotation * Vector3.Scale(localScale, p);

@@ -1,6 +1,6 @@
 // Stands in for Unity's rendering, particles, animation and audio components (UnityEngine.Camera, Renderer family,
 // Material, Shader, Mesh, Sprite, Texture2D, RenderTexture, GL, GUI, Gizmos, Canvas, ParticleSystem, Animator,
-// Animation, AudioSource, SortingLayer): plain holders of their values; nothing is drawn or played.
+// Animation, AudioSource): plain holders of their values; nothing is drawn or played.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,11 +57,6 @@ namespace UnityEngine
         readonly List<Vector3> positions = new List<Vector3>();
         public void SetPosition(int index, Vector3 p) { while (positions.Count <= index) positions.Add(default); positions[index] = p; }
         public Vector3 GetPosition(int index) => index < positions.Count ? positions[index] : default;
-    }
-    public class TrailRenderer : Renderer
-    {
-        public float time, widthMultiplier = 1;
-        public void Clear() { }
     }
     public class SpriteMask : Renderer { public Sprite sprite; }
 
@@ -160,7 +155,6 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public bool Resize(int w, int h) { width = w; height = h; return true; }
     }
 
     public class RenderTexture : Texture
@@ -197,13 +191,6 @@ namespace UnityEngine
         public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-    }
-
-    public struct SortingLayer
-    {
-        public int id;
-        public string name;
-        public static SortingLayer[] layers => new[] { new SortingLayer { name = "Default" } };
     }
 
     public class Canvas : Behaviour
@@ -254,7 +241,6 @@ namespace UnityEngine
         public void Play(bool withChildren) => isPlaying = true;
         public void Stop() => isPlaying = false;
         public void Clear() => particles = new Particle[0];
-        public void Emit(int count) { }
         public int GetParticles(Particle[] target) { var n = Math.Min(target.Length, particles.Length); Array.Copy(particles, target, n); return n; }
         public void SetParticles(Particle[] source, int size) { particles = new Particle[size]; Array.Copy(source, particles, size); }
         public int GetCustomParticleData(List<Vector4> data, ParticleSystemCustomData stream) { data.Clear(); data.AddRange(custom[(int)stream]); while (data.Count < particles.Length) data.Add(default); return data.Count; }
@@ -275,8 +261,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public readonly List<string> Triggers = new List<string>();
-        public void SetTrigger(string name) => Triggers.Add(name);
+        public void SetTrigger(string name) { }
         public void Play(string state) { }
         public float speed = 1;
     }
@@ -292,7 +277,6 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip;
         public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState { name = name };
-        public bool Play() => true;
     }
 
     public class AudioClip : Object { public float length; }

@@ -70,7 +70,6 @@ namespace UnityEngine
             }
             return result.ToArray();
         }
-        public static Object[] LoadAll(string path) => LoadAll<Object>(path);
 
         static Type Resolve(JObject o, Type asked)
         {

@@ -64,27 +64,16 @@ public unsafe class WorldTests {
     assets.PlayerInputSetting = ScriptableObject.CreateInstance<PlayerInputSettings>();
     assets.PlayerDeathScreenshake = ScriptableObject.CreateInstance<ScreenshakeSetting>();
     assets.AudioSourcePrefab = Prefab<AudioSource>();
-    // Every sound of the settings is this one; every particle effect (their links are empty) that one.
-    var sound = ScriptableObject.CreateInstance<SoundEffectAsset>();
-    sound.Settings = new SoundEffect { Guid = "sound" };
-    sound.Clips = new AudioClip[1];
-    DB.Add(sound.Settings);
+    // The game's own assets (Resources/DB): every sound and particle effect of the settings is the shipped one.
+    UnityDB.Init();
     foreach (var link in typeof(Sim.SoundEffectSettings).GetFields().Where(l => l.FieldType == typeof(SoundEffectLink))) link.SetValue(GameSettings.Instance.AudioSettings, (SoundEffectLink)"sound");
-    GameSettings.Instance.CharacterSkinSettings[0].DeathSound = "sound";
-    var particle = ScriptableObject.CreateInstance<ParticleEffectAsset>();
-    particle.Settings = new ParticleEffect();
-    particle.Particle = Prefab<ParticleSystems>();
-    particle.Particle.Systems = new[] { Prefab<ParticleSystem>(), Prefab<ParticleSystem>() };
-    UnityDB.Add(sound);
-    UnityDB.Add(particle);
+    GameSettings.Instance.ParticleSettings = new ParticleEffectSettings { AirJump = "particle", BulletDestroy = "particle", MuzzleFlash = "particle" };
+    (GameSettings.Instance.CharacterSkinSettings[0].DeathSound, GameSettings.Instance.CharacterSkinSettings[0].DeathParticle) = ("sound", "particle");
     assets.Bullet = Prefab<BulletReference>();
     assets.Bullet.Renderer = assets.Bullet.gameObject.AddComponent<SpriteRenderer>();
     assets.Bullet.LineRenderers = new[] { assets.Bullet.gameObject.AddComponent<LineRenderer>() };
     assets.Bullet.LineRenderers[0].sharedMaterial = new Material((Shader)null);
     assets.GeneralBulletSettings = ScriptableObject.CreateInstance<BulletSettings>();
-    var bullet = ScriptableObject.CreateInstance<BulletSettingAsset>();
-    bullet.Settings = GameSettings.Instance.PlayerSettings.Bullet;
-    UnityDB.Add(bullet);
     Game.Assets = assets;
     Game.Pool = new GamePool(assets, null);
 
