@@ -64,27 +64,16 @@ public unsafe class WorldTests {
     assets.PlayerInputSetting = ScriptableObject.CreateInstance<PlayerInputSettings>();
     assets.PlayerDeathScreenshake = ScriptableObject.CreateInstance<ScreenshakeSetting>();
     assets.AudioSourcePrefab = Prefab<AudioSource>();
-    // Every sound of the settings is this one; every particle effect (their links are empty) that one.
-    var sound = ScriptableObject.CreateInstance<SoundEffectAsset>();
-    sound.Settings = new SoundEffect { Guid = "sound" };
-    sound.Clips = new AudioClip[1];
-    DB.Add(sound.Settings);
+    // The game's own assets (Resources/DB): every sound and particle effect of the settings is the shipped one.
+    UnityDB.Init();
     foreach (var link in typeof(Sim.SoundEffectSettings).GetFields().Where(l => l.FieldType == typeof(SoundEffectLink))) link.SetValue(GameSettings.Instance.AudioSettings, (SoundEffectLink)"sound");
-    GameSettings.Instance.CharacterSkinSettings[0].DeathSound = "sound";
-    var particle = ScriptableObject.CreateInstance<ParticleEffectAsset>();
-    particle.Settings = new ParticleEffect();
-    particle.Particle = Prefab<ParticleSystems>();
-    particle.Particle.Systems = new[] { Prefab<ParticleSystem>(), Prefab<ParticleSystem>() };
-    UnityDB.Add(sound);
-    UnityDB.Add(particle);
+    GameSettings.Instance.ParticleSettings = new ParticleEffectSettings { AirJump = "particle", BulletDestroy = "particle", MuzzleFlash = "particle" };
+    (GameSettings.Instance.CharacterSkinSettings[0].DeathSound, GameSettings.Instance.CharacterSkinSettings[0].DeathParticle) = ("sound", "particle");
     assets.Bullet = Prefab<BulletReference>();
     assets.Bullet.Renderer = assets.Bullet.gameObject.AddComponent<SpriteRenderer>();
     assets.Bullet.LineRenderers = new[] { assets.Bullet.gameObject.AddComponent<LineRenderer>() };
     assets.Bullet.LineRenderers[0].sharedMaterial = new Material((Shader)null);
     assets.GeneralBulletSettings = ScriptableObject.CreateInstance<BulletSettings>();
-    var bullet = ScriptableObject.CreateInstance<BulletSettingAsset>();
-    bullet.Settings = GameSettings.Instance.PlayerSettings.Bullet;
-    UnityDB.Add(bullet);
     Game.Assets = assets;
     Game.Pool = new GamePool(assets, null);
 
@@ -309,7 +298,8 @@ public unsafe class WorldTests {
   /// <summary>
   /// The start with the shipped data. Versus (Arena): a bullet near a player slows it, bounces off a side wall and
   /// reaches the other, its view draws its trail; the icicle falls on the player below; the players wear the two
-  /// subskins they chose. Story: the mission's waves bring jumpers, walkers and bombs.
+  /// subskins they chose, and their run cycles step. Story: the mission's waves bring jumpers, walkers and bombs; flyers
+  /// search above the floor.
   /// </summary>
   [Fact]
   public void TheShippedDataRunsHazardsSlowMotionWallsTrailsSkinsAndEveryEnemyKindFromTheStart() {
@@ -331,7 +321,12 @@ public unsafe class WorldTests {
         var killed = player->PlayerDeath.State == DeathState.Dead && player->PlayerDeath.LastStateChange == f.Global->Time.Time;
         for (var icicles = f.GetAllIcicles(); icicles.Next();)
           if (killed && icicles.Current->Fields.State == IcicleState.Falling && Quantum.Retimed.Util.PhysicsUtil.ColliderOverlap(icicles.Current->Transform2D, icicle, player->Transform2D, player->PlayerHitbox.Trigger)) seen.Add("icicle");
+        // A step of the run cycle: its effect at the feet of a running player, on no landing.
+        for (var effects = f.GetAllSlowmotionParticleEffects(); effects.Next();)
+          if (effects.Current->LocalTime.Time == 0 && effects.Current->Transform2D.Position == Quantum.Retimed.Systems.PlayerSystem.Feet(player) && player->PlayerAnimation.Current.Type == CharacterAnimationType.Run && player->PlayerMovement.Contact.LandingSpeed == 0) seen.Add("step");
       }
+      for (var flyers = f.GetAllFlyers(); flyers.Next();)
+        if (flyers.Current->Fields.State == FlyerState.Search) seen.Add(flyers.Current->Fields.Target.Y < 0 ? "search below the floor" : "search");
       if (f.GetAllJumpers().Next()) seen.Add("jumper");
       if (f.GetAllWalkers().Next()) seen.Add("walker");
       if (f.GetAllBombs().Next()) seen.Add("bomb");
@@ -346,6 +341,7 @@ public unsafe class WorldTests {
       EventOnFrameCalculated.OnRaisedFromGame -= onFrame;
       UserSettings.StoryModeOnly = false;
     }
-    Assert.Superset(new HashSet<string> { "wall", "trail", "slow motion", "blue_a", "blue_b", "icicle", "jumper", "walker", "bomb" }, seen);
+    Assert.Superset(new HashSet<string> { "wall", "trail", "slow motion", "blue_a", "blue_b", "icicle", "step", "search", "jumper", "walker", "bomb" }, seen);
+    Assert.DoesNotContain("search below the floor", seen);
   }
 }
