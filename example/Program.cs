@@ -128,19 +128,21 @@ public static class Program
 
   /// <summary>
   /// The selection's presses, true while they are made: in the first 2 seconds every device jumps to join, confirms
-  /// its character, jumps into its pipe, then confirms the level (and in story mode the difficulty). From 28 s they
-  /// hold left, so the next end screen takes the level selection, where they step right to the next level and
-  /// confirm it.
+  /// its character, jumps into its pipe, then confirms the level (and in story mode the difficulty). While the level
+  /// selection lasts, device 1 steps right to the next level each second and they confirm it, as often as the mode
+  /// bans and picks levels (device 0's presses also reach the unjoined slots, so it would step more than once). From
+  /// 28 s they hold left in a match's first round, so its end screen takes the level selection.
   /// </summary>
   public static bool Select(float time)
   {
     var levels = time >= 2 && Game.Current?.MainState.State == Quantum.EGameState.LevelSelection;
+    var first = Game.Current?.PlayRoundSettings?.NumberOfRoundsPlayed == 0;
     foreach (var device in ReInput.players.Players)
     {
       device.Buttons[0] = time is >= 0.2f and < 0.3f or >= 0.9f and < 1f;
       device.Buttons[7] = time is >= 0.4f and < 0.5f or >= 1.2f and < 1.3f or >= 1.5f and < 1.6f || levels && time % 1 is >= 0.5f and < 0.6f;
-      device.Axes[9] = time >= 28 && !levels ? -1 : 0;
-      device.Buttons[9] = levels && time % 1 < 0.1f;
+      device.Axes[9] = time >= 28 && !levels && first ? -1 : 0;
+      device.Buttons[9] = levels && time % 1 < 0.1f && device.id == 1;
     }
     return time < 2 || levels;
   }

@@ -123,15 +123,19 @@ public class PlayState : MonoBehaviour, IState
   {
     Debug.Log($"Round exit: {action}");
     // RoundSystem.EndRound wrote the match's record into the frame's copy of the settings: the match's next round
-    // (in the play state or after the level selection) starts from it; after a finished match a new one starts.
+    // (in the play state or after the level selection) starts from it, a championship's on its next pick; after a
+    // finished match a new one starts, with no bans or picks.
     var f = World.QuantumGame.Frames.Current;
-    Game.Current.PlayRoundSettings = f.RuntimeConfig.RoundSettings;
+    var settings = Game.Current.PlayRoundSettings = f.RuntimeConfig.RoundSettings;
     if (f.Global->Round.EndData.MatchFinished)
     {
-      Game.Current.PlayRoundSettings.NumberOfRoundsPlayed = 0;
-      System.Array.Clear(Game.Current.PlayRoundSettings.RoundScores);
-      System.Array.Clear(Game.Current.PlayRoundSettings.PlayedLevels);
+      settings.NumberOfRoundsPlayed = 0;
+      System.Array.Clear(settings.RoundScores);
+      System.Array.Clear(settings.PlayedLevels);
+      System.Array.Clear(settings.BannedAndSelectedLevels);
     }
+    var next = System.Array.IndexOf(settings.BannedAndSelectedLevels, settings.NumberOfRoundsPlayed + 1);
+    if (next >= 0) settings.LevelIndex = next;
     var state = Game.Current.MainState;
     switch (action)
     {

@@ -114,6 +114,15 @@ public unsafe class SelectionTests {
   }
 
   [Fact]
+  public void BackToTheCharacterSelectionANewMatchStartsWithNoBansOrPicks() {
+    var f = Simulation.Create();
+    f.RuntimeConfig.RoundSettings.BannedAndSelectedLevels[0] = -1;
+    f.RuntimeConfig.RoundSettings.BannedAndSelectedLevels[1] = 1;
+    Send(f, (0, new GoBackToCharacterSelectionCommand()));
+    Assert.All(f.RuntimeConfig.RoundSettings.BannedAndSelectedLevels, level => Assert.Equal(0, level));
+  }
+
+  [Fact]
   public void AQuickChatCommandRaisesANewChatEntryForItsPlayer() {
     var f = Simulation.Create();
     var entries = new List<(ChatType, int)>();

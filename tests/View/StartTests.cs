@@ -1,4 +1,5 @@
 using System;
+using Quantum.Retimed.Assets;
 using UnityEngine;
 using Xunit;
 
@@ -15,8 +16,9 @@ public class StartTests {
   /// <summary>The example's main scene and devices for the given seconds; then atEnd, and the log.</summary>
   internal static string Run(float seconds, Action atEnd) {
     Clear();
-    // The rounds' seeds: the same course each run.
+    // The rounds' seeds: the same course each run; VSync off, as a missing Settings.ini takes the current state.
     UnityEngine.Random.InitState(1);
+    QualitySettings.vSyncCount = 0;
     var log = new System.IO.StringWriter();
     var stdout = Console.Out;
     Console.SetOut(log);
@@ -62,6 +64,37 @@ public class StartTests {
     foreach (var line in new[] { "Device 0 joined room 0 as P1: skin blue_a, team 0", "Device 1 joined room 1 as P2: skin blue_b, team 1",
       "P1 confirmed skin blue_a, team 0", "P2 confirmed skin blue_b, team 1", "Level chosen: 0 (Arena), 2 players", "LevelIndex: 0",
       "Spawn 2 players", "Round exit: LevelSelection", "Selection: LevelSelection", "Level chosen: 1 (Story)", "LevelIndex: 1", "Spawn 2 players" })
+      Assert.True((at = text.IndexOf(line, at)) >= 0, line);
+  }
+
+  /// <summary>The run under a command line setting (set), which is put back afterwards (reset).</summary>
+  static string Run(float seconds, Action set, Action reset) {
+    set();
+    try {
+      return Run(seconds, () => { });
+    } finally {
+      reset();
+    }
+  }
+
+  /// <summary>In team mode each device joins on a character of its own, wearing its team skin.</summary>
+  [Fact]
+  public void InTeamModeTheDevicesJoinOnSkinsTheyMayConfirmAndPlayATeamRound() {
+    var text = Run(20, () => UserSettings.TeamMode = TeamMode.Team, () => UserSettings.TeamMode = TeamMode.FreeForAll);
+    Assert.Contains("P2 confirmed skin red_a, team 1", text);
+    Assert.Contains("Round end", text);
+  }
+
+  /// <summary>
+  /// A championship's selection picks three levels, its rounds play them in pick order, and the third finishes the
+  /// match; the new match has no picks, so its level selection (taken at its first end screen) picks again.
+  /// </summary>
+  [Fact]
+  public void AChampionshipPlaysItsThreePicksInOrderAndTheNextMatchPicksAgain() {
+    var text = Run(70, () => UserSettings.RoundMode = RoundMode.Championship, () => UserSettings.RoundMode = RoundMode.Single);
+    var at = 0;
+    foreach (var line in new[] { "LevelIndex: 0", "LevelSelection, Continue", "LevelIndex: 1", "LevelSelection, Continue",
+      "LevelIndex: 2", "LevelSelection, NewRound", "Round exit: LevelSelection", "Level chosen" })
       Assert.True((at = text.IndexOf(line, at)) >= 0, line);
   }
 

@@ -88,7 +88,9 @@ namespace Quantum.Retimed.Systems {
 				ExitRound(f, action.Action);
 			}
 			
+			// Back to the characters, a new match starts: no bans or picks.
 			if (CommandUtil.CheckForCommandOfType(f, out GoBackToCharacterSelectionCommand _)) {
+				Array.Clear(f.RuntimeConfig.RoundSettings.BannedAndSelectedLevels);
 				f.SystemDisable<LevelSelectionSystem>();
 				f.SystemEnable<CharacterSelectionSystem>();
 				f.Events.OnGameStateChange(EGameState.CharacterSelection);
