@@ -112,4 +112,13 @@ public unsafe class SelectionTests {
     Assert.Equal(1, settings.StoryModeDifficulty);
     Assert.False(f.SystemIsEnabled<LevelSelectionSystem>() || f.Global->Round.LevelSelection);
   }
+
+  [Fact]
+  public void BackToTheCharacterSelectionANewMatchStartsWithNoBansOrPicks() {
+    var f = Simulation.Create();
+    f.RuntimeConfig.RoundSettings.BannedAndSelectedLevels[0] = -1;
+    f.RuntimeConfig.RoundSettings.BannedAndSelectedLevels[1] = 1;
+    Send(f, (0, new GoBackToCharacterSelectionCommand()));
+    Assert.All(f.RuntimeConfig.RoundSettings.BannedAndSelectedLevels, level => Assert.Equal(0, level));
+  }
 }
