@@ -129,9 +129,9 @@ public static class Program
   /// <summary>
   /// The selection's presses, true while they are made: in the first 2 seconds every device jumps to join, confirms
   /// its character, jumps into its pipe, then confirms the level (and in story mode the difficulty). While the level
-  /// selection lasts, device 1 steps right to the next level each second and they confirm it, as often as the mode
-  /// bans and picks levels (device 0's presses also reach the unjoined slots, so it would step more than once). From
-  /// 28 s they hold left in a match's first round, so its end screen takes the level selection.
+  /// selection lasts, device 0 steps right to the next level each second and they confirm it, as often as the mode
+  /// bans and picks levels. From 28 s they hold left in a match's first round, so its end screen takes the level
+  /// selection.
   /// </summary>
   public static bool Select(float time)
   {
@@ -142,7 +142,7 @@ public static class Program
       device.Buttons[0] = time is >= 0.2f and < 0.3f or >= 0.9f and < 1f;
       device.Buttons[7] = time is >= 0.4f and < 0.5f or >= 1.2f and < 1.3f or >= 1.5f and < 1.6f || levels && time % 1 is >= 0.5f and < 0.6f;
       device.Axes[9] = time >= 28 && !levels && first ? -1 : 0;
-      device.Buttons[9] = levels && time % 1 < 0.1f && device.id == 1;
+      device.Buttons[9] = levels && time % 1 < 0.1f && device.id == 0;
     }
     return time < 2 || levels;
   }

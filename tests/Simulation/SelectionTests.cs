@@ -77,7 +77,7 @@ public unsafe class SelectionTests {
   }
 
   [Fact]
-  public void TheCursorMovesToANeighbourAndConfirmsItButALockedLevelCannotBeConfirmed() {
+  public void TheCursorMovesToANeighbourAndConfirmsItButALockedLevelCannotBeConfirmedAndAnUnjoinedSlotDoesNotMoveIt() {
     var f = Simulation.Create();
     var settings = f.RuntimeConfig.RoundSettings;
     settings.RoundMode = RoundMode.Story;
@@ -92,7 +92,11 @@ public unsafe class SelectionTests {
     EventStartGame.OnRaised += onStart;
     f.Global->Round.LevelSelection = true;
     f.SystemEnable<LevelSelectionSystem>();
+    f.Global->CharacterSelection.Rooms(0)->State = CharacterSelectionState.Ready;
     try {
+      // Player 1 has joined no room: its press does not choose.
+      Press(f, 1, new UsableInput { NavigateRight = true });
+      Assert.Equal(0, f.Global->LevelSelection.CursorIndex);
       Press(f, 0, new UsableInput { NavigateRight = true });
       Press(f, 0, new UsableInput { Confirm = true });
       Assert.Equal(1, f.Global->LevelSelection.CursorIndex);

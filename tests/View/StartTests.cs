@@ -37,7 +37,8 @@ public class StartTests {
 
   /// <summary>
   /// The example's start goes through the selection: the devices join and confirm, the chosen level's round spawns
-  /// them; the end screen's level selection (taken after 28 s) leads back to it, and the next round is on the new level.
+  /// them; the end screen's level selection (taken after 28 s) leads back to it, where device 0's step moves the cursor
+  /// one level (not once more for each room that no device joined), and the next round is on the new level.
   /// </summary>
   [Fact]
   public void TheDevicesJoinAndChooseALevelAndTheEndScreensLevelSelectionStartsTheNextRoundOnANewLevel() {

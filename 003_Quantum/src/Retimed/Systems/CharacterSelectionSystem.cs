@@ -203,7 +203,7 @@ namespace Quantum.Retimed.Systems {
 			}
 		}
 
-		private static unsafe int FindRoom(Frame f, int playerIndex) {
+		internal static unsafe int FindRoom(Frame f, int playerIndex) {
 			for (int r = 0; r < Constants.MAX_ROOM_COUNT; r++) {
 				var room = f.Global->CharacterSelection.Rooms(r);
 				if (room->State != CharacterSelectionState.Empty && room->PlayerID == playerIndex)

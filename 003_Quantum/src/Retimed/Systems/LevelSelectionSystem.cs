@@ -53,6 +53,10 @@ namespace Quantum.Retimed.Systems {
 
 			var levels = GameSettings.Instance.LevelSettings.Levels;
 			for (int i = 0; i < f.Global->LocalInputsSize; i++) {
+				// Only a slot whose room a device has joined chooses.
+				var room = CharacterSelectionSystem.FindRoom(f, i);
+				if (room < 0 || f.Global->CharacterSelection.Rooms(room)->State == CharacterSelectionState.PressToJoin)
+					continue;
 				var input = f.Global->LocalInputs(i);
 				var direction = input->NavigateRight.WasPressed ? 0 : input->NavigateLeft.WasPressed ? 1 :
 				                input->NavigateUp.WasPressed ? 2 : input->NavigateDown.WasPressed ? 3 : -1;
