@@ -235,15 +235,17 @@ public class ExtractPlayerColliderInfo : MonoBehaviour {
     }
 
     /// <summary>
-    /// Averages every step-th value starting at offset; the divisor is values.Length / step in
-    /// integer division, for example 10 values with step 3 divide by 3.
+    /// Averages every step-th value starting at offset; the divisor is the number of values taken, for
+    /// example 10 values with step 3 take 4.
     /// </summary>
     public float GetAverageValue(float[] values, int offset, int step) {
         float sum = 0f;
+        int count = 0;
         for (int i = offset; i < values.Length; i += step) {
             sum += values[i];
+            count++;
         }
-        sum /= values.Length / step;
+        sum /= count;
         return sum;
     }
 }

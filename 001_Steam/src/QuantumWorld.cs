@@ -373,7 +373,7 @@ public class QuantumWorld
                 Session.SendCommand(playerIndices[i], new PlayerSpawnCommand { Settings = starts[i] });
             }
 
-            if (Settings.ShowUI)
+            if (UI != null)
             {
                 UI.StartCountdown.PlayFightCountdown();
             }
@@ -1104,12 +1104,12 @@ public class QuantumWorld
             switch (pause.Type)
             {
                 case PauseType.Pause:
-                    if (Settings.ShowUI) UI.StartCountdown.StopCountdown();
+                    if (UI != null) UI.StartCountdown.StopCountdown();
                     Pause();
                     break;
                 case PauseType.ResumeStart:
                     PauseOverlay.ResetOverlayState();
-                    if (Settings.ShowUI) UI.StartCountdown.PlayFightCountdown();
+                    if (UI != null) UI.StartCountdown.PlayFightCountdown();
                     break;
                 case PauseType.ResumeEnd:
                     UnPause();

@@ -124,8 +124,9 @@ public class SpineTest : MonoBehaviour
       }
     }
 
-    // Throws if track 0 has no animation.
+    // Logs nothing while track 0 has no animation.
     var trackEntry = SkeletonAnimation.state.GetCurrent(0);
+    if (trackEntry == null) return;
     var mixFrom = trackEntry.MixingFrom;
     
     // The header has three entry blocks, so rows with more than two nested mixes have more columns

@@ -1,7 +1,8 @@
 // Stands in for DOTween (DG.Tweening): a tween moves its value evenly from its start to its end over its duration,
-// loops as set (restart or yoyo; -1 forever) and then stops; the running tweens advance by Time.deltaTime each
-// frame (Time.Step). A shake moves the value around its start, vibrato times a second, in a random direction that
-// turns by about half a circle (± randomness degrees) each time, within the strength fading out to the start.
+// loops as set (restart or yoyo; -1 forever) and then stops, or is killed once the GameObject it is linked to is
+// destroyed; the running tweens advance by Time.deltaTime each frame (Time.Step). A shake moves the value around its
+// start, vibrato times a second, in a random direction that turns by about half a circle (± randomness degrees) each
+// time, within the strength fading out to the start.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,6 +20,7 @@ namespace DG.Tweening
         float elapsed;
         internal int loops = 1;
         internal LoopType loopType;
+        internal GameObject link;
 
         internal Tween(float duration, Action<float> apply) { this.duration = duration; this.apply = apply; running.Add(this); }
 
@@ -29,6 +31,7 @@ namespace DG.Tweening
         {
             foreach (var t in running.ToArray())
             {
+                if (t.link is not null && !t.link) { running.Remove(t); continue; }
                 t.elapsed += delta;
                 var loop = t.duration > 0 ? (int)(t.elapsed / t.duration) : int.MaxValue;
                 var done = t.loops >= 0 && loop >= t.loops;
@@ -47,6 +50,11 @@ namespace DG.Tweening
         {
             t.loops = loops;
             t.loopType = loopType;
+            return t;
+        }
+        public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween
+        {
+            t.link = gameObject;
             return t;
         }
     }

@@ -150,7 +150,9 @@ public unsafe class WorldTests {
     Assert.Null(world.LocalComponents.GetPlayerInstance(players[1]).Player);
     Assert.False(views[0] == null);
 
-    // A pause from the simulation pauses the world even without a HUD; ending the world resumes time.
+    // A pause from the simulation pauses the world even without a HUD, also once a later world over the same settings
+    // (the play state's, after the selection's) shows one; ending the world resumes time.
+    world.Settings.ShowUI = true;
     world.Session.SendCommand(world.Session.LocalPlayerIndices[0], new PauseCommand(true));
     Update(world, 0.05f);
     Assert.True(world.Paused && Time.timeScale == 0);
