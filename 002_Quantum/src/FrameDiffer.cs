@@ -18,8 +18,8 @@ namespace Quantum {
 
             public static ReflectType Create(Type t) {
                 
-                // Primitives, enums and the fixed-point math types are leaves. They print through
-                // ToString and are not expanded field by field.
+                // Primitives, enums, strings and the fixed-point math types are leaves. They print
+                // through ToString and are not expanded field by field.
                 if (t.IsPrimitive || t.IsEnum || primitiveTypes.Contains(t)) {
                     return null;
                 }
@@ -41,27 +41,38 @@ namespace Quantum {
             }
 
             static Dictionary<Type, ReflectType> lookup = new Dictionary<Type, ReflectType>();
-            static HashSet<Type> primitiveTypes = new HashSet<Type>() { typeof(FP), typeof(FPVector2), typeof(FPVector3), typeof(FPQuaternion) };
+            static HashSet<Type> primitiveTypes = new HashSet<Type>() { typeof(FP), typeof(FPVector2), typeof(FPVector3), typeof(FPQuaternion), typeof(string) };
         }
 
         /// <summary>
-        /// Writes one line per value, indented two spaces for each nesting level. Leaves show
-        /// "name: value", and composites show only the name, followed by their fields.
+        /// Writes one line per value, indented two spaces for each nesting level. Leaves (and null)
+        /// show "name: value", and composites show only the name, followed by their fields and
+        /// array elements. An object that is already being written further up shows as a cycle.
         /// </summary>
-        static void Calculate(StringBuilder sb, string name, object value, int depth) {
-            var rt = ReflectType.Create(value.GetType());
+        static void Calculate(StringBuilder sb, string name, object value, int depth, HashSet<object> path) {
+            var rt = value == null ? null : ReflectType.Create(value.GetType());
             if (rt == null) {
-                sb.AppendLine(new string(' ', depth * 2) + name + ": " + value.ToString());
+                sb.AppendLine(new string(' ', depth * 2) + name + ": " + (value ?? "null"));
+            }
+            else if (!value.GetType().IsValueType && !path.Add(value)) {
+                sb.AppendLine(new string(' ', depth * 2) + name + ": (cycle)");
             }
             else {
                 sb.AppendLine(new string(' ', depth * 2) + name);
 
                 foreach (var f in rt.Fields) {
-                    Calculate(sb, f.Name, f.GetValue(value), depth + 1);
+                    Calculate(sb, f.Name, f.GetValue(value), depth + 1, path);
                 }
                 for (int i = 1; i < rt.Length; i++) {
-                    Calculate(sb, "[" + i + "]", rt.Element.Invoke(null, new[] { value, i }), depth + 1);
+                    Calculate(sb, "[" + i + "]", rt.Element.Invoke(null, new[] { value, i }), depth + 1, path);
                 }
+                if (value is Array array) {
+                    var index = 0;
+                    foreach (var element in array) {
+                        Calculate(sb, "[" + index++ + "]", element, depth + 1, path);
+                    }
+                }
+                path.Remove(value);
             }
         }
 
@@ -74,7 +85,7 @@ namespace Quantum {
             // Starts with room for 1024*1024 characters, so large frame dumps grow the buffer less
             // often.
             StringBuilder sb = new StringBuilder(1024*1024);
-            Calculate(sb, name, value, 0);
+            Calculate(sb, name, value, 0, new HashSet<object>(ReferenceEqualityComparer.Instance));
             return sb.ToString();
         }
     }

@@ -53,4 +53,16 @@ public class FPMathUtilTests {
     Assert.Equal((FP)370, FPMathUtil.LerpAngle(350, 10, 1));
     Assert.Equal((FP)355, FPMathUtil.LerpAngle(350, 10, FP._0_50 / 2));
   }
+
+  [Fact]
+  public void ShuffleReachesEveryOrderOfTwo() {
+    var f = Simulation.Create();
+    var orders = new System.Collections.Generic.HashSet<(int, int)>();
+    for (var i = 0; i < 20; i++) {
+      var pair = new[] { 0, 1 };
+      pair.Shuffle(f);
+      orders.Add((pair[0], pair[1]));
+    }
+    Assert.Equal(2, orders.Count);
+  }
 }

@@ -56,4 +56,14 @@ public unsafe class ReplayTests {
     var diff = Enumerable.Range(0, dump.Length).Where(i => dump[i] != lines[i]).Select(i => Where(dump, i)).ToArray();
     Assert.Contains(diff, d => d.StartsWith("Entities/_Player/[1]/PlayerAnimation/Direction"));
   }
+
+  class Node { public string Name; public int[] Values; public Node Next; public Node Missing; }
+
+  [Fact]
+  public void ADumpWritesTextArrayElementsAndNullsAndStopsAtACycle() {
+    var node = new Node { Name = "a", Values = new[] { 4, 5 } };
+    node.Next = node;
+    var dump = FrameDiffer.Dump("Node", node).Split(Environment.NewLine);
+    Assert.Equal(new[] { "Node", "  Name: a", "  Values", "    [0]: 4", "    [1]: 5", "  Next: (cycle)", "  Missing: null", "" }, dump);
+  }
 }

@@ -33,7 +33,7 @@ namespace Quantum.Retimed.Util {
         /// the global RngSession.
         /// </summary>
         public static unsafe void Shuffle<T>(this T[] array, Frame f, int startIndex, int length) {
-            for (var i = startIndex; i < startIndex + length - 2; ++i) {
+            for (var i = startIndex; i < startIndex + length - 1; ++i) {
                 int randomIndex = f.RNG->Next(i, startIndex + length);
                 T temp = array[i];
                 array[i] = array[randomIndex];

@@ -5,13 +5,13 @@ namespace Quantum.Retimed.Util {
     [Serializable]
     public static class Transform2DOffsetUtil {
         /// <summary>
-        /// Position is interpolated linearly. Rotation goes through FPMath.LerpRadians so the angle
-        /// turns the short way around.
+        /// Position is interpolated linearly. Rotation goes through LerpRadiansUnclamped so the angle
+        /// turns the short way around; neither is clamped, so a t outside 0..1 extrapolates both.
         /// </summary>
         public static Transform2DOffset LerpUnclamped(Transform2DOffset start, Transform2DOffset end, FP t) {
             var lerped = new Transform2DOffset() {
-                Position = FPVector2.Lerp(start.Position, end.Position, t),
-                Rotation = FPMath.LerpRadians(start.Rotation, end.Rotation, t)
+                Position = start.Position + (end.Position - start.Position) * t,
+                Rotation = LerpRadiansUnclamped(start.Rotation, end.Rotation, t)
             };
             return lerped;
         }
