@@ -148,10 +148,27 @@ public unsafe class StoryModeTests {
     Assert.Equal(JumperState.Waiting, jumper->Fields.State);
     Assert.Equal(1, jumper->Enemy.Health);
 
-    Assert.True(Quantum.Retimed.EnemySystem.HitEnemy(f, (Entity*)jumper, EntityRef.None));
-    Simulation.Step(f);
-    Assert.False(f.GetAllJumpers().Next());
-    var bombs = f.GetAllBombs();
-    Assert.True(bombs.Next() && bombs.Next() && !bombs.Next());
+    // The kill counts for the shooter's player slot (1, on the first player entity); a bomb killed by no player counts for nobody.
+    var player = CreatePlayer(f, new FPVector2(-8, 1));
+    player->Fields.PlayerRef = 1;
+    var stats = new List<(StatType, PlayerRef)>();
+    System.Action<EventIncreaseStat> onStat = e => stats.Add((e.Stat, e.Player));
+    EventIncreaseStat.OnRaised += onStat;
+    try {
+      Assert.True(Quantum.Retimed.EnemySystem.HitEnemy(f, (Entity*)jumper, player->EntityRef));
+      Assert.Equal(1, f.Global->Achievements.Players(1)->CurrentCrateHitCount);
+      Simulation.Step(f);
+      Assert.False(f.GetAllJumpers().Next());
+      var bombs = f.GetAllBombs();
+      Assert.True(bombs.Next() && bombs.Next() && !bombs.Next());
+      bombs = f.GetAllBombs();
+      bombs.Next();
+      Quantum.Retimed.EnemySystem.HitEnemy(f, (Entity*)bombs.Current, EntityRef.None);
+      Assert.True(Quantum.Retimed.EnemySystem.HitEnemy(f, (Entity*)bombs.Current, EntityRef.None));
+      Simulation.Step(f);
+    } finally {
+      EventIncreaseStat.OnRaised -= onStat;
+    }
+    Assert.Equal(new[] { (StatType.EnemyKilled, (PlayerRef)1) }, stats);
   }
 }

@@ -41,7 +41,8 @@ namespace Quantum.Retimed {
 
             break;
           case BombEnemy bombEnemy:
-            f.Events.IncreaseStat(StatType.DuckBombDestroyed, shooter.Index, FP._1);
+            if (shooter.Type == EntityTypes.Player)
+              f.Events.IncreaseStat(StatType.DuckBombDestroyed, f.GetPlayer((EntityRefPlayer)shooter)->Fields.PlayerRef, FP._1);
             break;
         }
 
@@ -49,16 +50,16 @@ namespace Quantum.Retimed {
         if (shooter.Type != EntityTypes.Player)
           return true;
 
-        f.Events.IncreaseStat(StatType.EnemyKilled, shooter.Index, FP._1);
         var player = f.GetPlayer((EntityRefPlayer)shooter);
+        f.Events.IncreaseStat(StatType.EnemyKilled, player->Fields.PlayerRef, FP._1);
         player->Score.EnemyKillCount++;
 
-        // The counter is stored per shooter index; AchievementSystem resets it on a missed shot or
+        // The counter is stored per player slot; AchievementSystem resets it on a missed shot or
         // a death, so it reaches six after six kills in a row.
-        var achievements = f.Global->Achievements.Players(shooter.Index);
+        var achievements = f.Global->Achievements.Players((int) player->Fields.PlayerRef);
         achievements->CurrentCrateHitCount++;
         if (achievements->CurrentCrateHitCount >= 6) {
-          f.Events.SetAchievement(AchievementType.SixShotsSixKills, shooter.Index);
+          f.Events.SetAchievement(AchievementType.SixShotsSixKills, player->Fields.PlayerRef);
         }
 
         // Returns true only when the hit killed the enemy.

@@ -184,8 +184,8 @@ namespace Quantum.Retimed.Systems {
 				FPVector3 smoothness = FPVector3.One * settings.Smoothness;
 				
 				// When the view does not cover the tight bounds, tight smoothness is used on the
-				// failing axes: one axis for a single miss, both when the overall check fails
-				// while neither axis does.
+				// failing axes: one axis for a single miss, all when both miss (Encapsulated's out
+				// values are the out-of-bound flags, vertical first).
 				if (!isEncapsulated) {
 					if (isHorizontallyEncapsulated && isVerticallyEncapsulated)
 						smoothness = FPVector3.One * settings.TightSmoothness;

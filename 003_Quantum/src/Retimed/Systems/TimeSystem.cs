@@ -69,7 +69,7 @@ namespace Quantum.Retimed.Systems
                 // Slowdown stat grows by scaled game delta time, e.g. 3 frames at 0.02 add 0.06.
                 if (circleActive && circleEntity->Type == EntityTypes.Player)
                 {
-                    f.Events.IncreaseStat(StatType.TotalSlowmotionDuration, (PlayerRef)circleEntity->EntityRef.Index, f.Global->Time.DeltaTime);
+                    f.Events.IncreaseStat(StatType.TotalSlowmotionDuration, f.GetPlayer((EntityRefPlayer)circleEntity->EntityRef)->Fields.PlayerRef, f.Global->Time.DeltaTime);
                 }
             }
         }

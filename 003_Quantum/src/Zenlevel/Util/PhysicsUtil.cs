@@ -478,10 +478,10 @@ namespace Quantum.Retimed.Util {
 
         public static bool CircleAABBOverlap(FPVector2 circlePosition, FP circleRadius, FPVector2 aabbPosition, FPVector2 aabbExtends) {
             // Quick tests using circles around the box: the first is the circle through the
-            // longest extent, the second is the circle through the shortest. Only the zone between
+            // corners, the second is the circle through the shortest extent. Only the zone between
             // them needs the exact test below.
             FP sqrdist = (circlePosition - aabbPosition).SqrMagnitude;
-            FP max = FPMath.Max(aabbExtends.X, aabbExtends.Y);
+            FP max = aabbExtends.Magnitude;
             if (sqrdist > FPMathUtil.Square(max + circleRadius)) return false;
             FP min = FPMath.Min(aabbExtends.X, aabbExtends.Y);
             if (sqrdist < FPMathUtil.Square(min + circleRadius)) return true;
@@ -497,7 +497,7 @@ namespace Quantum.Retimed.Util {
             var rot = circlePosition - rectanglePosition;
             // Moves the circle into the rectangle's local frame, where the rectangle is axis
             // aligned at the origin.
-            rot = FPMathUtil.RadRotate(rot, rectangleRotation);
+            rot = FPMathUtil.RadRotate(rot, -rectangleRotation);
             return CircleAABBOverlap(rot, circleRadius, FPVector2.Zero, rectangleExtends);
         }
 
@@ -526,7 +526,7 @@ namespace Quantum.Retimed.Util {
                     // Broad phase: the centres are farther apart than the combined corner
                     // distances, so the boxes cannot touch.
                     var sqrDist = (centerB - centerA).SqrMagnitude;
-                    if (sqrDist > (colliderA.Extends + colliderB.Extends).SqrMagnitude) return false;
+                    if (sqrDist > FPMathUtil.Square(colliderA.Extends.Magnitude + colliderB.Extends.Magnitude)) return false;
 
                     var magA = colliderA.Extends.Magnitude;
                     var magB = colliderB.Extends.Magnitude;
@@ -780,14 +780,15 @@ namespace Quantum.Retimed.Util {
         /// <summary>
         /// Removes points where the outline turns the other way, repeating until a pass removes
         /// nothing. What is left is a convex outline in the winding direction that the dot-product
-        /// test keeps. With three or fewer points the array is left as is.
+        /// test keeps; passes stop once fewer than two points are left (an outline wound the other
+        /// way keeps none). With three or fewer points the array is left as is.
         /// </summary>
         public static void EliminateConcavePoints(ref FPVector2[] points) {
             if (points.Length <= 3) return;
 
             int length = 0;
             int resultIndex = points.Length;
-            while (length != resultIndex) {
+            while (length != resultIndex && resultIndex >= 2) {
                 length = resultIndex;
                 resultIndex = 0;
                 // Starts with the last two points as the previous edge so that the first point is
