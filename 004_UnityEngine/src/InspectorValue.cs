@@ -98,7 +98,7 @@ public class InspectorValue {
 
       var properties =
         from property in componentType.GetProperties()
-        where SupportedTypes.Contains(property.PropertyType)
+        where property.CanWrite && SupportedTypes.Contains(property.PropertyType)
         select property.Name;
 
       list.AddRange(properties);

@@ -126,11 +126,11 @@ public static class Physics2DUtil {
       // current segments for this window.
       lastIter = Mathf.Min(localIndex2Timing1, localIndex2Timing2);
       
-      var interp1Start = Vector2.Lerp(segment1Start, segment1End, Mathf.InverseLerp(last, lastIter, timings1[a]));
-      var interp1End = Vector2.Lerp(segment1Start, segment1End, Mathf.InverseLerp(last, lastIter, localIndex2Timing1));
+      var interp1Start = Vector2.Lerp(segment1Start, segment1End, Mathf.InverseLerp(timings1[a], localIndex2Timing1, last));
+      var interp1End = Vector2.Lerp(segment1Start, segment1End, Mathf.InverseLerp(timings1[a], localIndex2Timing1, lastIter));
       var direction1 = interp1End - interp1Start;
-      var interp2Start = Vector2.Lerp(segment2Start, segment2End, Mathf.InverseLerp(last, lastIter, timings2[b]));
-      var interp2End = Vector2.Lerp(segment2Start, segment2End, Mathf.InverseLerp(last, lastIter, localIndex2Timing2));
+      var interp2Start = Vector2.Lerp(segment2Start, segment2End, Mathf.InverseLerp(timings2[b], localIndex2Timing2, last));
+      var interp2End = Vector2.Lerp(segment2Start, segment2End, Mathf.InverseLerp(timings2[b], localIndex2Timing2, lastIter));
       var direction2 = interp2End - interp2Start;
       // Hit positions are taken at the contact fraction inside this window, not inside the whole
       // segment.
@@ -232,8 +232,8 @@ public static class Physics2DUtil {
     int removeCount = points.Length;
     int top = 0;
     // Removing one vertex can expose a new right turn at its neighbour, so passes repeat until one
-    // removes nothing.
-    while (top != removeCount) {
+    // removes nothing or fewer than two vertices are left (clockwise input keeps none).
+    while (top != removeCount && removeCount >= 2) {
       top = removeCount;
       removeCount = 0;
       Vector2 v = points[top - 2];
@@ -263,7 +263,7 @@ public static class Physics2DUtil {
       return;
     int removeCount = points.Count;
     int top = 0;
-    while (top != removeCount) {
+    while (top != removeCount && removeCount >= 2) {
       top = removeCount;
       removeCount = 0;
       Vector2 v = points[top - 2];

@@ -37,8 +37,7 @@ public class ScreenshotUtil {
     }
 
     if (screenshotTexture.width != width || screenshotTexture.height != height) {
-      screenshotTexture.width = width;
-      screenshotTexture.height = height;
+      screenshotTexture.Resize(width, height);
     }
     
     // The camera target and the active render texture are saved here and restored after the read,
@@ -68,8 +67,9 @@ public class ScreenshotUtil {
       return;
 
     string directory = Path.GetDirectoryName(path);
-    // A missing directory skips the capture silently, without throwing.
-    if (!Directory.Exists(directory))
+    // A missing directory skips the capture silently, without throwing; a bare file name goes to the
+    // working directory.
+    if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
       return;
 
     GetScreenshotTexture(ref screenshotTexture, ref renderTexture, width, height, camera);

@@ -153,6 +153,7 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+        public bool Resize(int width, int height) { this.width = width; this.height = height; return true; }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
     }

@@ -1,4 +1,6 @@
+using Photon.Deterministic;
 using Quantum;
+using Quantum.Retimed.Util;
 using UnityEngine;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -60,6 +62,29 @@ namespace Tests.Lib
             var rect = hull.GetSmallestEnclosingRectangle();
             Assert.Equal(8f, rect.Area() * 4, 3);
             Assert.True(rect.Center == new Vector2(2, 1));
+        }
+
+        [Fact]
+        public void RotatedShapesAndSweepsMeetWhereTheyTouchAndAnOutlineWoundTheOtherWayLosesItsPoints()
+        {
+            FP quarter = FP.PiOver2 / 2;
+            Assert.True(PhysicsUtil.CircleAABBOverlap(new FPVector2(FP._1 + FP._0_10 * 3, FP._1 + FP._0_10 * 3), FP._0_50, FPVector2.Zero, FPVector2.One));
+            Assert.True(PhysicsUtil.CircleRectangleOverlap(FPVector2.One, FP._0_10, FPVector2.Zero, new FPVector2(2, FP._0_20), quarter));
+            // Two thin boxes end to end along x, one turned half a circle and the other a quarter.
+            var along = new Quantum.Collider2D { Extends = new FPVector2(2, FP._0_10) };
+            var across = new Quantum.Collider2D { Extends = new FPVector2(FP._0_10, 2) };
+            Assert.True(PhysicsUtil.ColliderOverlap(new Transform2D { Rotation = FP.Pi }, along, new Transform2D { Position = new FPVector2(4 - FP._0_10, 0), Rotation = FP.PiOver2 }, across));
+
+            var clockwise = new[] { Square[3], Square[2], Square[1], Square[0] };
+            var fixedClockwise = System.Array.ConvertAll(clockwise, p => p.ToFPVector2());
+            Physics2DUtil.EliminateConcavePoints(ref clockwise);
+            PhysicsUtil.EliminateConcavePoints(ref fixedClockwise);
+            Assert.Equal(0, clockwise.Length + fixedClockwise.Length);
+
+            // The first circle takes two seconds for its segment, the second one second for each: they meet at (2.5, 0) at 0.5 s.
+            var hit = Physics2DUtil.CircleMultiSwipeIntersection(new[] { Vector2.zero, new Vector2(10, 0) }, new[] { 0f, 2f }, 2, 1,
+                new[] { new Vector2(2.5f, 10), new Vector2(2.5f, -10), new Vector2(2.5f, -30) }, new[] { 0f, 1f, 2f }, 3, 1);
+            Assert.True(hit.hit);
         }
     }
 }

@@ -58,6 +58,9 @@ namespace Tests.Lib
             Assert.Equal("Demo", Run(false, "DEMO"));
             Assert.Equal("", Run(true, "DEMO"));
             Assert.Equal("Demo", Run(true, "UNKNOWN"));
+            // Only members that can be assigned are offered.
+            var names = new InspectorValue { Component = new GameObject("Moved").transform }.PropertyNames();
+            Assert.True(names.Contains("position") && !names.Contains("lossyScale"));
         }
     }
 }

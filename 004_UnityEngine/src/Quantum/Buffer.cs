@@ -45,9 +45,9 @@ namespace Quantum
         public void AssertEndOfSize()
         {
 #if QUANTUM_DEBUG
-            if (Index != Buffer.Index)
+            if (Index + Size != Buffer.Index)
             {
-                throw new Exception(String.Format("Unexpected end index. Expected: {0} Actual: {1} Region: [{2}, {3}]", Index, Buffer.Index, Index, Size));
+                throw new Exception(String.Format("Unexpected end index. Expected: {0} Actual: {1} Region: [{2}, {3}]", Index + Size, Buffer.Index, Index, Size));
             }
 #endif
         }

@@ -125,7 +125,7 @@ namespace Spine.Unity.Modules {
                 if (meshRenderer == null) meshRenderer = GetComponent<MeshRenderer>();
 
                 var sharedMaterials = meshRenderer.sharedMaterials;
-                if(sharedMaterials[0] == null) {
+                if(sharedMaterials.Length == 0 || sharedMaterials[0] == null) {
                     return false;
                 }
                 ghostMaterials = new Material[sharedMaterials.Length];

@@ -13,7 +13,7 @@ namespace UnityEngine.UI.ProceduralImage
         private ProceduralImageEdge side;
 
         public float Radius { get => radius; set { radius = value; _Graphic.SetVerticesDirty(); } }
-        public ProceduralImageEdge Side { get => side; set => side = value; }
+        public ProceduralImageEdge Side { get => side; set { side = value; _Graphic.SetVerticesDirty(); } }
 
         public override Vector4 CalculateRadius(Rect imageRect)
         {
