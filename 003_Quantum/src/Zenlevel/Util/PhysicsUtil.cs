@@ -523,13 +523,13 @@ namespace Quantum.Retimed.Util {
                     var centerA = transformA.Position + FPMathUtil.RadRotate(colliderA.Offset, transformA.Rotation);
                     var centerB = transformB.Position + FPMathUtil.RadRotate(colliderB.Offset, transformB.Rotation);
 
+                    var magA = colliderA.Extends.Magnitude;
+                    var magB = colliderB.Extends.Magnitude;
                     // Broad phase: the centres are farther apart than the combined corner
                     // distances, so the boxes cannot touch.
                     var sqrDist = (centerB - centerA).SqrMagnitude;
-                    if (sqrDist > FPMathUtil.Square(colliderA.Extends.Magnitude + colliderB.Extends.Magnitude)) return false;
+                    if (sqrDist > FPMathUtil.Square(magA + magB)) return false;
 
-                    var magA = colliderA.Extends.Magnitude;
-                    var magB = colliderB.Extends.Magnitude;
                     // Second rejection: the smaller box, widened to its bounding circle, must
                     // overlap the larger rotated box. Only then is the exact box-box test run.
                     if (magA < magB) {
