@@ -197,11 +197,11 @@ namespace Quantum
     }
 
     public bool Overlap(FPBounds2D other) {
-      var overlap = false;
+      var separated = false;
       // The strict comparison means boxes that only touch at an edge still count as overlapping.
-      overlap |= FPMath.Abs(Center.X - other.Center.X) > Extents.X + other.Extents.X;
-      overlap |= FPMath.Abs(Center.Y - other.Center.Y) > Extents.Y + other.Extents.Y;
-      return !overlap;
+      separated |= FPMath.Abs(Center.X - other.Center.X) > Extents.X + other.Extents.X;
+      separated |= FPMath.Abs(Center.Y - other.Center.Y) > Extents.Y + other.Extents.Y;
+      return !separated;
     }
 
     /// <summary>
