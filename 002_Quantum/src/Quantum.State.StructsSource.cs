@@ -344,15 +344,14 @@ namespace Quantum
         }
     }
     public static void Serialize(FPBounds2D* ptr, BitStream stream) {
-      FPBounds2D* p = ptr;
       // Read and write must use the same field order, Center then Extents.
       if (stream.Writing) {
-        stream.WriteFPVector2(p->Center);
-        stream.WriteFPVector2(p->Extents);
+        stream.WriteFPVector2(ptr->Center);
+        stream.WriteFPVector2(ptr->Extents);
       }
       else {
-        p->Center = stream.ReadFPVector2();
-        p->Extents = stream.ReadFPVector2();
+        ptr->Center = stream.ReadFPVector2();
+        ptr->Extents = stream.ReadFPVector2();
       }
     }
   }
