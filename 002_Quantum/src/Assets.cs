@@ -258,7 +258,7 @@ namespace Quantum {
   }
 
   /// <summary>
-  /// The data a player joins with. Players are set up by commands, so it carries nothing yet.
+  /// The data a player joins with. Players are set up by commands, so it carries nothing.
   /// </summary>
   [Serializable]
   public class RuntimePlayer {

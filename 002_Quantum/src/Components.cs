@@ -213,7 +213,7 @@ namespace Quantum {
     public FP AngularVelocity;
   }
 
-  // Components named by the generated filters and defaults; the systems that use them fill them in.
+  // Components named by the generated filters and defaults.
   public struct RaycastMovement { }
   public struct LineSegment { }
   /// <summary>InPortal: inside a portal since the last teleport, so it is not sent back.</summary>

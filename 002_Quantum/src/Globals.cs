@@ -229,6 +229,6 @@ namespace Quantum {
     }
   }
 
-  // Named by the generated defaults and events; their systems fill them in.
+  // Named by the generated defaults and events.
   public struct DynamicCollisionInfo { }
 }
