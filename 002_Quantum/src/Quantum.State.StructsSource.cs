@@ -197,11 +197,11 @@ namespace Quantum
     }
 
     public bool Overlap(FPBounds2D other) {
-      var overlap = false;
+      var separated = false;
       // The strict comparison means boxes that only touch at an edge still count as overlapping.
-      overlap |= FPMath.Abs(Center.X - other.Center.X) > Extents.X + other.Extents.X;
-      overlap |= FPMath.Abs(Center.Y - other.Center.Y) > Extents.Y + other.Extents.Y;
-      return !overlap;
+      separated |= FPMath.Abs(Center.X - other.Center.X) > Extents.X + other.Extents.X;
+      separated |= FPMath.Abs(Center.Y - other.Center.Y) > Extents.Y + other.Extents.Y;
+      return !separated;
     }
 
     /// <summary>
@@ -344,15 +344,14 @@ namespace Quantum
         }
     }
     public static void Serialize(FPBounds2D* ptr, BitStream stream) {
-      FPBounds2D* p = ptr;
       // Read and write must use the same field order, Center then Extents.
       if (stream.Writing) {
-        stream.WriteFPVector2(p->Center);
-        stream.WriteFPVector2(p->Extents);
+        stream.WriteFPVector2(ptr->Center);
+        stream.WriteFPVector2(ptr->Extents);
       }
       else {
-        p->Center = stream.ReadFPVector2();
-        p->Extents = stream.ReadFPVector2();
+        ptr->Center = stream.ReadFPVector2();
+        ptr->Extents = stream.ReadFPVector2();
       }
     }
   }
