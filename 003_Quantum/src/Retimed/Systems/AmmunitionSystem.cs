@@ -10,7 +10,7 @@ namespace Quantum.Retimed.Systems {
 	public class AmmunitionSystem : SystemBase {
 		public override unsafe void OnInit(Frame f) {
 			// One crate for each position stored in the level asset, all full at the start.
-			var positions = ((LevelData) (AssetObject) f.Map.UserAsset).AmmunitionCrates;
+			var positions = ((LevelData) f.Map.UserAsset).AmmunitionCrates;
 			
 			for (var i = 0; i < positions.Length; i++) {
 				var crate = f.CreateAmmunitionCrate();

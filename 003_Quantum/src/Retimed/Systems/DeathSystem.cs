@@ -118,7 +118,7 @@ namespace Quantum.Retimed.Systems {
 		/// pieces start from where they lie towards their place on the body.
 		/// </summary>
 		private static unsafe void Respawn(Frame f, Player* player) {
-			var spawnPoints = ((LevelData) (AssetObject) f.Map.UserAsset).SpawnPoints;
+			var spawnPoints = ((LevelData) f.Map.UserAsset).SpawnPoints;
 			var bestDistance = FP.MinValue;
 			
 			for (var i = 0; i < spawnPoints.Length; i++) {

@@ -17,7 +17,7 @@ namespace Quantum.Retimed.Systems {
 		
 		public override unsafe void OnInit(Frame f) {
 			// One icicle is created for each position stored in the level asset.
-			IciclePosition[] icicles = ((LevelData) (AssetObject) f.Map.UserAsset).Icicles;
+			IciclePosition[] icicles = ((LevelData) f.Map.UserAsset).Icicles;
 			
 			for (int i = 0; i < icicles.Length; i++) {
 				Icicle* icicle = f.CreateIcicle();

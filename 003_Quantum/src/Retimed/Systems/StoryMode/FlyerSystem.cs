@@ -47,7 +47,7 @@ namespace Quantum.Retimed.Systems.StoryMode
         /// </summary>
         public static FPVector2 GetRandomPointInsideMap(Frame f)
         {
-            var level = (LevelData)(AssetObject)f.Map.UserAsset;
+            var level = (LevelData)f.Map.UserAsset;
             return level.PlayArea.RandomPoint(f);
         }
 
