@@ -1,6 +1,5 @@
 using Quantum.Core;
 using Quantum.Retimed.Util;
-using Static = Quantum.Retimed.Util.FPMathUtil;
 
 namespace Quantum.Retimed.Systems {
 	public class DeathTriggerSystem : SystemBase {
@@ -27,7 +26,7 @@ namespace Quantum.Retimed.Systems {
 							var position2D = transform2D.Position;
 							
 							//calculate angle
-							var angle = Static.RadAngleFromDirection(player->Transform2D.Position - position2D);
+							var angle = FPMathUtil.RadAngleFromDirection(player->Transform2D.Position - position2D);
 							
 							DeathSystem.KillPlayer(
 								f,
