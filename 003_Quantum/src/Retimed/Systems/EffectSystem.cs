@@ -120,7 +120,7 @@ namespace Quantum.Retimed.Systems {
 			
 			// The default region is always used as the final fallback, and false is returned only
 			// when its value is null too.
-			result = valueGetter(GameSettings.Instance.DefaultEffectRegion.Setting as EffectRegionSetting);
+			result = valueGetter(GameSettings.Instance.DefaultEffectRegion.Setting);
 			
 			return result != null;
 		}
