@@ -75,8 +75,8 @@ namespace Quantum.Retimed.Systems.StoryMode
                 //spawn enemy after landing
                 if (spawner->Fields.SpawnedEnemy == EntityRef.None)
                 {
-                    EnemySettings fields = spawner->Fields.Settings;
-                    Entity* spawnedEnemy = fields.Spawn(f, spawner->Transform2D.Position + fields.SpawnOffset);
+                    EnemySettings enemySettings = spawner->Fields.Settings;
+                    Entity* spawnedEnemy = enemySettings.Spawn(f, spawner->Transform2D.Position + enemySettings.SpawnOffset);
                     var enemy = Entity.GetEnemy(spawnedEnemy);
                     Assert.Check(enemy != null, $"entity of type {spawner->Fields.Settings.GetType()} didn't have enemy component");
 
