@@ -138,8 +138,7 @@ namespace Quantum.Retimed.Util {
             // scene, and callers still dispose it.
             if (distance == 0 || FPMathUtil.IsZero(direction))
             {
-                var emptyHits = DynamicHits.Alloc();
-                return emptyHits;
+                return DynamicHits.Alloc();
             }
             
             // Limits the cast length to the map's world size.
@@ -343,7 +342,6 @@ namespace Quantum.Retimed.Util {
             // the default of 3, rays start at -90°, 0° and +90°.
             FP start = FPMathUtil.RadAngleFromDirection(direction) - FP.PiOver2;
             FP diff = FP.Pi / (rayCount - 1);
-            var map = f.Map;
             FP closest = FP.MaxValue;
 
             FirstRayCastHit result = new FirstRayCastHit();
@@ -388,7 +386,6 @@ namespace Quantum.Retimed.Util {
                                                               Func<C0, FirstRayCastHit, bool> filter = null, int rayCount = 3) {
             FP start = FPMathUtil.RadAngleFromDirection(direction) - FP.PiOver2;
             FP diff = FP.Pi / (rayCount - 1);
-            var map = f.Map;
             FP closest = FP.MaxValue;
 
             FirstRayCastHit result = new FirstRayCastHit();
@@ -540,8 +537,7 @@ namespace Quantum.Retimed.Util {
                             return false;
                     }
 
-                    var result = FPCollision.BoxIntersectsBox(centerA, colliderA.Extends, transformA.Rotation, centerB, colliderB.Extends, transformB.Rotation);
-                    return result;
+                    return FPCollision.BoxIntersectsBox(centerA, colliderA.Extends, transformA.Rotation, centerB, colliderB.Extends, transformB.Rotation);
                 }
             } else if (colliderACircleCollider && colliderBCircleCollider) {
 
