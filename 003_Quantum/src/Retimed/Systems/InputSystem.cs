@@ -59,8 +59,7 @@ namespace Quantum.Retimed.Systems {
 		}
 
 		public static unsafe void DisableInput(Frame f, Player* player) {
-			var localInputPointer = GetLocalInputPointer(f, player);
-			DisableInput(localInputPointer);
+			DisableInput(GetLocalInputPointer(f, player));
 		}
 
 		public static unsafe void DisableInput(LocalInput* localInput) {

@@ -84,8 +84,7 @@ namespace Quantum.Retimed.Systems
         {
             var gameSettings = GameSettings.Instance;
             var level = gameSettings.LevelSettings.Levels[roundSettings.LevelIndex];
-            var mission = level.Missions[roundSettings.StoryModeDifficulty];
-            return mission;
+            return level.Missions[roundSettings.StoryModeDifficulty];
         }
 
         /// <summary>
