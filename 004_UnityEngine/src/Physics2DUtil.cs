@@ -172,11 +172,10 @@ public static class Physics2DUtil {
   public static bool CircleInsideTriangle(Vector2 a, Vector2 b, Vector2 c, Vector2 p, float radius) {
     if (PointInsideTriangle(a, b, c, p))
       return true;
-    float sqrRadius = radius;
     return (
-      MathUtil.DistancePointLineSegment(a, b, p) <= sqrRadius ||
-      MathUtil.DistancePointLineSegment(b, c, p) <= sqrRadius ||
-      MathUtil.DistancePointLineSegment(c, a, p) <= sqrRadius
+      MathUtil.DistancePointLineSegment(a, b, p) <= radius ||
+      MathUtil.DistancePointLineSegment(b, c, p) <= radius ||
+      MathUtil.DistancePointLineSegment(c, a, p) <= radius
     );
   }
 
