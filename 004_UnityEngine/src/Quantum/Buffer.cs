@@ -560,35 +560,35 @@ namespace Quantum
             // end
             var end = dataIndex + size;
 
-            var sameSize = 0;
+            var compressedSize = 0;
 
             // count necessary size
             while (dataIndex < end)
             {
                 while (dataIndex < end && data[dataIndex] != reference[referenceIndex])
                 {
-                    sameSize++;
+                    compressedSize++;
                     dataIndex++;
                     referenceIndex++;
                 }
 
-                var diff = 0;
+                var sameCount = 0;
                 while (dataIndex < end && data[dataIndex] == reference[referenceIndex])
                 {
                     dataIndex++;
                     referenceIndex++;
-                    diff++;
+                    sameCount++;
                 }
-                if (diff > 0)
+                if (sameCount > 0)
                 {
-                    for (; diff > 255; diff -= 255)
-                        sameSize += 2;
-                    sameSize += 2;
+                    for (; sameCount > 255; sameCount -= 255)
+                        compressedSize += 2;
+                    compressedSize += 2;
                 }
             }
 
             // write compressed size
-            WriteSmallSize(sameSize);
+            WriteSmallSize(compressedSize);
 
             // reset indices
             dataIndex = dataStart;
@@ -604,23 +604,23 @@ namespace Quantum
                     referenceIndex++;
                 }
 
-                var diff = 0;
+                var sameCount = 0;
                 while (dataIndex < end && data[dataIndex] == reference[referenceIndex])
                 {
                     dataIndex++;
                     referenceIndex++;
-                    diff++;
+                    sameCount++;
                 }
 
-                if (diff > 0)
+                if (sameCount > 0)
                 {
-                    for (; diff > 255; diff -= 255)
+                    for (; sameCount > 255; sameCount -= 255)
                     {
                         Data[Index++] = 0;
                         Data[Index++] = 255;
                     }
                     Data[Index++] = 0;
-                    Data[Index++] = (byte)diff;
+                    Data[Index++] = (byte)sameCount;
                 }
             }
             Length = Index;
@@ -662,8 +662,8 @@ namespace Quantum
                 }
                 else
                 {
-                    var diff = data[++dataIndex];
-                    for (var i = 0; i < diff; ++i)
+                    var sameCount = data[++dataIndex];
+                    for (var i = 0; i < sameCount; ++i)
                     {
                         Data[Index++] = reference[referenceIndex++];
                     }
