@@ -507,10 +507,10 @@ public static class Physics2DUtil {
       // Calculate the dot product between the normal and a vector from the origin to this vertex.
       // If we were independent to the dot product we could compute
       // this prior to ray tracing with linear algebra
-      float originToVertexNormalDotX = p.x - rayOriginX;
-      float originToVertexNormalDotY = p.y - rayOriginY;
+      float originToVertexX = p.x - rayOriginX;
+      float originToVertexY = p.y - rayOriginY;
       // This is the dot product with the edge normal (fromY, -fromX), written out inline.
-      float originToVertexNormalDot = originToVertexNormalDotX*fromY - originToVertexNormalDotY*fromX;
+      float originToVertexNormalDot = originToVertexX*fromY - originToVertexY*fromX;
       
       // Calculate the dot product of only the two vectors normalized (meaning their magnitude is one)
       // This provides us the cosine of the angle between them, the result ranges from 1 to -1
