@@ -30,7 +30,7 @@ public class PrefabPool<T> where T : Component {
     Items.Push(item);
     
     // Reset is optional and runs after the item is deactivated and reparented.
-    @Reset?.Invoke(item);
+    Reset?.Invoke(item);
   }
 
   public T Obtain() {
