@@ -23,9 +23,7 @@ public class ExperienceUI : MonoBehaviour
 		int level = totalExperience / EXPERIENCE_PER_LEVEL;
 		int neededExperience = totalExperience - level * EXPERIENCE_PER_LEVEL;
 
-		// Divides by the literal 300 rather than EXPERIENCE_PER_LEVEL, so changing the constant
-		// alone leaves the fill bar out of step with the text.
-		FilledMask.fillAmount = neededExperience / 300f;
+		FilledMask.fillAmount = neededExperience / (float)EXPERIENCE_PER_LEVEL;
 		Score.text = $"{neededExperience}/{EXPERIENCE_PER_LEVEL}";
 		Level.text = (level+1).ToStringCached();
 

@@ -59,7 +59,7 @@ public class LocalTimeScale : IComponent
   public void Reset()
   {
     DefaultTimeScale = 1;
-    SlomotionTimeScale = 0.2f;
+    SlomotionTimeScale = TimeSystem.SLOMOTION_TIME_SCALE;
     Position = default;
     Scale = 1;
     Time = 0;
