@@ -20,10 +20,10 @@ public class QuantumWorld
 {
     public static QuantumGame DebugableGame;
 
-    public float[] NextRandomInput = new float[5];
-    public UsableInput[] LastRandomInput = new UsableInput[5];
+    public float[] NextRandomInput = new float[Constants.MAX_PLAYER_COUNT];
+    public UsableInput[] LastRandomInput = new UsableInput[Constants.MAX_PLAYER_COUNT];
 
-    public bool[] DisconnectedPlayers = new bool[5];
+    public bool[] DisconnectedPlayers = new bool[Constants.MAX_PLAYER_COUNT];
     public RoundSettings Settings;
 
     public DeterministicSession Session;
@@ -127,7 +127,7 @@ public class QuantumWorld
             deterministicSessionConfig = DeterministicSessionConfigAsset.Instance.Config;
             // Sessions always reserve five player slots, matching the five-element per-player
             // arrays in this class.
-            deterministicSessionConfig.PlayerCount = 5;
+            deterministicSessionConfig.PlayerCount = Constants.MAX_PLAYER_COUNT;
             // Switch and online sessions simulate at 60 updates per second; other local sessions
             // use 120.
             deterministicSessionConfig.UpdateFPS = (Application.platform == RuntimePlatform.Switch || settings.LevelMode == LevelMode.Online) ? 60 : 120;
@@ -336,7 +336,7 @@ public class QuantumWorld
             // frame's snapshot survives until FRAME_DELAY later frames have been calculated. With
             // FRAME_DELAY 5, frame 13 writes row 13 % 6 = 1, and frame 19 overwrites it.
             var index = f.Count % (FRAME_DELAY + 1);
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < Constants.MAX_PLAYER_COUNT; ++i)
             {
                 // Copies the player struct by value out of simulation memory, so the view can read
                 // past player states after the frame has been advanced or rolled back.
@@ -442,7 +442,7 @@ public class QuantumWorld
     /// Rows are frame slots (FRAME_DELAY + 1) and columns are the five player indices;
     /// OnFrameCalculated fills it and UpdatePlayers reads it.
     /// </summary>
-    public Quantum.Player[,] PlayerData = new Quantum.Player[FRAME_DELAY + 1, 5];
+    public Quantum.Player[,] PlayerData = new Quantum.Player[FRAME_DELAY + 1, Constants.MAX_PLAYER_COUNT];
 
 
     public unsafe void OnUpdateView(QuantumGame game)
