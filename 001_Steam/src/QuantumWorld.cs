@@ -325,7 +325,7 @@ public class QuantumWorld
         DebugableGame = QuantumGame;
     }
 
-    unsafe void OnFrameCalculated(EventOnFrameCalculated arg1, IDeterministicGame game)
+    unsafe void OnFrameCalculated(EventOnFrameCalculated frameCalculated, IDeterministicGame game)
     {
         // Static game events fire for every running game, so each handler ignores events that come
         // from another QuantumGame.
@@ -596,7 +596,7 @@ public class QuantumWorld
                     // Trails sort one step below the bullet sprite so the bullet is always drawn
                     // on top.
                     reference.sortingOrder    = localBullet.Reference.Renderer.sortingOrder - 1;
-                    var color               = (Color)colorSkin.Color;
+                    var color               = colorSkin.Color;
                     color.a                 = Game.Assets.GeneralBulletSettings.TrailAlpha;
                     reference.material.SetColor(BulletSystem.TintColor, color);
                     reference.widthMultiplier = bulletSetting.TrailWidth;
@@ -721,9 +721,8 @@ public class QuantumWorld
 
         if (entity->GetSlowmotionCircle() != null)
         {
-            var slomoCircle = LocalComponents.GetLocalSlowmotionCircle(entityRef);
-            var par = entity->GetTransform2DPositionOrDefault().ToUnityVector3();
-            var slomo = UnityEngine.Object.Instantiate(Game.Assets.SlowmotionBubble, par, Quaternion.identity);
+            var position = entity->GetTransform2DPositionOrDefault().ToUnityVector3();
+            var slomo = UnityEngine.Object.Instantiate(Game.Assets.SlowmotionBubble, position, Quaternion.identity);
             var local = LocalComponents.GetLocalSlowmotionCircle(entityRef);
             local.Root = slomo.transform;
             local.Circle = slomo.Circle;
@@ -827,7 +826,7 @@ public class QuantumWorld
             else if (message.Message == EIngameMessage.PointForTeam)
             {
                 var teamName = message.TeamID == 0 ? I2.Loc.ScriptLocalization.Menu.TeamGreen : I2.Loc.ScriptLocalization.Menu.TeamYellow;
-                text         = I2.Loc.LocalizationManager.GetTranslation("Menu/PointForTeam", (var) => teamName);
+                text         = I2.Loc.LocalizationManager.GetTranslation("Menu/PointForTeam", (param) => teamName);
                 color        = Game.Assets.ColorSkins[message.TeamID].Color;
             }
 
