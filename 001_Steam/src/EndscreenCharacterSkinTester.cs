@@ -20,8 +20,7 @@ public class EndscreenCharacterSkinTester : MonoBehaviour
     {
       // Clearing the skin and reinitialising first keeps attachments from the previous skin from
       // staying on the skeleton.
-      var s = (Skin)null;
-      Skeleton.skeleton.SetSkin(s);
+      Skeleton.skeleton.SetSkin((Skin)null);
       Skeleton.Initialize(true);
       if (enableCrown)
       {
