@@ -10,7 +10,7 @@ using Color = UnityEngine.Color;
 public class LocalSlowmotionCircle
 {
   public const  float SCALE          = 12;
-  public const float RADIUS_SQRT      = 36;
+  public const float RADIUS_SQR       = 36;
   public bool        TweenExpanding;
   
   public Transform            Root;

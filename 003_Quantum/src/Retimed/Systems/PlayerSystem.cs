@@ -9,7 +9,7 @@ namespace Quantum.Retimed.Systems {
 	/// share. The player's position is the centre of its shape.
 	/// </summary>
 	public class PlayerSystem : SystemBase {
-		// The view draws the circle with this radius (LocalSlowmotionCircle.RADIUS_SQRT).
+		// The view draws the circle with this radius (LocalSlowmotionCircle.RADIUS_SQR).
 		public const int SLOWMOTION_RADIUS = 6;
 
 		public override unsafe void Update(Frame f) {
