@@ -1169,7 +1169,7 @@ public class QuantumWorld
             var start       = Array.IndexOf(Session.LocalPlayerIndices, index);
             var deviceIndex = FrameUtil.GetPlayerByPlayerRef(game.Frames.Current, index) == null && start < Game.Current.LocalPlayers.Count
                 ? Game.Current.LocalPlayers[start].DeviceIndex
-                : InputSystem.GetLocalInput(game.Frames.Current, (PlayerRef) index).DeviceIndex;
+                : InputSystem.GetLocalInput(game.Frames.Current, index).DeviceIndex;
             var device      = ReInput.players.GetPlayer(deviceIndex);
 
             var  dirFirst  = device.GetAxis2D(1, 3);

@@ -89,7 +89,7 @@ public static class UISystem
       }
 
       var chat = localComponents.GetLocalQuickChat(player->EntityRef);
-      var input = InputSystem.GetLocalInput(f, (PlayerRef) index);
+      var input = InputSystem.GetLocalInput(f, index);
       var category = input.ActionTop1.IsDown ? 0 : input.ActionTop2.IsDown ? 1 : -1;
       if (category < 0 && !chat.IsActive)
       {
