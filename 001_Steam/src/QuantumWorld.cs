@@ -1136,7 +1136,7 @@ public class QuantumWorld
 
                 userInput.AimingAboveThreshold = false;
 
-                var hr = Mathf.Abs(dirFirst.x) < inputSettings.HorizontalInputThreshold;
+                var belowHorizontalThreshold = Mathf.Abs(dirFirst.x) < inputSettings.HorizontalInputThreshold;
 
                 if (dirSecond.magnitude > inputSettings.AimInputThreshold)
                 {
@@ -1150,7 +1150,7 @@ public class QuantumWorld
                 }
 
                 userInput.MoveAngleAboveThreshold = dirFirst.magnitude > inputSettings.HorizontalInputThreshold;
-                userInput.MoveDirection           = hr ? (sbyte) 0 : (sbyte) Mathf.Sign(dirFirst.x);
+                userInput.MoveDirection           = belowHorizontalThreshold ? (sbyte) 0 : (sbyte) Mathf.Sign(dirFirst.x);
                 userInput.MoveAngle               = MathUtil.AngleFromDirection(dirFirst.normalized).ToFP();
                 userInput.Ducking                 = dirFirst.y < inputSettings.DuckingThreshold;
                 userInput.Slide = RandomUtil.RandomBool();
@@ -1217,7 +1217,7 @@ public class QuantumWorld
 
             // Horizontal stick values under the threshold give MoveDirection 0; above it only the
             // sign is kept.
-            var hr = Mathf.Abs(dirFirst.x) < inputSettings.HorizontalInputThreshold;
+            var belowHorizontalThreshold = Mathf.Abs(dirFirst.x) < inputSettings.HorizontalInputThreshold;
 
             // A mouse always counts as aiming, even when the cursor sits inside the stick
             // deadzone.
@@ -1235,7 +1235,7 @@ public class QuantumWorld
             // With a mouse and DashInAimDirection set, the move angle follows the aim cursor
             // instead of the movement stick.
             userInput.MoveAngleAboveThreshold = hasMouse && UserSettings.DashInAimDirection || dirFirst.magnitude > inputSettings.HorizontalInputThreshold;
-            userInput.MoveDirection           = hr ? (sbyte) 0 : (sbyte) Mathf.Sign(dirFirst.x);
+            userInput.MoveDirection           = belowHorizontalThreshold ? (sbyte) 0 : (sbyte) Mathf.Sign(dirFirst.x);
             userInput.MoveAngle               = MathUtil.AngleFromDirection((hasMouse && UserSettings.DashInAimDirection ? dirSecond.normalized : dirFirst.normalized)).ToFP();
             userInput.Ducking                 = dirFirst.y < inputSettings.DuckingThreshold;
             userInput.Slide                   = GetButtonIgnoringMouse0(device, 17, shootMouseLeft);
