@@ -20,10 +20,10 @@ public class QuantumWorld
 {
     public static QuantumGame DebugableGame;
 
-    public float[] NextRandomInput = new float[5];
-    public UsableInput[] LastRandomInput = new UsableInput[5];
+    public float[] NextRandomInput = new float[Constants.MAX_PLAYER_COUNT];
+    public UsableInput[] LastRandomInput = new UsableInput[Constants.MAX_PLAYER_COUNT];
 
-    public bool[] DisconnectedPlayers = new bool[5];
+    public bool[] DisconnectedPlayers = new bool[Constants.MAX_PLAYER_COUNT];
     public RoundSettings Settings;
 
     public DeterministicSession Session;
@@ -127,7 +127,7 @@ public class QuantumWorld
             deterministicSessionConfig = DeterministicSessionConfigAsset.Instance.Config;
             // Sessions always reserve five player slots, matching the five-element per-player
             // arrays in this class.
-            deterministicSessionConfig.PlayerCount = 5;
+            deterministicSessionConfig.PlayerCount = Constants.MAX_PLAYER_COUNT;
             // Switch and online sessions simulate at 60 updates per second; other local sessions
             // use 120.
             deterministicSessionConfig.UpdateFPS = (Application.platform == RuntimePlatform.Switch || settings.LevelMode == LevelMode.Online) ? 60 : 120;
@@ -325,7 +325,7 @@ public class QuantumWorld
         DebugableGame = QuantumGame;
     }
 
-    unsafe void OnFrameCalculated(EventOnFrameCalculated arg1, IDeterministicGame game)
+    unsafe void OnFrameCalculated(EventOnFrameCalculated frameCalculated, IDeterministicGame game)
     {
         // Static game events fire for every running game, so each handler ignores events that come
         // from another QuantumGame.
@@ -336,7 +336,7 @@ public class QuantumWorld
             // frame's snapshot survives until FRAME_DELAY later frames have been calculated. With
             // FRAME_DELAY 5, frame 13 writes row 13 % 6 = 1, and frame 19 overwrites it.
             var index = f.Count % (FRAME_DELAY + 1);
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < Constants.MAX_PLAYER_COUNT; ++i)
             {
                 // Copies the player struct by value out of simulation memory, so the view can read
                 // past player states after the frame has been advanced or rolled back.
@@ -442,7 +442,7 @@ public class QuantumWorld
     /// Rows are frame slots (FRAME_DELAY + 1) and columns are the five player indices;
     /// OnFrameCalculated fills it and UpdatePlayers reads it.
     /// </summary>
-    public Quantum.Player[,] PlayerData = new Quantum.Player[FRAME_DELAY + 1, 5];
+    public Quantum.Player[,] PlayerData = new Quantum.Player[FRAME_DELAY + 1, Constants.MAX_PLAYER_COUNT];
 
 
     public unsafe void OnUpdateView(QuantumGame game)
@@ -596,7 +596,7 @@ public class QuantumWorld
                     // Trails sort one step below the bullet sprite so the bullet is always drawn
                     // on top.
                     reference.sortingOrder    = localBullet.Reference.Renderer.sortingOrder - 1;
-                    var color               = (Color)colorSkin.Color;
+                    var color               = colorSkin.Color;
                     color.a                 = Game.Assets.GeneralBulletSettings.TrailAlpha;
                     reference.material.SetColor(BulletSystem.TintColor, color);
                     reference.widthMultiplier = bulletSetting.TrailWidth;
@@ -721,9 +721,8 @@ public class QuantumWorld
 
         if (entity->GetSlowmotionCircle() != null)
         {
-            var slomoCircle = LocalComponents.GetLocalSlowmotionCircle(entityRef);
-            var par = entity->GetTransform2DPositionOrDefault().ToUnityVector3();
-            var slomo = UnityEngine.Object.Instantiate(Game.Assets.SlowmotionBubble, par, Quaternion.identity);
+            var position = entity->GetTransform2DPositionOrDefault().ToUnityVector3();
+            var slomo = UnityEngine.Object.Instantiate(Game.Assets.SlowmotionBubble, position, Quaternion.identity);
             var local = LocalComponents.GetLocalSlowmotionCircle(entityRef);
             local.Root = slomo.transform;
             local.Circle = slomo.Circle;
@@ -827,7 +826,7 @@ public class QuantumWorld
             else if (message.Message == EIngameMessage.PointForTeam)
             {
                 var teamName = message.TeamID == 0 ? I2.Loc.ScriptLocalization.Menu.TeamGreen : I2.Loc.ScriptLocalization.Menu.TeamYellow;
-                text         = I2.Loc.LocalizationManager.GetTranslation("Menu/PointForTeam", (var) => teamName);
+                text         = I2.Loc.LocalizationManager.GetTranslation("Menu/PointForTeam", (param) => teamName);
                 color        = Game.Assets.ColorSkins[message.TeamID].Color;
             }
 
@@ -1137,7 +1136,7 @@ public class QuantumWorld
 
                 userInput.AimingAboveThreshold = false;
 
-                var hr = Mathf.Abs(dirFirst.x) < inputSettings.HorizontalInputThreshold;
+                var belowHorizontalThreshold = Mathf.Abs(dirFirst.x) < inputSettings.HorizontalInputThreshold;
 
                 if (dirSecond.magnitude > inputSettings.AimInputThreshold)
                 {
@@ -1151,7 +1150,7 @@ public class QuantumWorld
                 }
 
                 userInput.MoveAngleAboveThreshold = dirFirst.magnitude > inputSettings.HorizontalInputThreshold;
-                userInput.MoveDirection           = hr ? (sbyte) 0 : (sbyte) Mathf.Sign(dirFirst.x);
+                userInput.MoveDirection           = belowHorizontalThreshold ? (sbyte) 0 : (sbyte) Mathf.Sign(dirFirst.x);
                 userInput.MoveAngle               = MathUtil.AngleFromDirection(dirFirst.normalized).ToFP();
                 userInput.Ducking                 = dirFirst.y < inputSettings.DuckingThreshold;
                 userInput.Slide = RandomUtil.RandomBool();
@@ -1170,7 +1169,7 @@ public class QuantumWorld
             var start       = Array.IndexOf(Session.LocalPlayerIndices, index);
             var deviceIndex = FrameUtil.GetPlayerByPlayerRef(game.Frames.Current, index) == null && start < Game.Current.LocalPlayers.Count
                 ? Game.Current.LocalPlayers[start].DeviceIndex
-                : InputSystem.GetLocalInput(game.Frames.Current, (PlayerRef) index).DeviceIndex;
+                : InputSystem.GetLocalInput(game.Frames.Current, index).DeviceIndex;
             var device      = ReInput.players.GetPlayer(deviceIndex);
 
             var  dirFirst  = device.GetAxis2D(1, 3);
@@ -1218,7 +1217,7 @@ public class QuantumWorld
 
             // Horizontal stick values under the threshold give MoveDirection 0; above it only the
             // sign is kept.
-            var hr = Mathf.Abs(dirFirst.x) < inputSettings.HorizontalInputThreshold;
+            var belowHorizontalThreshold = Mathf.Abs(dirFirst.x) < inputSettings.HorizontalInputThreshold;
 
             // A mouse always counts as aiming, even when the cursor sits inside the stick
             // deadzone.
@@ -1236,7 +1235,7 @@ public class QuantumWorld
             // With a mouse and DashInAimDirection set, the move angle follows the aim cursor
             // instead of the movement stick.
             userInput.MoveAngleAboveThreshold = hasMouse && UserSettings.DashInAimDirection || dirFirst.magnitude > inputSettings.HorizontalInputThreshold;
-            userInput.MoveDirection           = hr ? (sbyte) 0 : (sbyte) Mathf.Sign(dirFirst.x);
+            userInput.MoveDirection           = belowHorizontalThreshold ? (sbyte) 0 : (sbyte) Mathf.Sign(dirFirst.x);
             userInput.MoveAngle               = MathUtil.AngleFromDirection((hasMouse && UserSettings.DashInAimDirection ? dirSecond.normalized : dirFirst.normalized)).ToFP();
             userInput.Ducking                 = dirFirst.y < inputSettings.DuckingThreshold;
             userInput.Slide                   = GetButtonIgnoringMouse0(device, 17, shootMouseLeft);
