@@ -179,17 +179,16 @@ namespace Quantum.Retimed.Systems {
 				//We check if the current view with the old orthographic size contains all targets
 				//This also contains checks for vertical/horizontal directions. This means that it checks if we need to zoom in/out on one direction
 				//like width or height only
-				var isEncapsulated = currentCameraView.Encapsulated(tightTargetBounds, out var isHorizontallyEncapsulated, out var isVerticallyEncapsulated);
+				var isEncapsulated = currentCameraView.Encapsulated(tightTargetBounds, out var isVerticallyOutOfBound, out var isHorizontallyOutOfBound);
 				
 				FPVector3 smoothness = FPVector3.One * settings.Smoothness;
 				
 				// When the view does not cover the tight bounds, tight smoothness is used on the
-				// failing axes: one axis for a single miss, all when both miss (Encapsulated's out
-				// values are the out-of-bound flags, vertical first).
+				// failing axes: one axis for a single miss, all when both miss.
 				if (!isEncapsulated) {
-					if (isHorizontallyEncapsulated && isVerticallyEncapsulated)
+					if (isVerticallyOutOfBound && isHorizontallyOutOfBound)
 						smoothness = FPVector3.One * settings.TightSmoothness;
-					else if (isHorizontallyEncapsulated)
+					else if (isVerticallyOutOfBound)
 						smoothness.Y = settings.TightSmoothness;
 					else
 						smoothness.X = settings.TightSmoothness;
