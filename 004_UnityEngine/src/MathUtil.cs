@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Float twin of Quantum.Zenlevel.Util.FPMathUtil for Unity space. Angles are in degrees unless the
+/// Float twin of Quantum.Retimed.Util.FPMathUtil for Unity space. Angles are in degrees unless the
 /// name says Rad; rotations are about the z axis.
 /// </summary>
 public static class MathUtil {
